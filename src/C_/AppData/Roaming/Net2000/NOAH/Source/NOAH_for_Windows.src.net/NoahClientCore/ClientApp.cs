@@ -1,0 +1,95 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Security;
+using System.Threading;
+using NoahSystemCS_SharedLib;
+using SettingsCollection;
+
+namespace Privevex.Noah.ClientCore
+{
+    public class ClientApp
+    {
+        public static bool TrackRemoteObejcts = false;
+        private NCTrackingHandler TrackHandler;
+        private ClientRemoting Remoting;
+        private Privevex.Noah.ClientIF.INoahClient ClientIF;
+        private int InstanceID;
+
+        static AutoResetEvent ThreadStopEvent = new AutoResetEvent(false);
+        static double BackupWaitTimeMinutes = 10080d;
+        static object SettingsFileBackupLock = new Object();
+        static bool SettingsThreadMustStop = false;
+        #region Constructor
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ClientApp()
+        {
+        }
+        #endregion
+
+        #region Clean - up
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Cleanup()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [HandleProcessCorruptedStateExceptions, SecurityCritical]
+        private static void MyUnhandledExceptionHandler(object sender, UnhandledExceptionEventArgs args)
+        {
+        }
+        #endregion
+
+
+        #region backup mechanism
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SettingsBackupThread()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void StartSettingsBackupThread()
+        {
+        }
+        #endregion
+
+
+        #region dotNetSemantic
+        private static AppDomain NoahExtensionDomain;
+        private static Privevex.Noah.NoahAPI.INoahExtension NoahExtension;
+        private static readonly string NoahExtensionDomainName = blank.Noah_NCCA;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void StopNoahExtension(bool ServiceShutDown)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static bool StartNoahExtension()
+        {
+                return true;
+
+        }
+        #endregion dotNetSemantic
+
+        #region start & stop
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Start(string[] args, out Privevex.Noah.ClientIF.INoahClient ClientCoreIF, out int IID)
+        {
+
+                ClientCoreIF = ClientIF;
+                IID = InstanceID;
+            
+                return true;
+          
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Stop()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Threading;
+using System.Runtime.InteropServices;
+using System.ServiceProcess;
+using Privevex.Noah.ClientIF;
+using Privevex.Noah.NoahWCFHostIF;
+using Privevex.Noah.NoahClientServerIF;
+using System.Collections.Generic;
+using Common;
+using System.IO.Compression;
+using NoahWCFHost;
+using Privevex.Noah.AnsiBarcode;
+using Privevex.DataBackup;
+using NoahDataObjects;
+using CommonUtil;
+using log4net;
+
+
+namespace Privevex.Noah.ClientCore
+{
+    public static class WinAPICall
+    {
+		public static Boolean CalledFromService = true;
+        [DllImport("advapi32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        private static extern bool CreateProcessAsUser(IntPtr hToken, string lpApplicationName, string lpCommandLine,
+            IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, bool bInheritHandles, uint dwCreationFlags, IntPtr lpEnvironment,
+            string lpCurrentDirectory, ref STARTUPINFO lpStartupInfo, out PROCESS_INFORMATION lpProcessInformation);
+
+        // Alternative signature as in http://www.pinvoke.net/default.aspx/advapi32.CreateProcessAsUser
+        [DllImport("advapi32.dll", EntryPoint = "CreateProcessAsUser", SetLastError = true, CharSet = CharSet.Auto)]
+        private extern static bool CreateProcessAsUser(IntPtr hToken, String lpApplicationName, String lpCommandLine, ref SECURITY_ATTRIBUTES lpProcessAttributes,
+            ref SECURITY_ATTRIBUTES lpThreadAttributes, bool bInheritHandles, UInt32 dwCreationFlags, IntPtr lpEnvironment, String lpCurrentDirectory,
+            ref STARTUPINFO lpStartupInfo, out PROCESS_INFORMATION lpProcessInformation);
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern bool CloseHandle(IntPtr handle);
+
+        [DllImport("advapi32.dll")]
+        public static extern bool DuplicateTokenEx(
+            IntPtr hExistingToken,
+            Int32 dwDesiredAccess,
+            ref SECURITY_ATTRIBUTES lpThreadAttributes,
+            Int32 ImpersonationLevel,
+            Int32 dwTokenType,
+            ref IntPtr phNewToken);
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern uint WTSGetActiveConsoleSessionId();
+
+        [DllImport("Wtsapi32.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern int WTSQueryUserToken(uint SessionId, out IntPtr phToken);
+
+        [DllImport("userenv.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        private static extern bool CreateEnvironmentBlock(out IntPtr lpEnvironment, IntPtr hToken,
+            bool bInherit);
+
+        // Get the CLSID from a Program ID or version-independent Program ID without the 
+        //  need to have the ProgID's library referenced
+        [DllImport("Ole32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        public static extern int CLSIDFromProgID([MarshalAs(UnmanagedType.LPWStr)]
+        string lpszProgID, out System.Guid pclsid);
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        static extern IntPtr WTSOpenServer([MarshalAs(UnmanagedType.LPStr)] string pServerName);
+
+        [DllImport("wtsapi32.dll")]
+        static extern void WTSCloseServer(IntPtr hServer);
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        static extern int WTSEnumerateSessions(
+            IntPtr hServer,
+            [MarshalAs(UnmanagedType.U4)] Int32 Reserved,
+            [MarshalAs(UnmanagedType.U4)] Int32 Version,
+            ref IntPtr ppSessionInfo,
+            [MarshalAs(UnmanagedType.U4)] ref Int32 pCount);
+
+        [DllImport("wtsapi32.dll")]
+        static extern void WTSFreeMemory(IntPtr pMemory);
+        
+        public enum WTS_CONNECTSTATE_CLASS
+        {
+            WTSActive, 	// User logged on to WinStation
+            WTSConnected, 	// WinStation connected to client
+            WTSConnectQuery, 	// In the process of connecting to client
+            WTSShadow, 	// Shadowing another WinStation
+            WTSDisconnected, 	// WinStation logged on without client
+            WTSIdle, 	// Waiting for client to connect
+            WTSListen, 	// WinStation is listening for connection
+            WTSReset, 	// WinStation is being reset
+            WTSDown, 	// WinStation is down due to error
+            WTSInit, 	// WinStation in initialization
+        }
+
+        private struct WTS_SESSION_INFO
+        {
+            public Int32 SessionID;
+            [MarshalAs(UnmanagedType.LPStr)]
+            public String pWinStationName;
+            public WTS_CONNECTSTATE_CLASS State;
+        }
+
+        public static List<uint> GetActiveSessionID() { return null; }
+
+        private static IntPtr GetUserTokenUsingActiveSessionID() { return IntPtr.Zero; }
+
+        private static bool LaunchAppFromService(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 WinSesIdOfCaller, out Int32 ProcessID) { ProcessID = 0; return true; }
+
+        private static String Format(String s) { return null; }
+
+        public static Boolean IsProcessRunning(String App) { return true; }
+
+        private static bool LaunchApp(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, out Int32 ProcessID) { ProcessID = 0; return true; }
+
+        public static bool LaunchApplication(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 winSesId, out Int32 ProcessID) { ProcessID = 0; return true; }
+    }
+
+
+    public class Lock : ReaderWriterLockSlim
+    {
+        public static ILog LogLock = log4net.LogManager.GetLogger(nameof(LogLock));
+
+        public static Int32 LockTimeout = 15 * 1000; // 15 seconds
+        public static Int32 EventLockTimeout = 125 * 1000; // 125 seconds
+		public static Int32 UpdateClientLockTimeout = 45 * 1000; // 45 seconds
+
+        private bool io;
+        private string LockName;
+        private static string DataLockName = "Noah:DataLock";
+        public static Lock dl = new Lock(DataLockName, LockRecursionPolicy.SupportsRecursion);
+        private static string EventLockName = "Noah:EventLock";
+        public static Lock el = new Lock(EventLockName, LockRecursionPolicy.SupportsRecursion);
+        private static string UpdateLockName = "Noah:UpdateLock";
+        public static Lock ul = new Lock(UpdateLockName, LockRecursionPolicy.SupportsRecursion);
+		internal bool CanTrustLogCollectedData
+		{get;set;}
+        
+		private int ReadLockNo, UpgradeableReadLockNo, WriteLockNo;
+        private int ReadLockHandle;
+        private List<string> BeforeHaveReadLock, HaveReadLock;
+        private int UpgradeableLockHandle;
+        private List<string> BeforeHaveUpgradeableLock, HaveUpgradeableLock;
+        private int WriteLockHandle;
+        private List<string> BeforeHaveWriteLock, HaveWriteLock;
+		internal static bool CollectLockData = false;
+		private object CollectLockDataLock = new object();
+
+        private void ThrowAndLogTimeoutError(Int32 InstanceID, String LockFctName, String FctName, Int32 Timeout) { }
+
+        private void LogEnter(Int32 InstanceID, String LockFctName, int No, String FctName) { }
+
+        private void LogExit(Int32 InstanceID, String LockFctName, int No, String FctName) { }
+
+        private void LogSynchronizationLockException(Int32 InstanceID, String LockFctName, String FctName) { }
+
+        private void LogLockList(Int32 InstanceID, String Name, List<string> Locks) { }
+
+        public void LogLockLists(Int32 InstanceID) { }
+
+		internal void ResetDataCollectionInfo(Int32 InstanceID)
+		{ }
+		
+
+        private void AddToList(string LockName, List<string> sl) { }
+
+        private void RemoveFromList(string Tail, List<string> sl) { }
+
+        private void RemoveFromAddToList(string LockName, string Tail, List<string> BeforeHaveLock, List<string> HaveLock) { }
+
+        private string MakeTail(Int32 Handle) { return null; }
+
+        private string MakeLockName(Int32 InstanceID, String FctName, Int32 Handle, out String Tail) { Tail = null; return null; }
+
+        private Lock() { }
+
+        public Lock(string name) { }
+
+        public Lock(string name, LockRecursionPolicy lrp) { }
+
+        public void EnterReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+
+        public void EnterUpgradeableReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+
+        public void EnterWriteLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+
+        public void ExitReadLock(Int32 InstanceID, String FctName, int LockHandle) { }
+
+        private int GetNumber(string s, string Prefix) { return 0; }
+
+        private int GetLockHandleFromList(List<string> LockNameList, out Int32 InstanceID) { InstanceID = 0; return 0; }
+
+        private bool AddToLockHandleList(string CalledFromFct, List<string> LockNameList, List<int> LockHandleList, out int LockHandle, out Int32 InstanceIDFromTable) { LockHandle = 0; InstanceIDFromTable = 0; return true; }
+
+        public List<int> ExitAllReadLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
+
+        public void ExitUpgradeableReadLock(Int32 InstanceID, String FctName, int LockHandle) { }
+
+        public List<int> ExitAllUpgradeableLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
+
+        public void ExitWriteLock(Int32 InstanceID, String FctName, int LockHandle) { }
+
+        public List<int> ExitAllWriteLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
+    }
+}

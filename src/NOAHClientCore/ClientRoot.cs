@@ -1,0 +1,373 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Runtime.CompilerServices;
+using System.Runtime.Remoting.Lifetime;
+using System.Threading;
+using System.Timers;
+using PRIVEVEX.Noah.CommonUtil;
+using Privevex.Noah.ClientIF;
+using log4net;
+using NoahDataObjects;
+using NoahServerLib;
+using NoahServerProxy;
+using NoahSystemCS_SharedLib;
+using SettingsCollection;
+using Timer = System.Timers.Timer;
+
+namespace Privevex.Noah.ClientCore
+{
+    public partial class ClientRoot : MarshalByRefObject, IServerEvents
+    {
+        private class RemotingDisconnectObject
+        {
+            private ObjectType _ObjType;
+            private object _Obj;
+            private DateTime _Time;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public RemotingDisconnectObject(ObjectType ot, object o)
+            {
+            }
+
+            public ObjectType ObjType
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return default(ObjectType);
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                private set
+                {
+                }
+            }
+
+            public object Obj
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return null;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                private set
+                {
+                }
+            }
+
+            public DateTime Time
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return default(DateTime);
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                private set
+                {
+                }
+            }
+        }
+
+        internal class SyncObject
+        {
+            public AutoResetEvent QueRecAdded;
+            public AutoResetEvent ThreadStop;
+            public WaitHandle[] Events;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public SyncObject()
+            {
+            }
+        }
+
+        private class EventData
+        {
+            public volatile int InstanceID;
+            public Thread EventThread;
+            public NCEventDelegate EventFct;
+            public SyncObject SyncObj;
+            public Queue EventQue;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public EventData(int i, NCEventDelegate e, Thread t)
+            {
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FileDelete(int InstanceID, string Path)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FileCopy(int InstanceID, string SourcePath, string DestinationPath)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FileMove(int InstanceID, string SourcePath, string DestinationPath)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object Noah4EngineCommand(int InstanceID, Noah4EngineCommandEnum cmd, object data)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetServerFile(int InstanceID, string ServerPath, string ClientPath, FileMode WriteMode, IFileTransferProgress Progress)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutServerFile(int InstanceID, string ClientPath, string ServerPath, FileMode WriteMode, IFileTransferProgress Progress)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RestartMobileServices(int InstanceID, bool INet, bool local)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetMobileServicesRunningState(int InstanceID, bool? INetStart, bool? localStart)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetMobileServicesRunningState(int InstanceID, out bool INETRunning, out bool localRunning)
+        {
+            INETRunning = false;
+            localRunning = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private NoahDataObjects.AcceptState ToBasicObjectsAcceptState(int InstanceID, Privevex.Noah.ClientIF.AcceptState accepState)
+        {
+            return default(NoahDataObjects.AcceptState);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string FormatAppAcceptStates(int InstanceID, IAppAcceptState[] appAccepts)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutAppAcceptStates(int InstanceID, IAppAcceptState[] appAcceptStates)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutServiceAppDataRequirements(int InstanceID, int ModuleID, IAppDataRequirements appDataRequirements)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DisconnectApplicationsThread(NCEventType Event)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisconnectApplications(NCEventType Event)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ExpectApplicationTerminated(int InstanceID)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void FireEventThread(object o)
+        {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void FireEvents(int InstanceID, NCEventArgs ea, bool ToSpecific)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FireEventToSpecificInstance(int InstanceID, NCEventArgs ea)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FireEvent(int InstanceID, NCEventArgs ea)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddEventHandler(int InstanceID, NCEventDelegate EventFct)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveEventHandler(int Instance, NCEventDelegate EventFct, out Thread EventThread)
+        {
+            EventThread = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDataDescr IDataDescrCreate(int InstanceID, short DataType, short DataFmtStd)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IManufacModulIds IManufacModulIdsCreate(int InstanceID, short ManufactiorId, short ModuleId)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IProtocol IProtocolCreate(int InstanceID, short Code, List<IDataDescr> DataTypes)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IManufacturerSetup IManufacturerSetupCreate(int InstanceID, int ManufacturerID, string Key, byte[] data)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IAppPermission IAppPermissionCreate(int InstanceID, int permissionID, string name, NCDataType type, bool required, bool def, bool readOnly, int minLength, int maxLength)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IMobileCnf IMobileCnfCreate(int InstanceID, bool IsProvisioned, bool InternetEnabled, bool LANEnabled, string HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, string EMail, string proxyHost, int proxyPort, bool useProxy, bool updateCnf, string noahMobileLocalHostAddr, string localWEBAPIAuthorizationAddr, string localWEBAPIResourceAddr, bool ServiceAppsEnabled)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IFastView IFastViewCreate(int InstanceID, DateTime createDate, DateTime lastModifieDate, int version, FastViewDataFormat format, byte[] data)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(int InstanceID, int m_DocumentVersionAccepted, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, string m_Title, string m_Name, string m_Company, string m_Email)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDataProcessingAgreement IDataProcessingAgreementCreate(int InstanceID, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, byte[] document, int documentVersion)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IAppAcceptState IAppAcceptStateCreate(int InstanceID, int ModuleID, Privevex.Noah.ClientIF.AcceptState AcceptState)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IAppDataRequirements IAppDataRequirementsCreate(int InstanceID, int ModuleID, string version, int[] readDataTypeCodes, int[] writeDataTypeCodes, int[] messageDataTypeCodes, int[] messageManufacturers, int[] messageTypes, NCAppAccessLevel readPatientData, bool writePatientData, bool messagePatientData)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDashboardAlert IDashboardAlertCreate(int InstanceID, Guid AlertGUID, int? NotificationActionID, string Category, string Description, Guid PatientGUID, int? ActionID, string Url, int? ModuleID, string ModuleParameter, string IconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
+        {
+            return null;
+        }
+        
+        
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(int InstanceID, AlertAssignee Assignee, int? UserID, int? PatientID, bool? IsRead)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public long TestFct(int Instance, TestType tt, int Aux)
+        {
+            return 0L;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void EventTest(int Instance, NCEventType EventType, int UpdatedID, int ActionId, int SessionId, int ModuleId, int UserId, int RunningModuleHandle, string Description)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static ClientRoot()
+        {
+            LogROD = LogManager.GetLogger("[ClientRootROD]");
+            LogSRQ = LogManager.GetLogger("[ClientRootSRQ]");
+            LogGPDP = LogManager.GetLogger("[GPDP]");
+            State = RootState.Normal;
+            ServerReconnectTime = 15000;
+            m_ServerReconnect = true;
+            m_ServerConnectRetry = 20;
+            m_ModulesCanSetPatient = true;
+            CurrentPatientID = 0;
+            CurrentUserID = 0;
+            m_InitializeCount = 0;
+            TimeAllDisconnected = DateTime.MinValue;
+            KeepUserTimeSecs = 0;
+            RODThreadSleepTime = 300000;
+            RODMinTime = 300000;
+            RODLevel = 2;
+            NetPerfThreshold = -1;
+            NetPerfThresholdLock = new object();
+            DisconnectModuleEvent = null;
+            DisconnectModuleLock = new object();
+            AppCheckAliveTime = 3000;
+            LogCheckAliveTime = 60000;
+            CheckInstanceID = true;
+            AdapterChangedTimeout = 50000;
+            NetworkAvailableTimeout = 60000;
+            ServerReconnectTimeout = -1;
+            RestComConnectRetry = 30;
+            CheckServerAvailabilityTimeoutMS = 2500;
+            AdapterChangedEventsIgnoreTime = 1000;
+            AdapterChangedLastHit = DateTime.MinValue;
+            AdapterChangedLastHitLock = new object();
+            NoahClientUpdateEnabled = true;
+            CloudShimDir = Path.Combine(Util.GetNoah4InstallationPath(), "cloudshim");
+            CloudShimTempDir = Path.Combine(Util.GetNoah4InstallationPath(), "cloudshimtemp");
+            CloudShimVersionFile = Path.Combine(CloudShimDir, "version.txt");
+            CloudShimConfigFile = Path.Combine(CloudShimDir, "config.xml");
+            CloudShimTempZipFile = Path.Combine(Path.Combine(Util.GetNoah4InstallationPath(), "cloudshim"));
+            SchemasNew = @"NOAHClientCore.Files.schemas.new.zip";
+            SystemUpdateDir = Path.Combine(Util.GetNoahDataPath(), "SystemUpdate");
+            CloudShimVersionKW = "version";
+            CloudShimMagicNoKW = "magicno".ToLower(CultureInfo.InvariantCulture);
+            ClodShimMagicNo = 1290582426;
+            AssemblyResolverFirstCall = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloudShimDownloadPossible()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private NoahDataObjects.Patient GetCurrentPatient()
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ReleaseResources()
+        {
+        }
+    }
+}

@@ -1,0 +1,1542 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Runtime.Remoting.Messaging;
+using System.Security.AccessControl;
+using System.Security.Principal;
+using System.ServiceProcess;
+
+using log4net;
+using log4net.Config;
+using log4net.Core;
+using log4net.Appender;
+using log4net.Layout;
+using log4net.Filter;
+using log4net.Repository.Hierarchy;
+
+using Microsoft.Win32;
+
+using PRIVEVEX.Noah.CommonUtil;
+using Privevex.Utility;
+using Privevex.Noah.ClientIF;
+
+namespace Privevex.Noah.ClientCore
+{
+    public class NoahClient : MarshalByRefObject, INoahClient, IClientCore, ISettings
+	{
+        private static bool NoahDataLogged = false;
+
+        private static int m_InstanceCount = 0;
+        private ClientRoot m_Root = null;
+
+        private NoahClientSingleton m_Singleton = null;
+
+        // syncronization lock to protect accessing Indirections in selected critical regions
+        private static volatile object AccessingPatientManager = false;
+        // syncronization lock to protect regions where it is checked if Modulemangers are not started
+        private static object ModuleConnecting = false;
+
+
+        private static AutoResetEvent UserManStopEvent = null;
+        private static AutoResetEvent PatientManStopEvent = null;
+
+        private static object GetConnectionLock = new object();
+        private static object SetUserLock = new object();
+        private uint m_WinSesID = 0;
+        private log4net.Repository.Hierarchy.Logger RootLogger = (log4net.Repository.Hierarchy.Logger)
+                                                                LogManager.GetLogger("NOAHENGINE").Logger;
+        private static object ConnectEventLock = new object();
+        private static int UserManagerInstanceID = -1;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public NoahClient()
+        {
+
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void NoahClientConfigurationChanged(object sender, EventArgs e)
+        {
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IModule> GetModules(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IManufacture> GetManufatures(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IActionCategory> GetActionCategories(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IModuleCategory> GetModuleCategories(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IActionConverter> GetActionConverters(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IDataType> GetDataTypes(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IProtocol> GetProtocols(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IModuleAlias> GetModuleAliases(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IPatient CurrentPatient(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private SwitchPatientRes SetCurrentPatient2(Int32 InstanceID, Int32 PatientID, ref Int32 WriteLockHandle, out Int32
+		                                            LockedByUserID)
+		{
+		    LockedByUserID = 0;
+		    return default(SwitchPatientRes);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public SwitchPatientRes SetCurrentPatient(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
+		{
+		    LockedByUserID = 0;
+		    return default(SwitchPatientRes);
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool StartNoahGUI(Int32 InstanceID)
+        {
+            return true;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ModulesCanSetPatient(Int32 InstanceID, bool Enable)
+        {
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public SwitchPatientRes SetPatientIDByInfo(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID,
+		                                           out Int32 LockedByUserID)
+		{
+		    PatientID = 0;
+		    LockedByUserID = 0;
+		    return default(SwitchPatientRes);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private SwitchPatientRes SetPatientIDByInfo2(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID, out Int32
+		                                             LockedByUserID)
+		{
+		    PatientID = 0;
+		    LockedByUserID = 0;
+		    return default(SwitchPatientRes);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool ValidateXMLFormatAction(Int32 InstanceID, Byte[] data, Int16 dataType, Int16 dataFmt, ref String
+		                                    resultString)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean ValidateXMLAudiogramFormat(Int32 InstanceID, Byte[] data, ref String resultString)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public int GetNumberOfConnectedNoahClients(Int32 InstanceID)
+		{
+		    return 0;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool GetPatientIDsByInfo(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
+        {
+            PatientIDs = null;
+            return true;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
+        {
+            PatientIDs = null;
+            return true;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool LockPatient(Int32 InstanceID, Int32 PatientID, out int LockedByUserID)
+        {
+            LockedByUserID = 0;
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool LockPatientForDelete(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
+		{
+			LockedByUserID = 0;
+			return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<Tuple<Int32, Int32>> LockPatientsForDelete(Int32 InstanceID, Int32[] PatientIDs)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool AppAllowPatientDeleteLock(NoahAppType appType)
+		{
+			return true;
+	    }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool UnlockPatient(Int32 InstanceID, Int32 PatientID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32[] UnlockPatients(Int32 InstanceID, Int32[] PatientIDs)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void DumpPatientLocks(Int32 InstanceID)
+		{
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void NetPerf(Int32 InstanceID, int PacketSize, Double Threshold, out Int64 ElapsedTicks, out
+                            Int64 FrequencyTicks)
+        {
+            ElapsedTicks = 0;
+            FrequencyTicks = 0;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void SetNetPerfThreshold(Int32 InstanceID, int ThresholdMilliSecs)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int GetNetPerfThreshold(Int32 InstanceID)
+        {
+            return 0;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUser CurrentUser(Int32 InstanceID)
+		{
+			return null;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUser GetSetCurrentUser(Int32 InstanceID)
+        {
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool SetCurrentUserEx(Int32 InstanceID, Int32 userID, bool LogOffOnThisDevice)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool SetCurrentUser(Int32 InstanceID, Int32 userID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool LogoffCurrentUser(Int32 InstanceID, bool LogOffOnThisDevice)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HandleNoahDataObjectWrapper(Int32 InstanceID, ref Object noahDataObjectWrapper)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HandleNoahEngineDataObject(Int32 InstanceID, ref object noahEngineDataObject)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Object NoahCallContext(Int32 InstanceID)
+        {
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void SetNoahCallContext(Int32 InstanceID, Object o)
+        {
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutStaticCallContext(Int32 InstanceID, String CallContext)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void SendNotification(Int32 InstanceID, Object Notification)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Boolean IsNoahAlive(Int32 InstanceID)
+        {
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutPatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
+		                                     identification)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetPatientFromIdentification(Int32 InstanceID, String identification, Int32 manufactureID, out Int32[]
+		                                         PatientIDs)
+		{
+		    PatientIDs = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public PatientSetup[] GetPatientSetupForCompanyModules(Int32 InstanceID, Int32 moduleId, Boolean NoahDataObjects)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public PatientSetup[] GetPatientsSetup(Int32 InstanceID, Int32 patientId, Int32 moduleId, Boolean NoahDataObjects)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void DeletePatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
+		                                        identification)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public String ServerLocation(Int32 InstanceID)
+        {
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Boolean ConnectedToLocalHost(Int32 InstanceID)
+        {
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public ServerConnectionState ConnectionState(Int32 InstanceID)
+        {
+            return default(ServerConnectionState);
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetPreference(Int32 InstanceID, Int32 preferenceID, out Byte[] preference)
+		{
+		    preference = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetPreference(Int32 InstanceID, Int32 preferenceID, Byte[] preference, Boolean allowUpdate)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Object DataAccessNoLogin(Int32 InstanceID, Object obj)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool ReqManagerToConnect(Int32 InstanceID, NoahAppType AppType)
+		{
+			return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private CmdLineBusinessAPI.AppToConnectType ToAppToConnectType(Int32 InstanceID, NoahAppType nat)
+		{
+		    return default(CmdLineBusinessAPI.AppToConnectType);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized, String
+		                          CmdLineLineArgsEx, out Int32 ProcessID)
+		{
+		    ProcessID = -1;
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized,
+		                          NoahConsoleAction action)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool WaitResetEvent(Int32 InstanceID, ref AutoResetEvent resetEvent, NoahAppType AppType, Int32
+		                            ProcessID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void UserManagerProcessExited(Object sender, EventArgs e)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private IConnection GetConnection(Int32 InstanceID, NoahAppType AppType, bool ExpectManagerToRun, ref
+		                                  AutoResetEvent resetEvent, String CmdLineArgsEx)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized,
+		                                 NoahConsoleAction action)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		internal void SetUserRefreshingESToken(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		internal void SetUser(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void Initialize2(NCEventDelegate EventFct, String ServerName, int? ServerTCPPort, NoahAppType
+		                        ConnectType, Object CallbackFct, UInt32 WinSesID, String WinUserName, String FullAppPath,
+		                        String BPIToken, String IdPServerName, int IdPPortNo, out Int32 InstanceID)
+		{
+		    InstanceID = -1;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void Initialize(NCEventDelegate EventFct, String ServerName, int? ServerTCPPort, NoahAppType
+		                       ConnectType, Object CallbackFct, UInt32 WinSesID, String WinUserName, String FullAppPath, String
+		                       BPIToken, String IdPServerName, int IdPPortNo, out Int32 InstanceID)
+		{
+		    InstanceID = -1;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void Uninitialize2(Int32 InstanceID, out Thread EventThread)
+		{
+		    EventThread = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void Uninitialize(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IAction> GetActionCollection(Int32 InstanceID, Int32 moduleID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public System.String GetLanguageFilesDir(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32 GetLanguageID(Int32 InstanceID)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void ChangeLanguageID(Int32 InstanceID, Int32 languageID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32 GetRegionID(Int32 InstanceID)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void ChangeRegionID(Int32 InstanceID, Int32 regionID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public ISession GetCurrentSession(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public ISession GetLatestSession(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32 PutPatient(Int32 InstanceID, Int32 PatientID, String PatientNo, String createdBy, String
+		                        firstName, String lastName, String middleName, String address1, String address2,
+		                        String city, String province, String postalCode, String homeTelephone, String
+		                        workTelephone, String physician, String referral, String insurance1, String insurance2,
+		                        Int16 gender, DateTime birthDate)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IPatient> QueryPatient(Int32 InstanceID, String firstName, String middleName, String lastName,
+		                                   DateTime birthDate)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public NoahVersion GetServerVersion(Int32 InstanceID)
+		{
+            return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public DatabaseBlobs GetDatabaseBlobs(Int32 InstanceID)
+          {
+            return null;
+          }
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String GetDbAssemblyName(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String GetServerMachineName(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public LicenseInfo GetLicenseInfo(Int32 InstanceID)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutNewStorage(Int32 InstanceID, String stgName)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetNoahUser(Int32 InstanceID, Int32 userID, out IUser userEx)
+		{
+		    userEx = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetNoahUserIDList(Int32 InstanceID, out Int32[] userIDList)
+		{
+		    userIDList = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IUser GetUser(Int32 InstanceID, String LoginName)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean AddAction(Int32 InstanceID, String description, Int16 deviceType, Int16 dataFmtStd, Int16
+		                         dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData, IFastView
+		                         fastView, Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32
+		                         actionID, out Int32 sessionID)
+		{
+		    actionID = -1;
+		    sessionID = -1;
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean AddActions(Int32 InstanceID, String[] descriptions, Int16[] deviceTypes, Int16[] dataFmtStds,
+		                          Int16[] dataFmtExts, Int32[] moduleIDs, Int16[] dataTypeCodes, Byte[][] publicDatas,
+		                          Byte[][] privateDatas, IFastView[] fastViews, Int32[][] refActionIDss, bool[] Hiddens,
+		                          DateTime[] actionGroups, Guid?[] actionGroupGUIDs, out Int32[] actionIDs, out Int32 sessionID)
+		{
+		    actionIDs = null;
+		    sessionID = -1;
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean AddNonCurrentAction(Int32 InstanceID, DateTime createDate, String description, Int16 deviceType,
+		                                   Int16 dataFmtStd, Int16 dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[]
+		                                   publicData, Byte[] privateData, IFastView fastView, Int32[] refActionIds, out
+		                                   Int32 actionId, out Int32 sessionId, bool hidden, DateTime actionGroup, Guid? actionGroupGUID)
+		{
+		    actionId = -1;
+		    sessionId = -1;
+		    return true;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Int32 GetArchivedActionsCount(Int32 InstanceID, Int32 actionId, Boolean selectUnBoundActionArchive)
+        {
+            return 0;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IAction> GetArchivedActions(Int32 InstanceID, Int32 actionId)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Dictionary<Int32, List<IAction>> GetArchivedActionsForPatient(Int32 InstanceID)
+		{
+            return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void DeleteArchivedActions(Int32 InstanceID, Int32 ActionID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+       public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
+		{
+            return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void AddUnBoundAction(Int32 InstanceID, String description, Int16 deviceType, Int16 dataFmtStd, Int16
+                            dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
+                            Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
+        {
+            actionID = -1;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
+        {
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public NCRCode IMCRequest(Int32 InstanceID, int IMCServerID, int IMCPatientID, object IMCPatient)
+        {
+            return default(NCRCode);
+        }
+        
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void RevokeIMCRequest(Int32 InstanceID, Int32 moduleID)
+        {
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public NCRCode ConnectModule(Int32 InstanceID, Int32 ModuleID, Boolean PrintHandler, Boolean
+		                             SwitchPatientWithoutDisconnect, out Object IMCClient, out Int32 TableHandle)
+		{
+		    IMCClient = null;
+		    TableHandle = -1;
+		    return default(NCRCode);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public NCRCode DisconnectModule(Int32 InstanceID, Int32 TableHandle)
+		{
+		    return default(NCRCode);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void GetModulesAndFireEvent(Int32 InstanceID, bool Installed, Int32 ModuleID, Boolean Reinstalled)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool RegisterModule2(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactorModuleID, String ModuleName,
+		                            Int32 ModuleCategory, String CLSID, String ButtonDLLPath, String HelpPath, String
+		                            PrintHandler, Boolean Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+		                            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
+		                            ModuleAlias, String IMCServer, String UninstallCmd)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool RegisterModule3(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactorModuleID, String ModuleName,
+                                    Int32 ModuleCategory, String CLSID, String ButtonDLLPath, String HelpPath, String
+                                    PrintHandler, Boolean Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+                                    List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
+                                    ModuleAlias, String IMCServer, String UninstallCmd)
+        {
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool RegisterModule4(int InstanceID, int ManufactureID, int ManufactorModuleID, Int32? ReplaceManufactorModuleID, string ModuleName,
+            String Version, Int32 ModuleCategory, String ExePath, String ButtonDLLPath, String HelpPath, String
+                                    PrintHandler, Boolean Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+                                    List<IProtocol> Protocols, List<IManufacModulIds>
+                                    ModuleAlias, String IMCServer, String UninstallCmd)
+        {
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool UnregisterModule(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactureModuleID)
+		{
+		    return true;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IRunningModuleDescr> GetRunningModules(Int32 InstanceID)
+        {
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool RegisterActionConverter(Int32 InstanceID, NoahVersionType VersionType, String CLSIDorPath, Int16
+		                                    DataType, Int16 FromDataFmt, Int16 ToDataFmt, Boolean ValidateFlag)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool UnregisterActionConverter(Int32 InstanceID, Int16 DataType, Int16 FromDataFmt, Int16 ToDataFmt,
+		                                      Boolean ValidateFlag)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool RegisterNoahApp(Int32 InstanceID, String CompanyName, String AppName, NoahAppType AppType, String
+		                            ExePath, String ExeStartIn, String CmdLineArgs)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool SetPreferredNoahApp(int InstanceID, String CompanyName, String AppName, NoahAppType PreferredAppType,
+            string ExePath, bool OnlyIfNotSet)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool UnregisterNoahApp(Int32 InstanceID, String CompanyName, String AppName)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void ClientRegistryEntriesToRepository(Int32 InstanceID, String SettingsPath, String ServerName,
+		                                              Int32[] ExcludeModulesIDs, out List<String> ModulesExported)
+		{
+		    ModulesExported = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string SCDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static bool GetSubStringAndKey(string InKey, out string subKey, out string outKey)
+		{
+		    subKey = null;
+		    outKey = null;
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string SCDumpFormatted(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string SettingsCollectingDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string ClientSettingsCollectionDump(Int32 InstanceID, bool DumpToLogFile)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string SettingsCollectingDump(Int32 InstanceID, String Path, bool DumpToLogFile)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void CloseModule(Int32 InstanceID, Int32 RunningModuleID, Int32 RunningModuleHandle)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void CloseModuleRequest(Int32 InstanceID, Int32 ModuleID, Int32 RunningModuleHandle)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool CloseModuleAccept(Int32 InstanceID, bool Accept, Int32 RunningModuleHandle)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public NCRCode LegalToStartModule(Int32 InstanceID, Int32 ModuleID)
+		{
+		    return default(NCRCode);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String GetManufactureName(Int32 InstanceID, Int32 ManufactureID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Byte[] ConvertPublicData(Int32 InstanceID, Int16 dataTypeCode, Int16 fromFormat, Int16 toFormat, Byte[] publicData)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IConnection> GetConnections(Int32 InstanceID)
+		{
+            return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<INoahApp> GetNoahApps(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public DateTime NoahServerTime(Int32 InstanceID)
+		{
+		    return new DateTime();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetGlobalClientSettings(Int32 InstanceID, String Key, Object o)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RemoveGlobalClientSettings(Int32 InstanceID, String Key)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void MobileAppEditPatientsEnable(Int32 InstanceID, Boolean Enable)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean MobileAppEditPatientsEnabled(Int32 InstanceID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean HIPAALogEnabled(Int32 InstanceID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HIPAALogAddRec(Int32 InstanceID, HIPAAActivityType ActivityType, HIPAAActivityInf
+		                           ActivityInf, Int16 ActionDataTypeCode, String PatientFirstName, String
+		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
+		                           PatientMiddleName, String PatientNo)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
+		                                               DateTime StartDT, DateTime StopDT)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HIPAALogRetrieveAsStrings(Int32 InstanceID, ref object ObjNextRec,
+		                                      DateTime StartDT, DateTime StopDT,
+		                                      out DateTime[] DateTimeC, out string[] DateTime,
+		                                      out string[] NoahUser,
+                                              out string[] ComputerName,
+                                              out string[] Patient,
+		                                      out string[] ActivityType,out string[] ActivityInf,
+		                                      out string[] NoahVersion, out string[] Notes,
+		                                      out Object[] ProprietaryData,
+		                                      out string[] PatientFirstName, out string[] PatientLastName, 
+											  out string[] PatientMiddleName, out string[] PatientNo)
+		{
+
+			DateTimeC = null;
+			DateTime = null;
+			NoahUser = null;
+            ComputerName = null;
+			Patient = null;
+			ActivityType = null;
+			ActivityInf = null;
+			NoahVersion = null;
+			Notes = null;
+			ProprietaryData = null;
+			PatientFirstName = null;
+			PatientLastName = null;
+			PatientMiddleName = null;
+			PatientNo = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
+                                                   DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
+		{
+            return null;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void HIPAALogRetrieveArchivedAsStrings(Int32 InstanceID, ref object ObjNextRec,
+		                                              DateTime StartDT, DateTime StopDT, String archiveFile,
+		                                              out DateTime[] DateTimeC, out string[] DateTime,
+		                                              out string[] NoahUser, 
+                                                      out string[] ComputerName,
+                                                      out string[] Patient,
+		                                              out string[] ActivityType,
+		                                              out string[] ActivityInf,
+		                                              out string[] NoahVersion, out string[] Notes,
+		                                              out Object[] ProprietaryData,
+		                                              out string[] PatientFirstName, out string[] PatientLastName,
+		                                              out string[] PatientMiddleName, out string[] PatientNo)
+		{
+		    DateTimeC = null;
+		    DateTime = null;
+		    NoahUser = null;
+            ComputerName = null;
+		    Patient = null;
+		    ActivityType = null;
+		    ActivityInf = null;
+		    NoahVersion = null;
+		    Notes = null;
+		    ProprietaryData = null;
+		    PatientFirstName = null;
+		    PatientLastName = null;
+		    PatientMiddleName = null;
+		    PatientNo = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String HIPAALogGetArchivedPath(Int32 InstanceID)
+		{
+		    return null;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
+		{
+		    return default(HIPAALogCapabilities);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean GetUserIDFromUserManager(Int32 InstanceID, out Int32 UserID)
+		{
+		    UserID = 0;
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void NoahConsoleActionRequest(Int32 InstanceID, NoahConsoleAction Action, NoahConsoleActionIcon Icon, String
+		                                     Text, Int32 Timeout)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void NoahConsoleActionRequestIfRunning(Int32 InstanceID, NoahConsoleAction Action,
+		                                              NoahConsoleActionIcon Icon, String Text)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void NoahConsoleActionRetrieve(Int32 InstanceID, out NoahConsoleAction Action,
+		                                      out NoahConsoleActionIcon Icon, out String Text, out Int32 Timeout,
+		                                      out Boolean More)
+		{
+		    Action = default(NoahConsoleAction);
+		    Icon = default(NoahConsoleActionIcon);
+		    Text = null;
+		    Timeout = -1;
+		    More = false;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetNoahClientDataNoConnectCall(out Int32 CurrentUserID, out String CurentUserName, out Int32 CurrentPatientID,
+		                                           out String CurrentPatientName, out String ServerName, Boolean
+		                                           SetTimeAllDisconnected, out Boolean ModulesCanSetPatient, out Int32 ActionConverterPackageVersion)
+		{
+		    CurrentUserID = 0;
+		    CurentUserName = null;
+		    CurrentPatientID = 0;
+		    CurrentPatientName = null;
+		    ServerName = null;
+		    ModulesCanSetPatient = true;
+		    ActionConverterPackageVersion = 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetServerCommInfoNoConnectCall(out String CommDLL, out Int32 Port, out Int32 SignalRPort, out Int32 ServerConnectRetry)
+		{
+		    CommDLL = null;
+		    Port = -1;
+            SignalRPort = -1;
+            ServerConnectRetry = -1;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public NoahServerType GetNoahServerTypeNoConnectCall(out Boolean connected)
+		{
+		    connected = false;
+		    return default(NoahServerType);
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool CheckServerAvailabilityNoConnectCall(string server, int PortNo, int timeout = 2500)
+		{
+			return true; 
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ValidateLogin(Int32 InstanceID, String LoginName, object Password, out Int32 UserID, Guid? TenantId = null)
+        {
+            UserID = 0;
+            return true;
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RequestNoahClientsToDisconnect(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void KillNoahApps(Int32 InstanceID, Boolean KillCaller)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void MsgToAllNoahClients(Int32 InstanceID, Boolean ExcludeRequester, String Msg)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public String GetPathToNetworkTool(Int32 InstanceID)
+        {
+			return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void NCEventAdd(Int32 InstanceID, NCEventDelegate EventFct)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void NCEventRemoveInstance(Int32 InstanceID, out Thread EventThread)
+		{
+        EventThread = null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public List<IConnectedClientInfo> GetConnectedClientInfo(Int32 InstanceID)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IPatient GetPatient(Int32 InstanceID, System.Guid patientguid)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void CreateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void UpdateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDashboardAlert[] GetDashboardAlerts(int InstanceID, IDashboardAlertSearchOptions searchOptions)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RegisterDatabaseInterface(Int32 InstanceID, String file)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void StopNoahServerService(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void StartNoahServerService(Int32 InstanceID)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetServerSettingNoConnectCall(Int32 InstanceID, String Key, Object Value)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedManufactures(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedActionCategories(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedModuleCategories(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedProtocols(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedDataTypes(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedModules(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedActionConverters(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedNoahApps(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public string[] GetFormattedModuleAliases(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string[] GetManufacturerSetupKeys(Int32 InstanceID, Int32 manufacturerid)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IManufacturerSetup[] GetManufacturerSetup(Int32 InstanceID, Int32 manufacturerid, string[] keys)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PutManufacturerSetup(Int32 InstanceID, IManufacturerSetup[] setupdata)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
+        {
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IAppPermission[] GetAppPermissions(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void DelAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IMobileApp[] GetMobileApps(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool IsHostNameAvailable(Int32 InstanceID, string hostName)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void AddNameToRemoteHost(Int32 InstanceID, string hostName)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void DeleteNameForRemoteHost(Int32 InstanceID, string hostName)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IEnumerable<String> GetNamesForRemoteHost(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IEnumerable<String> ClaimRemoteHostNames(Int32 InstanceID, String ownershipKey)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void ChangeEmail(Int32 InstanceID, String email)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutMobileCnf(Int32 InstanceID, IMobileCnf mobileCnf)
+		{
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDataProcessingAgreement GetAgreement(Int32 InstanceID, IDataProcessingAgreement agreement)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean AcceptAgreement(Int32 InstanceID, IAcceptDataProcessingAgreement acceptedAgreement)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Boolean RevokeAgreement(Int32 InstanceID)
+		{
+		    return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IMobileCnf GetMobileCnf(Int32 InstanceID)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void LogCollectedLockData(Int32 InstanceID, bool LockEventLocks)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RegisterNoahClientExtensionDLL(Int32 InstanceID, String path)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void PutValidationFiles(Int32 InstanceID, byte[] ba)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Byte[] NetTest(Int32 InstanceID, Byte[] ba)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetServerFile(Int32 InstanceID, String ServerPath, String ClientPath, FileMode WriteMode,
+		                          IFileTransferProgress Progress)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RestartMobileServices(Int32 InstanceID, Boolean INet, Boolean local)
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetMobileServicesRunningState(Int32 InstanceID, Boolean? INetStart, Boolean? localStart)
+        {
+        }
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void GetMobileServicesRunningState(Int32 InstanceID, out Boolean INETRunning, out Boolean localRunning)
+        {
+            INETRunning = false;
+            localRunning = false;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PutAppAcceptStates(Int32 InstanceID, IAppAcceptState[] appAccepts)
+        { 
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PutServiceAppDataRequirements(Int32 InstanceID, Int32 ModuleID, IAppDataRequirements appDataRequirements)
+        { 
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDataDescr IDataDescrCreate(Int32 InstanceID, Int16 DataType, Int16 DataFmtStd)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IManufacModulIds IManufacModulIdsCreate(Int32 InstanceID, Int16 ManufactiorId, Int16 ModuleId)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IProtocol IProtocolCreate(Int32 InstanceID, Int16 Code, List<IDataDescr> DataTypes)
+        {
+		    return null;
+		}
+
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IManufacturerSetup IManufacturerSetupCreate(Int32 InstanceID, Int32 ManufacturerID, String Key, Byte[] data)
+        {
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IAppPermission IAppPermissionCreate(Int32 InstanceID, Int32 permissionID, String name, NCDataType type, Boolean @required, Boolean
+		                     def, Boolean readOnly, Int32 minLength, Int32 maxLength)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public IMobileCnf IMobileCnfCreate(Int32 InstanceID, Boolean IsProvisioned, Boolean InternetEnabled, Boolean
+            LANEnabled, String HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, String EMail, String proxyHost, Int32 proxyPort, Boolean useProxy, Boolean updateCnf
+            , String noahMobileLocalHostAddr, String localWEBAPIAuthorizationAddr, String localWEBAPIResourceAddr, Boolean ServiceAppsEnabled)
+		{
+            return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IFastView IFastViewCreate(Int32 InstanceID, DateTime createDate, DateTime lastModifieDate, Int32 version, FastViewDataFormat format, Byte[] data)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(Int32 InstanceID, Int32 DocumentVersionAccepted, Int32 CountryLCIDAccepted, Int32 LanguageIDAccepted, String Title, String Name, String Company, String Email)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDataProcessingAgreement IDataProcessingAgreementCreate(Int32 InstanceID, Int32 CountryLCID, Int32 LanguageLCID, Byte[] document, Int32 documentVersionNumber)
+        {
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IAppAcceptState IAppAcceptStateCreate(Int32 InstanceID, Int32 ModuleID, AcceptState AcceptState)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IAppDataRequirements IAppDataRequirementsCreate(Int32 InstanceID, Int32 ModuleID, String version, Int32[] readDataTypeCodes, Int32[] writeDataTypeCodes, Int32[] messageDataTypeCodes, Int32[] messageManufacturers, Int32[] messageTypes, NCAppAccessLevel readPatientData, Boolean writePatientData, Boolean messagePatientData)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDashboardAlert IDashboardAlertCreate(Int32 InstanceID, Guid AlertGUID, Int32? NotificationActionID,
+                            String Category, String Description, Guid PatientGUID, Int32? ActionID, String Url, Int32? ModuleID, String ModuleParameter,
+                            String iconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
+		{
+		    return null;
+		}
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(Int32 InstanceID, AlertAssignee Assignee, Int32? UserID, Int32? PatientID, Boolean? IsRead)
+		{
+		    return null;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Int64 TestFct(Int32 InstanceID, TestType tt, Int32 Aux)
+		{
+		    return 0;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void EventTest(Int32 InstanceID, Boolean EventToAll, NCEventType EventType, Int32 UpdatedID, Int32 ActionId,
+		                      Int32 SessionId, Int32 ModuleId, Int32 UserId, Int32 RunningModuleHandle,
+		                      string Description)
+		{
+		}
+	}
+}

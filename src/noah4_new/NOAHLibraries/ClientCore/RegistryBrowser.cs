@@ -1,0 +1,1047 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Privevex.Noah.ClientIF;
+using Privevex.Noah.ClientCore;
+using Privevex.Utility;
+using Privevex.Noah.Common;
+using log4net;
+using System.Net.Sockets;
+using System.IO.Compression;
+
+namespace Privevex.Noah.ClientCore
+{
+    public class RegistryBrowser
+    {
+        private static readonly string SettingsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)
+                                                                   , "NOAH", "Server");
+
+        private static readonly string ClientSettingsFilePath = Path.Combine(SettingsPath, @"ClientSettings.xml");
+        private static readonly bool ZipBackup = true;
+        private static readonly string RelativeBackupPath = @".\NOAH\Server\Backup";
+
+        private static string[] ModulesRepositoryKeys = { @"/NOAH/Sections/2.0/ModulesRepository" };
+
+        [DllImport("ole32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        public static extern int CLSIDFromProgID
+        (
+            [MarshalAs(UnmanagedType.LPWStr)]
+            string lpszProgID,
+            out Guid pclsid
+        );
+
+
+        #region Conversion routines
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ConvertAppTypeInInstalledNoahApps()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetRepositoryversion(string Key, int Version)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void UpgradeRepository()
+        {
+        }
+
+        #endregion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ReadConfiguration()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static object GetSetting(string BaseKey, string SubKey, object DefaultValue)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetSetting(SettingsCollection Settings, string BaseKey, string SubKey, object o)
+        {
+        }
+
+        public static int LanguageID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int RegionID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int LockTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int EventLockTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int UpdateClientLockTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int ServerReconnectTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool ServerReconnect
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool CollectLockData
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool TrackRemoteObjects
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int RODThreadSleepTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int RODMinTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int RODLevel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int AppCheckAliveTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int NetPerfThreshold
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool CheckInstanceID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool ModulesCanSetPatient
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int AdapterChangedTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int NetworkAvailableTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int ServerReconnectTimeout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int RestComConnectRetry
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int CheckServerAvailabilityTimeoutMS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int AdapterChangedEventsIgnoreTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool MustLoadNoah2Modules
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static string NoahExtensionDLLPath
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return null;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool NoahClientUpdateFailed
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        private static bool _ServerNameRead = false;
+        private static string _ServerName;
+        private static bool _ServerTCPPortRead = false;
+        private static int _ServerTCPPort = 0;
+        private static int _ServerTCPPortSignalR = 8206;
+        private static int _ServerTCPPortCloud = 443;
+        private static Guid _TenantID;
+        private static string _IdPServerName;
+        private static int _IdPPort = 443;
+        private static bool _GenuineChannelsLog = false;
+        private static bool _GenuineChannelsLogsUseClient = false;
+        private static string _BestNICDomainName = @"noah.local";
+        private static Constants.ServerConnectType _LastConnectType = Constants.ServerConnectType.REST;
+        private static SettingsCollection _SettingsCollection;
+        private static bool _MustSaveSettings = false;
+
+        public static int ServerTCPPort
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int ServerTCPPortSignalR
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int ServerTCPPortCloud
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static Guid TenantID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _TenantID;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static string IdPServerName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return null;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int IdPPort
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static int ClinetTCPPort
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return 0;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static string ServerName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return null;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool GenuineChannelsLog
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static bool GenuineChannelLogsUseClient
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return true;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static string BestNICDomainName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return null;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public static Constants.ServerConnectType LastConnectType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _LastConnectType;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static SettingsCollection ClientSettingsCollection()
+        {
+            return null;
+        }
+
+        #region Modules
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AllocModuleArray(ref Module[] m, int Count, int Index)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool AddValue(Module m, KeyValuePair<string, object> kvp)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool IsSubselectModule(Module m, Module[] OldM, int Count)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Module GetModule(ManufacModulIds mmi, Module[] OldM, int Count)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddModuleToNewList(Module nm, Module[] NewM, ref int Index)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool ExistSubslectInInstalled(Module Mod, Module[] OldM, int Count)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Module[] FixSubSelect(Module[] OldM, int Count)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool FileExists(string p)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Module[] FixMissingModulesRemoveNoah2Modules(Module[] OldM, bool RemoveNoah2Modules)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Module[] FixUnregisteredModules(int InstanceID, Module[] OldM)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool RemoveNoah2Modules()
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Module[] GetInstalledModules(int InstanceID, SettingsCollection sc, bool RemoveBadKeys)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Module[] GetInstalledModules(int InstanceID)
+        {
+            return null;
+        }
+
+        private class WordPair
+        {
+            public short m_w1;
+            public short m_w2;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public WordPair(short w1, short w2)
+            {
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<WordPair> DecodeWordPairs(Byte[] bs)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddTwoBytes(int Pos, byte[] ba, byte[] ba2)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<IManufacModulIds> MakeModuleDescrList(List<WordPair> wpl)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static byte[] IManufacModulIdsToByteArray(List<IManufacModulIds> imml)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<IDataDescr> MakeDataDescrList(List<WordPair> wpl)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static byte[] IDataDescrListToByteArray(List<IDataDescr> iddl)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string AddCurlyBrackets(string Value)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string MakeProtocolName(short Code)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void InstallProtocols(SettingsCollection sc, string Key, List<IProtocol> Protocols)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string MakeModuleKey(string ModuleRespositoryKey, int ManufactureID, int ManufactureModuleID)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool SettingIsEqual(SettingsCollection sc, string key, string compareValue)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool SettingIsEqual(SettingsCollection sc, string key, byte[] compareValue)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterModule(int InstanceID, string ModuleRespositoryKey,
+            int ManufactureID, int ManufactureModuleID, int? ReplaceManufactorModuleID, string ModuleName,
+            string Version, int ModuleCategory, string CLSIDorPath, NoahVersionType ExeType, string ButtonDLLPath,
+            string HelpPath, string PrintHandler, bool Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect,
+            List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd,
+            out bool FireRemovedEvent, out bool Reinstalled)
+        {
+            FireRemovedEvent = false;
+            Reinstalled = false;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterModule2(int InstanceID, int ManufactureID, int ManufactureModuleID, string ModuleName,
+            int ModuleCategory, string ClassPath, string ButtonDLLPath,
+            string HelpPath, string PrintHandler, bool Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect,
+            List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd, out bool Reinstalled)
+        {
+            Reinstalled = false;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterModule3(int InstanceID, int ManufactureID, int ManufactureModuleID, string ModuleName, int ModuleCategory
+                    , string ClassPath, string ButtonDLLPath
+                    , string HelpPath, string PrintHandler, bool Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow
+                    , List<IProtocol> Protocols, List<IManufacModulIds> SubSelect
+                    , List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd, out bool Reinstalled)
+        {
+            Reinstalled = false;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterModule4(int InstanceID, int ManufactureID,
+            int ManufactureModuleID, int? ReplaceManufactorModuleID, string ModuleName,
+            string Version, int ModuleCategory, string ExePath, string ButtonDLLPath,
+            string HelpPath, string PrintHandler, bool Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
+            List<IProtocol> Protocols,
+            List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd,
+            out bool ModuleReplaced, out bool Reinstalled)
+        {
+            ModuleReplaced = false;
+            Reinstalled = false;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UnregisterModulePermanent(int InstanceID, int ManufactureID,
+            int ManufactureModuleID, SettingsCollection sc)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool UnregisterModuleAtDate(int InstanceID, int ManufactureID, int ManufactureModuleID, SettingsCollection sc)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UnregisterModule(int InstanceID, int ManufactureID, int ManufactureModuleID)
+        {
+            return true;
+        }
+        #endregion
+
+        #region ActionConverter
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string MakeActionConverterName(int DataType, short FromDataFmt, short ToDataFmt,
+            bool ValidateFlag)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string MakeActionConverterKey(int DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<IActionConverter> GetInstalledActionConverters(int InstanceID)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool DataFmtStdExists(short d, short[] ia)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool RegisterActionConverter(int InstanceID, bool CheckInput, NoahVersionType VersionType, string CLSIDorPath,
+                        short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterActionConverter(int InstanceID, NoahVersionType VersionType, string CLSIDorPath,
+            short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterActionConverterUnchecked(int InstanceID, NoahVersionType VersionType, string CLSIDorPath,
+            short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UnregisterActionConverter(short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void RegisterAllActionConverters()
+        {
+        }
+
+
+        #endregion
+
+
+        #region NoahApp
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string MakeNoahAppCAKey(string CompanyName, string AppName)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool SetNoahAppType(SettingsCollection sc, string OldKey, string NewKey, NoahAppType AppType, bool OnlyIfNotExist)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool SetPreferredNoahApp(SettingsCollection sc, string NewKey, NoahAppType PreferredAppType, bool OnlyIfNotExist)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool CheckPreferredType(NoahAppType SpecificType, NoahAppType AppType, NoahAppType PreferredAppType)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool SetPreferredNoahApp(string CompanyName, string AppName, NoahAppType PreferredAppType, string ExePath, bool OnlyIfNotExist)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool RegisterNoahApp(string CompanyName, string AppName, NoahAppType AppType, string ExePath, string ExeStartIn, string CmdLineArgs)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UnregisterNoahApp(string CompanyName, string AppName)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetLastKey(string Key)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<INoahApp> GetInstalledNoahApps()
+        {
+            return null;
+        }
+
+
+        #endregion
+
+        #region Conversion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void MakeNoah4ModuleEntries(SettingsCollection sc)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool Rename(SettingsCollection sc, string OldKey, string NewKey)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool FromProgIDToGuid(SettingsCollection sc, string Key)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool Remove(SettingsCollection sc, string Key)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string ReplaceAt(string Source, string Replacement, int Position)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void RenameToManufactureID(SettingsCollection sc, string ModuleKey)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void FixIMC(SettingsCollection sc, string ModuleKey)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool ModuleIDInExcludeArray(int ModuleID, int[] ExcludeModuleIDs)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool FixModuleEntries(SettingsCollection sc, int[] ExcludeModuleIDs, out List<string> ExportedModules)
+        {
+            ExportedModules = null;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool GetDataFormat(string Key, out short FromFormat, out short ToFormat, out bool ValidateFlag)
+        {
+            FromFormat = 0;
+            ToFormat = 0;
+            ValidateFlag = false;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool GetDataTypefromKey(string Key, out short DataType)
+        {
+            DataType = 0;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool FixActionConverterEntries(SettingsCollection sc)
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddServerCommunicationKey2(SettingsCollection sc, string Key, Object Value)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddServerCommunicationKey(SettingsCollection sc, string OldKey, string NewKey)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void FixServerComunicationEntries(SettingsCollection sc, string ServerName)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool ClientSettingsFileExists()
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void MergeWithExixtingSettings(SettingsCollection scTmp, string SettingsPath)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void ClientRegistryEntriesToRepository(int InstanceID, string SettingsPath, string ServerName, int[] ExcludeModulesIDs, out List<string> ExportedModules)
+        {
+            ExportedModules = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static DateTime SettingsFileBackupLastDateTime()
+        {
+            return default(DateTime);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SettingsFileBackup()
+        {
+        }
+
+        #endregion
+    }
+}
