@@ -23,7 +23,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private int GetServerTCPPort(int? ServerTCPPort, bool NoahCloudConnect)
         {
-            return 0;
+            if (ServerTCPPort.HasValue)
+                return ServerTCPPort.Value;
+            return NoahCloudConnect ? RegistryBrowser.ServerTCPPortCloud : RegistryBrowser.ServerTCPPort;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DataCollector()
@@ -36,6 +38,37 @@ namespace Privevex.Noah.ClientCore
         public void Initialize(int InstanceID, string serverName, int? serverTCPPort, NoahAppType ConnectType, object Callback,
             uint WinSesID, string WinUserName, string FullAppPath, string BPIToken, string IdPServerName, int IdPPortNo)
         {
+            lock (InitializeLock)
+            {
+                if (Global.g_NoahServerProxy == null)
+                {
+                    int port = GetServerTCPPort(serverTCPPort, false);
+                    if (!CheckServerAvailabilityNoConnectCall(serverName, port, CheckServerAvailabilityTimeoutMS))
+                        throw new InvalidOperationException("NOAH server " + serverName + ":" + port + " is not available");
+                    if (m_Channel == null)
+                    {
+                        var props = new System.Collections.Hashtable { { "port", 0 }, { "name", "NoahClientCallback" } };
+                        var provider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full };
+                        m_Channel = new TcpChannel(props, new BinaryClientFormatterSinkProvider(), provider);
+                        ChannelServices.RegisterChannel(m_Channel, false);
+                    }
+                    object o = Activator.GetObject(typeof(INoahServerProxy), "tcp://" + serverName + ":" + port + "/NoahServer");
+                    m_ServerEvents = new ServerEventHandler(this);
+                    Global.g_NoahServerCookie = ((INoahServerProxy)o).Connect(m_ServerEvents, Environment.MachineName,
+                        IsValidIP(serverName) != null ? serverName : System.Net.IPAddress.Loopback.ToString(), System.Diagnostics.Process.GetCurrentProcess().Id);
+                    Global.g_NoahServerProxy = (INoahServerProxy)o;
+                    Global.g_NoahServer = (INoahServer)o;
+                    Global.g_LockPatient = (ILockPatient)o;
+                    m_ServerName = serverName;
+                    m_ServerPort = port;
+                    ServerConnectionState = ServerConnectionState.Connected;
+                    PingTimerEnable(true);
+                }
+                Global.g_NoahServerProxy.RegisterInstance(Global.g_NoahServerCookie, InstanceID);
+                lock (m_Connections)
+                    m_Connections.Add(new Connection(InstanceID, ConnectType, Callback, WinSesID, WinUserName, FullAppPath));
+                m_InitializeCount++;
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -50,16 +83,57 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void Cleanup(int InstanceID)
         {
+            PingTimerEnable(false);
+            if (Global.g_NoahServerProxy != null)
+            {
+                try
+                {
+                    Global.g_NoahServerProxy.Disconnect(Global.g_NoahServerCookie);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            if (m_ServerEvents != null)
+                m_ServerEvents.Dispose();
+            m_ServerEvents = null;
+            Global.g_NoahServerProxy = null;
+            Global.g_NoahServer = null;
+            Global.g_LockPatient = null;
+            ServerConnectionState = ServerConnectionState.Disconnected;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UnInitialize(int InstanceID)
         {
+            UnInitialize(InstanceID, false);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UnInitialize(int InstanceID, bool CalledFromInit)
         {
+            lock (InitializeLock)
+            {
+                int removed;
+                lock (m_Connections)
+                    removed = m_Connections.RemoveAll(c => c.m_InstanceID == InstanceID);
+                if (removed == 0)
+                    return;
+                m_InitializeCount--;
+                try
+                {
+                    if (Global.g_NoahServerProxy != null)
+                        Global.g_NoahServerProxy.UnregisterInstance(Global.g_NoahServerCookie, InstanceID);
+                }
+                catch (Exception)
+                {
+                }
+                if (m_InitializeCount == 0)
+                {
+                    TimeAllDisconnected = DateTime.Now;
+                    Cleanup(InstanceID);
+                }
+            }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateNoahProductDataLog(int instanceID)
@@ -68,12 +142,20 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IConnection FindConnection(int InstanceID, NoahAppType at)
         {
-            return null;
+            lock (m_Connections)
+                return m_Connections.Find(c => c.m_ConnectType == at);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IConnection FindConnection(int InstanceID)
         {
-            return null;
+            lock (m_Connections)
+                return m_Connections.Find(c => c.m_InstanceID == InstanceID);
+        }
+
+        internal List<IConnection> GetConnections()
+        {
+            lock (m_Connections)
+                return m_Connections.ConvertAll(c => (IConnection)c);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void AddGlobalObjectsToDisconnectList(List<ClientIF.IManufacture> Manufactures,
@@ -233,17 +315,93 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PingTimerEnable(bool Enable)
         {
+            if (m_PingTimer != null)
+                m_PingTimer.Dispose();
+            m_PingTimer = null;
+            if (!Enable)
+                return;
+            m_PingTimer = new System.Timers.Timer(ServerReconnectTime);
+            m_PingTimer.AutoReset = false;
+            m_PingTimer.Elapsed += (s, e) => PingServer();
+            m_PingTimer.Start();
         }
+
+        // Pings the server; where the server is gone or no longer knows this client, connects anew.
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool PingServer()
+        {
+            INoahServerProxy proxy = Global.g_NoahServerProxy;
+            if (proxy == null)
+                return false;
+            bool alive;
+            try
+            {
+                alive = proxy.Ping(Global.g_NoahServerCookie);
+            }
+            catch (Exception)
+            {
+                alive = false;
+            }
+            if (!alive && m_ServerReconnect)
+                alive = Reconnect(proxy);
+            ServerConnectionState = alive ? ServerConnectionState.Connected : ServerConnectionState.Reconnecting;
+            lock (InitializeLock)
+            {
+                if (Global.g_NoahServerProxy != null)
+                    PingTimerEnable(true);
+            }
+            return alive;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool Reconnect(INoahServerProxy proxy)
+        {
+            if (!CheckServerAvailabilityNoConnectCall(m_ServerName, m_ServerPort, CheckServerAvailabilityTimeoutMS))
+                return false;
+            try
+            {
+                lock (InitializeLock)
+                {
+                    Global.g_NoahServerCookie = proxy.Connect(m_ServerEvents, Environment.MachineName, m_ServerName, System.Diagnostics.Process.GetCurrentProcess().Id);
+                    lock (m_Connections)
+                    {
+                        foreach (Connection c in m_Connections)
+                            proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
+                    }
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private System.Net.IPAddress IsValidIP(string addr)
         {
-            return null;
+            System.Net.IPAddress ip;
+            return System.Net.IPAddress.TryParse(addr, out ip) ? ip : null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool CheckServerAvailabilityNoConnectCall(string server, int PortNo, int timeout)
         {
-            return true;
+            try
+            {
+                using (var tc = new TcpClient())
+                {
+                    IAsyncResult ar = tc.BeginConnect(server, PortNo, null, null);
+                    if (!ar.AsyncWaitHandle.WaitOne(timeout))
+                        return false;
+                    tc.EndConnect(ar);
+                    return tc.Connected;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
@@ -306,13 +464,20 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetNumberOfConnectedNoahClients(int InstanceID)
         {
-            return 0;
+            return Global.g_NoahServerProxy.GetConnectedClients().Length;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool IsNoahAlive(int InstanceID)
         {
-            return true;
+            try
+            {
+                return Global.g_NoahServerProxy != null && Global.g_NoahServerProxy.Ping(Global.g_NoahServerCookie);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -518,12 +683,17 @@ namespace Privevex.Noah.ClientCore
         public string NOAHServerLocation
         {
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return m_ServerName; }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ConnectedToLocalHost(int InstanceID)
         {
-            return true;
+            if (m_ServerName == null)
+                return false;
+            System.Net.IPAddress ip = IsValidIP(m_ServerName);
+            return ip != null ? System.Net.IPAddress.IsLoopback(ip)
+                : string.Equals(m_ServerName, "localhost", StringComparison.OrdinalIgnoreCase)
+                  || string.Equals(m_ServerName, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
         }
 
         public ServerConnectionState ServerConnectionState
@@ -531,11 +701,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return default(ServerConnectionState);
+                return m_ServerConnectionState;
             }
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                m_ServerConnectionState = value;
             }
         }
 
@@ -580,37 +751,39 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahVersion GetServerVersion()
         {
-            return null;
+            Version v = new Version(Global.g_NoahServerProxy.GetServerVersion());
+            return new NoahVersion(v.Major, v.Minor, Math.Max(v.Build, 0), Math.Max(v.Revision, 0));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetDatabaseAssemblyname(int InstanceID)
         {
-            return null;
+            return Global.g_NoahServerProxy.GetDbAssemblyName();
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetServerMachineName(int InstanceID)
         {
-            return null;
+            return Global.g_NoahServerProxy.GetServerMachineName();
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DatabaseBlobs GetDatabaseBlobs(int InstanceID)
         {
-            return null;
+            string[] names = Global.g_NoahServerProxy.GetDatabaseBlobs();
+            return new DatabaseBlobs { Name = names, Size = new long[names.Length] };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private ClientIF.LicenseInfo ToNCLicenseInfo(NoahDataObjects.LicenseInfo licenseInfo)
         {
-            return null;
+            return new ClientIF.LicenseInfo { Licensed = licenseInfo.Licensed, LicenseKey = licenseInfo.LicenseKey, ExpiryDate = licenseInfo.ExpiryDate };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.LicenseInfo GetLicenseInfo(int InstanceID)
         {
-            return null;
+            return ToNCLicenseInfo(Global.g_NoahServerProxy.GetLicenseInfo());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -695,7 +868,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal List<IConnectedClientInfo> GetConnectedClientInfo(int InstanceID)
         {
-            return null;
+            var l = new List<IConnectedClientInfo>();
+            foreach (ConnectedClient c in Global.g_NoahServerProxy.GetConnectedClients())
+                l.Add(new ConnectedClientInfo(c.ComputerName, c.IPAddress, c.ProcessID, c.PatientID));
+            return l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -20,6 +20,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServerEventHandler(ClientRoot root)
         {
+            m_Root = root;
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -33,6 +33,17 @@ namespace Privevex.Noah.ClientCore
         /// </summary>
         private bool CalledFromPurge;
 
+        internal ClientRoot NC
+        {
+            get { return Global.g_Root; }
+        }
+
+        internal UserProfile UserProfile = new UserProfile();
+
+        internal SessionBlock SessionBlock;
+
+        internal bool BlockGetDataObjectsFromSrvr;
+
         /// <summary>
         /// Constructor
         /// </summary>

@@ -17,6 +17,8 @@ using NoahServerProxy;
 using NoahSystemCS_SharedLib;
 using SettingsCollection;
 using Timer = System.Timers.Timer;
+using Priority = Privevex.Noah.ClientIF.Priority;
+using AlertAssignee = Privevex.Noah.ClientIF.AlertAssignee;
 
 namespace Privevex.Noah.ClientCore
 {

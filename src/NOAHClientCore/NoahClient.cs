@@ -181,7 +181,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public int GetNumberOfConnectedNoahClients(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetNumberOfConnectedNoahClients(InstanceID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -323,7 +323,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean IsNoahAlive(Int32 InstanceID)
         {
-            return true;
+            return m_Root != null && m_Root.IsNoahAlive(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -360,19 +360,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public String ServerLocation(Int32 InstanceID)
         {
-            return null;
+            return m_Root.NOAHServerLocation;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean ConnectedToLocalHost(Int32 InstanceID)
         {
-            return true;
+            return m_Root.ConnectedToLocalHost(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ServerConnectionState ConnectionState(Int32 InstanceID)
         {
-            return default(ServerConnectionState);
+            return m_Root == null ? ServerConnectionState.Disconnected : m_Root.ServerConnectionState;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -464,7 +464,14 @@ namespace Privevex.Noah.ClientCore
 		                        ConnectType, Object CallbackFct, UInt32 WinSesID, String WinUserName, String FullAppPath,
 		                        String BPIToken, String IdPServerName, int IdPPortNo, out Int32 InstanceID)
 		{
-		    InstanceID = -1;
+		    InstanceID = Interlocked.Increment(ref m_InstanceCount);
+		    m_WinSesID = WinSesID;
+		    m_Singleton = NoahClientSingleton.Instance;
+		    m_Root = m_Singleton.GetClientRoot(this);
+		    m_Root.Initialize(InstanceID, ServerName ?? RegistryBrowser.ServerName, ServerTCPPort, ConnectType, CallbackFct, WinSesID,
+		                      WinUserName, FullAppPath, BPIToken, IdPServerName, IdPPortNo);
+		    if (EventFct != null)
+		        m_Root.AddEventHandler(InstanceID, EventFct);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -472,18 +479,22 @@ namespace Privevex.Noah.ClientCore
 		                       ConnectType, Object CallbackFct, UInt32 WinSesID, String WinUserName, String FullAppPath, String
 		                       BPIToken, String IdPServerName, int IdPPortNo, out Int32 InstanceID)
 		{
-		    InstanceID = -1;
+		    Initialize2(EventFct, ServerName, ServerTCPPort, ConnectType, CallbackFct, WinSesID, WinUserName, FullAppPath, BPIToken,
+		                IdPServerName, IdPPortNo, out InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void Uninitialize2(Int32 InstanceID, out Thread EventThread)
 		{
-		    EventThread = null;
+		    m_Root.RemoveEventHandler(InstanceID, null, out EventThread);
+		    m_Root.UnInitialize(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Uninitialize(Int32 InstanceID)
 		{
+		    Thread EventThread;
+		    Uninitialize2(InstanceID, out EventThread);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -552,32 +563,32 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahVersion GetServerVersion(Int32 InstanceID)
 		{
-            return null;
+            return m_Root.GetServerVersion();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DatabaseBlobs GetDatabaseBlobs(Int32 InstanceID)
           {
-            return null;
+            return m_Root.GetDatabaseBlobs(InstanceID);
           }
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetDbAssemblyName(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDatabaseAssemblyname(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetServerMachineName(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetServerMachineName(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LicenseInfo GetLicenseInfo(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.GetLicenseInfo(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -879,7 +890,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IConnection> GetConnections(Int32 InstanceID)
 		{
-            return null;
+            return m_Root.GetConnections();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -891,7 +902,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public DateTime NoahServerTime(Int32 InstanceID)
 		{
-		    return new DateTime();
+		    return Global.g_NoahServerProxy.GetServerTime();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1086,35 +1097,40 @@ namespace Privevex.Noah.ClientCore
 		                                           out String CurrentPatientName, out String ServerName, Boolean
 		                                           SetTimeAllDisconnected, out Boolean ModulesCanSetPatient, out Int32 ActionConverterPackageVersion)
 		{
-		    CurrentUserID = 0;
-		    CurentUserName = null;
-		    CurrentPatientID = 0;
-		    CurrentPatientName = null;
-		    ServerName = null;
-		    ModulesCanSetPatient = true;
+		    ClientRoot root = Global.g_Root;
+		    IUser user = root == null ? null : root.CurrentUser;
+		    IPatient patient = root == null ? null : root.CurrentPatient;
+		    CurrentUserID = ClientRoot.CurrentUserID;
+		    CurentUserName = user == null ? null : user.UserName(0);
+		    CurrentPatientID = ClientRoot.CurrentPatientID;
+		    CurrentPatientName = patient == null ? null : patient.FirstName(0) + " " + patient.LastName(0);
+		    ServerName = root == null ? RegistryBrowser.ServerName : root.NOAHServerLocation;
+		    ModulesCanSetPatient = RegistryBrowser.ModulesCanSetPatient;
 		    ActionConverterPackageVersion = 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetServerCommInfoNoConnectCall(out String CommDLL, out Int32 Port, out Int32 SignalRPort, out Int32 ServerConnectRetry)
 		{
-		    CommDLL = null;
-		    Port = -1;
-            SignalRPort = -1;
-            ServerConnectRetry = -1;
+		    CommDLL = "tcp";
+		    Port = RegistryBrowser.ServerTCPPort;
+            SignalRPort = RegistryBrowser.ServerTCPPortSignalR;
+            ServerConnectRetry = RegistryBrowser.RestComConnectRetry;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NoahServerType GetNoahServerTypeNoConnectCall(out Boolean connected)
 		{
-		    connected = false;
-		    return default(NoahServerType);
+		    connected = Global.g_NoahServerProxy != null;
+		    if (Global.g_Root == null || Global.g_Root.NOAHServerLocation == null)
+		        return NoahServerType.Unknown;
+		    return Global.g_Root.ConnectedToLocalHost(0) ? NoahServerType.Local : NoahServerType.Network;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool CheckServerAvailabilityNoConnectCall(string server, int PortNo, int timeout = 2500)
 		{
-			return true; 
+			return (m_Root ?? NoahClientSingleton.Instance.GetClientRoot(this)).CheckServerAvailabilityNoConnectCall(server, PortNo, timeout); 
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1159,7 +1175,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IConnectedClientInfo> GetConnectedClientInfo(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.GetConnectedClientInfo(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

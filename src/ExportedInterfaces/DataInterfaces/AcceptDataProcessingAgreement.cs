@@ -13,6 +13,8 @@ namespace Privevex.Noah.ClientCore
 		internal String m_Name;
 		internal String m_Company;
 		internal String m_Email;
+		internal String m_NoahServerBaseUrl;
+		internal System.Collections.Generic.List<AcceptType> m_Accepted = new System.Collections.Generic.List<AcceptType>();
 
 		public AcceptDataProcessingAgreement(
 			Int32 DocumentVersionAccepted,
@@ -65,6 +67,16 @@ namespace Privevex.Noah.ClientCore
 		public String Email(int InstanceID)
 		{
 			return m_Email;
+		}
+
+		public String NoahServerBaseUrl(int InstanceID)
+		{
+			return m_NoahServerBaseUrl;
+		}
+
+		public bool Accept(int InstanceID, AcceptType Type)
+		{
+			return m_Accepted.Contains(Type);
 		}
 	}
 }

@@ -324,7 +324,7 @@ bool IsRemoved(int InstanceID)
         public 
 void Remove(int InstanceID)
         {
-            Privevex.Noah.ClientIF.ISession s = base.CurrentSession(InstanceID);
+            Privevex.Noah.ClientCore.Session s = base.CurrentSession(InstanceID);
             s.NC.RemoveServerUnBoundAction(InstanceID, ActionGUID(InstanceID), CreateDate(InstanceID));
             this.m_Removed = true;
         }
@@ -334,7 +334,7 @@ void Remove(int InstanceID)
         public 
 void Restore(int InstanceID)
         {
-            Privevex.Noah.ClientIF.ISession s = base.CurrentSession(InstanceID);
+            Privevex.Noah.ClientCore.Session s = base.CurrentSession(InstanceID);
             s.NC.RestoreServerUnBoundAction(InstanceID, ActionGUID(InstanceID), CreateDate(InstanceID));
             this.m_Removed = false;
 
@@ -1019,6 +1019,10 @@ const int S_OK = 0;
  class Util
     {
         static readonly string InstallPath = PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath();
+
+        public static string GetNoah4InstallationPath() { return InstallPath; }
+
+        public static string GetNoahDataPath() { return PRIVEVEX.Noah.CommonUtil.Util.GetNoahDataPath(); }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static

@@ -24,6 +24,9 @@ namespace Privevex.Noah.ClientCore
         private static readonly bool ZipBackup = true;
         private static readonly string RelativeBackupPath = @".\NOAH\Server\Backup";
 
+        private static readonly string ServerCommunicationKey = @"/NOAH/Sections/2.0/ServerCommunication";
+        private static readonly int DefaultServerTCPPort = 8200;
+
         private static string[] ModulesRepositoryKeys = { @"/NOAH/Sections/2.0/ModulesRepository" };
 
         [DllImport("ole32.dll", CharSet = CharSet.Auto, SetLastError = true)]
@@ -62,12 +65,17 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static object GetSetting(string BaseKey, string SubKey, object DefaultValue)
         {
-            return null;
+            return ClientSettingsCollection().GetValue(BaseKey + "/" + SubKey, DefaultValue);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SetSetting(SettingsCollection Settings, string BaseKey, string SubKey, object o)
         {
+            lock (Settings)
+            {
+                Settings.SetValue(BaseKey + "/" + SubKey, o);
+                Settings.Save();
+            }
         }
 
         public static int LanguageID
@@ -416,11 +424,19 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                if (!_ServerTCPPortRead)
+                {
+                    _ServerTCPPort = (int)GetSetting(ServerCommunicationKey, "ServerTCPPort", DefaultServerTCPPort);
+                    _ServerTCPPortRead = true;
+                }
+                return _ServerTCPPort;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _ServerTCPPort = value;
+                _ServerTCPPortRead = true;
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerTCPPort", value);
             }
         }
 
@@ -507,11 +523,19 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                if (!_ServerNameRead)
+                {
+                    _ServerName = (string)GetSetting(ServerCommunicationKey, "ServerName", "localhost");
+                    _ServerNameRead = true;
+                }
+                return _ServerName;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _ServerName = value;
+                _ServerNameRead = true;
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerName", value);
             }
         }
 
@@ -570,7 +594,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static SettingsCollection ClientSettingsCollection()
         {
-            return null;
+            lock (ClientSettingsFilePath)
+            {
+                if (_SettingsCollection == null)
+                    _SettingsCollection = new SettingsCollection(ClientSettingsFilePath);
+                return _SettingsCollection;
+            }
         }
 
         #region Modules

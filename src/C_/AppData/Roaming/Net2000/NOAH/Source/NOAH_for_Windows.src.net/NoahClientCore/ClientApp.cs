@@ -31,6 +31,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Cleanup()
         {
+            if (Remoting != null)
+                Remoting.Unpublish();
+            Remoting = null;
+            if (ClientIF != null)
+                ClientIF.Uninitialize(InstanceID);
+            ClientIF = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -77,6 +83,19 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Start(string[] args, out Privevex.Noah.ClientIF.INoahClient ClientCoreIF, out int IID)
         {
+                RegistryBrowser.ReadConfiguration();
+                if (TrackRemoteObejcts)
+                {
+                    TrackHandler = new NCTrackingHandler();
+                    System.Runtime.Remoting.Services.TrackingServices.RegisterTrackingHandler(TrackHandler);
+                }
+                var nc = new NoahClient();
+                nc.Initialize(null, args.Length > 0 ? args[0] : RegistryBrowser.ServerName, args.Length > 1 ? int.Parse(args[1]) : (int?)null,
+                              Privevex.Noah.ClientIF.NoahAppType.NoahServer, null, 0, Environment.UserName,
+                              System.Reflection.Assembly.GetEntryAssembly()?.Location, null, null, 0, out InstanceID);
+                ClientIF = nc;
+                Remoting = new ClientRemoting();
+                Remoting.Publish(nc);
 
                 ClientCoreIF = ClientIF;
                 IID = InstanceID;
@@ -88,6 +107,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop()
         {
+            Cleanup();
         }
 
         #endregion

@@ -1,0 +1,7 @@
+namespace Privevex.Noah.ClientCore
+{
+    public interface IFactory
+    {
+        void Initialize(object o);
+    }
+}

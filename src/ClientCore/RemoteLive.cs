@@ -1,0 +1,3 @@
+namespace Privevex.Noah.ClientCore.RemoteLive
+{
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Privevex.Noah.ClientIF;
+using NoahServerLib;
+using NoahServerProxy;
+
+namespace Privevex.Noah.ClientCore
+{
+    public partial class ClientRoot
+    {
+        internal Session m_Session;
+        private Dictionary<int, InstanceObjectMap> m_ObjectMaps = new Dictionary<int, InstanceObjectMap>();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Notify(INotifyEventArgs Args)
+        {
+            if (m_ServerEvents != null)
+                m_ServerEvents.Notify(Args);
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NoahAppType ServerDesiredApp(int InstanceID)
+        {
+            IConnection c = FindConnection(InstanceID);
+            return c == null ? null : c.ConnectType(InstanceID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public InstanceObjectMap ObjectMap(int InstanceID)
+        {
+            lock (m_ObjectMaps)
+            {
+                InstanceObjectMap m;
+                if (!m_ObjectMaps.TryGetValue(InstanceID, out m))
+                    m_ObjectMaps[InstanceID] = m = new InstanceObjectMap();
+                return m;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ServerRequestObj RetrieveUser(int InstanceID, Guid UserGUID, int Flags)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateUserSetup(int InstanceID, int ModuleID, UserSetupStatusFlags Flags, byte[] Data)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DeleteUserSetup(int InstanceID, int ModuleID)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int UpdateServerUnBoundAction(int InstanceID, NoahDataObjects.UnBoundAction Action, int[] RefActionIDs, opType Op)
+        {
+            return 0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ServerRequestObj RetrieveActionData(int InstanceID, Guid ActionGUID, DateTime CreateDate)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveServerUnBoundAction(int InstanceID, Guid ActionGUID, DateTime CreateDate)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RestoreServerUnBoundAction(int InstanceID, Guid ActionGUID, DateTime CreateDate)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NoahDataObjects.UnBoundActionRefIds RetrieveActionRefIds(int InstanceID, Guid ActionGUID)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateServerUnBoundActionRefIds(int InstanceID, NoahDataObjects.UnBoundActionRefIds RefIds)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NoahDataObjects.UnBoundAction[] GetArchivedUnBoundActions(int InstanceID, Guid ActionGUID, DateTime CreateDate)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public byte[] ConvertUnBoundActionData(int InstanceID, Guid ActionGUID, DateTime CreateDate, ushort ToFormat)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RetrieveActionHeaderData(int InstanceID, Guid ActionGUID, out int ID, out DateTime CreateDate,
+            out DateTime LastModifiedDate, out int UserID, out string UserInitials, out int ModuleID, out string Description,
+            out short DeviceType, out short DataTypeCode, out short DataFmtStd, out short DataFmtExt, out byte[] PublicData,
+            out byte[] PrivateData, out bool Removed, out bool Hidden, out DateTime ActionGroup, out Guid OutActionGUID,
+            out Guid UserGUID, out Guid? ActionGroupGUID)
+        {
+            ID = UserID = ModuleID = 0;
+            CreateDate = LastModifiedDate = ActionGroup = default(DateTime);
+            UserInitials = Description = null;
+            DeviceType = DataTypeCode = DataFmtStd = DataFmtExt = 0;
+            PublicData = PrivateData = null;
+            Removed = Hidden = false;
+            OutActionGUID = UserGUID = Guid.Empty;
+            ActionGroupGUID = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int[] GetRefActionIDs(int InstanceID, Guid ActionGUID, bool UnBound)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Guid[] GetRefActions(int InstanceID, Guid ActionGUID, bool UnBound)
+        {
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NoahDataObjects.UnBoundAction[] GetSearchedUnBoundActions(int InstanceID, int[] ActionIDs, Guid[] ActionGUIDs)
+        {
+            return null;
+        }
+    }
+}

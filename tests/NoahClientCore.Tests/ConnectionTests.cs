@@ -1,0 +1,58 @@
+using System.Linq;
+using Privevex.Noah.ClientCore;
+using Privevex.Noah.ClientIF;
+using Xunit;
+
+namespace NoahClientCore.Tests
+{
+    [Collection("Noah")]
+    public class ConnectionTests
+    {
+        private readonly NoahFixture f;
+
+        public ConnectionTests(NoahFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void ModuleConnectsOverIpcWithItsOwnInstance()
+        {
+            int id;
+            INoahClient module = f.Module(out id);
+            Assert.NotEqual(f.InstanceID, id);
+            Assert.True(module.IsNoahAlive(id));
+            Assert.Equal(ServerConnectionState.Connected, module.ConnectionState(id));
+            Assert.Contains(module.GetConnections(id), c => c.InstanceID(id) == id);
+            Assert.Contains(module.GetConnections(id), c => c.InstanceID(id) == f.InstanceID);
+            int before = module.GetNumberOfConnectedNoahClients(id);
+            Assert.True(before >= 2);
+            Assert.Equal(before, module.GetConnectedClientInfo(id).Count);
+            Assert.True(module.ConnectedToLocalHost(id));
+            Assert.Equal("localhost", module.ServerLocation(id));
+            Assert.Equal("4.16.0.1", module.GetServerVersion(id).ToString());
+            Assert.False(module.GetLicenseInfo(id).Licensed);
+
+            module.Uninitialize(id);
+            Assert.Equal(before - 1, f.Client.GetNumberOfConnectedNoahClients(f.InstanceID));
+            Assert.DoesNotContain(f.Client.GetConnections(f.InstanceID), c => c.InstanceID(f.InstanceID) == id);
+        }
+
+        [Fact]
+        public void UnreachableServerIsReportedNotHungOn()
+        {
+            Assert.False(f.Client.CheckServerAvailabilityNoConnectCall("localhost", 1, 1000));
+            var domain = System.AppDomain.CreateDomain("Unreachable", null, System.AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var nc = (INoahClient)domain.CreateInstanceAndUnwrap(typeof(NoahClient).Assembly.FullName, typeof(NoahClient).FullName);
+                int id;
+                Assert.ThrowsAny<System.Exception>(() => nc.Initialize(null, "localhost", 1, NoahAppType.Module, null, 0, "t", "t", null, null, 0, out id));
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+            }
+        }
+    }
+}
