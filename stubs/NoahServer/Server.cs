@@ -58,7 +58,34 @@ namespace NoahServerLib
 
     public enum ServerEventType
     {
-        None = 0
+        None = 0,
+        UserUpdated,
+        UserSetupUpdated,
+        UserSetupDeleted,
+        PatientAdded,
+        PatientUpdated,
+        PatientDeleted,
+        PatientLocked,
+        PatientUnlocked,
+        PatientSetupUpdated,
+        SessionAdded,
+        ActionAdded,
+        ActionUpdated,
+        ActionDeleted,
+        UnBoundActionAdded,
+        UnBoundActionUpdated,
+        UnBoundActionDeleted,
+        PreferenceUpdated,
+        ManufacturerSetupUpdated,
+        MobileCnfUpdated,
+        DashboardAlertCreated,
+        DashboardAlertUpdated,
+        DashboardAlertArchived,
+        MessageToClients,
+        DisconnectRequest,
+        KillNoahApps,
+        ServerFileUpdated,
+        BackupFailed
     }
 
     public interface INotifyEventArgs
