@@ -877,36 +877,84 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.Priority ToDataObjectsPriority(int InstanceID, Privevex.Noah.ClientIF.Priority p)
         {
-            return default(NoahDataObjects.Priority);
+            return (NoahDataObjects.Priority)Enum.Parse(typeof(NoahDataObjects.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlert ToDataObjectsDashboadAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert NCAlert)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlert
+            {
+                AlertGUID = NCAlert.AlertGUID(InstanceID), NotificationActionID = NCAlert.NotificationActionID(InstanceID),
+                Category = NCAlert.Category(InstanceID), Description = NCAlert.Description(InstanceID),
+                PatientGUID = NCAlert.PatientGUID(InstanceID), ActionID = NCAlert.ActionID(InstanceID), Url = NCAlert.Url(InstanceID),
+                ModuleID = NCAlert.ModuleID(InstanceID), ModuleParameter = NCAlert.ModuleParameter(InstanceID),
+                IconUrl = NCAlert.IconUrl(InstanceID), Group = NCAlert.Group(InstanceID), AppModuleID = NCAlert.AppModuleID(InstanceID),
+                ReceivedUtc = NCAlert.ReceivedUtc(InstanceID), LastModifiedUtc = NCAlert.LastModifiedUtc(InstanceID),
+                Priority = ToDataObjectsPriority(InstanceID, NCAlert.Priority(InstanceID)),
+                AssigneeUserID = NCAlert.AssigneeUserID(InstanceID), IsRead = NCAlert.IsRead(InstanceID)
+            };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.AlertAssignee ToDataObjectsAlertAssignee(int InstanceID, Privevex.Noah.ClientIF.AlertAssignee a)
         {
-            return default(NoahDataObjects.AlertAssignee);
+            return (NoahDataObjects.AlertAssignee)Enum.Parse(typeof(NoahDataObjects.AlertAssignee), a.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlertSearchOptions ToDataObjectsDashboardAlertSearchOptions(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlertSearchOptions
+            {
+                Assignee = ToDataObjectsAlertAssignee(InstanceID, searchOptions.Assignee(InstanceID)), UserID = searchOptions.UserID(InstanceID),
+                PatientID = searchOptions.PatientID(InstanceID), IsRead = searchOptions.IsRead(InstanceID)
+            };
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.Priority ToNCPriority(int InstanceID, NoahDataObjects.Priority p)
         {
-            return default(Privevex.Noah.ClientIF.Priority);
+            return (Privevex.Noah.ClientIF.Priority)Enum.Parse(typeof(Privevex.Noah.ClientIF.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.IDashboardAlert ToNCDashboadAlert(int InstanceID, NoahDataObjects.DashboardAlert Alert)
         {
-            return null;
+            return new DashboardAlert(InstanceID, Alert.AlertGUID, Alert.NotificationActionID, Alert.Category, Alert.Description,
+                Alert.PatientGUID, Alert.ActionID, Alert.Url, Alert.ModuleID, Alert.ModuleParameter, Alert.IconUrl, Alert.Group,
+                Alert.AppModuleID, Alert.ReceivedUtc, Alert.LastModifiedUtc, ToNCPriority(InstanceID, Alert.Priority),
+                Alert.AssigneeUserID, Alert.IsRead);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CreateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.CreateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void UpdateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.UpdateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
+        {
+            Global.g_NoahServer.ArchiveDashboardAlert(Global.g_NoahServerCookie, AlertGUID);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Privevex.Noah.ClientIF.IDashboardAlert[] GetDashboardAlerts(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetDashboardAlerts(Global.g_NoahServerCookie,
+                ToDataObjectsDashboardAlertSearchOptions(InstanceID, searchOptions)), a => ToNCDashboadAlert(InstanceID, a));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
+        {
+            return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
         }
     }
 }

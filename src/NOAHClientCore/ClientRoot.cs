@@ -286,7 +286,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDashboardAlert IDashboardAlertCreate(int InstanceID, Guid AlertGUID, int? NotificationActionID, string Category, string Description, Guid PatientGUID, int? ActionID, string Url, int? ModuleID, string ModuleParameter, string IconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
         {
-            return null;
+            return new DashboardAlert(InstanceID, AlertGUID, NotificationActionID, Category, Description, PatientGUID, ActionID, Url, ModuleID,
+                ModuleParameter, IconUrl, Group, AppModuleID, ReceivedUtc, LastModifiedUtc, Priority, AssigneeUserID, IsRead);
         }
         
         
@@ -294,7 +295,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(int InstanceID, AlertAssignee Assignee, int? UserID, int? PatientID, bool? IsRead)
         {
-            return null;
+            return new DashboardAlertSearchOptions(InstanceID, Assignee, UserID, PatientID, IsRead);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1187,28 +1187,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CreateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.CreateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void UpdateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.UpdateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
         {
+            m_Root.ArchiveDashboardAlert(InstanceID, AlertGUID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlert[] GetDashboardAlerts(int InstanceID, IDashboardAlertSearchOptions searchOptions)
 		{
-		    return null;
+		    return m_Root.GetDashboardAlerts(InstanceID, searchOptions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
 		{
-		    return null;
+		    return m_Root.GetActionIDsFromDashboardGroup(InstanceID, Group);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1533,13 +1536,15 @@ namespace Privevex.Noah.ClientCore
                             String Category, String Description, Guid PatientGUID, Int32? ActionID, String Url, Int32? ModuleID, String ModuleParameter,
                             String iconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertCreate(InstanceID, AlertGUID, NotificationActionID, Category, Description, PatientGUID, ActionID, Url,
+		                                        ModuleID, ModuleParameter, iconUrl, Group, AppModuleID, ReceivedUtc, LastModifiedUtc, Priority,
+		                                        AssigneeUserID, IsRead);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(Int32 InstanceID, AlertAssignee Assignee, Int32? UserID, Int32? PatientID, Boolean? IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertSearchOptionsCreate(InstanceID, Assignee, UserID, PatientID, IsRead);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,5 +1,9 @@
 // Stand-in for the NOAH server's dashboard-alert part.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using NoahDataObjects;
+using NoahServerLib;
 
 namespace NoahDataObjects
 {
@@ -47,5 +51,89 @@ namespace NoahDataObjects
         public int? UserID;
         public int? PatientID;
         public bool? IsRead;
+    }
+}
+
+namespace NoahServerProxy
+{
+    public partial interface INoahServer
+    {
+        void CreateDashboardAlert(int Cookie, DashboardAlert Alert);
+        void UpdateDashboardAlert(int Cookie, DashboardAlert Alert);
+        void ArchiveDashboardAlert(int Cookie, Guid AlertGUID);
+        DashboardAlert[] GetDashboardAlerts(int Cookie, DashboardAlertSearchOptions Options);
+        int[] GetActionIDsFromDashboardGroup(int Cookie, Guid Group);
+    }
+}
+
+namespace NoahServer
+{
+    public partial class NoahServerImpl
+    {
+        private readonly Dictionary<Guid, DashboardAlert> m_Alerts = new Dictionary<Guid, DashboardAlert>();
+
+        public void CreateDashboardAlert(int Cookie, DashboardAlert Alert)
+        {
+            lock (Sync)
+            {
+                if (Alert.AlertGUID == Guid.Empty)
+                    Alert.AlertGUID = Guid.NewGuid();
+                m_Alerts[Alert.AlertGUID] = Alert;
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.DashboardAlertCreated, SenderCookie = Cookie, GUID = Alert.AlertGUID });
+        }
+
+        public void UpdateDashboardAlert(int Cookie, DashboardAlert Alert)
+        {
+            lock (Sync)
+            {
+                DashboardAlert old;
+                if (!m_Alerts.TryGetValue(Alert.AlertGUID, out old) || old.Archived)
+                    throw new InvalidOperationException("No dashboard alert " + Alert.AlertGUID);
+                m_Alerts[Alert.AlertGUID] = Alert;
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.DashboardAlertUpdated, SenderCookie = Cookie, GUID = Alert.AlertGUID });
+        }
+
+        public void ArchiveDashboardAlert(int Cookie, Guid AlertGUID)
+        {
+            lock (Sync)
+            {
+                DashboardAlert a;
+                if (!m_Alerts.TryGetValue(AlertGUID, out a))
+                    throw new InvalidOperationException("No dashboard alert " + AlertGUID);
+                a.Archived = true;
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.DashboardAlertArchived, SenderCookie = Cookie, GUID = AlertGUID });
+        }
+
+        // Me: assigned to the user searching (the options' user, else the connection's); Unassigned: no assignee;
+        // a user, patient or read state given narrows the search further.
+        public DashboardAlert[] GetDashboardAlerts(int Cookie, DashboardAlertSearchOptions Options)
+        {
+            lock (Sync)
+            {
+                int me = Options.UserID ?? m_Clients[Cookie].UserID;
+                Guid? patient = Options.PatientID.HasValue ? PatientGUIDOf(Options.PatientID.Value) : (Guid?)null;
+                return m_Alerts.Values.Where(a => !a.Archived
+                    && (Options.Assignee != AlertAssignee.Me || a.AssigneeUserID == me)
+                    && (Options.Assignee != AlertAssignee.Unassigned || a.AssigneeUserID == null)
+                    && (Options.Assignee == AlertAssignee.Unassigned || !Options.UserID.HasValue || a.AssigneeUserID == Options.UserID)
+                    && (patient == null || a.PatientGUID == patient)
+                    && (!Options.IsRead.HasValue || a.IsRead == Options.IsRead.Value))
+                    .OrderBy(a => a.ReceivedUtc).ToArray();
+            }
+        }
+
+        private Guid? PatientGUIDOf(int PatientID)
+        {
+            return null;
+        }
+
+        public int[] GetActionIDsFromDashboardGroup(int Cookie, Guid Group)
+        {
+            lock (Sync)
+                return m_Alerts.Values.Where(a => !a.Archived && a.Group == Group && a.ActionID.HasValue).Select(a => a.ActionID.Value).ToArray();
+        }
     }
 }
