@@ -105,11 +105,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void ChangeState(int InstanceID, UBAState State)
         {
+            m_Modified = State != UBAState.Unchanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SaveMsgCBWithReturnValue(int InstanceID, int ReturnValue, NCEventType EventType, object Sender, object Data)
         {
+            NCMsg msg = CurrentSession(InstanceID).NC.ObjectMap(InstanceID).SetMsg;
+            if (msg != null)
+                msg(InstanceID, Sender, EventType, Data ?? ReturnValue);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -583,7 +583,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetArchivedUnBoundActions(int InstanceID, int actionId)
         {
-            return null;
+            return new List<NoahDataObjects.UnBoundAction>(new UnBoundAction(GetUnBoundActionFromServer(InstanceID, actionId))
+                .GetArchivedUnBoundActions(InstanceID)).ConvertAll(a => (IUnBoundAction)new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -634,50 +635,76 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahDataObjects.UnBoundAction GetUnBoundActionFromServer(int InstanceID, int actionID)
         {
-            return null;
+            return Global.g_NoahServer.GetUnBoundAction(Global.g_NoahServerCookie, actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UpdateUnBoundAction(NCEventType EventType, int ActionID)
         {
+            RemoveExistingUnBoundActionFromList(0, ActionID);
+            AddExistingUnBoundActionToList(0, ActionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddExistingUnBoundActionToList(int InstanceID, int actionID)
         {
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            if (a != null)
+                lock (m_UnBoundActions)
+                    m_UnBoundActions.Add(new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RemoveExistingUnBoundActionFromList(int InstanceID, int actionID)
         {
+            lock (m_UnBoundActions)
+                m_UnBoundActions.RemoveAll(a => a.m_ActionID == actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddUnBoundAction(int InstanceID, string description, short deviceType, short dataFmtStd, short dataFmtExt, int moduleID, short dataTypeCode, byte[] publicData, byte[] privateData, int[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out int actionID)
         {
-            actionID = 0;
+            actionID = UpdateServerUnBoundAction(InstanceID, new NoahDataObjects.UnBoundAction
+            {
+                Description = description, DeviceType = deviceType, DataFmtStd = dataFmtStd, DataFmtExt = dataFmtExt, ModuleID = moduleID,
+                DataTypeCode = dataTypeCode, PublicData = publicData, PrivateData = privateData, Hidden = hidden, ActionGroup = actionGroup,
+                ActionGroupGUID = actionGroupGUID
+            }, refActionIDs, opType.create);
         }
+
+        private List<UnBoundAction> m_UnBoundActions = new List<UnBoundAction>();
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GetUnBoundActionsFromServer(int InstanceID)
         {
+            NoahDataObjects.UnBoundAction[] l = Global.g_NoahServer.GetUnBoundActions(Global.g_NoahServerCookie);
+            lock (m_UnBoundActions)
+            {
+                m_UnBoundActions.Clear();
+                m_UnBoundActions.AddRange(Array.ConvertAll(l, a => new UnBoundAction(a)));
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(int InstanceID, int actionID)
         {
-            return null;
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            return a == null ? null : new UnBoundAction(a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(int InstanceID)
         {
-            return null;
+            GetUnBoundActionsFromServer(InstanceID);
+            lock (m_UnBoundActions)
+                return m_UnBoundActions.ConvertAll(a => (IUnBoundAction)a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(int InstanceID, int actionID, short DataTypeCode)
         {
+            UpdateServerUnBoundAction(InstanceID, GetUnBoundActionFromServer(InstanceID, actionID), null, opType.delete);
+            RemoveExistingUnBoundActionFromList(InstanceID, actionID);
         }
 
         public string NOAHServerLocation

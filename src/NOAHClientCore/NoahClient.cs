@@ -673,7 +673,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
        public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
 		{
-            return null;
+            return m_Root.GetArchivedUnBoundActions(InstanceID, actionId);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -681,24 +681,26 @@ namespace Privevex.Noah.ClientCore
                             dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
                             Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
         {
-            actionID = -1;
+            m_Root.AddUnBoundAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+                                    refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
         {
-            return null;
+            return m_Root.GetUnBoundAction(InstanceID, actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
         {
+            m_Root.PurgeUnBoundAction(InstanceID, actionID, DataTypeCode);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
         {
-            return null;
+            return m_Root.GetUnBoundActions(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -62,40 +62,43 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int UpdateServerUnBoundAction(int InstanceID, NoahDataObjects.UnBoundAction Action, int[] RefActionIDs, opType Op)
         {
-            return 0;
+            return Global.g_NoahServer.UpdateUnBoundAction(Global.g_NoahServerCookie, Action, RefActionIDs, Op);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServerRequestObj RetrieveActionData(int InstanceID, Guid ActionGUID, DateTime CreateDate)
         {
-            return null;
+            return new ServerRequestObj { SavedUnBoundActionINF = Global.g_NoahServer.FindUnBoundAction(Global.g_NoahServerCookie, ActionGUID) };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveServerUnBoundAction(int InstanceID, Guid ActionGUID, DateTime CreateDate)
         {
+            Global.g_NoahServer.SetUnBoundActionRemoved(Global.g_NoahServerCookie, ActionGUID, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RestoreServerUnBoundAction(int InstanceID, Guid ActionGUID, DateTime CreateDate)
         {
+            Global.g_NoahServer.SetUnBoundActionRemoved(Global.g_NoahServerCookie, ActionGUID, false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NoahDataObjects.UnBoundActionRefIds RetrieveActionRefIds(int InstanceID, Guid ActionGUID)
         {
-            return null;
+            return new NoahDataObjects.UnBoundActionRefIds { ActionGUID = ActionGUID, RefIDs = Global.g_NoahServer.GetUnBoundActionRefIDs(Global.g_NoahServerCookie, ActionGUID) };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateServerUnBoundActionRefIds(int InstanceID, NoahDataObjects.UnBoundActionRefIds RefIds)
         {
+            Global.g_NoahServer.SetUnBoundActionRefIDs(Global.g_NoahServerCookie, RefIds.ActionGUID, RefIds.RefIDs);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NoahDataObjects.UnBoundAction[] GetArchivedUnBoundActions(int InstanceID, Guid ActionGUID, DateTime CreateDate)
         {
-            return null;
+            return Global.g_NoahServer.GetArchivedUnBoundActions(Global.g_NoahServerCookie, ActionGUID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,14 +114,26 @@ namespace Privevex.Noah.ClientCore
             out byte[] PrivateData, out bool Removed, out bool Hidden, out DateTime ActionGroup, out Guid OutActionGUID,
             out Guid UserGUID, out Guid? ActionGroupGUID)
         {
-            ID = UserID = ModuleID = 0;
-            CreateDate = LastModifiedDate = ActionGroup = default(DateTime);
-            UserInitials = Description = null;
-            DeviceType = DataTypeCode = DataFmtStd = DataFmtExt = 0;
-            PublicData = PrivateData = null;
-            Removed = Hidden = false;
-            OutActionGUID = UserGUID = Guid.Empty;
-            ActionGroupGUID = null;
+            NoahDataObjects.UnBoundAction a = Global.g_NoahServer.FindUnBoundAction(Global.g_NoahServerCookie, ActionGUID);
+            ID = a.ActionID;
+            CreateDate = a.CreateDate;
+            LastModifiedDate = a.LastModifiedDate;
+            UserID = a.UserID;
+            UserInitials = a.UserInitials;
+            ModuleID = a.ModuleID;
+            Description = a.Description;
+            DeviceType = a.DeviceType;
+            DataTypeCode = a.DataTypeCode;
+            DataFmtStd = a.DataFmtStd;
+            DataFmtExt = a.DataFmtExt;
+            PublicData = a.PublicData;
+            PrivateData = a.PrivateData;
+            Removed = a.Removed;
+            Hidden = a.Hidden;
+            ActionGroup = a.ActionGroup;
+            OutActionGUID = a.ActionGUID;
+            UserGUID = a.UserGUID;
+            ActionGroupGUID = a.ActionGroupGUID;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

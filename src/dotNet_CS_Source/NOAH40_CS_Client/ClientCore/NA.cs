@@ -41,6 +41,8 @@ namespace Privevex.Noah.ClientCore
        internal
          Guid m_ActionGUID;
         internal
+         int m_ActionID;
+        internal
          Guid m_UserGUID;
         internal
          Guid? m_ActionGroupGUID;
@@ -59,6 +61,26 @@ namespace Privevex.Noah.ClientCore
         private void
 SetVariables( NoahDataObjects.UnBoundAction action)
         {
+            m_action = action;
+            m_ActionID = action.ActionID;
+            m_CreateDate = action.CreateDate;
+            m_LastModifiedDate = action.LastModifiedDate;
+            m_UserID = action.UserID;
+            m_UserInitials = action.UserInitials;
+            m_ModuleID = action.ModuleID;
+            m_Description = action.Description;
+            m_DeviceType = action.DeviceType;
+            m_DataTypeCode = action.DataTypeCode;
+            m_DataFmtStd = action.DataFmtStd;
+            m_DataFmtExt = action.DataFmtExt;
+            m_PrivateData = action.PrivateData;
+            m_PublicData = action.PublicData;
+            m_Removed = action.Removed;
+            m_Hidden = action.Hidden;
+            m_ActionGroup = action.ActionGroup;
+            m_ActionGUID = action.ActionGUID;
+            m_UserGUID = action.UserGUID;
+            m_ActionGroupGUID = action.ActionGroupGUID;
         }
 
 
@@ -74,7 +96,7 @@ ReestablishDataObjectMember()
         public
 UnBoundAction( NoahDataObjects.UnBoundAction action)
         {
-        
+            SetVariables(action);
         }
 
         
@@ -433,6 +455,7 @@ void SetReferencedActionIDsNoEvent(int InstanceID, int[] RefIDs, bool SaveOnServ
 
                 var refIds = new NoahDataObjects.UnBoundActionRefIds();
                 refIds.RefIDs = m_ReferencedActionIDs;
+                refIds.ActionGUID = m_ActionGUID;
 
 
                 
@@ -502,7 +525,21 @@ byte[] ConvertData(int InstanceID, short toFormat)
         public 
 void Update(int InstanceID, string description, short? devicetype, int? moduleid, byte[] publicdata, byte[] privatedata, int[] refactionids, short? DataTypeCode, short? DataFmtStd, short? DataFmtExt, bool? Hidden, DateTime? actionGroup, Guid? actioGroupGUID)
         {
-
+            m_Description = description ?? m_Description;
+            m_DeviceType = devicetype ?? m_DeviceType;
+            m_ModuleID = moduleid ?? m_ModuleID;
+            m_PublicData = publicdata ?? m_PublicData;
+            m_PrivateData = privatedata ?? m_PrivateData;
+            m_DataTypeCode = DataTypeCode ?? m_DataTypeCode;
+            m_DataFmtStd = DataFmtStd ?? m_DataFmtStd;
+            m_DataFmtExt = DataFmtExt ?? m_DataFmtExt;
+            m_Hidden = Hidden ?? m_Hidden;
+            m_ActionGroup = actionGroup ?? m_ActionGroup;
+            m_ActionGroupGUID = actioGroupGUID ?? m_ActionGroupGUID;
+            if (refactionids != null)
+                SetReferencedActionIDsNoEvent(InstanceID, refactionids, true);
+            ChangeState(InstanceID, Privevex.Noah.ClientIF.UBAState.Modified);
+            UpdateAction(InstanceID, Privevex.Noah.ClientIF.NCEventType.UpdateNormalAction, m_PublicData, m_PrivateData);
         }
 
 
