@@ -63,6 +63,7 @@ namespace Privevex.Noah.ClientCore
                     m_ServerPort = port;
                     ServerConnectionState = ServerConnectionState.Connected;
                     PingTimerEnable(true);
+                    LoadGlobalObjects(InstanceID, false);
                 }
                 Global.g_NoahServerProxy.RegisterInstance(Global.g_NoahServerCookie, InstanceID);
                 lock (m_Connections)
@@ -162,21 +163,56 @@ namespace Privevex.Noah.ClientCore
             List<ClientIF.IActionCategory> ActionCategories, List<ClientIF.IModuleCategory> ModuleCategories,
             List<ClientIF.IProtocol> Protocols, List<ClientIF.IDataType> DataTypes)
         {
-
+            var old = new List<object>();
+            old.AddRange(Manufactures);
+            old.AddRange(ActionCategories);
+            old.AddRange(ModuleCategories);
+            old.AddRange(Protocols);
+            old.AddRange(DataTypes);
+            System.Threading.Tasks.Task.Delay(RODMinTime).ContinueWith(t => old.ForEach(o => RemotingServices.Disconnect((MarshalByRefObject)o)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SortAscDataFmtArray(int InstanceID, IDataType dt)
         {
+            Array.Sort(dt.DataFmts(InstanceID));
         }
        
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void BuildCDataTypesList(int InstanceID)
         {
+            List<ClientIF.IDataType> l = Load<DataType, ClientIF.IDataType>(Global.g_NoahServer.GetDataTypes());
+            l.ForEach(dt => SortAscDataFmtArray(InstanceID, dt));
+            m_DataTypes = l;
+        }
+
+        private List<ClientIF.IManufacture> m_Manufactures;
+        private List<ClientIF.IActionCategory> m_ActionCategories;
+        private List<ClientIF.IModuleCategory> m_ModuleCategories;
+        private List<ClientIF.IProtocol> m_Protocols;
+        private List<ClientIF.IDataType> m_DataTypes;
+
+        private static List<I> Load<T, I>(object[] Objects) where T : I, IFactory, new()
+        {
+            var l = new List<I>();
+            foreach (object o in Objects)
+            {
+                var t = new T();
+                t.Initialize(o);
+                l.Add(t);
+            }
+            return l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void LoadGlobalObjects(int InstanceID, bool AddToDisconnectList)
         {
+            if (AddToDisconnectList && m_Manufactures != null)
+                AddGlobalObjectsToDisconnectList(m_Manufactures, m_ActionCategories, m_ModuleCategories, m_Protocols, m_DataTypes);
+            m_Manufactures = Load<Manufacture, ClientIF.IManufacture>(Global.g_NoahServer.GetManufactures());
+            m_ActionCategories = Load<ActionCategory, ClientIF.IActionCategory>(Global.g_NoahServer.GetActionCategories());
+            m_ModuleCategories = Load<ModuleCategory, ClientIF.IModuleCategory>(Global.g_NoahServer.GetModuleCategories());
+            m_Protocols = Load<Protocol, ClientIF.IProtocol>(Global.g_NoahServer.GetProtocols());
+            BuildCDataTypesList(InstanceID);
         }
 
         public Patient CurrentPatient
@@ -368,6 +404,7 @@ namespace Privevex.Noah.ClientCore
                         foreach (Connection c in m_Connections)
                             proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
                     }
+                    LoadGlobalObjects(0, true);
                 }
                 return true;
             }
@@ -801,7 +838,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetManufactureName(int ManufactureID)
         {
-            return null;
+            ClientIF.IManufacture m = m_Manufactures.Find(x => x.Code(0) == ManufactureID);
+            return m == null ? null : m.Name(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -823,24 +861,24 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
         {
-            return null;
+            return m_Manufactures;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionCategory> GetActionCategories()
         {
-            return null;
+            return m_ActionCategories;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleCategory> GetModuleCategories()
         {
-            return null;
+            return m_ModuleCategories;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModuleCategory GetModuleCategories(int InstaceID, int ModuleCategory)
         {
-            return null;
+            return m_ModuleCategories.Find(c => c.Code(InstaceID) == ModuleCategory);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -852,13 +890,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IDataType> GetDataTypes()
         {
-            return null;
+            return m_DataTypes;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IProtocol> GetProtocols()
         {
-            return null;
+            return m_Protocols;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()

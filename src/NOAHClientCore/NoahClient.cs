@@ -73,19 +73,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IManufacture> GetManufatures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionCategory> GetActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleCategory> GetModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -97,13 +97,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IDataType> GetDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IProtocol> GetProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -878,7 +878,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetManufactureName(Int32 InstanceID, Int32 ManufactureID)
 		{
-		    return null;
+		    return m_Root.GetManufactureName(ManufactureID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1234,33 +1234,35 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedManufactures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures().ConvertAll(m => m.Code(InstanceID) + ", " + m.Name(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Description(InstanceID)
+		        + ", " + c.Ear(InstanceID) + ", " + c.IconPath(InstanceID)).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Cardinality(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols().ConvertAll(p => p.Code(InstanceID) + ", "
+		        + string.Join(", ", p.DataTypes(InstanceID).ConvertAll(d => d.DataType(InstanceID) + ":" + d.DataFmtStd(InstanceID)))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes().ConvertAll(t => t.Code(InstanceID) + ", " + t.Name(InstanceID) + ", " + string.Join(", ", t.DataFmts(InstanceID))).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

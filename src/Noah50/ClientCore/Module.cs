@@ -208,7 +208,12 @@ namespace Privevex.Noah.ClientCore
     #region FUNCTIONS
     //-----------------------------------------------------------------------
     new public void Initialize(object o)
-    { }
+    {
+      var c = (NoahDataObjects.ModuleCategory)o;
+      m_Code = c.Code;
+      m_Name = c.Name;
+      m_Cardinality = c.Cardinality;
+    }
 
     //------------------------------------------------------------
     public string Name(int InstanceID)

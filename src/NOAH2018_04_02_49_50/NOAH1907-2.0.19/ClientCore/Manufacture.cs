@@ -11,12 +11,12 @@ namespace Privevex.Noah.ClientCore
 
         public Manufacture() { }
 
-        public void Initialize(Object o) { }
+        public void Initialize(Object o) { var m = (NoahDataObjects.Manufacture)o; Initialize(m.Code, m.Name); }
 
-        public void Initialize(Int32 code, String name) { }
+        public void Initialize(Int32 code, String name) { m_Code = code; m_Name = name; }
 
-        public Int32 Code(Int32 InstanceID) { return 0; }
+        public Int32 Code(Int32 InstanceID) { return m_Code; }
 
-        public String Name(Int32 InstanceID) { return null; }
+        public String Name(Int32 InstanceID) { return m_Name; }
     }
 }

@@ -20,7 +20,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize(object o)
         {
-
+            var c = (NoahDataObjects.ActionCategory)o;
+            m_Code = c.Code;
+            m_Description = c.Description;
+            m_Ear = c.Ear;
+            m_IconPath = c.IconPath;
+            m_Name = c.Name;
         }
         #endregion
 
@@ -29,31 +34,31 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Code(int InstanceID)
         {
-            return 0;
+            return m_Code;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Description(int InstanceID)
         {
-            return null;
+            return m_Description;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Ear(int InstanceID)
         {
-            return 0;
+            return m_Ear;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string IconPath(int InstanceID)
         {
-            return null;
+            return m_IconPath;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Name(int InstanceID)
         {
-            return null;
+            return m_Name;
         }
         #endregion
     }
