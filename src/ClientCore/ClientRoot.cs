@@ -851,12 +851,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModule> GetModules()
         {
-            return null;
+            return new List<ClientIF.IModule>(RegistryBrowser.GetInstalledModules(0));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModule GetModule(int InstanceID, int ModuleID)
         {
-            return null;
+            return GetModules().Find(m => m.ModuleID(InstanceID) == ModuleID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
@@ -901,7 +901,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()
         {
-            return null;
+            return GetModules().FindAll(m => m.ModuleAlias(0) != null && m.ModuleAlias(0).Count > 0).ConvertAll(m => (ClientIF.IModuleAlias)new ModuleAlias
+            {
+                m_ManModIds = new ManufacModulIds((short)m.ManufacturerID(0), (short)m.ManufactureModuleID(0)),
+                m_CanReplaceManModIds = m.ModuleAlias(0)
+            });
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal List<IConnectedClientInfo> GetConnectedClientInfo(int InstanceID)

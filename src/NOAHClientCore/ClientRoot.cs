@@ -220,19 +220,19 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(int InstanceID, short DataType, short DataFmtStd)
         {
-            return null;
+            return new DataDescr(DataType, DataFmtStd);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(int InstanceID, short ManufactiorId, short ModuleId)
         {
-            return null;
+            return new ManufacModulIds(ManufactiorId, ModuleId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(int InstanceID, short Code, List<IDataDescr> DataTypes)
         {
-            return null;
+            return new Protocol(Code, DataTypes);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

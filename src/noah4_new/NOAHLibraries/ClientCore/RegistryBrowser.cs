@@ -612,6 +612,29 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool AddValue(Module m, KeyValuePair<string, object> kvp)
         {
+            switch (kvp.Key)
+            {
+                case "ManufactureID": m.m_ManufacturerID = (int)kvp.Value; break;
+                case "ManufactureModuleID": m.m_ManufactureModuleID = (int)kvp.Value; break;
+                case "ModuleName": m.m_ModuleName = (string)kvp.Value; break;
+                case "Version": m.m_Version = (string)kvp.Value; break;
+                case "ModuleCategory": m.m_ModuleCategory = (int)kvp.Value; break;
+                case "ExeType": m.m_ExeType = (NoahVersionType)(int)kvp.Value; break;
+                case "ClassPath": m.m_ClassPath = (string)kvp.Value; break;
+                case "ButtonDLLPath": m.m_ButtonDLLPath = (string)kvp.Value; break;
+                case "HelpPath": m.m_HelpPath = (string)kvp.Value; break;
+                case "PrintHandler": m.m_PrintHandler = (string)kvp.Value; break;
+                case "Show": m.m_Show = (bool)kvp.Value; break;
+                case "ActionMake": m.m_ActionMake = MakeDataDescrList(DecodeWordPairs((byte[])kvp.Value)); break;
+                case "ActionShow": m.m_ActionShow = MakeDataDescrList(DecodeWordPairs((byte[])kvp.Value)); break;
+                case "SubSelect": m.m_SubSelect = MakeModuleDescrList(DecodeWordPairs((byte[])kvp.Value)); break;
+                case "ModuleAlias": m.m_ModuleAlias = MakeModuleDescrList(DecodeWordPairs((byte[])kvp.Value)); break;
+                case "IMCServer": m.m_IMCServer = (string)kvp.Value; break;
+                case "UninstallCmd": m.m_UnregistrationCmd = (string)kvp.Value; break;
+                case "RegistrationDate": m.m_RegistrationDate = (DateTime)kvp.Value; break;
+                case "RemoveModuleDate": m.m_RemoveModuleDate = (DateTime)kvp.Value; break;
+                default: return false;
+            }
             return true;
         }
 
@@ -659,7 +682,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Module[] FixUnregisteredModules(int InstanceID, Module[] OldM)
         {
-            return null;
+            foreach (Module m in OldM)
+                if (m.m_RemoveModuleDate <= DateTime.Now)
+                    UnregisterModulePermanent(InstanceID, m.m_ManufacturerID, m.m_ManufactureModuleID, ClientSettingsCollection());
+            return Array.FindAll(OldM, m => !m.m_RemoveModuleDate.HasValue);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -671,13 +697,33 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Module[] GetInstalledModules(int InstanceID, SettingsCollection sc, bool RemoveBadKeys)
         {
-            return null;
+            var l = new List<Module>();
+            lock (sc)
+            {
+                foreach (string rk in ModulesRepositoryKeys)
+                {
+                    foreach (string sk in sc.GetSubKeys(rk))
+                    {
+                        string key = rk + "/" + sk;
+                        var m = new Module();
+                        foreach (KeyValuePair<string, object> kvp in sc.GetValues(key))
+                            if (!AddValue(m, kvp) && RemoveBadKeys)
+                                sc.RemoveValue(key + "/" + kvp.Key);
+                        if (sc.KeyExists(key + "/Protocols"))
+                            m.m_Protocols = sc.GetValues(key + "/Protocols").ConvertAll(v => (IProtocol)new Protocol(
+                                short.Parse(v.Key.Substring(MakeProtocolName(0).Length - 1)), MakeDataDescrList(DecodeWordPairs((byte[])v.Value))));
+                        m.m_ModuleID = Util.MakeModuleID(m.m_ManufacturerID, m.m_ManufactureModuleID);
+                        l.Add(m);
+                    }
+                }
+            }
+            return l.ToArray();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Module[] GetInstalledModules(int InstanceID)
         {
-            return null;
+            return FixUnregisteredModules(InstanceID, GetInstalledModules(InstanceID, ClientSettingsCollection(), true));
         }
 
         private class WordPair
@@ -688,6 +734,8 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public WordPair(short w1, short w2)
             {
+                m_w1 = w1;
+                m_w2 = w2;
             }
 
         }
@@ -695,59 +743,74 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<WordPair> DecodeWordPairs(Byte[] bs)
         {
-            return null;
+            var l = new List<WordPair>();
+            for (int i = 0; i + 3 < bs.Length; i += 4)
+                l.Add(new WordPair(BitConverter.ToInt16(bs, i), BitConverter.ToInt16(bs, i + 2)));
+            return l;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AddTwoBytes(int Pos, byte[] ba, byte[] ba2)
         {
+            ba[Pos] = ba2[0];
+            ba[Pos + 1] = ba2[1];
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<IManufacModulIds> MakeModuleDescrList(List<WordPair> wpl)
         {
-            return null;
+            return wpl.ConvertAll(wp => (IManufacModulIds)new ManufacModulIds(wp.m_w1, wp.m_w2));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static byte[] IManufacModulIdsToByteArray(List<IManufacModulIds> imml)
         {
-            return null;
+            if (imml == null)
+                return null;
+            byte[] ba = new byte[imml.Count * 4];
+            for (int i = 0; i < imml.Count; i++)
+            {
+                AddTwoBytes(i * 4, ba, BitConverter.GetBytes(imml[i].ManufactureID(0)));
+                AddTwoBytes(i * 4 + 2, ba, BitConverter.GetBytes(imml[i].ManufactureModuleID(0)));
+            }
+            return ba;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<IDataDescr> MakeDataDescrList(List<WordPair> wpl)
         {
-            return null;
+            return wpl.ConvertAll(wp => (IDataDescr)new DataDescr(wp.m_w1, wp.m_w2));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static byte[] IDataDescrListToByteArray(List<IDataDescr> iddl)
         {
-            return null;
+            return iddl == null ? null : IManufacModulIdsToByteArray(iddl.ConvertAll(d => (IManufacModulIds)new ManufacModulIds(d.DataType(0), d.DataFmtStd(0))));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string AddCurlyBrackets(string Value)
         {
-            return null;
+            return Util.IsGUID(Value) && !Value.StartsWith("{") ? "{" + Value + "}" : Value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string MakeProtocolName(short Code)
         {
-            return null;
+            return "Protocol" + Code;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void InstallProtocols(SettingsCollection sc, string Key, List<IProtocol> Protocols)
         {
+            foreach (IProtocol p in Protocols ?? new List<IProtocol>())
+                sc.SetValue(Key + "/" + MakeProtocolName(p.Code(0)), IDataDescrListToByteArray(p.DataTypes(0) ?? new List<IDataDescr>()));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string MakeModuleKey(string ModuleRespositoryKey, int ManufactureID, int ManufactureModuleID)
         {
-            return null;
+            return ModuleRespositoryKey + "/" + Util.MakeModuleID(ManufactureID, ManufactureModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -771,8 +834,28 @@ namespace Privevex.Noah.ClientCore
             List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd,
             out bool FireRemovedEvent, out bool Reinstalled)
         {
-            FireRemovedEvent = false;
-            Reinstalled = false;
+            SettingsCollection sc = ClientSettingsCollection();
+            FireRemovedEvent = ReplaceManufactorModuleID.HasValue && ReplaceManufactorModuleID.Value != ManufactureModuleID
+                && UnregisterModulePermanent(InstanceID, ManufactureID, ReplaceManufactorModuleID.Value, sc);
+            string key = MakeModuleKey(ModuleRespositoryKey, ManufactureID, ManufactureModuleID);
+            var values = new Dictionary<string, object>
+            {
+                { "ManufactureID", ManufactureID }, { "ManufactureModuleID", ManufactureModuleID }, { "ModuleName", ModuleName },
+                { "Version", Version }, { "ModuleCategory", ModuleCategory }, { "ExeType", (int)ExeType }, { "ClassPath", CLSIDorPath },
+                { "ButtonDLLPath", ButtonDLLPath }, { "HelpPath", HelpPath }, { "PrintHandler", PrintHandler }, { "Show", Show },
+                { "ActionMake", IDataDescrListToByteArray(ActionMake) }, { "ActionShow", IDataDescrListToByteArray(ActionShow) },
+                { "SubSelect", IManufacModulIdsToByteArray(SubSelect) }, { "ModuleAlias", IManufacModulIdsToByteArray(ModuleAlias) },
+                { "IMCServer", IMCServer }, { "UninstallCmd", UninstallCmd }, { "RegistrationDate", DateTime.Now }
+            };
+            lock (sc)
+            {
+                Reinstalled = sc.RemoveKey(key);
+                foreach (KeyValuePair<string, object> kvp in values)
+                    if (kvp.Value != null)
+                        sc.SetValue(key + "/" + kvp.Key, kvp.Value);
+                InstallProtocols(sc, key + "/Protocols", Protocols);
+                sc.Save();
+            }
             return true;
         }
 
@@ -783,8 +866,10 @@ namespace Privevex.Noah.ClientCore
             List<IProtocol> Protocols, List<IManufacModulIds> SubSelect,
             List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd, out bool Reinstalled)
         {
-            Reinstalled = false;
-            return true;
+            bool FireRemovedEvent;
+            return RegisterModule(InstanceID, ModulesRepositoryKeys[0], ManufactureID, ManufactureModuleID, null, ModuleName, null,
+                ModuleCategory, AddCurlyBrackets(ClassPath), NoahVersionType.Noah3, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake,
+                ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out FireRemovedEvent, out Reinstalled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -794,8 +879,10 @@ namespace Privevex.Noah.ClientCore
                     , List<IProtocol> Protocols, List<IManufacModulIds> SubSelect
                     , List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd, out bool Reinstalled)
         {
-            Reinstalled = false;
-            return true;
+            bool FireRemovedEvent;
+            return RegisterModule(InstanceID, ModulesRepositoryKeys[0], ManufactureID, ManufactureModuleID, null, ModuleName, null,
+                ModuleCategory, ClassPath, NoahVersionType.Noah4, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake,
+                ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out FireRemovedEvent, out Reinstalled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -807,28 +894,37 @@ namespace Privevex.Noah.ClientCore
             List<IManufacModulIds> ModuleAlias, string IMCServer, string UninstallCmd,
             out bool ModuleReplaced, out bool Reinstalled)
         {
-            ModuleReplaced = false;
-            Reinstalled = false;
-            return true;
+            return RegisterModule(InstanceID, ModulesRepositoryKeys[0], ManufactureID, ManufactureModuleID, ReplaceManufactorModuleID,
+                ModuleName, Version, ModuleCategory, ExePath, NoahVersionType.Noah4, ButtonDLLPath, HelpPath, PrintHandler, Show,
+                ActionMake, ActionShow, Protocols, null, ModuleAlias, IMCServer, UninstallCmd, out ModuleReplaced, out Reinstalled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool UnregisterModulePermanent(int InstanceID, int ManufactureID,
             int ManufactureModuleID, SettingsCollection sc)
         {
-            return true;
+            lock (sc)
+            {
+                bool removed = sc.RemoveKey(MakeModuleKey(ModulesRepositoryKeys[0], ManufactureID, ManufactureModuleID));
+                sc.Save();
+                return removed;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool UnregisterModuleAtDate(int InstanceID, int ManufactureID, int ManufactureModuleID, SettingsCollection sc)
         {
+            string key = MakeModuleKey(ModulesRepositoryKeys[0], ManufactureID, ManufactureModuleID);
+            if (!sc.KeyExists(key))
+                return false;
+            SetSetting(sc, key, "RemoveModuleDate", DateTime.Now);
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool UnregisterModule(int InstanceID, int ManufactureID, int ManufactureModuleID)
         {
-            return true;
+            return UnregisterModuleAtDate(InstanceID, ManufactureID, ManufactureModuleID, ClientSettingsCollection());
         }
         #endregion
 
