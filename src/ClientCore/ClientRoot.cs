@@ -541,6 +541,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ForwardGPDPEvent(Object GPDPObject)
         {
+            FireEvent(0, new NCEventArgs(NCEventType.GPDPEvent, 0, 0, 0, 0, 0, 0, Convert.ToString(GPDPObject)));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

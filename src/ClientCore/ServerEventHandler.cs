@@ -1,6 +1,9 @@
+using System;
 using System.Collections;
+using System.Threading;
 using System.Collections.Generic;
 using Privevex.Noah.ClientCore.RemoteLive;
+using Privevex.Noah.ClientIF;
 using Privevex.Noah.Util;
 using Privevex.Noah.Util.Threading;
 using log4net;
@@ -21,6 +24,9 @@ namespace Privevex.Noah.ClientCore
         public ServerEventHandler(ClientRoot root)
         {
             m_Root = root;
+            SyncObj = new ClientRoot.SyncObject();
+            EventQue = Queue.Synchronized(new Queue());
+            new Thread(FireServerEventThread) { IsBackground = true, Name = "ServerEvents" }.Start();
         }
 
         public override object InitializeLifetimeService()
@@ -31,11 +37,26 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireServerEventThread()
 		{
+            while (WaitHandle.WaitAny(SyncObj.Events) == 1)
+            {
+                while (!Disposed && EventQue.Count > 0)
+                {
+                    try
+                    {
+                        FireEvent((INotifyEventArgs)EventQue.Dequeue());
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+            Disposed = true;
+            SyncObj.ThreadStop.Set();
 		}
 
         /// <summary>
@@ -45,6 +66,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleBackupFailures(NoahBackupFaileurs Fail)
         {
+            m_Root.FireEvent(0, new NCEventArgs(NCEventType.BackupFailed, (int)Fail, 0, 0, 0, 0, 0, Fail.ToString()));
         }
 
         /// <summary>
@@ -54,11 +76,30 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FireEvent(INotifyEventArgs Args)
         {
+            if (Args.EventType == ServerEventType.BackupFailed)
+            {
+                HandleBackupFailures((NoahBackupFaileurs)Args.ID);
+                return;
+            }
+            NCEventType t = (NCEventType)Enum.Parse(typeof(NCEventType), Args.EventType.ToString());
+            string n = t.ToString();
+            int id = Args.ID;
+            NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, 0, n.StartsWith("User") ? id : 0, 0, Args.Text);
+            if (n.StartsWith("UnBoundAction"))
+                m_Root.UpdateUnBoundAction(t, id);
+            if (t == NCEventType.DisconnectRequest || t == NCEventType.KillNoahApps)
+                m_Root.FireEventToOthers(Args.SenderCookie == Global.g_NoahServerCookie ? id : 0, ea);
+            else
+                m_Root.FireEvent(0, ea);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public void Notify(INotifyEventArgs Args)
         {
+            if (Disposed)
+                return;
+            EventQue.Enqueue(Args);
+            SyncObj.QueRecAdded.Set();
         }
 	}
 }

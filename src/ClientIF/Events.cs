@@ -35,7 +35,21 @@ namespace Privevex.Noah.ClientIF
         MessageToClients,
         DisconnectRequest,
         ServerConnectionLost,
-        ServerConnectionRestored
+        ServerConnectionRestored,
+        PatientAdded,
+        PatientLocked,
+        PatientUnlocked,
+        PatientSetupUpdated,
+        PreferenceUpdated,
+        ManufacturerSetupUpdated,
+        MobileCnfUpdated,
+        DashboardAlertCreated,
+        DashboardAlertUpdated,
+        DashboardAlertArchived,
+        KillNoahApps,
+        ServerFileUpdated,
+        BackupFailed,
+        GPDPEvent
     }
 
     [Serializable]

@@ -84,6 +84,9 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public SyncObject()
             {
+                QueRecAdded = new AutoResetEvent(false);
+                ThreadStop = new AutoResetEvent(false);
+                Events = new WaitHandle[] { ThreadStop, QueRecAdded };
             }
         }
 
@@ -98,6 +101,11 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public EventData(int i, NCEventDelegate e, Thread t)
             {
+                InstanceID = i;
+                EventFct = e;
+                EventThread = t;
+                SyncObj = new SyncObject();
+                EventQue = Queue.Synchronized(new Queue());
             }
         }
 
@@ -189,32 +197,108 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void FireEventThread(object o)
         {
+            EventData ed = (EventData)o;
+            while (WaitHandle.WaitAny(ed.SyncObj.Events) == 1)
+            {
+                int i;
+                while ((i = ed.InstanceID) != 0 && ed.EventQue.Count > 0)
+                {
+                    try
+                    {
+                        ed.EventFct(i, (NCEventArgs)ed.EventQue.Dequeue());
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
 		}
+
+        private readonly List<EventData> m_EventHandlers = new List<EventData>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireEvents(int InstanceID, NCEventArgs ea, bool ToSpecific)
         {
+            lock (m_EventHandlers)
+            {
+                foreach (EventData ed in m_EventHandlers)
+                {
+                    if (ToSpecific ? ed.InstanceID == InstanceID : ed.InstanceID != InstanceID)
+                    {
+                        ed.EventQue.Enqueue(ea);
+                        ed.SyncObj.QueRecAdded.Set();
+                    }
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireEventToSpecificInstance(int InstanceID, NCEventArgs ea)
         {
+            FireEvents(InstanceID, ea, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireEvent(int InstanceID, NCEventArgs ea)
         {
+            FireEvents(0, ea, false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void FireEventToOthers(int InstanceID, NCEventArgs ea)
+        {
+            FireEvents(InstanceID, ea, false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddEventHandler(int InstanceID, NCEventDelegate EventFct)
         {
+            lock (m_EventHandlers)
+            {
+                EventData ed = m_EventHandlers.Find(e => e.InstanceID == InstanceID);
+                if (ed != null)
+                {
+                    ed.EventFct += EventFct;
+                    return;
+                }
+                ed = new EventData(InstanceID, EventFct, new Thread(FireEventThread) { IsBackground = true, Name = "NCEvents " + InstanceID });
+                m_EventHandlers.Add(ed);
+                ed.EventThread.Start(ed);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveEventHandler(int Instance, NCEventDelegate EventFct, out Thread EventThread)
         {
             EventThread = null;
+            lock (m_EventHandlers)
+            {
+                EventData ed = m_EventHandlers.Find(e => e.InstanceID == Instance);
+                if (ed == null || (EventFct != null && (ed.EventFct -= EventFct) != null))
+                    return;
+                m_EventHandlers.Remove(ed);
+                ed.InstanceID = 0;
+                ed.SyncObj.ThreadStop.Set();
+                EventThread = ed.EventThread;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MsgToAllNoahClients(int InstanceID, bool ExcludeRequester, string Msg)
+        {
+            Global.g_NoahServer.MsgToAllNoahClients(Global.g_NoahServerCookie, ExcludeRequester, Msg);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RequestNoahClientsToDisconnect(int InstanceID)
+        {
+            Global.g_NoahServer.RequestNoahClientsToDisconnect(Global.g_NoahServerCookie, InstanceID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void KillNoahApps(int InstanceID, bool KillCaller)
+        {
+            Global.g_NoahServer.KillNoahApps(Global.g_NoahServerCookie, KillCaller ? 0 : InstanceID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -306,6 +390,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EventTest(int Instance, NCEventType EventType, int UpdatedID, int ActionId, int SessionId, int ModuleId, int UserId, int RunningModuleHandle, string Description)
         {
+            FireEventToSpecificInstance(Instance, new NCEventArgs(EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

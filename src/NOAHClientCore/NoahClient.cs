@@ -1143,16 +1143,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RequestNoahClientsToDisconnect(Int32 InstanceID)
 		{
+		    m_Root.RequestNoahClientsToDisconnect(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void KillNoahApps(Int32 InstanceID, Boolean KillCaller)
 		{
+		    m_Root.KillNoahApps(InstanceID, KillCaller);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MsgToAllNoahClients(Int32 InstanceID, Boolean ExcludeRequester, String Msg)
 		{
+		    m_Root.MsgToAllNoahClients(InstanceID, ExcludeRequester, Msg);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1164,12 +1167,17 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventAdd(Int32 InstanceID, NCEventDelegate EventFct)
 		{
+		    m_Root.AddEventHandler(InstanceID, EventFct);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventRemoveInstance(Int32 InstanceID, out Thread EventThread)
 		{
         EventThread = null;
+		    Thread t;
+		    m_Root.RemoveEventHandler(InstanceID, null, out t);
+		    if (t != null && t != Thread.CurrentThread)
+		        t.Join(5000);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1553,6 +1561,10 @@ namespace Privevex.Noah.ClientCore
 		                      Int32 SessionId, Int32 ModuleId, Int32 UserId, Int32 RunningModuleHandle,
 		                      string Description)
 		{
+		    if (EventToAll)
+		        m_Root.FireEvent(InstanceID, new NCEventArgs(EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description));
+		    else
+		        m_Root.EventTest(InstanceID, EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description);
 		}
 	}
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using NoahServerLib;
 using NoahServerProxy;
 
@@ -139,6 +140,7 @@ namespace NoahServer
             public int UserID;
             public int PatientID;
             public List<int> Instances = new List<int>();
+            public Task Pending = Task.FromResult(0);
         }
 
         private readonly object Sync = new object();
@@ -266,6 +268,7 @@ namespace NoahServer
 
         // Calls back every connected client (but the one excluded) on a thread of its own, so that a
         // client that is gone does not hold up the caller; a client that can't be reached is dropped.
+        // Each client gets its events in the order they happened.
         private void NotifyClients(NotifyEventArgs args, int ExcludeCookie = 0)
         {
             List<Client> clients;
@@ -274,17 +277,20 @@ namespace NoahServer
             foreach (Client c in clients)
             {
                 Client target = c;
-                ThreadPool.QueueUserWorkItem(_ =>
+                lock (target)
                 {
-                    try
+                    target.Pending = target.Pending.ContinueWith(_ =>
                     {
-                        target.Events.Notify(args);
-                    }
-                    catch (Exception)
-                    {
-                        Disconnect(target.Cookie);
-                    }
-                });
+                        try
+                        {
+                            target.Events.Notify(args);
+                        }
+                        catch (Exception)
+                        {
+                            Disconnect(target.Cookie);
+                        }
+                    });
+                }
             }
         }
     }

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Privevex.Noah.ClientIF;
+using Xunit;
+
+namespace NoahClientCore.Tests
+{
+    [Collection("Noah")]
+    public class EventTests
+    {
+        private readonly NoahFixture f;
+
+        public EventTests(NoahFixture fixture)
+        {
+            f = fixture;
+        }
+
+        public class Sink : MarshalByRefObject
+        {
+            public readonly List<NCEventArgs> Got = new List<NCEventArgs>();
+            public Thread On;
+
+            public void Handle(int InstanceID, NCEventArgs ea)
+            {
+                lock (Got)
+                    Got.Add(ea);
+                On = Thread.CurrentThread;
+            }
+
+            public NCEventArgs Wait(NCEventType t, string text, int tries = 100)
+            {
+                for (int i = 0; i < tries; i++, Thread.Sleep(50))
+                    lock (Got)
+                        if (Got.Any(e => e.EventType == t && e.Description == text))
+                            return Got.First(e => e.EventType == t && e.Description == text);
+                return null;
+            }
+        }
+
+        [Fact]
+        public void EventsAndMessagesReachTheirHandlersUntilRemoved()
+        {
+            int mid, sid, hid;
+            INoahClient module = f.Module(out mid);
+            INoahClient second = f.SecondClient(out sid);
+            f.Client.Initialize(null, "localhost", f.Port, NoahAppType.Module, null, 0, "tester", "here.exe", null, null, 0, out hid);
+            Sink m = new Sink(), s = new Sink(), h = new Sink();
+            module.NCEventAdd(mid, m.Handle);
+            second.NCEventAdd(sid, s.Handle);
+            f.Client.NCEventAdd(hid, h.Handle);
+
+            module.EventTest(mid, false, NCEventType.UserUpdated, 1, 2, 3, 4, 5, 6, "one");
+            module.EventTest(mid, true, NCEventType.ActionAdded, 8, 9, 0, 0, 0, 0, "all");
+            Assert.Equal(9, m.Wait(NCEventType.ActionAdded, "all").ActionId);
+            Assert.NotNull(h.Wait(NCEventType.ActionAdded, "all"));
+            Assert.Equal(5, m.Wait(NCEventType.UserUpdated, "one").UserId);
+            Assert.Null(h.Wait(NCEventType.UserUpdated, "one", 1));
+
+            second.MsgToAllNoahClients(sid, true, "not you");
+            second.MsgToAllNoahClients(sid, false, "everyone");
+            Assert.NotNull(s.Wait(NCEventType.MessageToClients, "everyone"));
+            Assert.NotNull(m.Wait(NCEventType.MessageToClients, "everyone"));
+            Assert.NotNull(m.Wait(NCEventType.MessageToClients, "not you"));
+            Assert.Null(s.Wait(NCEventType.MessageToClients, "not you", 1));
+
+            Thread t;
+            f.Client.NCEventRemoveInstance(hid, out t);
+            Assert.False(h.On.IsAlive);
+            f.Client.EventTest(hid, false, NCEventType.UserUpdated, 0, 0, 0, 0, 0, 0, "gone");
+            module.NCEventRemoveInstance(mid, out t);
+            module.EventTest(mid, false, NCEventType.UserUpdated, 0, 0, 0, 0, 0, 0, "gone");
+            Assert.Null(h.Wait(NCEventType.UserUpdated, "gone", 1));
+            Assert.Null(m.Wait(NCEventType.UserUpdated, "gone", 1));
+            f.Client.Uninitialize(hid);
+            module.Uninitialize(mid);
+            second.Uninitialize(sid);
+        }
+    }
+}
