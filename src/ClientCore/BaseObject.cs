@@ -79,6 +79,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void LoadProfile(ref NoahDataObjects.User User, bool Clear, bool FireEvents)
         {
+            UserID = User.UserGUID;
+            if (Clear)
+                m_Setups.Clear();
+            foreach (NoahDataObjects.UserSetup us in User.UserSetups)
+                m_Setups[us.ModuleID] = us.Data;
         }
     }
 
@@ -115,31 +120,46 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void UpdateProfile(int InstanceID, object Sender, int ModuleID, byte[] Data)
         {
+            CurrentSession(InstanceID).UserProfile.PutBytesToHash(ModuleID, Data);
+            m_Modified = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DoUserSetupChangedNotification(int ModuleID)
         {
+            DoUserSetupUpdatedNotification(ModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DoUserSetupUpdatedNotification(int ModuleID)
         {
+            if (m_UserChanged != null)
+                m_UserChanged(0, this, NCEventType.UserSetupUpdated, ModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DoUserSetupDeletedNotification(int ModuleID)
         {
+            if (m_UserChanged != null)
+                m_UserChanged(0, this, NCEventType.UserSetupDeleted, ModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void UserSetupUpdatedMsgCB(int InstanceID, int ModuleID)
         {
+            CurrentSession(InstanceID).UserProfile.RemoveFromHash(ModuleID);
+            NCMsg msg = CurrentSession(InstanceID).NC.ObjectMap(InstanceID).SetMsg;
+            if (msg != null)
+                msg(InstanceID, this, NCEventType.UserSetupUpdated, ModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void UserSetupDeletedMsgCB(int InstanceID, int ModuleID)
         {
+            CurrentSession(InstanceID).UserProfile.RemoveFromHash(ModuleID);
+            NCMsg msg = CurrentSession(InstanceID).NC.ObjectMap(InstanceID).SetMsg;
+            if (msg != null)
+                msg(InstanceID, this, NCEventType.UserSetupDeleted, ModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -150,7 +170,9 @@ namespace Privevex.Noah.ClientCore
         {
             UserChanged = InitialsChanged = NameChanged = LoginNameChanged = SetupChanged = false;
             SetupAdded = SetupDeleted = PasswordChanged = RightsChanged = Deleted = Reloaded = false;
-            NewUserINF = null;
+            NewUserINF = NC.RetrieveUser(InstanceID, up.UserID, 0).UserINF;
+            up.LoadProfile(ref NewUserINF, true, false);
+            Reloaded = true;
         }
     }
 }

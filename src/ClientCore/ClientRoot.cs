@@ -74,10 +74,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ResetPatientAndUser()
         {
+            ResetPatientAndUser(0);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResetPatientAndUser(int InstanceID)
         {
+            SetNoCurrenttPatient(InstanceID);
+            CurrentUserID = 0;
+            m_CurrentUser = null;
+            m_Session.UserProfile = new UserProfile();
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -207,21 +212,32 @@ namespace Privevex.Noah.ClientCore
         {
         }
 
+        private User m_CurrentUser;
+
         public User CurrentUser
         {
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return m_CurrentUser; }
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void UserMsg(int InstanceID, object Sender, NCEventType EventType, object Data)
+        {
+            FireEvent(InstanceID, new NCEventArgs(EventType, CurrentUserID, 0, 0, Data is int ? (int)Data : 0, CurrentUserID, 0, null));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ResetAndLogOff(int InstanceID, NoahServerType connectType, bool LogOffOnThisDevice)
         {
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, 0);
+            ResetPatientAndUser(InstanceID);
+            UserMsg(InstanceID, this, NCEventType.UserChanged, null);
             return true;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool Logoff(int InstanceID, bool LogOffOnThisDevice)
         {
-            return true;
+            return ResetAndLogOff(InstanceID, ConnectedToLocalHost(InstanceID) ? NoahServerType.Local : NoahServerType.Network, LogOffOnThisDevice);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool FindSpecificConnection(int InstanceID, NoahAppType app)
@@ -237,7 +253,23 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(int InstanceID, int NewUserID, bool LogOffOnThisDevice)
         {
+            if (NewUserID == 0)
+                return Logoff(InstanceID, LogOffOnThisDevice);
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == NewUserID);
+            if (u == null)
+                return false;
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, NewUserID);
+            m_Session.UserProfile.LoadProfile(ref u, true, false);
+            m_CurrentUser = new User(u) { m_UserChanged = UserMsg };
+            CurrentUserID = NewUserID;
+            UserMsg(InstanceID, m_CurrentUser, NCEventType.UserChanged, null);
             return true;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ValidateLogin(int InstanceID, string LoginName, object Password, out int UserID)
+        {
+            return Global.g_NoahServer.ValidateLogin(Global.g_NoahServerCookie, LoginName, Password as string, out UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -795,7 +827,21 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetUser(int InstanceID, string LoginName)
         {  
-            return null;
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => string.Equals(x.LoginName, LoginName, StringComparison.OrdinalIgnoreCase));
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUser GetUser(int InstanceID, int UserID)
+        {
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == UserID);
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetUserIDList(int InstanceID)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetUsers(), u => u.UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

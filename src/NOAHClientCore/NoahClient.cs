@@ -263,30 +263,37 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser CurrentUser(Int32 InstanceID)
 		{
-			return null;
+			return m_Root.CurrentUser;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetSetCurrentUser(Int32 InstanceID)
         {
-            return null;
+            int UserID;
+            return GetUserIDFromUserManager(InstanceID, out UserID) ? m_Root.CurrentUser : null;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUserEx(Int32 InstanceID, Int32 userID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        if (!m_Root.SetCurrentUser(InstanceID, userID, LogOffOnThisDevice))
+		            return false;
+		        SetUser(InstanceID);
+		        return true;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(Int32 InstanceID, Int32 userID)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, userID, false);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LogoffCurrentUser(Int32 InstanceID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, 0, LogOffOnThisDevice);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -423,6 +430,9 @@ namespace Privevex.Noah.ClientCore
 		private bool WaitResetEvent(Int32 InstanceID, ref AutoResetEvent resetEvent, NoahAppType AppType, Int32
 		                            ProcessID)
 		{
+		    while (!resetEvent.WaitOne(1000))
+		        if (m_Root.FindConnection(InstanceID, AppType) == null)
+		            return false;
 		    return true;
 		}
 
@@ -457,6 +467,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal void SetUser(Int32 InstanceID)
 		{
+		    if (UserManStopEvent != null)
+		        UserManStopEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -599,19 +611,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUser(Int32 InstanceID, Int32 userID, out IUser userEx)
 		{
-		    userEx = null;
+		    userEx = m_Root.GetUser(InstanceID, userID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUserIDList(Int32 InstanceID, out Int32[] userIDList)
 		{
-		    userIDList = null;
+		    userIDList = m_Root.GetUserIDList(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IUser GetUser(Int32 InstanceID, String LoginName)
 		{
-		    return null;
+		    return m_Root.GetUser(InstanceID, LoginName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1064,8 +1076,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean GetUserIDFromUserManager(Int32 InstanceID, out Int32 UserID)
 		{
-		    UserID = 0;
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        UserManStopEvent = UserManStopEvent ?? new AutoResetEvent(false);
+		        UserManStopEvent.Reset();
+		        UserID = ClientRoot.CurrentUserID;
+		    }
+		    if (UserID == 0 && m_Root.FindConnection(InstanceID, NoahAppType.UserManager) != null
+		        && WaitResetEvent(InstanceID, ref UserManStopEvent, NoahAppType.UserManager, 0))
+		        UserID = ClientRoot.CurrentUserID;
+		    return UserID != 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1136,8 +1156,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateLogin(Int32 InstanceID, String LoginName, object Password, out Int32 UserID, Guid? TenantId = null)
         {
-            UserID = 0;
-            return true;
+            return m_Root.ValidateLogin(InstanceID, LoginName, Password, out UserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

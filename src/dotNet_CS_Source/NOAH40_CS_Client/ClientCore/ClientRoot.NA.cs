@@ -46,17 +46,19 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServerRequestObj RetrieveUser(int InstanceID, Guid UserGUID, int Flags)
         {
-            return null;
+            return Global.g_NoahServer.RetrieveUser(Global.g_NoahServerCookie, UserGUID, Flags);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateUserSetup(int InstanceID, int ModuleID, UserSetupStatusFlags Flags, byte[] Data)
         {
+            Global.g_NoahServer.UpdateUserSetup(Global.g_NoahServerCookie, ModuleID, (int)Flags, Data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteUserSetup(int InstanceID, int ModuleID)
         {
+            Global.g_NoahServer.UpdateUserSetup(Global.g_NoahServerCookie, ModuleID, 0, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -618,7 +618,11 @@ Removed = true;
         public User(NoahDataObjects.User user)
         {
             UserSetupSHA1 = new List<UserSetupSHA1Inf>();
-        
+            m_UserInitials = user.UserInitials;
+            m_UserName = user.UserName;
+            m_LoginName = user.LoginName;
+            m_CreateDate = user.CreateDate;
+            m_UserGUID = user.UserGUID;
 
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
