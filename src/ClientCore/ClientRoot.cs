@@ -63,6 +63,7 @@ namespace Privevex.Noah.ClientCore
                     m_ServerPort = port;
                     ServerConnectionState = ServerConnectionState.Connected;
                     PingTimerEnable(true);
+                    LoadGlobalObjects(InstanceID, false);
                 }
                 Global.g_NoahServerProxy.RegisterInstance(Global.g_NoahServerCookie, InstanceID);
                 lock (m_Connections)
@@ -167,21 +168,56 @@ namespace Privevex.Noah.ClientCore
             List<ClientIF.IActionCategory> ActionCategories, List<ClientIF.IModuleCategory> ModuleCategories,
             List<ClientIF.IProtocol> Protocols, List<ClientIF.IDataType> DataTypes)
         {
-
+            var old = new List<object>();
+            old.AddRange(Manufactures);
+            old.AddRange(ActionCategories);
+            old.AddRange(ModuleCategories);
+            old.AddRange(Protocols);
+            old.AddRange(DataTypes);
+            System.Threading.Tasks.Task.Delay(RODMinTime).ContinueWith(t => old.ForEach(o => RemotingServices.Disconnect((MarshalByRefObject)o)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SortAscDataFmtArray(int InstanceID, IDataType dt)
         {
+            Array.Sort(dt.DataFmts(InstanceID));
         }
        
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void BuildCDataTypesList(int InstanceID)
         {
+            List<ClientIF.IDataType> l = Load<DataType, ClientIF.IDataType>(Global.g_NoahServer.GetDataTypes());
+            l.ForEach(dt => SortAscDataFmtArray(InstanceID, dt));
+            m_DataTypes = l;
+        }
+
+        private List<ClientIF.IManufacture> m_Manufactures;
+        private List<ClientIF.IActionCategory> m_ActionCategories;
+        private List<ClientIF.IModuleCategory> m_ModuleCategories;
+        private List<ClientIF.IProtocol> m_Protocols;
+        private List<ClientIF.IDataType> m_DataTypes;
+
+        private static List<I> Load<T, I>(object[] Objects) where T : I, IFactory, new()
+        {
+            var l = new List<I>();
+            foreach (object o in Objects)
+            {
+                var t = new T();
+                t.Initialize(o);
+                l.Add(t);
+            }
+            return l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void LoadGlobalObjects(int InstanceID, bool AddToDisconnectList)
         {
+            if (AddToDisconnectList && m_Manufactures != null)
+                AddGlobalObjectsToDisconnectList(m_Manufactures, m_ActionCategories, m_ModuleCategories, m_Protocols, m_DataTypes);
+            m_Manufactures = Load<Manufacture, ClientIF.IManufacture>(Global.g_NoahServer.GetManufactures());
+            m_ActionCategories = Load<ActionCategory, ClientIF.IActionCategory>(Global.g_NoahServer.GetActionCategories());
+            m_ModuleCategories = Load<ModuleCategory, ClientIF.IModuleCategory>(Global.g_NoahServer.GetModuleCategories());
+            m_Protocols = Load<Protocol, ClientIF.IProtocol>(Global.g_NoahServer.GetProtocols());
+            BuildCDataTypesList(InstanceID);
         }
 
         public Patient CurrentPatient
@@ -400,6 +436,7 @@ namespace Privevex.Noah.ClientCore
                         foreach (Connection c in m_Connections)
                             proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
                     }
+                    LoadGlobalObjects(0, true);
                 }
                 return true;
             }
@@ -847,7 +884,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetManufactureName(int ManufactureID)
         {
-            return null;
+            ClientIF.IManufacture m = m_Manufactures.Find(x => x.Code(0) == ManufactureID);
+            return m == null ? null : m.Name(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -869,24 +907,24 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
         {
-            return null;
+            return m_Manufactures;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionCategory> GetActionCategories()
         {
-            return null;
+            return m_ActionCategories;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleCategory> GetModuleCategories()
         {
-            return null;
+            return m_ModuleCategories;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModuleCategory GetModuleCategories(int InstaceID, int ModuleCategory)
         {
-            return null;
+            return m_ModuleCategories.Find(c => c.Code(InstaceID) == ModuleCategory);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -898,13 +936,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IDataType> GetDataTypes()
         {
-            return null;
+            return m_DataTypes;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IProtocol> GetProtocols()
         {
-            return null;
+            return m_Protocols;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()
@@ -923,36 +961,84 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.Priority ToDataObjectsPriority(int InstanceID, Privevex.Noah.ClientIF.Priority p)
         {
-            return default(NoahDataObjects.Priority);
+            return (NoahDataObjects.Priority)Enum.Parse(typeof(NoahDataObjects.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlert ToDataObjectsDashboadAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert NCAlert)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlert
+            {
+                AlertGUID = NCAlert.AlertGUID(InstanceID), NotificationActionID = NCAlert.NotificationActionID(InstanceID),
+                Category = NCAlert.Category(InstanceID), Description = NCAlert.Description(InstanceID),
+                PatientGUID = NCAlert.PatientGUID(InstanceID), ActionID = NCAlert.ActionID(InstanceID), Url = NCAlert.Url(InstanceID),
+                ModuleID = NCAlert.ModuleID(InstanceID), ModuleParameter = NCAlert.ModuleParameter(InstanceID),
+                IconUrl = NCAlert.IconUrl(InstanceID), Group = NCAlert.Group(InstanceID), AppModuleID = NCAlert.AppModuleID(InstanceID),
+                ReceivedUtc = NCAlert.ReceivedUtc(InstanceID), LastModifiedUtc = NCAlert.LastModifiedUtc(InstanceID),
+                Priority = ToDataObjectsPriority(InstanceID, NCAlert.Priority(InstanceID)),
+                AssigneeUserID = NCAlert.AssigneeUserID(InstanceID), IsRead = NCAlert.IsRead(InstanceID)
+            };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.AlertAssignee ToDataObjectsAlertAssignee(int InstanceID, Privevex.Noah.ClientIF.AlertAssignee a)
         {
-            return default(NoahDataObjects.AlertAssignee);
+            return (NoahDataObjects.AlertAssignee)Enum.Parse(typeof(NoahDataObjects.AlertAssignee), a.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlertSearchOptions ToDataObjectsDashboardAlertSearchOptions(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlertSearchOptions
+            {
+                Assignee = ToDataObjectsAlertAssignee(InstanceID, searchOptions.Assignee(InstanceID)), UserID = searchOptions.UserID(InstanceID),
+                PatientID = searchOptions.PatientID(InstanceID), IsRead = searchOptions.IsRead(InstanceID)
+            };
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.Priority ToNCPriority(int InstanceID, NoahDataObjects.Priority p)
         {
-            return default(Privevex.Noah.ClientIF.Priority);
+            return (Privevex.Noah.ClientIF.Priority)Enum.Parse(typeof(Privevex.Noah.ClientIF.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.IDashboardAlert ToNCDashboadAlert(int InstanceID, NoahDataObjects.DashboardAlert Alert)
         {
-            return null;
+            return new DashboardAlert(InstanceID, Alert.AlertGUID, Alert.NotificationActionID, Alert.Category, Alert.Description,
+                Alert.PatientGUID, Alert.ActionID, Alert.Url, Alert.ModuleID, Alert.ModuleParameter, Alert.IconUrl, Alert.Group,
+                Alert.AppModuleID, Alert.ReceivedUtc, Alert.LastModifiedUtc, ToNCPriority(InstanceID, Alert.Priority),
+                Alert.AssigneeUserID, Alert.IsRead);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CreateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.CreateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void UpdateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.UpdateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
+        {
+            Global.g_NoahServer.ArchiveDashboardAlert(Global.g_NoahServerCookie, AlertGUID);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Privevex.Noah.ClientIF.IDashboardAlert[] GetDashboardAlerts(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetDashboardAlerts(Global.g_NoahServerCookie,
+                ToDataObjectsDashboardAlertSearchOptions(InstanceID, searchOptions)), a => ToNCDashboadAlert(InstanceID, a));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
+        {
+            return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
         }
     }
 }

@@ -73,19 +73,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IManufacture> GetManufatures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionCategory> GetActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleCategory> GetModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -97,13 +97,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IDataType> GetDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IProtocol> GetProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -890,7 +890,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetManufactureName(Int32 InstanceID, Int32 ManufactureID)
 		{
-		    return null;
+		    return m_Root.GetManufactureName(ManufactureID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1206,28 +1206,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CreateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.CreateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void UpdateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.UpdateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
         {
+            m_Root.ArchiveDashboardAlert(InstanceID, AlertGUID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlert[] GetDashboardAlerts(int InstanceID, IDashboardAlertSearchOptions searchOptions)
 		{
-		    return null;
+		    return m_Root.GetDashboardAlerts(InstanceID, searchOptions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
 		{
-		    return null;
+		    return m_Root.GetActionIDsFromDashboardGroup(InstanceID, Group);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1253,33 +1256,35 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedManufactures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures().ConvertAll(m => m.Code(InstanceID) + ", " + m.Name(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Description(InstanceID)
+		        + ", " + c.Ear(InstanceID) + ", " + c.IconPath(InstanceID)).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Cardinality(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols().ConvertAll(p => p.Code(InstanceID) + ", "
+		        + string.Join(", ", p.DataTypes(InstanceID).ConvertAll(d => d.DataType(InstanceID) + ":" + d.DataFmtStd(InstanceID)))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes().ConvertAll(t => t.Code(InstanceID) + ", " + t.Name(InstanceID) + ", " + string.Join(", ", t.DataFmts(InstanceID))).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1552,13 +1557,15 @@ namespace Privevex.Noah.ClientCore
                             String Category, String Description, Guid PatientGUID, Int32? ActionID, String Url, Int32? ModuleID, String ModuleParameter,
                             String iconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertCreate(InstanceID, AlertGUID, NotificationActionID, Category, Description, PatientGUID, ActionID, Url,
+		                                        ModuleID, ModuleParameter, iconUrl, Group, AppModuleID, ReceivedUtc, LastModifiedUtc, Priority,
+		                                        AssigneeUserID, IsRead);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(Int32 InstanceID, AlertAssignee Assignee, Int32? UserID, Int32? PatientID, Boolean? IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertSearchOptionsCreate(InstanceID, Assignee, UserID, PatientID, IsRead);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
