@@ -73,19 +73,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IManufacture> GetManufatures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionCategory> GetActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleCategory> GetModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -97,13 +97,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IDataType> GetDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IProtocol> GetProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -263,30 +263,37 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser CurrentUser(Int32 InstanceID)
 		{
-			return null;
+			return m_Root.CurrentUser;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetSetCurrentUser(Int32 InstanceID)
         {
-            return null;
+            int UserID;
+            return GetUserIDFromUserManager(InstanceID, out UserID) ? m_Root.CurrentUser : null;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUserEx(Int32 InstanceID, Int32 userID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        if (!m_Root.SetCurrentUser(InstanceID, userID, LogOffOnThisDevice))
+		            return false;
+		        SetUser(InstanceID);
+		        return true;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(Int32 InstanceID, Int32 userID)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, userID, false);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LogoffCurrentUser(Int32 InstanceID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, 0, LogOffOnThisDevice);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -423,6 +430,9 @@ namespace Privevex.Noah.ClientCore
 		private bool WaitResetEvent(Int32 InstanceID, ref AutoResetEvent resetEvent, NoahAppType AppType, Int32
 		                            ProcessID)
 		{
+		    while (!resetEvent.WaitOne(1000))
+		        if (m_Root.FindConnection(InstanceID, AppType) == null)
+		            return false;
 		    return true;
 		}
 
@@ -457,6 +467,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal void SetUser(Int32 InstanceID)
 		{
+		    if (UserManStopEvent != null)
+		        UserManStopEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -599,19 +611,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUser(Int32 InstanceID, Int32 userID, out IUser userEx)
 		{
-		    userEx = null;
+		    userEx = m_Root.GetUser(InstanceID, userID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUserIDList(Int32 InstanceID, out Int32[] userIDList)
 		{
-		    userIDList = null;
+		    userIDList = m_Root.GetUserIDList(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IUser GetUser(Int32 InstanceID, String LoginName)
 		{
-		    return null;
+		    return m_Root.GetUser(InstanceID, LoginName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -878,7 +890,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetManufactureName(Int32 InstanceID, Int32 ManufactureID)
 		{
-		    return null;
+		    return m_Root.GetManufactureName(ManufactureID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1064,8 +1076,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean GetUserIDFromUserManager(Int32 InstanceID, out Int32 UserID)
 		{
-		    UserID = 0;
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        UserManStopEvent = UserManStopEvent ?? new AutoResetEvent(false);
+		        UserManStopEvent.Reset();
+		        UserID = ClientRoot.CurrentUserID;
+		    }
+		    if (UserID == 0 && m_Root.FindConnection(InstanceID, NoahAppType.UserManager) != null
+		        && WaitResetEvent(InstanceID, ref UserManStopEvent, NoahAppType.UserManager, 0))
+		        UserID = ClientRoot.CurrentUserID;
+		    return UserID != 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1136,8 +1156,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateLogin(Int32 InstanceID, String LoginName, object Password, out Int32 UserID, Guid? TenantId = null)
         {
-            UserID = 0;
-            return true;
+            return m_Root.ValidateLogin(InstanceID, LoginName, Password, out UserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1195,28 +1214,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CreateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.CreateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void UpdateDashboardAlert(Int32 InstanceID, IDashboardAlert DashboardAlert)
 		{
+		    m_Root.UpdateDashboardAlert(InstanceID, DashboardAlert);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
         {
+            m_Root.ArchiveDashboardAlert(InstanceID, AlertGUID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlert[] GetDashboardAlerts(int InstanceID, IDashboardAlertSearchOptions searchOptions)
 		{
-		    return null;
+		    return m_Root.GetDashboardAlerts(InstanceID, searchOptions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
 		{
-		    return null;
+		    return m_Root.GetActionIDsFromDashboardGroup(InstanceID, Group);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1242,33 +1264,35 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedManufactures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures().ConvertAll(m => m.Code(InstanceID) + ", " + m.Name(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Description(InstanceID)
+		        + ", " + c.Ear(InstanceID) + ", " + c.IconPath(InstanceID)).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Cardinality(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols().ConvertAll(p => p.Code(InstanceID) + ", "
+		        + string.Join(", ", p.DataTypes(InstanceID).ConvertAll(d => d.DataType(InstanceID) + ":" + d.DataFmtStd(InstanceID)))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes().ConvertAll(t => t.Code(InstanceID) + ", " + t.Name(InstanceID) + ", " + string.Join(", ", t.DataFmts(InstanceID))).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1541,13 +1565,15 @@ namespace Privevex.Noah.ClientCore
                             String Category, String Description, Guid PatientGUID, Int32? ActionID, String Url, Int32? ModuleID, String ModuleParameter,
                             String iconUrl, Guid? Group, int AppModuleID, DateTime ReceivedUtc, DateTime LastModifiedUtc, Priority Priority, int? AssigneeUserID, bool IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertCreate(InstanceID, AlertGUID, NotificationActionID, Category, Description, PatientGUID, ActionID, Url,
+		                                        ModuleID, ModuleParameter, iconUrl, Group, AppModuleID, ReceivedUtc, LastModifiedUtc, Priority,
+		                                        AssigneeUserID, IsRead);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDashboardAlertSearchOptions IDashboardAlertSearchOptionsCreate(Int32 InstanceID, AlertAssignee Assignee, Int32? UserID, Int32? PatientID, Boolean? IsRead)
 		{
-		    return null;
+		    return m_Root.IDashboardAlertSearchOptionsCreate(InstanceID, Assignee, UserID, PatientID, IsRead);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
