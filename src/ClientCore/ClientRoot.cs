@@ -191,20 +191,22 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetLanguageID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeLanguageID(int InstanceID, int LanguageID)
         {
+            RegistryBrowser.LanguageID = LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetRegionID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.RegionID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeRegionID(int InstanceID, int RegionID)
         {
+            RegistryBrowser.RegionID = RegionID;
         }
 
         public User CurrentUser
@@ -243,7 +245,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetLanguageFilesDir()
         {
-            return null;
+            return System.IO.Path.Combine(PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath(), "Language");
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -713,12 +715,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPreference(int InstanceID, int preferenceID, out byte[] preference)
         {
-            preference = new byte[] { };
+            preference = Global.g_NoahServer.GetPreference(Global.g_NoahServerCookie, preferenceID) ?? new byte[] { };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetPreference(int InstanceID, int preferenceID, byte[] preference, bool allowUpdate)
         {
+            Global.g_NoahServer.SetPreference(Global.g_NoahServerCookie, preferenceID, preference, allowUpdate);
         }
 
 

@@ -62,6 +62,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void NoahClientConfigurationChanged(object sender, EventArgs e)
         {
+            RegistryBrowser.ReadConfiguration();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -378,12 +379,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPreference(Int32 InstanceID, Int32 preferenceID, out Byte[] preference)
 		{
-		    preference = null;
+		    m_Root.GetPreference(InstanceID, preferenceID, out preference);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetPreference(Int32 InstanceID, Int32 preferenceID, Byte[] preference, Boolean allowUpdate)
 		{
+		    m_Root.SetPreference(InstanceID, preferenceID, preference, allowUpdate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -506,29 +508,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public System.String GetLanguageFilesDir(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetLanguageFilesDir();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetLanguageID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetLanguageID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeLanguageID(Int32 InstanceID, Int32 languageID)
 		{
+		    m_Root.ChangeLanguageID(InstanceID, languageID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetRegionID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetRegionID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeRegionID(Int32 InstanceID, Int32 regionID)
 		{
+		    m_Root.ChangeRegionID(InstanceID, regionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -812,45 +816,73 @@ namespace Privevex.Noah.ClientCore
 		public void ClientRegistryEntriesToRepository(Int32 InstanceID, String SettingsPath, String ServerName,
 		                                              Int32[] ExcludeModulesIDs, out List<String> ModulesExported)
 		{
-		    ModulesExported = null;
+		    RegistryBrowser.ClientRegistryEntriesToRepository(InstanceID, SettingsPath, ServerName, ExcludeModulesIDs, out ModulesExported);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    lock (sc)
+		        SCDumpKey(sc, "", sb);
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void SCDumpKey(SettingsCollection sc, string key, System.Text.StringBuilder sb)
+		{
+		    foreach (KeyValuePair<string, object> kv in sc.GetValues(key))
+		        sb.AppendLine(key + "/" + kv.Key + " = " + (kv.Value is byte[] ? BitConverter.ToString((byte[])kv.Value)
+		                                                    : Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+		    foreach (string sub in sc.GetSubKeys(key))
+		        SCDumpKey(sc, key + "/" + sub, sb);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool GetSubStringAndKey(string InKey, out string subKey, out string outKey)
 		{
-		    subKey = null;
-		    outKey = null;
-		    return true;
+		    int i = InKey.IndexOf(" = ", StringComparison.Ordinal);
+		    i = InKey.LastIndexOf('/', i < 0 ? InKey.Length - 1 : i);
+		    subKey = i < 0 ? "" : InKey.Substring(0, i);
+		    outKey = InKey.Substring(i + 1);
+		    return i >= 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDumpFormatted(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    string last = null, subKey, outKey;
+		    foreach (string line in SCDump(InstanceID, sc, false).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+		    {
+		        GetSubStringAndKey(line, out subKey, out outKey);
+		        if (subKey != last)
+		            sb.AppendLine("[" + (last = subKey) + "]");
+		        sb.AppendLine("    " + outKey);
+		    }
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    return SCDumpFormatted(InstanceID, sc, DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string ClientSettingsCollectionDump(Int32 InstanceID, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, RegistryBrowser.ClientSettingsCollection(), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, String Path, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, new SettingsCollection(Path), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -908,17 +940,33 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetGlobalClientSettings(Int32 InstanceID, String Key, Object o)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.SetValue(GlobalClientSettingsKey + Key, o);
+		        sc.Save();
+		    }
 		}
+
+		private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
 		{
-		    return null;
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		        return sc.GetValue(GlobalClientSettingsKey + Key, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RemoveGlobalClientSettings(Int32 InstanceID, String Key)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.RemoveValue(GlobalClientSettingsKey + Key);
+		        sc.Save();
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1229,6 +1277,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetServerSettingNoConnectCall(Int32 InstanceID, String Key, Object Value)
 		{
+		    typeof(RegistryBrowser).GetProperty(Key).SetValue(null, Value, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -12,6 +12,8 @@ using Privevex.Noah.Common;
 using log4net;
 using System.Net.Sockets;
 using System.IO.Compression;
+using System.Globalization;
+using System.Linq;
 
 namespace Privevex.Noah.ClientCore
 {
@@ -25,6 +27,7 @@ namespace Privevex.Noah.ClientCore
         private static readonly string RelativeBackupPath = @".\NOAH\Server\Backup";
 
         private static readonly string ServerCommunicationKey = @"/NOAH/Sections/2.0/ServerCommunication";
+        private static readonly string NoahClientKey = @"/NOAH/Sections/2.0/NoahClient";
         private static readonly int DefaultServerTCPPort = 8200;
 
         private static string[] ModulesRepositoryKeys = { @"/NOAH/Sections/2.0/ModulesRepository" };
@@ -60,6 +63,18 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReadConfiguration()
         {
+            lock (ClientSettingsFilePath)
+            {
+                _SettingsCollection = null;
+                _ServerNameRead = _ServerTCPPortRead = false;
+            }
+            _TenantID = (Guid)GetSetting(ServerCommunicationKey, "TenantID", _TenantID);
+            _LastConnectType = (Constants.ServerConnectType)(int)GetSetting(ServerCommunicationKey, "LastConnectType", (int)_LastConnectType);
+            Lock.LockTimeout = LockTimeout;
+            Lock.EventLockTimeout = EventLockTimeout;
+            Lock.UpdateClientLockTimeout = UpdateClientLockTimeout;
+            Lock.CollectLockData = CollectLockData;
+            ClientApp.TrackRemoteObejcts |= TrackRemoteObjects;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,11 +98,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "LanguageID", CultureInfo.CurrentUICulture.LCID);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "LanguageID", value);
             }
         }
 
@@ -96,11 +112,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "RegionID", CultureInfo.CurrentCulture.LCID);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "RegionID", value);
             }
         }
 
@@ -109,11 +126,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "LockTimeout", 15 * 1000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "LockTimeout", value);
             }
         }
 
@@ -122,11 +140,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "EventLockTimeout", 125 * 1000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "EventLockTimeout", value);
             }
         }
 
@@ -135,11 +154,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "UpdateClientLockTimeout", 45 * 1000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "UpdateClientLockTimeout", value);
             }
         }
 
@@ -148,11 +168,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "ServerReconnectTime", 15000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerReconnectTime", value);
             }
         }
 
@@ -161,11 +182,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(ServerCommunicationKey, "ServerReconnect", true);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerReconnect", value);
             }
         }
 
@@ -174,11 +196,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "CollectLockData", false);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "CollectLockData", value);
             }
         }
 
@@ -187,11 +210,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "TrackRemoteObjects", false);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "TrackRemoteObjects", value);
             }
         }
 
@@ -200,11 +224,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "RODThreadSleepTime", 300000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "RODThreadSleepTime", value);
             }
         }
 
@@ -213,11 +238,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "RODMinTime", 300000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "RODMinTime", value);
             }
         }
 
@@ -226,11 +252,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "RODLevel", 2);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "RODLevel", value);
             }
         }
 
@@ -239,11 +266,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "AppCheckAliveTime", 3000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "AppCheckAliveTime", value);
             }
         }
 
@@ -252,11 +280,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(NoahClientKey, "NetPerfThreshold", -1);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "NetPerfThreshold", value);
             }
         }
 
@@ -265,11 +294,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "CheckInstanceID", true);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "CheckInstanceID", value);
             }
         }
 
@@ -278,11 +308,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "ModulesCanSetPatient", true);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "ModulesCanSetPatient", value);
             }
         }
 
@@ -291,11 +322,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "AdapterChangedTimeout", 50000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "AdapterChangedTimeout", value);
             }
         }
 
@@ -304,11 +336,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "NetworkAvailableTimeout", 60000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "NetworkAvailableTimeout", value);
             }
         }
 
@@ -317,11 +350,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "ServerReconnectTimeout", -1);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerReconnectTimeout", value);
             }
         }
 
@@ -330,11 +364,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "RestComConnectRetry", 30);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "RestComConnectRetry", value);
             }
         }
 
@@ -343,11 +378,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "CheckServerAvailabilityTimeoutMS", 2500);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "CheckServerAvailabilityTimeoutMS", value);
             }
         }
 
@@ -356,11 +392,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "AdapterChangedEventsIgnoreTime", 1000);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "AdapterChangedEventsIgnoreTime", value);
             }
         }
 
@@ -369,11 +406,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "MustLoadNoah2Modules", false);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "MustLoadNoah2Modules", value);
             }
         }
 
@@ -382,11 +420,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return (string)GetSetting(NoahClientKey, "NoahExtensionDLLPath", null);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "NoahExtensionDLLPath", value);
             }
         }
 
@@ -395,11 +434,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(NoahClientKey, "NoahClientUpdateFailed", false);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), NoahClientKey, "NoahClientUpdateFailed", value);
             }
         }
 
@@ -445,11 +485,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "ServerTCPPortSignalR", _ServerTCPPortSignalR);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerTCPPortSignalR", value);
             }
         }
 
@@ -458,11 +499,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "ServerTCPPortCloud", _ServerTCPPortCloud);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ServerTCPPortCloud", value);
             }
         }
 
@@ -476,6 +518,8 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _TenantID = value;
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "TenantID", value);
             }
         }
 
@@ -484,11 +528,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return (string)GetSetting(ServerCommunicationKey, "IdPServerName", _IdPServerName);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "IdPServerName", value);
             }
         }
 
@@ -497,11 +542,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "IdPPort", _IdPPort);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "IdPPort", value);
             }
         }
 
@@ -510,11 +556,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return 0;
+                return (int)GetSetting(ServerCommunicationKey, "ClinetTCPPort", 0);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "ClinetTCPPort", value);
             }
         }
 
@@ -544,11 +591,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(ServerCommunicationKey, "GenuineChannelsLog", _GenuineChannelsLog);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "GenuineChannelsLog", value);
             }
         }
 
@@ -557,11 +605,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return (bool)GetSetting(ServerCommunicationKey, "GenuineChannelLogsUseClient", _GenuineChannelsLogsUseClient);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "GenuineChannelLogsUseClient", value);
             }
         }
 
@@ -570,11 +619,12 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return (string)GetSetting(ServerCommunicationKey, "BestNICDomainName", _BestNICDomainName);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "BestNICDomainName", value);
             }
         }
 
@@ -588,6 +638,8 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _LastConnectType = value;
+                SetSetting(ClientSettingsCollection(), ServerCommunicationKey, "LastConnectType", (int)value);
             }
         }
 
@@ -1063,12 +1115,32 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime SettingsFileBackupLastDateTime()
         {
-            return default(DateTime);
+            string dir = BackupPath();
+            return Directory.Exists(dir) ? Directory.GetFiles(dir, "ClientSettings*").Select(File.GetLastWriteTime).DefaultIfEmpty(DateTime.MinValue).Max() : DateTime.MinValue;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string BackupPath()
+        {
+            return Path.GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                                                 RelativeBackupPath.Replace('\\', Path.DirectorySeparatorChar)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SettingsFileBackup()
         {
+            string name = Path.Combine(BackupPath(), "ClientSettings_" + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture));
+            Directory.CreateDirectory(BackupPath());
+            SettingsCollection sc = ClientSettingsCollection();
+            lock (sc)
+            {
+                sc.Save();
+                if (!ZipBackup)
+                    File.Copy(ClientSettingsFilePath, name + ".xml", true);
+                else
+                    using (ZipArchive zip = ZipFile.Open(name + ".zip", ZipArchiveMode.Create))
+                        zip.CreateEntryFromFile(ClientSettingsFilePath, Path.GetFileName(ClientSettingsFilePath));
+            }
         }
 
         #endregion

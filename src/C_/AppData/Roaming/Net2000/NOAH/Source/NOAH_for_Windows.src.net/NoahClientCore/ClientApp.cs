@@ -52,11 +52,24 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SettingsBackupThread()
         {
+            while (!SettingsThreadMustStop)
+            {
+                TimeSpan wait;
+                lock (SettingsFileBackupLock)
+                {
+                    wait = RegistryBrowser.SettingsFileBackupLastDateTime().AddMinutes(BackupWaitTimeMinutes) - DateTime.Now;
+                    if (wait <= TimeSpan.Zero)
+                        RegistryBrowser.SettingsFileBackup();
+                }
+                ThreadStopEvent.WaitOne(wait <= TimeSpan.Zero ? TimeSpan.FromMinutes(BackupWaitTimeMinutes) : wait);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void StartSettingsBackupThread()
         {
+            SettingsThreadMustStop = false;
+            new Thread(SettingsBackupThread) { IsBackground = true, Name = "SettingsBackup" }.Start();
         }
         #endregion
 
@@ -69,13 +82,46 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void StopNoahExtension(bool ServiceShutDown)
         {
+            if (NoahExtensionDomain == null)
+                return;
+            NoahExtension.Stop(ServiceShutDown);
+            AppDomain.Unload(NoahExtensionDomain);
+            NoahExtension = null;
+            NoahExtensionDomain = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool StartNoahExtension()
         {
-                return true;
+                string path = RegistryBrowser.NoahExtensionDLLPath;
+                if (NoahExtensionDomain != null || string.IsNullOrEmpty(path))
+                    return false;
+                NoahExtensionDomain = AppDomain.CreateDomain(NoahExtensionDomainName, null, AppDomain.CurrentDomain.SetupInformation);
+                try
+                {
+                    NoahExtensionDomain.SetData(NoahExtensionDomainName, path);
+                    NoahExtensionDomain.DoCallBack(LoadNoahExtension);
+                    NoahExtension = (Privevex.Noah.NoahAPI.INoahExtension)NoahExtensionDomain.GetData(NoahExtensionDomainName);
+                    NoahExtension.Start();
+                    return true;
+                }
+                catch (Exception)
+                {
+                    AppDomain.Unload(NoahExtensionDomain);
+                    NoahExtensionDomain = null;
+                    NoahExtension = null;
+                    return false;
+                }
 
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void LoadNoahExtension()
+        {
+            AppDomain d = AppDomain.CurrentDomain;
+            Type t = Array.Find(System.Reflection.Assembly.LoadFrom((string)d.GetData(NoahExtensionDomainName)).GetTypes(),
+                                x => typeof(Privevex.Noah.NoahAPI.INoahExtension).IsAssignableFrom(x) && !x.IsAbstract);
+            d.SetData(NoahExtensionDomainName, Activator.CreateInstance(t));
         }
         #endregion dotNetSemantic
 
@@ -96,6 +142,8 @@ namespace Privevex.Noah.ClientCore
                 ClientIF = nc;
                 Remoting = new ClientRemoting();
                 Remoting.Publish(nc);
+                StartSettingsBackupThread();
+                StartNoahExtension();
 
                 ClientCoreIF = ClientIF;
                 IID = InstanceID;
@@ -107,6 +155,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop()
         {
+            StopNoahExtension(false);
+            SettingsThreadMustStop = true;
+            ThreadStopEvent.Set();
             Cleanup();
         }
 

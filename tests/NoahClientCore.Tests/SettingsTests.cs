@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Privevex.Noah.ClientCore;
+using Privevex.Noah.ClientIF;
+using Xunit;
+
+namespace NoahClientCore.Tests
+{
+    [Collection("Noah")]
+    public class SettingsTests
+    {
+        private readonly NoahFixture f;
+
+        public SettingsTests(NoahFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void PreferencesAndClientSettingsAreReadBack()
+        {
+            int id, id2, id3;
+            INoahClient m = f.Module(out id);
+            int pref = Environment.TickCount & 0xFFFFFF;
+            m.SetPreference(id, pref, new byte[] { 1, 2, 3 }, false);
+            INoahClient second = f.SecondClient(out id2);
+            byte[] p;
+            second.GetPreference(id2, pref, out p);
+            second.Uninitialize(id2);
+            Assert.Equal(new byte[] { 1, 2, 3 }, p);
+
+            string key = "Tests/K" + Guid.NewGuid().ToString("N");
+            m.SetGlobalClientSettings(id, key, "blue");
+            Assert.Equal("blue", m.GetGlobalClientSettings(id, key));
+            Assert.Contains(key.Substring(6) + " = blue", m.ClientSettingsCollectionDump(id, false));
+            m.RemoveGlobalClientSettings(id, key);
+            Assert.Null(m.GetGlobalClientSettings(id, key));
+
+            int lang = m.GetLanguageID(id), region = m.GetRegionID(id);
+            m.ChangeLanguageID(id, 1030);
+            m.ChangeRegionID(id, 1031);
+            AppDomain restarted = AppDomain.CreateDomain("Restarted", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var nc = (INoahClient)restarted.CreateInstanceAndUnwrap(typeof(NoahClient).Assembly.FullName, typeof(NoahClient).FullName);
+                nc.Initialize(null, "localhost", f.Port, NoahAppType.Module, null, 0, "tester", "restarted.exe", null, null, 0, out id3);
+                Assert.Equal(1030, nc.GetLanguageID(id3));
+                Assert.Equal(1031, nc.GetRegionID(id3));
+                nc.Uninitialize(id3);
+            }
+            finally
+            {
+                AppDomain.Unload(restarted);
+                m.ChangeLanguageID(id, lang);
+                m.ChangeRegionID(id, region);
+                m.Uninitialize(id);
+            }
+        }
+
+        [Fact]
+        public void BackupThreadZipsClientSettingsOnceTheWaitTimeHasPassed()
+        {
+            FieldInfo wait = typeof(ClientApp).GetField("BackupWaitTimeMinutes", BindingFlags.NonPublic | BindingFlags.Static);
+            var wake = (AutoResetEvent)typeof(ClientApp).GetField("ThreadStopEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            DateTime before = RegistryBrowser.SettingsFileBackupLastDateTime();
+            wait.SetValue(null, 0.02);
+            try
+            {
+                wake.Set();
+                for (int i = 0; i < 200 && RegistryBrowser.SettingsFileBackupLastDateTime() <= before; i++)
+                    Thread.Sleep(100);
+            }
+            finally
+            {
+                wait.SetValue(null, 10080d);
+                wake.Set();
+            }
+            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "NOAH", "Server", "Backup");
+            string zip = new DirectoryInfo(dir).GetFiles("ClientSettings*.zip").OrderBy(x => x.LastWriteTime).Last().FullName;
+            Assert.True(File.GetLastWriteTime(zip) > before);
+            using (ZipArchive z = ZipFile.OpenRead(zip))
+                Assert.Equal("ClientSettings.xml", z.Entries.Single().Name);
+        }
+    }
+}
