@@ -184,7 +184,8 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                NoahDataObjects.Patient p = GetCurrentPatient();
+                return p == null ? null : new Patient(p);
             }
         }
 
@@ -232,7 +233,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(int InstanceID, bool Enable)
         {
-
+            m_ModulesCanSetPatient = Enable;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(int InstanceID, int NewUserID, bool LogOffOnThisDevice)
@@ -406,13 +407,29 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
+            CurrentPatientID = 0;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SwitchPatientRes SetCurrentPatient(int InstanceID, int PatientID, ref int WriteLockHanle, out int LockedByUserID)
         {
             LockedByUserID = 0;
-            return default(SwitchPatientRes);
+            IConnection c = FindConnection(InstanceID);
+            if (!m_ModulesCanSetPatient && c != null && c.ConnectType(InstanceID) == NoahAppType.Module)
+                return SwitchPatientRes.NotAllowed;
+            if (PatientID != 0 && Global.g_NoahServer.GetPatient(PatientID) == null)
+                return SwitchPatientRes.IllegalPatientID;
+            if (PatientID == CurrentPatientID)
+                return SwitchPatientRes.OK;
+            if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+                return SwitchPatientRes.ModulesDidNotDisconnect;
+            DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
+            WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
+            CurrentPatientID = PatientID;
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
+            return SwitchPatientRes.OK;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -739,13 +756,26 @@ namespace Privevex.Noah.ClientCore
             string homeTelephone, string workTelephone, string physician, string referral, string insurance1, string insurance2,
             short gender, DateTime birthDate)
         {
-            return 0;
+            return Global.g_NoahServer.PutPatient(Global.g_NoahServerCookie, new NoahDataObjects.Patient
+            {
+                PatientID = PatientID, PatientNo = PatientNo, CreatedBy = createdBy, FirstName = firstName, LastName = lastName,
+                MiddleName = middleName, Address1 = address1, Address2 = address2, City = city, Province = province, PostalCode = postalCode,
+                HomeTelephone = homeTelephone, WorkTelephone = workTelephone, Physician = physician, Referral = referral,
+                Insurance1 = insurance1, Insurance2 = insurance2, Gender = gender, BirthDate = birthDate
+            });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IPatient> QueryPatient(int InstanceID, string firstName, string middleName, string lastName, DateTime birthDate)
         {
-            return null;
+            return new List<IPatient>(Array.ConvertAll(Global.g_NoahServer.QueryPatient(firstName, middleName, lastName, birthDate), p => (IPatient)new Patient(p)));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IPatient GetPatient(int InstanceID, Guid PatientGUID)
+        {
+            NoahDataObjects.Patient p = Global.g_NoahServer.GetPatientByGUID(PatientGUID);
+            return p == null ? null : new Patient(p);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

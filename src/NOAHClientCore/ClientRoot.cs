@@ -364,7 +364,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NoahDataObjects.Patient GetCurrentPatient()
         {
-            return null;
+            return CurrentPatientID == 0 || Global.g_NoahServer == null ? null : Global.g_NoahServer.GetPatient(CurrentPatientID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -118,22 +118,29 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient CurrentPatient(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.CurrentPatient;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetCurrentPatient2(Int32 InstanceID, Int32 PatientID, ref Int32 WriteLockHandle, out Int32
 		                                            LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    Lock.dl.EnterWriteLock(InstanceID, "SetCurrentPatient", out WriteLockHandle, WriteLockHandle);
+		    try
+		    {
+		        return m_Root.SetCurrentPatient(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
+		    }
+		    finally
+		    {
+		        Lock.dl.ExitWriteLock(InstanceID, "SetCurrentPatient", WriteLockHandle);
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetCurrentPatient(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    int WriteLockHandle = -1;
+		    return SetCurrentPatient2(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -145,24 +152,23 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(Int32 InstanceID, bool Enable)
         {
+            m_Root.ModulesCanSetPatient(InstanceID, Enable);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetPatientIDByInfo(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID,
 		                                           out Int32 LockedByUserID)
 		{
-		    PatientID = 0;
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return SetPatientIDByInfo2(InstanceID, PatientIDs, out PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetPatientIDByInfo2(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID, out Int32
 		                                             LockedByUserID)
 		{
-		    PatientID = 0;
+		    PatientID = PatientIDs != null && PatientIDs.Length == 1 ? PatientIDs[0] : 0;
 		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return PatientID == 0 ? SwitchPatientRes.IllegalPatientID : SetCurrentPatient(InstanceID, PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -187,15 +193,17 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool GetPatientIDsByInfo(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            return GetPatientIDsByInfo2(InstanceID, PatientInfo, out PatientIDs);
         }
 
+        // PatientInfo is an IPatient whose names and birth date are looked for.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            IPatient p = (IPatient)PatientInfo;
+            PatientIDs = m_Root.QueryPatient(InstanceID, p.FirstName(InstanceID), p.MiddleName(InstanceID), p.LastName(InstanceID),
+                                             p.BirthDate(InstanceID)).ConvertAll(q => q.PatientID(InstanceID)).ToArray();
+            return PatientIDs.Length > 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -550,14 +558,16 @@ namespace Privevex.Noah.ClientCore
 		                        workTelephone, String physician, String referral, String insurance1, String insurance2,
 		                        Int16 gender, DateTime birthDate)
 		{
-		    return 0;
+		    return m_Root.PutPatient(InstanceID, PatientID, PatientNo, createdBy, firstName, lastName, middleName, address1, address2,
+		                             city, province, postalCode, homeTelephone, workTelephone, physician, referral, insurance1,
+		                             insurance2, gender, birthDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IPatient> QueryPatient(Int32 InstanceID, String firstName, String middleName, String lastName,
 		                                   DateTime birthDate)
 		{
-		    return null;
+		    return m_Root.QueryPatient(InstanceID, firstName, middleName, lastName, birthDate);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1181,7 +1191,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient GetPatient(Int32 InstanceID, System.Guid patientguid)
 		{
-		    return null;
+		    return m_Root.GetPatient(InstanceID, patientguid);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

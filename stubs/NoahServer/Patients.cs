@@ -1,5 +1,8 @@
 // Stand-in for the NOAH server's patient part (NoahDataObjects.Patient, patient setup, identification, locks).
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using NoahServerLib;
 
 namespace NoahDataObjects
 {
@@ -36,5 +39,70 @@ namespace NoahDataObjects
         public int PatientID;
         public int ModuleID;
         public byte[] Data;
+    }
+}
+
+namespace NoahServerProxy
+{
+    public partial interface INoahServer
+    {
+        int PutPatient(int Cookie, NoahDataObjects.Patient Patient);
+        NoahDataObjects.Patient[] QueryPatient(string FirstName, string MiddleName, string LastName, DateTime BirthDate);
+        NoahDataObjects.Patient GetPatient(int PatientID);
+        NoahDataObjects.Patient GetPatientByGUID(Guid PatientGUID);
+        void SetCurrentPatient(int Cookie, int PatientID);
+    }
+}
+
+namespace NoahServer
+{
+    public partial class NoahServerImpl
+    {
+        private readonly Dictionary<int, NoahDataObjects.Patient> m_Patients = new Dictionary<int, NoahDataObjects.Patient>();
+        private int m_NextPatientID = 0;
+
+        public int PutPatient(int Cookie, NoahDataObjects.Patient Patient)
+        {
+            bool added = Patient.PatientID == 0;
+            lock (Sync)
+            {
+                NoahDataObjects.Patient old = added ? null : m_Patients[Patient.PatientID];
+                Patient.PatientID = added ? ++m_NextPatientID : Patient.PatientID;
+                Patient.PatientGUID = added ? Guid.NewGuid() : old.PatientGUID;
+                Patient.CreateDate = added ? DateTime.Now : old.CreateDate;
+                Patient.LastModifiedDate = DateTime.Now;
+                m_Patients[Patient.PatientID] = Patient;
+            }
+            NotifyClients(new NotifyEventArgs { EventType = added ? ServerEventType.PatientAdded : ServerEventType.PatientUpdated, SenderCookie = Cookie, ID = Patient.PatientID, GUID = Patient.PatientGUID });
+            return Patient.PatientID;
+        }
+
+        // An empty name or a birth date of DateTime.MinValue matches every patient.
+        public NoahDataObjects.Patient[] QueryPatient(string FirstName, string MiddleName, string LastName, DateTime BirthDate)
+        {
+            Func<string, string, bool> match = (v, w) => string.IsNullOrEmpty(w) || string.Equals(v, w, StringComparison.OrdinalIgnoreCase);
+            lock (Sync)
+                return m_Patients.Values.Where(p => match(p.FirstName, FirstName) && match(p.MiddleName, MiddleName) && match(p.LastName, LastName)
+                    && (BirthDate == DateTime.MinValue || p.BirthDate.Date == BirthDate.Date)).ToArray();
+        }
+
+        public NoahDataObjects.Patient GetPatient(int PatientID)
+        {
+            NoahDataObjects.Patient p;
+            lock (Sync)
+                return m_Patients.TryGetValue(PatientID, out p) ? p : null;
+        }
+
+        public NoahDataObjects.Patient GetPatientByGUID(Guid PatientGUID)
+        {
+            lock (Sync)
+                return m_Patients.Values.FirstOrDefault(p => p.PatientGUID == PatientGUID);
+        }
+
+        public void SetCurrentPatient(int Cookie, int PatientID)
+        {
+            lock (Sync)
+                m_Clients[Cookie].PatientID = PatientID;
+        }
     }
 }

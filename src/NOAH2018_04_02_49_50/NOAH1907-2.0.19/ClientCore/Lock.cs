@@ -144,45 +144,153 @@ namespace Privevex.Noah.ClientCore
 		internal static bool CollectLockData = false;
 		private object CollectLockDataLock = new object();
 
-        private void ThrowAndLogTimeoutError(Int32 InstanceID, String LockFctName, String FctName, Int32 Timeout) { }
+        private void ThrowAndLogTimeoutError(Int32 InstanceID, String LockFctName, String FctName, Int32 Timeout)
+        {
+            string msg = LockName + " " + LockFctName + " timed out after " + Timeout + " ms in " + FctName + " (instance " + InstanceID + ")";
+            LogLock.Error(msg);
+            LogLockLists(InstanceID);
+            throw new System.TimeoutException(msg);
+        }
 
         private void LogEnter(Int32 InstanceID, String LockFctName, int No, String FctName) { }
 
         private void LogExit(Int32 InstanceID, String LockFctName, int No, String FctName) { }
 
-        private void LogSynchronizationLockException(Int32 InstanceID, String LockFctName, String FctName) { }
+        private void LogSynchronizationLockException(Int32 InstanceID, String LockFctName, String FctName)
+        {
+            LogLock.Error(LockName + " " + LockFctName + " of a lock not held in " + FctName + " (instance " + InstanceID + ")");
+        }
 
-        private void LogLockList(Int32 InstanceID, String Name, List<string> Locks) { }
+        private void LogLockList(Int32 InstanceID, String Name, List<string> Locks)
+        {
+            lock (Locks)
+                LogLock.Info(LockName + " " + Name + ": " + string.Join("; ", Locks));
+        }
 
-        public void LogLockLists(Int32 InstanceID) { }
+        public void LogLockLists(Int32 InstanceID)
+        {
+            LogLockList(InstanceID, nameof(BeforeHaveReadLock), BeforeHaveReadLock);
+            LogLockList(InstanceID, nameof(HaveReadLock), HaveReadLock);
+            LogLockList(InstanceID, nameof(BeforeHaveUpgradeableLock), BeforeHaveUpgradeableLock);
+            LogLockList(InstanceID, nameof(HaveUpgradeableLock), HaveUpgradeableLock);
+            LogLockList(InstanceID, nameof(BeforeHaveWriteLock), BeforeHaveWriteLock);
+            LogLockList(InstanceID, nameof(HaveWriteLock), HaveWriteLock);
+        }
 
 		internal void ResetDataCollectionInfo(Int32 InstanceID)
 		{ }
 		
 
-        private void AddToList(string LockName, List<string> sl) { }
+        private void AddToList(string LockName, List<string> sl)
+        {
+            lock (sl)
+                sl.Add(LockName);
+        }
 
-        private void RemoveFromList(string Tail, List<string> sl) { }
+        private void RemoveFromList(string Tail, List<string> sl)
+        {
+            lock (sl)
+                sl.RemoveAll(s => s.EndsWith(Tail, StringComparison.Ordinal));
+        }
 
-        private void RemoveFromAddToList(string LockName, string Tail, List<string> BeforeHaveLock, List<string> HaveLock) { }
+        private bool IsInList(string Tail, List<string> sl)
+        {
+            lock (sl)
+                return sl.Exists(s => s.EndsWith(Tail, StringComparison.Ordinal));
+        }
 
-        private string MakeTail(Int32 Handle) { return null; }
+        private void RemoveFromAddToList(string LockName, string Tail, List<string> BeforeHaveLock, List<string> HaveLock)
+        {
+            RemoveFromList(Tail, BeforeHaveLock);
+            AddToList(LockName, HaveLock);
+        }
 
-        private string MakeLockName(Int32 InstanceID, String FctName, Int32 Handle, out String Tail) { Tail = null; return null; }
+        private string MakeTail(Int32 Handle)
+        {
+            return ", thread " + Thread.CurrentThread.ManagedThreadId + ", handle " + Handle;
+        }
+
+        private string MakeLockName(Int32 InstanceID, String FctName, Int32 Handle, out String Tail)
+        {
+            Tail = MakeTail(Handle);
+            return LockName + ": instance " + InstanceID + ", " + FctName + Tail;
+        }
 
         private Lock() { }
 
-        public Lock(string name) { }
+        public Lock(string name) : this(name, LockRecursionPolicy.NoRecursion)
+        {
+        }
 
-        public Lock(string name, LockRecursionPolicy lrp) { }
+        public Lock(string name, LockRecursionPolicy lrp) : base(lrp)
+        {
+            LockName = name;
+            BeforeHaveReadLock = new List<string>();
+            HaveReadLock = new List<string>();
+            BeforeHaveUpgradeableLock = new List<string>();
+            HaveUpgradeableLock = new List<string>();
+            BeforeHaveWriteLock = new List<string>();
+            HaveWriteLock = new List<string>();
+        }
 
-        public void EnterReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+        private void Enter(Int32 InstanceID, String LockFctName, String FctName, Func<int, bool> TryEnter, ref int LockNo,
+            List<string> BeforeHaveLock, List<string> HaveLock, out int LockHandle, int ForceUseLockHandle, Int32? Timeout)
+        {
+            LockHandle = ForceUseLockHandle >= 0 ? ForceUseLockHandle : Interlocked.Increment(ref LockNo);
+            string Tail;
+            string Name = MakeLockName(InstanceID, FctName, LockHandle, out Tail);
+            int t = Timeout ?? LockTimeout;
+            bool entered = false;
+            AddToList(Name, BeforeHaveLock);
+            try
+            {
+                entered = TryEnter(t);
+            }
+            finally
+            {
+                if (!entered)
+                    RemoveFromList(Tail, BeforeHaveLock);
+            }
+            if (!entered)
+                ThrowAndLogTimeoutError(InstanceID, LockFctName, FctName, t);
+            RemoveFromAddToList(Name, Tail, BeforeHaveLock, HaveLock);
+        }
 
-        public void EnterUpgradeableReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+        private void Exit(Int32 InstanceID, String LockFctName, String FctName, System.Action BaseExit, List<string> HaveLock, int LockHandle)
+        {
+            string Tail = MakeTail(LockHandle);
+            try
+            {
+                if (!IsInList(Tail, HaveLock))
+                    throw new SynchronizationLockException();
+                BaseExit();
+                RemoveFromList(Tail, HaveLock);
+            }
+            catch (SynchronizationLockException)
+            {
+                LogSynchronizationLockException(InstanceID, LockFctName, FctName);
+            }
+        }
 
-        public void EnterWriteLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null) { LockHandle = 0; }
+        public void EnterReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null)
+        {
+            Enter(InstanceID, nameof(EnterReadLock), FctName, TryEnterReadLock, ref ReadLockNo, BeforeHaveReadLock, HaveReadLock, out LockHandle, ForceUseLockHandle, Timeout);
+        }
 
-        public void ExitReadLock(Int32 InstanceID, String FctName, int LockHandle) { }
+        public void EnterUpgradeableReadLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null)
+        {
+            Enter(InstanceID, nameof(EnterUpgradeableReadLock), FctName, TryEnterUpgradeableReadLock, ref UpgradeableReadLockNo, BeforeHaveUpgradeableLock, HaveUpgradeableLock, out LockHandle, ForceUseLockHandle, Timeout);
+        }
+
+        public void EnterWriteLock(Int32 InstanceID, String FctName, out int LockHandle, int ForceUseLockHandle = -1, Int32? Timeout = null)
+        {
+            Enter(InstanceID, nameof(EnterWriteLock), FctName, TryEnterWriteLock, ref WriteLockNo, BeforeHaveWriteLock, HaveWriteLock, out LockHandle, ForceUseLockHandle, Timeout);
+        }
+
+        public void ExitReadLock(Int32 InstanceID, String FctName, int LockHandle)
+        {
+            Exit(InstanceID, nameof(ExitReadLock), FctName, base.ExitReadLock, HaveReadLock, LockHandle);
+        }
 
         private int GetNumber(string s, string Prefix) { return 0; }
 
@@ -192,11 +300,17 @@ namespace Privevex.Noah.ClientCore
 
         public List<int> ExitAllReadLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
 
-        public void ExitUpgradeableReadLock(Int32 InstanceID, String FctName, int LockHandle) { }
+        public void ExitUpgradeableReadLock(Int32 InstanceID, String FctName, int LockHandle)
+        {
+            Exit(InstanceID, nameof(ExitUpgradeableReadLock), FctName, base.ExitUpgradeableReadLock, HaveUpgradeableLock, LockHandle);
+        }
 
         public List<int> ExitAllUpgradeableLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
 
-        public void ExitWriteLock(Int32 InstanceID, String FctName, int LockHandle) { }
+        public void ExitWriteLock(Int32 InstanceID, String FctName, int LockHandle)
+        {
+            Exit(InstanceID, nameof(ExitWriteLock), FctName, base.ExitWriteLock, HaveWriteLock, LockHandle);
+        }
 
         public List<int> ExitAllWriteLocks(ref Int32 InstanceID, out int NoOfLocks) { NoOfLocks = 0; return null; }
     }
