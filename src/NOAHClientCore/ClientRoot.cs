@@ -238,7 +238,28 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(int InstanceID, int ManufacturerID, string Key, byte[] data)
         {
-            return null;
+            return new ManufacturerSetup(ManufacturerID, Key, data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string[] GetManufacturerSetupKeys(int InstanceID, int ManufacturerID)
+        {
+            return Global.g_NoahServer.GetManufacturerSetupKeys(ManufacturerID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IManufacturerSetup[] GetManufacturerSetup(int InstanceID, int ManufacturerID, string[] Keys)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetManufacturerSetup(ManufacturerID, Keys), s => (IManufacturerSetup)new ManufacturerSetup(s.ManufacturerID, s.Key, s.Data));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutManufacturerSetup(int InstanceID, IManufacturerSetup[] SetupData)
+        {
+            Global.g_NoahServer.PutManufacturerSetup(Global.g_NoahServerCookie, Array.ConvertAll(SetupData, s => new NoahDataObjects.ManufacturerSetup
+            {
+                ManufacturerID = s.ManufacturerID(InstanceID), Key = s.Key(InstanceID), Data = s.data(InstanceID)
+            }));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

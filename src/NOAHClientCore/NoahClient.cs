@@ -1296,18 +1296,19 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetManufacturerSetupKeys(Int32 InstanceID, Int32 manufacturerid)
         {
-            return null;
+            return m_Root.GetManufacturerSetupKeys(InstanceID, manufacturerid);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup[] GetManufacturerSetup(Int32 InstanceID, Int32 manufacturerid, string[] keys)
         {
-            return null;
+            return m_Root.GetManufacturerSetup(InstanceID, manufacturerid, keys);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutManufacturerSetup(Int32 InstanceID, IManufacturerSetup[] setupdata)
         {
+            m_Root.PutManufacturerSetup(InstanceID, setupdata);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1485,7 +1486,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(Int32 InstanceID, Int32 ManufacturerID, String Key, Byte[] data)
         {
-		    return null;
+		    return m_Root.IManufacturerSetupCreate(InstanceID, ManufacturerID, Key, data);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
