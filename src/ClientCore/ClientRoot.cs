@@ -63,6 +63,7 @@ namespace Privevex.Noah.ClientCore
                     m_ServerPort = port;
                     ServerConnectionState = ServerConnectionState.Connected;
                     PingTimerEnable(true);
+                    LoadGlobalObjects(InstanceID, false);
                 }
                 Global.g_NoahServerProxy.RegisterInstance(Global.g_NoahServerCookie, InstanceID);
                 lock (m_Connections)
@@ -74,10 +75,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ResetPatientAndUser()
         {
+            ResetPatientAndUser(0);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResetPatientAndUser(int InstanceID)
         {
+            SetNoCurrenttPatient(InstanceID);
+            CurrentUserID = 0;
+            m_CurrentUser = null;
+            m_Session.UserProfile = new UserProfile();
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -162,21 +168,56 @@ namespace Privevex.Noah.ClientCore
             List<ClientIF.IActionCategory> ActionCategories, List<ClientIF.IModuleCategory> ModuleCategories,
             List<ClientIF.IProtocol> Protocols, List<ClientIF.IDataType> DataTypes)
         {
-
+            var old = new List<object>();
+            old.AddRange(Manufactures);
+            old.AddRange(ActionCategories);
+            old.AddRange(ModuleCategories);
+            old.AddRange(Protocols);
+            old.AddRange(DataTypes);
+            System.Threading.Tasks.Task.Delay(RODMinTime).ContinueWith(t => old.ForEach(o => RemotingServices.Disconnect((MarshalByRefObject)o)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SortAscDataFmtArray(int InstanceID, IDataType dt)
         {
+            Array.Sort(dt.DataFmts(InstanceID));
         }
        
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void BuildCDataTypesList(int InstanceID)
         {
+            List<ClientIF.IDataType> l = Load<DataType, ClientIF.IDataType>(Global.g_NoahServer.GetDataTypes());
+            l.ForEach(dt => SortAscDataFmtArray(InstanceID, dt));
+            m_DataTypes = l;
+        }
+
+        private List<ClientIF.IManufacture> m_Manufactures;
+        private List<ClientIF.IActionCategory> m_ActionCategories;
+        private List<ClientIF.IModuleCategory> m_ModuleCategories;
+        private List<ClientIF.IProtocol> m_Protocols;
+        private List<ClientIF.IDataType> m_DataTypes;
+
+        private static List<I> Load<T, I>(object[] Objects) where T : I, IFactory, new()
+        {
+            var l = new List<I>();
+            foreach (object o in Objects)
+            {
+                var t = new T();
+                t.Initialize(o);
+                l.Add(t);
+            }
+            return l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void LoadGlobalObjects(int InstanceID, bool AddToDisconnectList)
         {
+            if (AddToDisconnectList && m_Manufactures != null)
+                AddGlobalObjectsToDisconnectList(m_Manufactures, m_ActionCategories, m_ModuleCategories, m_Protocols, m_DataTypes);
+            m_Manufactures = Load<Manufacture, ClientIF.IManufacture>(Global.g_NoahServer.GetManufactures());
+            m_ActionCategories = Load<ActionCategory, ClientIF.IActionCategory>(Global.g_NoahServer.GetActionCategories());
+            m_ModuleCategories = Load<ModuleCategory, ClientIF.IModuleCategory>(Global.g_NoahServer.GetModuleCategories());
+            m_Protocols = Load<Protocol, ClientIF.IProtocol>(Global.g_NoahServer.GetProtocols());
+            BuildCDataTypesList(InstanceID);
         }
 
         public Patient CurrentPatient
@@ -208,21 +249,32 @@ namespace Privevex.Noah.ClientCore
         {
         }
 
+        private User m_CurrentUser;
+
         public User CurrentUser
         {
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return m_CurrentUser; }
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void UserMsg(int InstanceID, object Sender, NCEventType EventType, object Data)
+        {
+            FireEvent(InstanceID, new NCEventArgs(EventType, CurrentUserID, 0, 0, Data is int ? (int)Data : 0, CurrentUserID, 0, null));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ResetAndLogOff(int InstanceID, NoahServerType connectType, bool LogOffOnThisDevice)
         {
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, 0);
+            ResetPatientAndUser(InstanceID);
+            UserMsg(InstanceID, this, NCEventType.UserChanged, null);
             return true;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool Logoff(int InstanceID, bool LogOffOnThisDevice)
         {
-            return true;
+            return ResetAndLogOff(InstanceID, ConnectedToLocalHost(InstanceID) ? NoahServerType.Local : NoahServerType.Network, LogOffOnThisDevice);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool FindSpecificConnection(int InstanceID, NoahAppType app)
@@ -238,7 +290,23 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(int InstanceID, int NewUserID, bool LogOffOnThisDevice)
         {
+            if (NewUserID == 0)
+                return Logoff(InstanceID, LogOffOnThisDevice);
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == NewUserID);
+            if (u == null)
+                return false;
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, NewUserID);
+            m_Session.UserProfile.LoadProfile(ref u, true, false);
+            m_CurrentUser = new User(u) { m_UserChanged = UserMsg };
+            CurrentUserID = NewUserID;
+            UserMsg(InstanceID, m_CurrentUser, NCEventType.UserChanged, null);
             return true;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ValidateLogin(int InstanceID, string LoginName, object Password, out int UserID)
+        {
+            return Global.g_NoahServer.ValidateLogin(Global.g_NoahServerCookie, LoginName, Password as string, out UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -369,6 +437,7 @@ namespace Privevex.Noah.ClientCore
                         foreach (Connection c in m_Connections)
                             proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
                     }
+                    LoadGlobalObjects(0, true);
                 }
                 return true;
             }
@@ -558,6 +627,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ForwardGPDPEvent(Object GPDPObject)
         {
+            FireEvent(0, new NCEventArgs(NCEventType.GPDPEvent, 0, 0, 0, 0, 0, 0, Convert.ToString(GPDPObject)));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -825,13 +895,28 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetUser(int InstanceID, string LoginName)
         {  
-            return null;
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => string.Equals(x.LoginName, LoginName, StringComparison.OrdinalIgnoreCase));
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUser GetUser(int InstanceID, int UserID)
+        {
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == UserID);
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetUserIDList(int InstanceID)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetUsers(), u => u.UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetManufactureName(int ManufactureID)
         {
-            return null;
+            ClientIF.IManufacture m = m_Manufactures.Find(x => x.Code(0) == ManufactureID);
+            return m == null ? null : m.Name(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -853,24 +938,24 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
         {
-            return null;
+            return m_Manufactures;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionCategory> GetActionCategories()
         {
-            return null;
+            return m_ActionCategories;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleCategory> GetModuleCategories()
         {
-            return null;
+            return m_ModuleCategories;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModuleCategory GetModuleCategories(int InstaceID, int ModuleCategory)
         {
-            return null;
+            return m_ModuleCategories.Find(c => c.Code(InstaceID) == ModuleCategory);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -882,13 +967,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IDataType> GetDataTypes()
         {
-            return null;
+            return m_DataTypes;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IProtocol> GetProtocols()
         {
-            return null;
+            return m_Protocols;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()
@@ -907,36 +992,84 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.Priority ToDataObjectsPriority(int InstanceID, Privevex.Noah.ClientIF.Priority p)
         {
-            return default(NoahDataObjects.Priority);
+            return (NoahDataObjects.Priority)Enum.Parse(typeof(NoahDataObjects.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlert ToDataObjectsDashboadAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert NCAlert)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlert
+            {
+                AlertGUID = NCAlert.AlertGUID(InstanceID), NotificationActionID = NCAlert.NotificationActionID(InstanceID),
+                Category = NCAlert.Category(InstanceID), Description = NCAlert.Description(InstanceID),
+                PatientGUID = NCAlert.PatientGUID(InstanceID), ActionID = NCAlert.ActionID(InstanceID), Url = NCAlert.Url(InstanceID),
+                ModuleID = NCAlert.ModuleID(InstanceID), ModuleParameter = NCAlert.ModuleParameter(InstanceID),
+                IconUrl = NCAlert.IconUrl(InstanceID), Group = NCAlert.Group(InstanceID), AppModuleID = NCAlert.AppModuleID(InstanceID),
+                ReceivedUtc = NCAlert.ReceivedUtc(InstanceID), LastModifiedUtc = NCAlert.LastModifiedUtc(InstanceID),
+                Priority = ToDataObjectsPriority(InstanceID, NCAlert.Priority(InstanceID)),
+                AssigneeUserID = NCAlert.AssigneeUserID(InstanceID), IsRead = NCAlert.IsRead(InstanceID)
+            };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.AlertAssignee ToDataObjectsAlertAssignee(int InstanceID, Privevex.Noah.ClientIF.AlertAssignee a)
         {
-            return default(NoahDataObjects.AlertAssignee);
+            return (NoahDataObjects.AlertAssignee)Enum.Parse(typeof(NoahDataObjects.AlertAssignee), a.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.DashboardAlertSearchOptions ToDataObjectsDashboardAlertSearchOptions(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
         {
-            return null;
+            return new NoahDataObjects.DashboardAlertSearchOptions
+            {
+                Assignee = ToDataObjectsAlertAssignee(InstanceID, searchOptions.Assignee(InstanceID)), UserID = searchOptions.UserID(InstanceID),
+                PatientID = searchOptions.PatientID(InstanceID), IsRead = searchOptions.IsRead(InstanceID)
+            };
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.Priority ToNCPriority(int InstanceID, NoahDataObjects.Priority p)
         {
-            return default(Privevex.Noah.ClientIF.Priority);
+            return (Privevex.Noah.ClientIF.Priority)Enum.Parse(typeof(Privevex.Noah.ClientIF.Priority), p.ToString());
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Privevex.Noah.ClientIF.IDashboardAlert ToNCDashboadAlert(int InstanceID, NoahDataObjects.DashboardAlert Alert)
         {
-            return null;
+            return new DashboardAlert(InstanceID, Alert.AlertGUID, Alert.NotificationActionID, Alert.Category, Alert.Description,
+                Alert.PatientGUID, Alert.ActionID, Alert.Url, Alert.ModuleID, Alert.ModuleParameter, Alert.IconUrl, Alert.Group,
+                Alert.AppModuleID, Alert.ReceivedUtc, Alert.LastModifiedUtc, ToNCPriority(InstanceID, Alert.Priority),
+                Alert.AssigneeUserID, Alert.IsRead);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CreateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.CreateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void UpdateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
+        {
+            Global.g_NoahServer.UpdateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ArchiveDashboardAlert(int InstanceID, Guid AlertGUID)
+        {
+            Global.g_NoahServer.ArchiveDashboardAlert(Global.g_NoahServerCookie, AlertGUID);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Privevex.Noah.ClientIF.IDashboardAlert[] GetDashboardAlerts(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetDashboardAlerts(Global.g_NoahServerCookie,
+                ToDataObjectsDashboardAlertSearchOptions(InstanceID, searchOptions)), a => ToNCDashboadAlert(InstanceID, a));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
+        {
+            return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
         }
     }
 }
