@@ -35,7 +35,8 @@ namespace Privevex.Noah.ClientIF
         MessageToClients,
         DisconnectRequest,
         ServerConnectionLost,
-        ServerConnectionRestored
+        ServerConnectionRestored,
+        NoahConsoleActionRequest
     }
 
     [Serializable]

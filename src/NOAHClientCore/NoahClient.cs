@@ -51,6 +51,8 @@ namespace Privevex.Noah.ClientCore
         private log4net.Repository.Hierarchy.Logger RootLogger = (log4net.Repository.Hierarchy.Logger)
                                                                 LogManager.GetLogger("NOAHENGINE").Logger;
         private static object ConnectEventLock = new object();
+        private static Dictionary<NoahAppType, AutoResetEvent> m_ConnectEvents = new Dictionary<NoahAppType, AutoResetEvent>();
+        private static Dictionary<Int32, Queue<NoahConsoleReq>> m_ConsoleReqs = new Dictionary<Int32, Queue<NoahConsoleReq>>();
         private static int UserManagerInstanceID = -1;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -139,7 +141,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool StartNoahGUI(Int32 InstanceID)
         {
-            return true;
+            return StartManager(InstanceID, NoahAppType.NoahConsole, null, null, NoahConsoleAction.BringToFront);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -395,12 +397,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool ReqManagerToConnect(Int32 InstanceID, NoahAppType AppType)
 		{
-			return true;
+		    AutoResetEvent resetEvent = null;
+		    return GetConnection(InstanceID, AppType, false, ref resetEvent, "/AppToConnect:" + ToAppToConnectType(InstanceID, AppType)) != null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private CmdLineBusinessAPI.AppToConnectType ToAppToConnectType(Int32 InstanceID, NoahAppType nat)
 		{
+		    if (nat == NoahAppType.NoahConsole)
+		        return CmdLineBusinessAPI.AppToConnectType.NoahConsole;
+		    if (nat == NoahAppType.UserManager)
+		        return CmdLineBusinessAPI.AppToConnectType.UserManager;
+		    if (nat == NoahAppType.PatientManager)
+		        return CmdLineBusinessAPI.AppToConnectType.PatientManager;
 		    return default(CmdLineBusinessAPI.AppToConnectType);
 		}
 
@@ -409,13 +418,29 @@ namespace Privevex.Noah.ClientCore
 		                          CmdLineLineArgsEx, out Int32 ProcessID)
 		{
 		    ProcessID = -1;
-		    return true;
+		    INoahApp app = RegistryBrowser.GetInstalledNoahApps().Find(a => a.PreferredAppType(InstanceID) == AppType);
+		    if (app == null)
+		        return false;
+		    if (WinAPICall.IsProcessRunning(app.ExePath(InstanceID)))
+		        return true;
+		    String args = app.CmdLineArgs(InstanceID);
+		    if (ModuleID.HasValue)
+		        args += " /ModuleID:" + ModuleID;
+		    if (StartMinimized == true)
+		        args += " /Minimized";
+		    if (CmdLineLineArgsEx != null)
+		        args += " " + CmdLineLineArgsEx;
+		    return WinAPICall.LaunchApplication(InstanceID, app.ExePath(InstanceID), args.Trim(), app.ExeStartIn(InstanceID), m_WinSesID, out ProcessID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized,
 		                          NoahConsoleAction action)
 		{
+		    Int32 ProcessID;
+		    if (m_Root.FindConnection(InstanceID, AppType) == null)
+		        return StartManager(InstanceID, AppType, ModuleID, StartMinimized, null, out ProcessID);
+		    RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized, action);
 		    return true;
 		}
 
@@ -423,7 +448,21 @@ namespace Privevex.Noah.ClientCore
 		private bool WaitResetEvent(Int32 InstanceID, ref AutoResetEvent resetEvent, NoahAppType AppType, Int32
 		                            ProcessID)
 		{
-		    return true;
+		    for (int i = 0; i < 60; i++)
+		    {
+		        if (resetEvent.WaitOne(500))
+		            return true;
+		        try
+		        {
+		            if (ProcessID > 0 && System.Diagnostics.Process.GetProcessById(ProcessID).HasExited)
+		                return false;
+		        }
+		        catch (ArgumentException)
+		        {
+		            return false;
+		        }
+		    }
+		    return false;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -435,18 +474,56 @@ namespace Privevex.Noah.ClientCore
 		private IConnection GetConnection(Int32 InstanceID, NoahAppType AppType, bool ExpectManagerToRun, ref
 		                                  AutoResetEvent resetEvent, String CmdLineArgsEx)
 		{
-		    return null;
+		    lock (GetConnectionLock)
+		    {
+		        IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		        if (c != null || ExpectManagerToRun)
+		            return c;
+		        lock (ConnectEventLock)
+		            m_ConnectEvents[AppType] = resetEvent = new AutoResetEvent(false);
+		        Int32 ProcessID;
+		        if (StartManager(InstanceID, AppType, null, null, CmdLineArgsEx, out ProcessID) && WaitResetEvent(InstanceID, ref resetEvent, AppType, ProcessID))
+		            c = m_Root.FindConnection(InstanceID, AppType);
+		        lock (ConnectEventLock)
+		            m_ConnectEvents.Remove(AppType);
+		        return c;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null)
+		        StartManager(InstanceID, AppType, null, StartMinimized, NoahConsoleAction.None);
+		    else
+		        m_Root.FireEventToSpecificInstance(c.InstanceID(InstanceID), new NCEventArgs(NCEventType.NoahConsoleActionRequest, 0, 0, 0, 0, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized,
 		                                 NoahConsoleAction action)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null || action == NoahConsoleAction.None)
+		        RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized);
+		    else
+		        QueueConsoleReq(InstanceID, c, new NoahConsoleReq(InstanceID, action, NoahConsoleActionIcon.None, null, -1));
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void QueueConsoleReq(Int32 InstanceID, IConnection Console, NoahConsoleReq Req)
+		{
+		    if (Console == null)
+		        return;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(Console.InstanceID(InstanceID), out q))
+		            m_ConsoleReqs[Console.InstanceID(InstanceID)] = q = new Queue<NoahConsoleReq>();
+		        q.Enqueue(Req);
+		    }
+		    RequestApplicationToReadMsg(InstanceID, NoahAppType.NoahConsole, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -472,6 +549,10 @@ namespace Privevex.Noah.ClientCore
 		                      WinUserName, FullAppPath, BPIToken, IdPServerName, IdPPortNo);
 		    if (EventFct != null)
 		        m_Root.AddEventHandler(InstanceID, EventFct);
+		    AutoResetEvent resetEvent;
+		    lock (ConnectEventLock)
+		        if (m_ConnectEvents.TryGetValue(ConnectType, out resetEvent))
+		            resetEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -792,20 +873,20 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterNoahApp(Int32 InstanceID, String CompanyName, String AppName, NoahAppType AppType, String
 		                            ExePath, String ExeStartIn, String CmdLineArgs)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterNoahApp(CompanyName, AppName, AppType, ExePath, ExeStartIn, CmdLineArgs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetPreferredNoahApp(int InstanceID, String CompanyName, String AppName, NoahAppType PreferredAppType,
             string ExePath, bool OnlyIfNotSet)
 		{
-		    return true;
+		    return RegistryBrowser.SetPreferredNoahApp(CompanyName, AppName, PreferredAppType, ExePath, OnlyIfNotSet);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterNoahApp(Int32 InstanceID, String CompanyName, String AppName)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterNoahApp(CompanyName, AppName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -896,7 +977,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<INoahApp> GetNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1072,12 +1153,15 @@ namespace Privevex.Noah.ClientCore
 		public void NoahConsoleActionRequest(Int32 InstanceID, NoahConsoleAction Action, NoahConsoleActionIcon Icon, String
 		                                     Text, Int32 Timeout)
 		{
+		    if (ReqManagerToConnect(InstanceID, NoahAppType.NoahConsole))
+		        QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, Timeout));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NoahConsoleActionRequestIfRunning(Int32 InstanceID, NoahConsoleAction Action,
 		                                              NoahConsoleActionIcon Icon, String Text)
 		{
+		    QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, -1));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1090,6 +1174,18 @@ namespace Privevex.Noah.ClientCore
 		    Text = null;
 		    Timeout = -1;
 		    More = false;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(InstanceID, out q) || q.Count == 0)
+		            return;
+		        NoahConsoleReq r = q.Dequeue();
+		        Action = r.Action;
+		        Icon = r.Icon;
+		        Text = r.Text;
+		        Timeout = r.Timeout;
+		        More = q.Count > 0;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1278,7 +1374,10 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
+		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
+		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
+		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
 		}
 
 

@@ -99,19 +99,79 @@ namespace Privevex.Noah.ClientCore
             public WTS_CONNECTSTATE_CLASS State;
         }
 
-        public static List<uint> GetActiveSessionID() { return null; }
+        public static List<uint> GetActiveSessionID()
+        {
+            List<uint> ids = new List<uint>();
+            IntPtr p = IntPtr.Zero;
+            Int32 count = 0;
+            if (WTSEnumerateSessions(IntPtr.Zero, 0, 1, ref p, ref count) == 0)
+                return ids;
+            for (int i = 0; i < count; i++)
+            {
+                WTS_SESSION_INFO si = (WTS_SESSION_INFO)Marshal.PtrToStructure(new IntPtr(p.ToInt64() + i * Marshal.SizeOf(typeof(WTS_SESSION_INFO))), typeof(WTS_SESSION_INFO));
+                if (si.State == WTS_CONNECTSTATE_CLASS.WTSActive)
+                    ids.Add((uint)si.SessionID);
+            }
+            WTSFreeMemory(p);
+            return ids;
+        }
 
-        private static IntPtr GetUserTokenUsingActiveSessionID() { return IntPtr.Zero; }
+        private static IntPtr GetUserTokenUsingActiveSessionID()
+        {
+            IntPtr token;
+            foreach (uint id in GetActiveSessionID())
+                if (WTSQueryUserToken(id, out token) != 0)
+                    return token;
+            return WTSQueryUserToken(WTSGetActiveConsoleSessionId(), out token) != 0 ? token : IntPtr.Zero;
+        }
 
-        private static bool LaunchAppFromService(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 WinSesIdOfCaller, out Int32 ProcessID) { ProcessID = 0; return true; }
+        private static bool LaunchAppFromService(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 WinSesIdOfCaller, out Int32 ProcessID)
+        {
+            ProcessID = 0;
+            IntPtr token, dup = IntPtr.Zero, env = IntPtr.Zero;
+            if (WinSesIdOfCaller == 0 || WTSQueryUserToken(WinSesIdOfCaller, out token) == 0)
+                token = GetUserTokenUsingActiveSessionID();
+            SECURITY_ATTRIBUTES sa = new SECURITY_ATTRIBUTES();
+            sa.Length = Marshal.SizeOf(sa);
+            STARTUPINFO si = new STARTUPINFO();
+            si.cb = Marshal.SizeOf(si);
+            si.lpDesktop = @"winsta0\default";
+            PROCESS_INFORMATION pi;
+            bool ok = token != IntPtr.Zero && DuplicateTokenEx(token, 0x2000000, ref sa, 2, 1, ref dup) && CreateEnvironmentBlock(out env, dup, false);
+            if (ok && CreateProcessAsUser(dup, null, (Format(App) + " " + CmdLineParam).Trim(), ref sa, ref sa, false, 0x430, env, String.IsNullOrEmpty(CurrentDir) ? null : CurrentDir, ref si, out pi))
+            {
+                ProcessID = (Int32)pi.dwProcessId;
+                CloseHandle(pi.hThread);
+                CloseHandle(pi.hProcess);
+            }
+            else
+                ok = false;
+            if (dup != IntPtr.Zero)
+                CloseHandle(dup);
+            if (token != IntPtr.Zero)
+                CloseHandle(token);
+            return ok;
+        }
 
-        private static String Format(String s) { return null; }
+        private static String Format(String s) { return s.Contains(" ") && !s.StartsWith("\"") ? "\"" + s + "\"" : s; }
 
-        public static Boolean IsProcessRunning(String App) { return true; }
+        public static Boolean IsProcessRunning(String App) { return System.Diagnostics.Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(App)).Length > 0; }
 
-        private static bool LaunchApp(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, out Int32 ProcessID) { ProcessID = 0; return true; }
+        private static bool LaunchApp(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, out Int32 ProcessID)
+        {
+            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo(App, CmdLineParam) { UseShellExecute = false };
+            if (!String.IsNullOrEmpty(CurrentDir))
+                psi.WorkingDirectory = CurrentDir;
+            ProcessID = System.Diagnostics.Process.Start(psi).Id;
+            return true;
+        }
 
-        public static bool LaunchApplication(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 winSesId, out Int32 ProcessID) { ProcessID = 0; return true; }
+        public static bool LaunchApplication(Int32 InstanceID, String App, String CmdLineParam, String CurrentDir, UInt32 winSesId, out Int32 ProcessID)
+        {
+            if (CalledFromService && Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return LaunchAppFromService(InstanceID, App, CmdLineParam, CurrentDir, winSesId, out ProcessID);
+            return LaunchApp(InstanceID, App, CmdLineParam, CurrentDir, out ProcessID);
+        }
     }
 
 

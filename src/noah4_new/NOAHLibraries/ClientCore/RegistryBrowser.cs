@@ -896,10 +896,23 @@ namespace Privevex.Noah.ClientCore
 
 
         #region NoahApp
+        private static readonly string NoahAppsKey = @"/NOAH/Sections/2.0/NoahApps";
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string MakeNoahAppCAKey(string CompanyName, string AppName)
         {
-            return null;
+            return NoahAppsKey + "/" + CompanyName + "/" + AppName;
+        }
+
+        private static string FromNoahAppType(NoahAppType AppType)
+        {
+            return AppType == null ? "" : AppType.Noah3Mode + ":" + AppType.AppDescr;
+        }
+
+        private static NoahAppType ToNoahAppType(object Value)
+        {
+            string[] s = ((string)Value).Split(new[] { ':' }, 2);
+            return s.Length < 2 ? null : new NoahAppType(int.Parse(s[0]), s[1]);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -911,6 +924,16 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool SetPreferredNoahApp(SettingsCollection sc, string NewKey, NoahAppType PreferredAppType, bool OnlyIfNotExist)
         {
+            foreach (NoahApp na in GetInstalledNoahApps())
+            {
+                string k = MakeNoahAppCAKey(na.m_CompanyName, na.m_AppName);
+                if (k == NewKey || na.m_PreferredAppType != PreferredAppType)
+                    continue;
+                if (OnlyIfNotExist)
+                    return false;
+                sc.RemoveValue(k + "/PreferredAppType");
+            }
+            sc.SetValue(NewKey + "/PreferredAppType", FromNoahAppType(PreferredAppType));
             return true;
         }
 
@@ -923,18 +946,49 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool SetPreferredNoahApp(string CompanyName, string AppName, NoahAppType PreferredAppType, string ExePath, bool OnlyIfNotExist)
         {
+            SettingsCollection sc = ClientSettingsCollection();
+            string key = MakeNoahAppCAKey(CompanyName, AppName);
+            lock (sc)
+            {
+                if (!sc.KeyExists(key) || !SetPreferredNoahApp(sc, key, PreferredAppType, OnlyIfNotExist))
+                    return false;
+                if (!string.IsNullOrEmpty(ExePath))
+                    sc.SetValue(key + "/ExePath", ExePath);
+                sc.Save();
+            }
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool RegisterNoahApp(string CompanyName, string AppName, NoahAppType AppType, string ExePath, string ExeStartIn, string CmdLineArgs)
         {
+            SettingsCollection sc = ClientSettingsCollection();
+            string key = MakeNoahAppCAKey(CompanyName, AppName);
+            lock (sc)
+            {
+                sc.SetValue(key + "/AppType", FromNoahAppType(AppType));
+                sc.SetValue(key + "/RegistrationDate", DateTime.Now);
+                sc.SetValue(key + "/ExePath", ExePath);
+                sc.SetValue(key + "/ExeStartIn", ExeStartIn);
+                sc.SetValue(key + "/CmdLineArgs", CmdLineArgs);
+                SetPreferredNoahApp(sc, key, AppType, true);
+                sc.Save();
+            }
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool UnregisterNoahApp(string CompanyName, string AppName)
         {
+            SettingsCollection sc = ClientSettingsCollection();
+            lock (sc)
+            {
+                if (!sc.RemoveKey(MakeNoahAppCAKey(CompanyName, AppName)))
+                    return false;
+                if (sc.GetSubKeys(NoahAppsKey + "/" + CompanyName).Count == 0)
+                    sc.RemoveKey(NoahAppsKey + "/" + CompanyName);
+                sc.Save();
+            }
             return true;
         }
 
@@ -946,7 +1000,18 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<INoahApp> GetInstalledNoahApps()
         {
-            return null;
+            SettingsCollection sc = ClientSettingsCollection();
+            List<INoahApp> l = new List<INoahApp>();
+            lock (sc)
+                foreach (string c in sc.GetSubKeys(NoahAppsKey))
+                    foreach (string a in sc.GetSubKeys(NoahAppsKey + "/" + c))
+                    {
+                        string k = MakeNoahAppCAKey(c, a) + "/";
+                        l.Add(new NoahApp(c, a, ToNoahAppType(sc.GetValue(k + "AppType", "")), ToNoahAppType(sc.GetValue(k + "PreferredAppType", "")),
+                            (DateTime)sc.GetValue(k + "RegistrationDate", DateTime.MinValue), (string)sc.GetValue(k + "ExePath", ""),
+                            (string)sc.GetValue(k + "ExeStartIn", ""), (string)sc.GetValue(k + "CmdLineArgs", "")));
+                    }
+            return l;
         }
 
 
