@@ -36,6 +36,20 @@ namespace Privevex.Noah.ClientIF
         DisconnectRequest,
         ServerConnectionLost,
         ServerConnectionRestored,
+        PatientAdded,
+        PatientLocked,
+        PatientUnlocked,
+        PatientSetupUpdated,
+        PreferenceUpdated,
+        ManufacturerSetupUpdated,
+        MobileCnfUpdated,
+        DashboardAlertCreated,
+        DashboardAlertUpdated,
+        DashboardAlertArchived,
+        KillNoahApps,
+        ServerFileUpdated,
+        BackupFailed,
+        GPDPEvent,
         NoahConsoleActionRequest
     }
 
