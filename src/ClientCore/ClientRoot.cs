@@ -63,6 +63,7 @@ namespace Privevex.Noah.ClientCore
                     m_ServerPort = port;
                     ServerConnectionState = ServerConnectionState.Connected;
                     PingTimerEnable(true);
+                    LoadGlobalObjects(InstanceID, false);
                 }
                 Global.g_NoahServerProxy.RegisterInstance(Global.g_NoahServerCookie, InstanceID);
                 lock (m_Connections)
@@ -74,10 +75,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ResetPatientAndUser()
         {
+            ResetPatientAndUser(0);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResetPatientAndUser(int InstanceID)
         {
+            SetNoCurrenttPatient(InstanceID);
+            CurrentUserID = 0;
+            m_CurrentUser = null;
+            m_Session.UserProfile = new UserProfile();
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -162,21 +168,56 @@ namespace Privevex.Noah.ClientCore
             List<ClientIF.IActionCategory> ActionCategories, List<ClientIF.IModuleCategory> ModuleCategories,
             List<ClientIF.IProtocol> Protocols, List<ClientIF.IDataType> DataTypes)
         {
-
+            var old = new List<object>();
+            old.AddRange(Manufactures);
+            old.AddRange(ActionCategories);
+            old.AddRange(ModuleCategories);
+            old.AddRange(Protocols);
+            old.AddRange(DataTypes);
+            System.Threading.Tasks.Task.Delay(RODMinTime).ContinueWith(t => old.ForEach(o => RemotingServices.Disconnect((MarshalByRefObject)o)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SortAscDataFmtArray(int InstanceID, IDataType dt)
         {
+            Array.Sort(dt.DataFmts(InstanceID));
         }
        
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void BuildCDataTypesList(int InstanceID)
         {
+            List<ClientIF.IDataType> l = Load<DataType, ClientIF.IDataType>(Global.g_NoahServer.GetDataTypes());
+            l.ForEach(dt => SortAscDataFmtArray(InstanceID, dt));
+            m_DataTypes = l;
+        }
+
+        private List<ClientIF.IManufacture> m_Manufactures;
+        private List<ClientIF.IActionCategory> m_ActionCategories;
+        private List<ClientIF.IModuleCategory> m_ModuleCategories;
+        private List<ClientIF.IProtocol> m_Protocols;
+        private List<ClientIF.IDataType> m_DataTypes;
+
+        private static List<I> Load<T, I>(object[] Objects) where T : I, IFactory, new()
+        {
+            var l = new List<I>();
+            foreach (object o in Objects)
+            {
+                var t = new T();
+                t.Initialize(o);
+                l.Add(t);
+            }
+            return l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void LoadGlobalObjects(int InstanceID, bool AddToDisconnectList)
         {
+            if (AddToDisconnectList && m_Manufactures != null)
+                AddGlobalObjectsToDisconnectList(m_Manufactures, m_ActionCategories, m_ModuleCategories, m_Protocols, m_DataTypes);
+            m_Manufactures = Load<Manufacture, ClientIF.IManufacture>(Global.g_NoahServer.GetManufactures());
+            m_ActionCategories = Load<ActionCategory, ClientIF.IActionCategory>(Global.g_NoahServer.GetActionCategories());
+            m_ModuleCategories = Load<ModuleCategory, ClientIF.IModuleCategory>(Global.g_NoahServer.GetModuleCategories());
+            m_Protocols = Load<Protocol, ClientIF.IProtocol>(Global.g_NoahServer.GetProtocols());
+            BuildCDataTypesList(InstanceID);
         }
 
         public Patient CurrentPatient
@@ -184,44 +225,58 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                NoahDataObjects.Patient p = GetCurrentPatient();
+                return p == null ? null : new Patient(p);
             }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetLanguageID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeLanguageID(int InstanceID, int LanguageID)
         {
+            RegistryBrowser.LanguageID = LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetRegionID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.RegionID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeRegionID(int InstanceID, int RegionID)
         {
+            RegistryBrowser.RegionID = RegionID;
         }
+
+        private User m_CurrentUser;
 
         public User CurrentUser
         {
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return m_CurrentUser; }
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void UserMsg(int InstanceID, object Sender, NCEventType EventType, object Data)
+        {
+            FireEvent(InstanceID, new NCEventArgs(EventType, CurrentUserID, 0, 0, Data is int ? (int)Data : 0, CurrentUserID, 0, null));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ResetAndLogOff(int InstanceID, NoahServerType connectType, bool LogOffOnThisDevice)
         {
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, 0);
+            ResetPatientAndUser(InstanceID);
+            UserMsg(InstanceID, this, NCEventType.UserChanged, null);
             return true;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool Logoff(int InstanceID, bool LogOffOnThisDevice)
         {
-            return true;
+            return ResetAndLogOff(InstanceID, ConnectedToLocalHost(InstanceID) ? NoahServerType.Local : NoahServerType.Network, LogOffOnThisDevice);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool FindSpecificConnection(int InstanceID, NoahAppType app)
@@ -232,18 +287,34 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(int InstanceID, bool Enable)
         {
-
+            m_ModulesCanSetPatient = Enable;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(int InstanceID, int NewUserID, bool LogOffOnThisDevice)
         {
+            if (NewUserID == 0)
+                return Logoff(InstanceID, LogOffOnThisDevice);
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == NewUserID);
+            if (u == null)
+                return false;
+            Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, NewUserID);
+            m_Session.UserProfile.LoadProfile(ref u, true, false);
+            m_CurrentUser = new User(u) { m_UserChanged = UserMsg };
+            CurrentUserID = NewUserID;
+            UserMsg(InstanceID, m_CurrentUser, NCEventType.UserChanged, null);
             return true;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ValidateLogin(int InstanceID, string LoginName, object Password, out int UserID)
+        {
+            return Global.g_NoahServer.ValidateLogin(Global.g_NoahServerCookie, LoginName, Password as string, out UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetLanguageFilesDir()
         {
-            return null;
+            return System.IO.Path.Combine(PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath(), "Language");
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -368,6 +439,7 @@ namespace Privevex.Noah.ClientCore
                         foreach (Connection c in m_Connections)
                             proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
                     }
+                    LoadGlobalObjects(0, true);
                 }
                 return true;
             }
@@ -406,13 +478,29 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
+            CurrentPatientID = 0;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SwitchPatientRes SetCurrentPatient(int InstanceID, int PatientID, ref int WriteLockHanle, out int LockedByUserID)
         {
             LockedByUserID = 0;
-            return default(SwitchPatientRes);
+            IConnection c = FindConnection(InstanceID);
+            if (!m_ModulesCanSetPatient && c != null && c.ConnectType(InstanceID) == NoahAppType.Module)
+                return SwitchPatientRes.NotAllowed;
+            if (PatientID != 0 && Global.g_NoahServer.GetPatient(PatientID) == null)
+                return SwitchPatientRes.IllegalPatientID;
+            if (PatientID == CurrentPatientID)
+                return SwitchPatientRes.OK;
+            if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+                return SwitchPatientRes.ModulesDidNotDisconnect;
+            DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
+            WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
+            CurrentPatientID = PatientID;
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
+            return SwitchPatientRes.OK;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -541,6 +629,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ForwardGPDPEvent(Object GPDPObject)
         {
+            FireEvent(0, new NCEventArgs(NCEventType.GPDPEvent, 0, 0, 0, 0, 0, 0, Convert.ToString(GPDPObject)));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -740,12 +829,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPreference(int InstanceID, int preferenceID, out byte[] preference)
         {
-            preference = new byte[] { };
+            preference = Global.g_NoahServer.GetPreference(Global.g_NoahServerCookie, preferenceID) ?? new byte[] { };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetPreference(int InstanceID, int preferenceID, byte[] preference, bool allowUpdate)
         {
+            Global.g_NoahServer.SetPreference(Global.g_NoahServerCookie, preferenceID, preference, allowUpdate);
         }
 
 
@@ -766,13 +856,26 @@ namespace Privevex.Noah.ClientCore
             string homeTelephone, string workTelephone, string physician, string referral, string insurance1, string insurance2,
             short gender, DateTime birthDate)
         {
-            return 0;
+            return Global.g_NoahServer.PutPatient(Global.g_NoahServerCookie, new NoahDataObjects.Patient
+            {
+                PatientID = PatientID, PatientNo = PatientNo, CreatedBy = createdBy, FirstName = firstName, LastName = lastName,
+                MiddleName = middleName, Address1 = address1, Address2 = address2, City = city, Province = province, PostalCode = postalCode,
+                HomeTelephone = homeTelephone, WorkTelephone = workTelephone, Physician = physician, Referral = referral,
+                Insurance1 = insurance1, Insurance2 = insurance2, Gender = gender, BirthDate = birthDate
+            });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IPatient> QueryPatient(int InstanceID, string firstName, string middleName, string lastName, DateTime birthDate)
         {
-            return null;
+            return new List<IPatient>(Array.ConvertAll(Global.g_NoahServer.QueryPatient(firstName, middleName, lastName, birthDate), p => (IPatient)new Patient(p)));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IPatient GetPatient(int InstanceID, Guid PatientGUID)
+        {
+            NoahDataObjects.Patient p = Global.g_NoahServer.GetPatientByGUID(PatientGUID);
+            return p == null ? null : new Patient(p);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -822,13 +925,28 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetUser(int InstanceID, string LoginName)
         {  
-            return null;
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => string.Equals(x.LoginName, LoginName, StringComparison.OrdinalIgnoreCase));
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IUser GetUser(int InstanceID, int UserID)
+        {
+            NoahDataObjects.User u = Array.Find(Global.g_NoahServer.GetUsers(), x => x.UserID == UserID);
+            return u == null ? null : new User(u);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int[] GetUserIDList(int InstanceID)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetUsers(), u => u.UserID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetManufactureName(int ManufactureID)
         {
-            return null;
+            ClientIF.IManufacture m = m_Manufactures.Find(x => x.Code(0) == ManufactureID);
+            return m == null ? null : m.Name(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -840,34 +958,34 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModule> GetModules()
         {
-            return null;
+            return new List<ClientIF.IModule>(RegistryBrowser.GetInstalledModules(0));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModule GetModule(int InstanceID, int ModuleID)
         {
-            return null;
+            return GetModules().Find(m => m.ModuleID(InstanceID) == ModuleID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
         {
-            return null;
+            return m_Manufactures;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionCategory> GetActionCategories()
         {
-            return null;
+            return m_ActionCategories;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleCategory> GetModuleCategories()
         {
-            return null;
+            return m_ModuleCategories;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModuleCategory GetModuleCategories(int InstaceID, int ModuleCategory)
         {
-            return null;
+            return m_ModuleCategories.Find(c => c.Code(InstaceID) == ModuleCategory);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -879,18 +997,22 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IDataType> GetDataTypes()
         {
-            return null;
+            return m_DataTypes;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IProtocol> GetProtocols()
         {
-            return null;
+            return m_Protocols;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()
         {
-            return null;
+            return GetModules().FindAll(m => m.ModuleAlias(0) != null && m.ModuleAlias(0).Count > 0).ConvertAll(m => (ClientIF.IModuleAlias)new ModuleAlias
+            {
+                m_ManModIds = new ManufacModulIds((short)m.ManufacturerID(0), (short)m.ManufactureModuleID(0)),
+                m_CanReplaceManModIds = m.ModuleAlias(0)
+            });
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal List<IConnectedClientInfo> GetConnectedClientInfo(int InstanceID)

@@ -84,6 +84,9 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public SyncObject()
             {
+                QueRecAdded = new AutoResetEvent(false);
+                ThreadStop = new AutoResetEvent(false);
+                Events = new WaitHandle[] { ThreadStop, QueRecAdded };
             }
         }
 
@@ -98,6 +101,11 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public EventData(int i, NCEventDelegate e, Thread t)
             {
+                InstanceID = i;
+                EventFct = e;
+                EventThread = t;
+                SyncObj = new SyncObject();
+                EventQue = Queue.Synchronized(new Queue());
             }
         }
 
@@ -189,56 +197,153 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void FireEventThread(object o)
         {
+            EventData ed = (EventData)o;
+            while (WaitHandle.WaitAny(ed.SyncObj.Events) == 1)
+            {
+                int i;
+                while ((i = ed.InstanceID) != 0 && ed.EventQue.Count > 0)
+                {
+                    try
+                    {
+                        ed.EventFct(i, (NCEventArgs)ed.EventQue.Dequeue());
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
 		}
+
+        private readonly List<EventData> m_EventHandlers = new List<EventData>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireEvents(int InstanceID, NCEventArgs ea, bool ToSpecific)
         {
+            lock (m_EventHandlers)
+            {
+                foreach (EventData ed in m_EventHandlers)
+                {
+                    if (ToSpecific ? ed.InstanceID == InstanceID : ed.InstanceID != InstanceID)
+                    {
+                        ed.EventQue.Enqueue(ea);
+                        ed.SyncObj.QueRecAdded.Set();
+                    }
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireEventToSpecificInstance(int InstanceID, NCEventArgs ea)
         {
+            FireEvents(InstanceID, ea, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireEvent(int InstanceID, NCEventArgs ea)
         {
+            FireEvents(0, ea, false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void FireEventToOthers(int InstanceID, NCEventArgs ea)
+        {
+            FireEvents(InstanceID, ea, false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddEventHandler(int InstanceID, NCEventDelegate EventFct)
         {
+            lock (m_EventHandlers)
+            {
+                EventData ed = m_EventHandlers.Find(e => e.InstanceID == InstanceID);
+                if (ed != null)
+                {
+                    ed.EventFct += EventFct;
+                    return;
+                }
+                ed = new EventData(InstanceID, EventFct, new Thread(FireEventThread) { IsBackground = true, Name = "NCEvents " + InstanceID });
+                m_EventHandlers.Add(ed);
+                ed.EventThread.Start(ed);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveEventHandler(int Instance, NCEventDelegate EventFct, out Thread EventThread)
         {
             EventThread = null;
+            lock (m_EventHandlers)
+            {
+                EventData ed = m_EventHandlers.Find(e => e.InstanceID == Instance);
+                if (ed == null || (EventFct != null && (ed.EventFct -= EventFct) != null))
+                    return;
+                m_EventHandlers.Remove(ed);
+                ed.InstanceID = 0;
+                ed.SyncObj.ThreadStop.Set();
+                EventThread = ed.EventThread;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MsgToAllNoahClients(int InstanceID, bool ExcludeRequester, string Msg)
+        {
+            Global.g_NoahServer.MsgToAllNoahClients(Global.g_NoahServerCookie, ExcludeRequester, Msg);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RequestNoahClientsToDisconnect(int InstanceID)
+        {
+            Global.g_NoahServer.RequestNoahClientsToDisconnect(Global.g_NoahServerCookie, InstanceID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void KillNoahApps(int InstanceID, bool KillCaller)
+        {
+            Global.g_NoahServer.KillNoahApps(Global.g_NoahServerCookie, KillCaller ? 0 : InstanceID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(int InstanceID, short DataType, short DataFmtStd)
         {
-            return null;
+            return new DataDescr(DataType, DataFmtStd);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(int InstanceID, short ManufactiorId, short ModuleId)
         {
-            return null;
+            return new ManufacModulIds(ManufactiorId, ModuleId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(int InstanceID, short Code, List<IDataDescr> DataTypes)
         {
-            return null;
+            return new Protocol(Code, DataTypes);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(int InstanceID, int ManufacturerID, string Key, byte[] data)
         {
-            return null;
+            return new ManufacturerSetup(ManufacturerID, Key, data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string[] GetManufacturerSetupKeys(int InstanceID, int ManufacturerID)
+        {
+            return Global.g_NoahServer.GetManufacturerSetupKeys(ManufacturerID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IManufacturerSetup[] GetManufacturerSetup(int InstanceID, int ManufacturerID, string[] Keys)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetManufacturerSetup(ManufacturerID, Keys), s => (IManufacturerSetup)new ManufacturerSetup(s.ManufacturerID, s.Key, s.Data));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutManufacturerSetup(int InstanceID, IManufacturerSetup[] SetupData)
+        {
+            Global.g_NoahServer.PutManufacturerSetup(Global.g_NoahServerCookie, Array.ConvertAll(SetupData, s => new NoahDataObjects.ManufacturerSetup
+            {
+                ManufacturerID = s.ManufacturerID(InstanceID), Key = s.Key(InstanceID), Data = s.data(InstanceID)
+            }));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -307,6 +412,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EventTest(int Instance, NCEventType EventType, int UpdatedID, int ActionId, int SessionId, int ModuleId, int UserId, int RunningModuleHandle, string Description)
         {
+            FireEventToSpecificInstance(Instance, new NCEventArgs(EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -365,7 +471,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NoahDataObjects.Patient GetCurrentPatient()
         {
-            return null;
+            return CurrentPatientID == 0 || Global.g_NoahServer == null ? null : Global.g_NoahServer.GetPatient(CurrentPatientID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,6 +51,8 @@ namespace Privevex.Noah.ClientCore
         private log4net.Repository.Hierarchy.Logger RootLogger = (log4net.Repository.Hierarchy.Logger)
                                                                 LogManager.GetLogger("NOAHENGINE").Logger;
         private static object ConnectEventLock = new object();
+        private static Dictionary<NoahAppType, AutoResetEvent> m_ConnectEvents = new Dictionary<NoahAppType, AutoResetEvent>();
+        private static Dictionary<Int32, Queue<NoahConsoleReq>> m_ConsoleReqs = new Dictionary<Int32, Queue<NoahConsoleReq>>();
         private static int UserManagerInstanceID = -1;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -62,30 +64,31 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void NoahClientConfigurationChanged(object sender, EventArgs e)
         {
+            RegistryBrowser.ReadConfiguration();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModule> GetModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IManufacture> GetManufatures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionCategory> GetActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleCategory> GetModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -97,19 +100,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IDataType> GetDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IProtocol> GetProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleAlias> GetModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleAliases();
 		}
 
 
@@ -118,51 +121,57 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient CurrentPatient(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.CurrentPatient;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetCurrentPatient2(Int32 InstanceID, Int32 PatientID, ref Int32 WriteLockHandle, out Int32
 		                                            LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    Lock.dl.EnterWriteLock(InstanceID, "SetCurrentPatient", out WriteLockHandle, WriteLockHandle);
+		    try
+		    {
+		        return m_Root.SetCurrentPatient(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
+		    }
+		    finally
+		    {
+		        Lock.dl.ExitWriteLock(InstanceID, "SetCurrentPatient", WriteLockHandle);
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetCurrentPatient(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    int WriteLockHandle = -1;
+		    return SetCurrentPatient2(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool StartNoahGUI(Int32 InstanceID)
         {
-            return true;
+            return StartManager(InstanceID, NoahAppType.NoahConsole, null, null, NoahConsoleAction.BringToFront);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(Int32 InstanceID, bool Enable)
         {
+            m_Root.ModulesCanSetPatient(InstanceID, Enable);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetPatientIDByInfo(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID,
 		                                           out Int32 LockedByUserID)
 		{
-		    PatientID = 0;
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return SetPatientIDByInfo2(InstanceID, PatientIDs, out PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetPatientIDByInfo2(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID, out Int32
 		                                             LockedByUserID)
 		{
-		    PatientID = 0;
+		    PatientID = PatientIDs != null && PatientIDs.Length == 1 ? PatientIDs[0] : 0;
 		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return PatientID == 0 ? SwitchPatientRes.IllegalPatientID : SetCurrentPatient(InstanceID, PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -187,15 +196,17 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool GetPatientIDsByInfo(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            return GetPatientIDsByInfo2(InstanceID, PatientInfo, out PatientIDs);
         }
 
+        // PatientInfo is an IPatient whose names and birth date are looked for.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            IPatient p = (IPatient)PatientInfo;
+            PatientIDs = m_Root.QueryPatient(InstanceID, p.FirstName(InstanceID), p.MiddleName(InstanceID), p.LastName(InstanceID),
+                                             p.BirthDate(InstanceID)).ConvertAll(q => q.PatientID(InstanceID)).ToArray();
+            return PatientIDs.Length > 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -263,30 +274,37 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser CurrentUser(Int32 InstanceID)
 		{
-			return null;
+			return m_Root.CurrentUser;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUser GetSetCurrentUser(Int32 InstanceID)
         {
-            return null;
+            int UserID;
+            return GetUserIDFromUserManager(InstanceID, out UserID) ? m_Root.CurrentUser : null;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUserEx(Int32 InstanceID, Int32 userID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        if (!m_Root.SetCurrentUser(InstanceID, userID, LogOffOnThisDevice))
+		            return false;
+		        SetUser(InstanceID);
+		        return true;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(Int32 InstanceID, Int32 userID)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, userID, false);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LogoffCurrentUser(Int32 InstanceID, bool LogOffOnThisDevice)
 		{
-		    return true;
+		    return SetCurrentUserEx(InstanceID, 0, LogOffOnThisDevice);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -378,12 +396,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPreference(Int32 InstanceID, Int32 preferenceID, out Byte[] preference)
 		{
-		    preference = null;
+		    m_Root.GetPreference(InstanceID, preferenceID, out preference);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetPreference(Int32 InstanceID, Int32 preferenceID, Byte[] preference, Boolean allowUpdate)
 		{
+		    m_Root.SetPreference(InstanceID, preferenceID, preference, allowUpdate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -395,12 +414,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool ReqManagerToConnect(Int32 InstanceID, NoahAppType AppType)
 		{
-			return true;
+		    AutoResetEvent resetEvent = null;
+		    return GetConnection(InstanceID, AppType, false, ref resetEvent, "/AppToConnect:" + ToAppToConnectType(InstanceID, AppType)) != null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private CmdLineBusinessAPI.AppToConnectType ToAppToConnectType(Int32 InstanceID, NoahAppType nat)
 		{
+		    if (nat == NoahAppType.NoahConsole)
+		        return CmdLineBusinessAPI.AppToConnectType.NoahConsole;
+		    if (nat == NoahAppType.UserManager)
+		        return CmdLineBusinessAPI.AppToConnectType.UserManager;
+		    if (nat == NoahAppType.PatientManager)
+		        return CmdLineBusinessAPI.AppToConnectType.PatientManager;
 		    return default(CmdLineBusinessAPI.AppToConnectType);
 		}
 
@@ -409,13 +435,29 @@ namespace Privevex.Noah.ClientCore
 		                          CmdLineLineArgsEx, out Int32 ProcessID)
 		{
 		    ProcessID = -1;
-		    return true;
+		    INoahApp app = RegistryBrowser.GetInstalledNoahApps().Find(a => a.PreferredAppType(InstanceID) == AppType);
+		    if (app == null)
+		        return false;
+		    if (WinAPICall.IsProcessRunning(app.ExePath(InstanceID)))
+		        return true;
+		    String args = app.CmdLineArgs(InstanceID);
+		    if (ModuleID.HasValue)
+		        args += " /ModuleID:" + ModuleID;
+		    if (StartMinimized == true)
+		        args += " /Minimized";
+		    if (CmdLineLineArgsEx != null)
+		        args += " " + CmdLineLineArgsEx;
+		    return WinAPICall.LaunchApplication(InstanceID, app.ExePath(InstanceID), args.Trim(), app.ExeStartIn(InstanceID), m_WinSesID, out ProcessID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized,
 		                          NoahConsoleAction action)
 		{
+		    Int32 ProcessID;
+		    if (m_Root.FindConnection(InstanceID, AppType) == null)
+		        return StartManager(InstanceID, AppType, ModuleID, StartMinimized, null, out ProcessID);
+		    RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized, action);
 		    return true;
 		}
 
@@ -423,6 +465,18 @@ namespace Privevex.Noah.ClientCore
 		private bool WaitResetEvent(Int32 InstanceID, ref AutoResetEvent resetEvent, NoahAppType AppType, Int32
 		                            ProcessID)
 		{
+		    while (!resetEvent.WaitOne(1000))
+		    {
+		        try
+		        {
+		            if (ProcessID > 0 ? System.Diagnostics.Process.GetProcessById(ProcessID).HasExited : m_Root.FindConnection(InstanceID, AppType) == null)
+		                return false;
+		        }
+		        catch (ArgumentException)
+		        {
+		            return false;
+		        }
+		    }
 		    return true;
 		}
 
@@ -435,18 +489,56 @@ namespace Privevex.Noah.ClientCore
 		private IConnection GetConnection(Int32 InstanceID, NoahAppType AppType, bool ExpectManagerToRun, ref
 		                                  AutoResetEvent resetEvent, String CmdLineArgsEx)
 		{
-		    return null;
+		    lock (GetConnectionLock)
+		    {
+		        IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		        if (c != null || ExpectManagerToRun)
+		            return c;
+		        lock (ConnectEventLock)
+		            m_ConnectEvents[AppType] = resetEvent = new AutoResetEvent(false);
+		        Int32 ProcessID;
+		        if (StartManager(InstanceID, AppType, null, null, CmdLineArgsEx, out ProcessID) && WaitResetEvent(InstanceID, ref resetEvent, AppType, ProcessID))
+		            c = m_Root.FindConnection(InstanceID, AppType);
+		        lock (ConnectEventLock)
+		            m_ConnectEvents.Remove(AppType);
+		        return c;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null)
+		        StartManager(InstanceID, AppType, null, StartMinimized, NoahConsoleAction.None);
+		    else
+		        m_Root.FireEventToSpecificInstance(c.InstanceID(InstanceID), new NCEventArgs(NCEventType.NoahConsoleActionRequest, 0, 0, 0, 0, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized,
 		                                 NoahConsoleAction action)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null || action == NoahConsoleAction.None)
+		        RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized);
+		    else
+		        QueueConsoleReq(InstanceID, c, new NoahConsoleReq(InstanceID, action, NoahConsoleActionIcon.None, null, -1));
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void QueueConsoleReq(Int32 InstanceID, IConnection Console, NoahConsoleReq Req)
+		{
+		    if (Console == null)
+		        return;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(Console.InstanceID(InstanceID), out q))
+		            m_ConsoleReqs[Console.InstanceID(InstanceID)] = q = new Queue<NoahConsoleReq>();
+		        q.Enqueue(Req);
+		    }
+		    RequestApplicationToReadMsg(InstanceID, NoahAppType.NoahConsole, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -457,6 +549,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal void SetUser(Int32 InstanceID)
 		{
+		    if (UserManStopEvent != null)
+		        UserManStopEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -472,6 +566,10 @@ namespace Privevex.Noah.ClientCore
 		                      WinUserName, FullAppPath, BPIToken, IdPServerName, IdPPortNo);
 		    if (EventFct != null)
 		        m_Root.AddEventHandler(InstanceID, EventFct);
+		    AutoResetEvent resetEvent;
+		    lock (ConnectEventLock)
+		        if (m_ConnectEvents.TryGetValue(ConnectType, out resetEvent))
+		            resetEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -506,29 +604,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public System.String GetLanguageFilesDir(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetLanguageFilesDir();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetLanguageID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetLanguageID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeLanguageID(Int32 InstanceID, Int32 languageID)
 		{
+		    m_Root.ChangeLanguageID(InstanceID, languageID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetRegionID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetRegionID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeRegionID(Int32 InstanceID, Int32 regionID)
 		{
+		    m_Root.ChangeRegionID(InstanceID, regionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -550,14 +650,16 @@ namespace Privevex.Noah.ClientCore
 		                        workTelephone, String physician, String referral, String insurance1, String insurance2,
 		                        Int16 gender, DateTime birthDate)
 		{
-		    return 0;
+		    return m_Root.PutPatient(InstanceID, PatientID, PatientNo, createdBy, firstName, lastName, middleName, address1, address2,
+		                             city, province, postalCode, homeTelephone, workTelephone, physician, referral, insurance1,
+		                             insurance2, gender, birthDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IPatient> QueryPatient(Int32 InstanceID, String firstName, String middleName, String lastName,
 		                                   DateTime birthDate)
 		{
-		    return null;
+		    return m_Root.QueryPatient(InstanceID, firstName, middleName, lastName, birthDate);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -599,19 +701,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUser(Int32 InstanceID, Int32 userID, out IUser userEx)
 		{
-		    userEx = null;
+		    userEx = m_Root.GetUser(InstanceID, userID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetNoahUserIDList(Int32 InstanceID, out Int32[] userIDList)
 		{
-		    userIDList = null;
+		    userIDList = m_Root.GetUserIDList(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IUser GetUser(Int32 InstanceID, String LoginName)
 		{
-		    return null;
+		    return m_Root.GetUser(InstanceID, LoginName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -732,6 +834,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void GetModulesAndFireEvent(Int32 InstanceID, bool Installed, Int32 ModuleID, Boolean Reinstalled)
 		{
+		    NCEventType et = !Installed ? NCEventType.ModuleUninstalled : Reinstalled ? NCEventType.ModuleReinstalled : NCEventType.ModuleInstalled;
+		    m_Root.FireEvent(InstanceID, new NCEventArgs(et, ModuleID, 0, 0, ModuleID, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -741,7 +845,11 @@ namespace Privevex.Noah.ClientCore
 		                            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
 		                            ModuleAlias, String IMCServer, String UninstallCmd)
 		{
-		    return true;
+		    bool Reinstalled;
+		    bool ok = RegistryBrowser.RegisterModule2(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+		        HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+		    GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+		    return ok;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -751,7 +859,11 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule3(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+                HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -761,13 +873,23 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Replaced, Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule4(InstanceID, ManufactureID, ManufactorModuleID, ReplaceManufactorModuleID, ModuleName, Version,
+                ModuleCategory, ExePath, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, ModuleAlias, IMCServer,
+                UninstallCmd, out Replaced, out Reinstalled);
+            if (Replaced)
+                GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ReplaceManufactorModuleID.Value), false);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterModule(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactureModuleID)
 		{
-		    return true;
+		    bool ok = RegistryBrowser.UnregisterModule(InstanceID, ManufactureID, ManufactureModuleID);
+		    if (ok)
+		        GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ManufactureModuleID), false);
+		    return ok;
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -794,65 +916,93 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterNoahApp(Int32 InstanceID, String CompanyName, String AppName, NoahAppType AppType, String
 		                            ExePath, String ExeStartIn, String CmdLineArgs)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterNoahApp(CompanyName, AppName, AppType, ExePath, ExeStartIn, CmdLineArgs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetPreferredNoahApp(int InstanceID, String CompanyName, String AppName, NoahAppType PreferredAppType,
             string ExePath, bool OnlyIfNotSet)
 		{
-		    return true;
+		    return RegistryBrowser.SetPreferredNoahApp(CompanyName, AppName, PreferredAppType, ExePath, OnlyIfNotSet);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterNoahApp(Int32 InstanceID, String CompanyName, String AppName)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterNoahApp(CompanyName, AppName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ClientRegistryEntriesToRepository(Int32 InstanceID, String SettingsPath, String ServerName,
 		                                              Int32[] ExcludeModulesIDs, out List<String> ModulesExported)
 		{
-		    ModulesExported = null;
+		    RegistryBrowser.ClientRegistryEntriesToRepository(InstanceID, SettingsPath, ServerName, ExcludeModulesIDs, out ModulesExported);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    lock (sc)
+		        SCDumpKey(sc, "", sb);
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void SCDumpKey(SettingsCollection sc, string key, System.Text.StringBuilder sb)
+		{
+		    foreach (KeyValuePair<string, object> kv in sc.GetValues(key))
+		        sb.AppendLine(key + "/" + kv.Key + " = " + (kv.Value is byte[] ? BitConverter.ToString((byte[])kv.Value)
+		                                                    : Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+		    foreach (string sub in sc.GetSubKeys(key))
+		        SCDumpKey(sc, key + "/" + sub, sb);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool GetSubStringAndKey(string InKey, out string subKey, out string outKey)
 		{
-		    subKey = null;
-		    outKey = null;
-		    return true;
+		    int i = InKey.IndexOf(" = ", StringComparison.Ordinal);
+		    i = InKey.LastIndexOf('/', i < 0 ? InKey.Length - 1 : i);
+		    subKey = i < 0 ? "" : InKey.Substring(0, i);
+		    outKey = InKey.Substring(i + 1);
+		    return i >= 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDumpFormatted(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    string last = null, subKey, outKey;
+		    foreach (string line in SCDump(InstanceID, sc, false).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+		    {
+		        GetSubStringAndKey(line, out subKey, out outKey);
+		        if (subKey != last)
+		            sb.AppendLine("[" + (last = subKey) + "]");
+		        sb.AppendLine("    " + outKey);
+		    }
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    return SCDumpFormatted(InstanceID, sc, DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string ClientSettingsCollectionDump(Int32 InstanceID, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, RegistryBrowser.ClientSettingsCollection(), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, String Path, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, new SettingsCollection(Path), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -880,7 +1030,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetManufactureName(Int32 InstanceID, Int32 ManufactureID)
 		{
-		    return null;
+		    return m_Root.GetManufactureName(ManufactureID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -898,7 +1048,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<INoahApp> GetNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -910,17 +1060,33 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetGlobalClientSettings(Int32 InstanceID, String Key, Object o)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.SetValue(GlobalClientSettingsKey + Key, o);
+		        sc.Save();
+		    }
 		}
+
+		private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
 		{
-		    return null;
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		        return sc.GetValue(GlobalClientSettingsKey + Key, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RemoveGlobalClientSettings(Int32 InstanceID, String Key)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.RemoveValue(GlobalClientSettingsKey + Key);
+		        sc.Save();
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1066,20 +1232,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean GetUserIDFromUserManager(Int32 InstanceID, out Int32 UserID)
 		{
-		    UserID = 0;
-		    return true;
+		    lock (SetUserLock)
+		    {
+		        UserManStopEvent = UserManStopEvent ?? new AutoResetEvent(false);
+		        UserManStopEvent.Reset();
+		        UserID = ClientRoot.CurrentUserID;
+		    }
+		    if (UserID == 0 && m_Root.FindConnection(InstanceID, NoahAppType.UserManager) != null
+		        && WaitResetEvent(InstanceID, ref UserManStopEvent, NoahAppType.UserManager, 0))
+		        UserID = ClientRoot.CurrentUserID;
+		    return UserID != 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NoahConsoleActionRequest(Int32 InstanceID, NoahConsoleAction Action, NoahConsoleActionIcon Icon, String
 		                                     Text, Int32 Timeout)
 		{
+		    if (ReqManagerToConnect(InstanceID, NoahAppType.NoahConsole))
+		        QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, Timeout));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NoahConsoleActionRequestIfRunning(Int32 InstanceID, NoahConsoleAction Action,
 		                                              NoahConsoleActionIcon Icon, String Text)
 		{
+		    QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, -1));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1092,6 +1269,18 @@ namespace Privevex.Noah.ClientCore
 		    Text = null;
 		    Timeout = -1;
 		    More = false;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(InstanceID, out q) || q.Count == 0)
+		            return;
+		        NoahConsoleReq r = q.Dequeue();
+		        Action = r.Action;
+		        Icon = r.Icon;
+		        Text = r.Text;
+		        Timeout = r.Timeout;
+		        More = q.Count > 0;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1138,23 +1327,25 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateLogin(Int32 InstanceID, String LoginName, object Password, out Int32 UserID, Guid? TenantId = null)
         {
-            UserID = 0;
-            return true;
+            return m_Root.ValidateLogin(InstanceID, LoginName, Password, out UserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RequestNoahClientsToDisconnect(Int32 InstanceID)
 		{
+		    m_Root.RequestNoahClientsToDisconnect(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void KillNoahApps(Int32 InstanceID, Boolean KillCaller)
 		{
+		    m_Root.KillNoahApps(InstanceID, KillCaller);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MsgToAllNoahClients(Int32 InstanceID, Boolean ExcludeRequester, String Msg)
 		{
+		    m_Root.MsgToAllNoahClients(InstanceID, ExcludeRequester, Msg);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1166,12 +1357,17 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventAdd(Int32 InstanceID, NCEventDelegate EventFct)
 		{
+		    m_Root.AddEventHandler(InstanceID, EventFct);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventRemoveInstance(Int32 InstanceID, out Thread EventThread)
 		{
         EventThread = null;
+		    Thread t;
+		    m_Root.RemoveEventHandler(InstanceID, null, out t);
+		    if (t != null && t != Thread.CurrentThread)
+		        t.Join(5000);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1183,7 +1379,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient GetPatient(Int32 InstanceID, System.Guid patientguid)
 		{
-		    return null;
+		    return m_Root.GetPatient(InstanceID, patientguid);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1234,44 +1430,48 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetServerSettingNoConnectCall(Int32 InstanceID, String Key, Object Value)
 		{
+		    typeof(RegistryBrowser).GetProperty(Key).SetValue(null, Value, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedManufactures(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetManufactures().ConvertAll(m => m.Code(InstanceID) + ", " + m.Name(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Description(InstanceID)
+		        + ", " + c.Ear(InstanceID) + ", " + c.IconPath(InstanceID)).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleCategories(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleCategories().ConvertAll(c => c.Code(InstanceID) + ", " + c.Name(InstanceID) + ", " + c.Cardinality(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedProtocols(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetProtocols().ConvertAll(p => p.Code(InstanceID) + ", "
+		        + string.Join(", ", p.DataTypes(InstanceID).ConvertAll(d => d.DataType(InstanceID) + ":" + d.DataFmtStd(InstanceID)))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedDataTypes(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetDataTypes().ConvertAll(t => t.Code(InstanceID) + ", " + t.Name(InstanceID) + ", " + string.Join(", ", t.DataFmts(InstanceID))).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules().ConvertAll(m => m.ModuleID(InstanceID) + ", " + m.ModuleName(InstanceID) + ", " + m.Version(InstanceID) + ", "
+		        + m.ModuleCategory(InstanceID) + ", " + m.ExeType(InstanceID) + ", " + m.ClassPath(InstanceID) + ", " + m.PrintHandler(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1283,31 +1483,37 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
+		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
+		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
+		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    Converter<IManufacModulIds, string> f = i => i.ManufactureID(InstanceID) + ":" + i.ManufactureModuleID(InstanceID);
+		    return m_Root.GetModuleAliases().ConvertAll(a => f(a.ManModIds(InstanceID)) + ", "
+		        + string.Join(", ", a.CanReplaceManModIds(InstanceID).ConvertAll(f))).ToArray();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetManufacturerSetupKeys(Int32 InstanceID, Int32 manufacturerid)
         {
-            return null;
+            return m_Root.GetManufacturerSetupKeys(InstanceID, manufacturerid);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup[] GetManufacturerSetup(Int32 InstanceID, Int32 manufacturerid, string[] keys)
         {
-            return null;
+            return m_Root.GetManufacturerSetup(InstanceID, manufacturerid, keys);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutManufacturerSetup(Int32 InstanceID, IManufacturerSetup[] setupdata)
         {
+            m_Root.PutManufacturerSetup(InstanceID, setupdata);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1466,26 +1672,26 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(Int32 InstanceID, Int16 DataType, Int16 DataFmtStd)
         {
-		    return null;
+		    return m_Root.IDataDescrCreate(InstanceID, DataType, DataFmtStd);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(Int32 InstanceID, Int16 ManufactiorId, Int16 ModuleId)
         {
-		    return null;
+		    return m_Root.IManufacModulIdsCreate(InstanceID, ManufactiorId, ModuleId);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(Int32 InstanceID, Int16 Code, List<IDataDescr> DataTypes)
         {
-		    return null;
+		    return m_Root.IProtocolCreate(InstanceID, Code, DataTypes);
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(Int32 InstanceID, Int32 ManufacturerID, String Key, Byte[] data)
         {
-		    return null;
+		    return m_Root.IManufacturerSetupCreate(InstanceID, ManufacturerID, Key, data);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1560,6 +1766,10 @@ namespace Privevex.Noah.ClientCore
 		                      Int32 SessionId, Int32 ModuleId, Int32 UserId, Int32 RunningModuleHandle,
 		                      string Description)
 		{
+		    if (EventToAll)
+		        m_Root.FireEvent(InstanceID, new NCEventArgs(EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description));
+		    else
+		        m_Root.EventTest(InstanceID, EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description);
 		}
 	}
 }
