@@ -605,25 +605,32 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ISession GetCurrentSession(int InstanceID)
         {
-            return null;
+            NoahDataObjects.Session s = Global.g_NoahServer.GetCurrentSession(Global.g_NoahServerCookie);
+            if (s == null)
+                return null;
+            if (m_Session.m_SessionID != s.SessionID)
+                m_Session = new Session(s) { UserProfile = m_Session.UserProfile, SessionBlock = m_Session.SessionBlock };
+            return m_Session;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddExistingSessionToHierarchy(int SessionID)
         {
-
+            GetCurrentSession(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ISession GetLatestSession(int InstanceID)
         {
-            return null;
+            NoahDataObjects.Session s = Global.g_NoahServer.GetLatestSession(Global.g_NoahServerCookie);
+            return s == null ? null : s.SessionID == m_Session.m_SessionID ? m_Session : new Session(s);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddExistingActionToHierarchy(int ActionID)
         {
-
+            lock (m_Session.Actions)
+                UpdateActionWithServerValues(ActionID, Global.g_NoahServer.GetAction(Global.g_NoahServerCookie, ActionID));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -635,6 +642,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateActionWithServerValues(int ID, NoahDataObjects.Action action)
         {
+            m_Session.HandleRequest(new Notification(0, action == null ? NCEventType.ActionDeleted : NCEventType.ActionUpdated, ID, action));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -643,30 +651,40 @@ namespace Privevex.Noah.ClientCore
             ClientIF.IFastView fastView, int[] refActionIds, out int actionId, out int sessionId, bool hidden,
             DateTime actionGroup, Guid? actionGroupGUID)
         {
-            actionId = 0;
-            sessionId = 0;
-            return true;
+            int[] ids;
+            bool r = StoreActions(InstanceID, createDate, new[] { ToDataObjectsAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleId,
+                dataTypeCode, publicData, privateData, fastView, refActionIds, hidden, actionGroup, actionGroupGUID) }, out ids, out sessionId);
+            actionId = ids[0];
+            return r;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetArchivedActionsCount(int InstanceID, int actionId, bool selectUnBoundActionArchive)
         {
-            return 0;
+            return selectUnBoundActionArchive ? GetArchivedUnBoundActions(InstanceID, actionId).Count
+                : Global.g_NoahServer.GetArchivedActions(Global.g_NoahServerCookie, actionId).Length;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IAction> GetArchivedActions(int InstanceID, int actionId)
         {
-            return null;
+            return new List<IAction>(Array.ConvertAll(Global.g_NoahServer.GetArchivedActions(Global.g_NoahServerCookie, actionId), a => new Action(a)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Dictionary<int, List<IAction>> GetArchivedActionsForPatient(int InstanceID)
         {
-            return null;
+            var d = new Dictionary<int, List<IAction>>();
+            foreach (NoahDataObjects.Action a in Global.g_NoahServer.GetArchivedActions(Global.g_NoahServerCookie, 0))
+            {
+                if (!d.ContainsKey(a.ActionID))
+                    d[a.ActionID] = new List<IAction>();
+                d[a.ActionID].Add(new Action(a));
+            }
+            return d;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void DeleteArchivedActions(int InstanceID, int ActionID)
         {
-
+            Global.g_NoahServer.DeleteArchivedActions(Global.g_NoahServerCookie, ActionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -681,16 +699,41 @@ namespace Privevex.Noah.ClientCore
              short dataTypeCode, byte[] publicData, byte[] privateData, ClientIF.IFastView fastView, int[] refActionIDs,
             bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out int actionID, out int sessionID)
         {
-            actionID = 0;
-            sessionID = 0;
+            int[] ids;
+            bool r = StoreActions(InstanceID, null, new[] { ToDataObjectsAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID,
+                dataTypeCode, publicData, privateData, fastView, refActionIDs, hidden, actionGroup, actionGroupGUID) }, out ids, out sessionID);
+            actionID = ids[0];
+            return r;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private NoahDataObjects.Action ToDataObjectsAction(int InstanceID, string description, short deviceType, short dataFmtStd, short dataFmtExt,
+            int moduleID, short dataTypeCode, byte[] publicData, byte[] privateData, ClientIF.IFastView fastView, int[] refActionIDs, bool hidden,
+            DateTime actionGroup, Guid? actionGroupGUID)
+        {
+            return new NoahDataObjects.Action
+            {
+                Description = description, DeviceType = deviceType, DataFmtStd = dataFmtStd, DataFmtExt = dataFmtExt, ModuleID = moduleID,
+                DataTypeCode = dataTypeCode, PublicData = publicData, PrivateData = privateData, RefIDs = refActionIDs, Hidden = hidden,
+                ActionGroup = actionGroup, ActionGroupGUID = actionGroupGUID, FastView = GetFastViewsEnabled(InstanceID) ? FastView.ToDataObject(InstanceID, fastView) : null
+            };
+        }
+
+        // The actions go to the current session on the server (or, with a create date, to the session of that day).
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool StoreActions(int InstanceID, DateTime? createDate, NoahDataObjects.Action[] actions, out int[] actionIDs, out int sessionID)
+        {
+            NoahDataObjects.Action[] stored = Global.g_NoahServer.AddActions(Global.g_NoahServerCookie, createDate, actions);
+            actionIDs = Array.ConvertAll(stored, a => a.ActionID);
+            sessionID = stored[0].SessionID;
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetFastViewsEnabled(int InstanceID)
         {
-
-            return true;
+            NoahAppType at = ServerDesiredApp(InstanceID);
+            return at == null || at.Noah3Mode != (int)NoahVersionType.Noah3;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -698,9 +741,11 @@ namespace Privevex.Noah.ClientCore
             int[] moduleIDs, short[] dataTypeCodes, byte[][] publicData, byte[][] privateData, ClientIF.IFastView[] fastViews,
              int[][] refActionIDs, bool[] hidden, DateTime[] actionGroup, Guid?[] actionGroupGUID, out int[] actionIDs, out int sessionID)
         {
-            actionIDs = null;
-            sessionID = 0;
-            return true;
+            var l = new NoahDataObjects.Action[descriptions.Length];
+            for (int n = 0; n < l.Length; n++)
+                l[n] = ToDataObjectsAction(InstanceID, descriptions[n], deviceTypes[n], dataFmtStds[n], dataFmtExts[n], moduleIDs[n], dataTypeCodes[n],
+                    publicData[n], privateData[n], fastViews[n], refActionIDs[n], hidden[n], actionGroup[n], actionGroupGUID[n]);
+            return StoreActions(InstanceID, null, l, out actionIDs, out sessionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -730,8 +775,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UpdateUnBoundAction(NCEventType EventType, int ActionID)
         {
-            RemoveExistingUnBoundActionFromList(0, ActionID);
-            AddExistingUnBoundActionToList(0, ActionID);
+            lock (m_UnBoundActions)
+            {
+                RemoveExistingUnBoundActionFromList(0, ActionID);
+                AddExistingUnBoundActionToList(0, ActionID);
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -784,9 +832,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(int InstanceID)
         {
-            GetUnBoundActionsFromServer(InstanceID);
             lock (m_UnBoundActions)
+            {
+                GetUnBoundActionsFromServer(InstanceID);
                 return m_UnBoundActions.ConvertAll(a => (IUnBoundAction)a);
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -848,7 +898,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IAction> GetActionCollection(int InstanceID, int moduleID)
         {
-            return null;
+            return new List<IAction>(Array.ConvertAll(Array.FindAll(Global.g_NoahServer.GetActions(Global.g_NoahServerCookie, 0),
+                a => moduleID == 0 || a.ModuleID == moduleID), a => new Action(a)));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int PutPatient(int InstanceID, int PatientID, string PatientNo, string createdBy, string firstName, string lastName,

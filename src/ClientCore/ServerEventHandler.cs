@@ -87,6 +87,10 @@ namespace Privevex.Noah.ClientCore
             NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, 0, n.StartsWith("User") ? id : 0, 0, Args.Text);
             if (n.StartsWith("UnBoundAction"))
                 m_Root.UpdateUnBoundAction(t, id);
+            else if (n.StartsWith("Action"))
+                m_Root.AddExistingActionToHierarchy(id);
+            else if (t == NCEventType.SessionAdded)
+                m_Root.AddExistingSessionToHierarchy(id);
             if (t == NCEventType.DisconnectRequest || t == NCEventType.KillNoahApps)
                 m_Root.FireEventToOthers(Args.SenderCookie == Global.g_NoahServerCookie ? id : 0, ea);
             else

@@ -44,12 +44,17 @@ namespace Privevex.Noah.ClientCore
 
         internal bool BlockGetDataObjectsFromSrvr;
 
+        internal int m_SessionID;
+
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(Session));
+
         /// <summary>
         /// Constructor
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Session()
         {
+            Actions = new NoahObjectsCollectionWithChain<Action, Session>(this);
         }
 
 
@@ -59,6 +64,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetActions()
         {
+            if (m_SessionID == 0)
+                return;
+            lock (Actions)
+            {
+                NoahDataObjects.Action[] l = Global.g_NoahServer.GetActions(Global.g_NoahServerCookie, m_SessionID);
+                Actions.RemoveAll(a => Array.FindIndex(l, n => n.ActionID == a.m_NDOAction.ActionID) < 0);
+                foreach (NoahDataObjects.Action a in l)
+                    HandleRequest(new Notification(0, Privevex.Noah.ClientIF.NCEventType.ActionUpdated, a.ActionID, a));
+            }
         }
 
         /// <summary>
@@ -78,6 +92,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Session(NoahDataObjects.Session session)
         {
+            Actions = new NoahObjectsCollectionWithChain<Action, Session>(this);
+            m_SessionID = session.SessionID;
+            m_CreateDate = session.CreateDate;
         }
 
         /// <summary>
@@ -88,6 +105,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Log(int InstanceID, string Blancs)
         {
+            Logger.Info(Blancs + "Session " + m_SessionID + " of " + m_CreateDate.ToString("o"));
+            foreach (Action a in Actions.ToArray())
+                a.Log(Blancs + "  ");
         }
 
         /// <summary>
@@ -97,7 +117,17 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal bool HandleRequest(Notification nt)
         {
-            return true;
+            if (nt.EventType == Privevex.Noah.ClientIF.NCEventType.ActionDeleted)
+                return RemoveAction(nt.InstanceID, nt.ID);
+            lock (Actions)
+            {
+                if (Actions.HandleRequest(nt))
+                    return true;
+                if (((NoahDataObjects.Action)nt.Data).SessionID != m_SessionID)
+                    return false;
+                AddAction(nt.InstanceID, new Action((NoahDataObjects.Action)nt.Data));
+                return true;
+            }
         }
 
         /// <summary>
@@ -107,7 +137,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool IChainOfResponsibility.HandleRequest(Notification nt)
         {
-            return true;
+            return HandleRequest(nt);
         }
 
         /// <summary>
@@ -118,7 +148,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DateTime CreateDate(int InstanceID)
         {
-            return default(DateTime);
+            return m_CreateDate;
         }
 
 
@@ -130,7 +160,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int ActionCount(int InstanceID)
         {
-            return 0;
+            return ActionsIF(InstanceID).Count;
         }
 
         /// <summary>
@@ -141,7 +171,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ClientIF.IAction ConvertToI(Action a)
         {
-            return null;
+            return a;
         }
 
         /// <summary>
@@ -152,7 +182,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<ClientIF.IAction> ActionsIF(int InstanceID)
         {
-            return null;
+            GetActions();
+            lock (Actions)
+                return Actions.ConvertAll(ConvertToI);
         }
 
         /// <summary>
@@ -164,7 +196,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ClientIF.IAction GetAction(int InstanceID, int actionID)
         {
-            return null;
+            return ActionsIF(InstanceID).Find(a => ((Action)a).m_NDOAction.ActionID == actionID);
         }
 
 
@@ -178,6 +210,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Purge(int InstanceID)
         {
+            foreach (ClientIF.IAction a in ActionsIF(InstanceID))
+                a.Purge(InstanceID);
+            lock (Actions)
+                Actions.Clear();
         }
 
 
@@ -189,6 +225,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AddAction(int InstanceID, Action a)
         {
+            lock (Actions)
+                Actions.Add(a);
         }
 
 
@@ -201,7 +239,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool RemoveAction(int InstanceID, int ActionID)
         {
-            return true;
+            lock (Actions)
+                return Actions.RemoveAll(a => a.m_NDOAction.ActionID == ActionID) > 0;
         }
 
         /// <summary>

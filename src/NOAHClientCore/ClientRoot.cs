@@ -361,7 +361,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IFastView IFastViewCreate(int InstanceID, DateTime createDate, DateTime lastModifieDate, int version, FastViewDataFormat format, byte[] data)
         {
-            return null;
+            return new FastView(new NoahDataObjects.FastView
+            {
+                CreateDate = createDate, LastModifiedDate = lastModifieDate, Version = version, Format = (int)format, Data = data
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -598,7 +598,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IAction> GetActionCollection(Int32 InstanceID, Int32 moduleID)
 		{
-		    return null;
+		    return m_Root.GetActionCollection(InstanceID, moduleID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -634,13 +634,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ISession GetCurrentSession(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetCurrentSession(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ISession GetLatestSession(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetLatestSession(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -722,9 +722,8 @@ namespace Privevex.Noah.ClientCore
 		                         fastView, Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32
 		                         actionID, out Int32 sessionID)
 		{
-		    actionID = -1;
-		    sessionID = -1;
-		    return true;
+		    return m_Root.AddAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+		                            fastView, refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID, out sessionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -733,9 +732,8 @@ namespace Privevex.Noah.ClientCore
 		                          Byte[][] privateDatas, IFastView[] fastViews, Int32[][] refActionIDss, bool[] Hiddens,
 		                          DateTime[] actionGroups, Guid?[] actionGroupGUIDs, out Int32[] actionIDs, out Int32 sessionID)
 		{
-		    actionIDs = null;
-		    sessionID = -1;
-		    return true;
+		    return m_Root.AddActions(InstanceID, descriptions, deviceTypes, dataFmtStds, dataFmtExts, moduleIDs, dataTypeCodes, publicDatas,
+		                             privateDatas, fastViews, refActionIDss, Hiddens, actionGroups, actionGroupGUIDs, out actionIDs, out sessionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -744,32 +742,32 @@ namespace Privevex.Noah.ClientCore
 		                                   publicData, Byte[] privateData, IFastView fastView, Int32[] refActionIds, out
 		                                   Int32 actionId, out Int32 sessionId, bool hidden, DateTime actionGroup, Guid? actionGroupGUID)
 		{
-		    actionId = -1;
-		    sessionId = -1;
-		    return true;
+		    return m_Root.AddNonCurrentAction(InstanceID, createDate, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode,
+		                                      publicData, privateData, fastView, refActionIds, out actionId, out sessionId, hidden, actionGroup, actionGroupGUID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Int32 GetArchivedActionsCount(Int32 InstanceID, Int32 actionId, Boolean selectUnBoundActionArchive)
         {
-            return 0;
+            return m_Root.GetArchivedActionsCount(InstanceID, actionId, selectUnBoundActionArchive);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IAction> GetArchivedActions(Int32 InstanceID, Int32 actionId)
         {
-		    return null;
+		    return m_Root.GetArchivedActions(InstanceID, actionId);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Dictionary<Int32, List<IAction>> GetArchivedActionsForPatient(Int32 InstanceID)
 		{
-            return null;
+            return m_Root.GetArchivedActionsForPatient(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DeleteArchivedActions(Int32 InstanceID, Int32 ActionID)
 		{
+            m_Root.DeleteArchivedActions(InstanceID, ActionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1712,7 +1710,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IFastView IFastViewCreate(Int32 InstanceID, DateTime createDate, DateTime lastModifieDate, Int32 version, FastViewDataFormat format, Byte[] data)
 		{
-		    return null;
+		    return m_Root.IFastViewCreate(InstanceID, createDate, lastModifieDate, version, format, data);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -67,11 +67,10 @@ namespace NoahServer
         // The user of the caller's connection, as actions are stamped with it.
         private void CallerUser(int Cookie, out int UserID, out string UserInitials, out Guid UserGUID)
         {
-            UserID = m_Clients[Cookie].UserID;
-            string id = UserID.ToString();
-            string[] row = Section("Users").FirstOrDefault(r => r[0] == id);
-            UserInitials = row == null ? null : row[2];
-            UserGUID = row == null ? Guid.Empty : new Guid(row[6]);
+            int id = UserID = m_Clients[Cookie].UserID;
+            User u = GetUsers().FirstOrDefault(x => x.UserID == id);
+            UserInitials = u == null ? null : u.UserInitials;
+            UserGUID = u == null ? Guid.Empty : u.UserGUID;
         }
 
         private UnBoundAction UnBound(Guid ActionGUID)
