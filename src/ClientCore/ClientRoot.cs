@@ -892,7 +892,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutNewStorage(int InstanceID, string stgName)
         {
-
+            Global.g_NoahServer.PutNewStorage(Global.g_NoahServerCookie, stgName);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -112,32 +112,66 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FileDelete(int InstanceID, string Path)
         {
+            Noah4EngineCommand(InstanceID, Noah4EngineCommandEnum.FileDelete, new[] { Path });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FileCopy(int InstanceID, string SourcePath, string DestinationPath)
         {
+            Noah4EngineCommand(InstanceID, Noah4EngineCommandEnum.FileCopy, new[] { SourcePath, DestinationPath });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FileMove(int InstanceID, string SourcePath, string DestinationPath)
         {
+            Noah4EngineCommand(InstanceID, Noah4EngineCommandEnum.FileMove, new[] { SourcePath, DestinationPath });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object Noah4EngineCommand(int InstanceID, Noah4EngineCommandEnum cmd, object data)
         {
-            return null;
+            return Global.g_NoahServer.Noah4EngineCommand(Global.g_NoahServerCookie, cmd, data);
         }
+
+        private const int FileChunkSize = 64 * 1024;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetServerFile(int InstanceID, string ServerPath, string ClientPath, FileMode WriteMode, IFileTransferProgress Progress)
         {
+            long length, pos = 0;
+            byte[] ba = Global.g_NoahServer.ReadServerFile(Global.g_NoahServerCookie, ServerPath, pos, FileChunkSize, out length);
+            using (var fs = new FileStream(ClientPath, WriteMode, FileAccess.Write))
+            {
+                while (true)
+                {
+                    fs.Write(ba, 0, ba.Length);
+                    pos += ba.Length;
+                    if (Progress != null)
+                        Progress.Progress(InstanceID, pos, length);
+                    if (pos >= length || ba.Length == 0)
+                        break;
+                    ba = Global.g_NoahServer.ReadServerFile(Global.g_NoahServerCookie, ServerPath, pos, FileChunkSize, out length);
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutServerFile(int InstanceID, string ClientPath, string ServerPath, FileMode WriteMode, IFileTransferProgress Progress)
         {
+            using (var fs = new FileStream(ClientPath, FileMode.Open, FileAccess.Read))
+            {
+                long done = 0, pos = 0;
+                FileMode mode = WriteMode;
+                do
+                {
+                    byte[] ba = new byte[Math.Min(FileChunkSize, fs.Length - done)];
+                    done += fs.Read(ba, 0, ba.Length);
+                    pos = Global.g_NoahServer.WriteServerFile(Global.g_NoahServerCookie, ServerPath, mode, pos, ba);
+                    mode = FileMode.Open;
+                    if (Progress != null)
+                        Progress.Progress(InstanceID, done, fs.Length);
+                } while (done < fs.Length);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

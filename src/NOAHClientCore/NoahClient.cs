@@ -620,6 +620,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutNewStorage(Int32 InstanceID, String stgName)
 		{
+		    m_Root.PutNewStorage(InstanceID, stgName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1238,7 +1239,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetPathToNetworkTool(Int32 InstanceID)
         {
-			return null;
+			return Path.Combine(Util.GetNoah4InstallationPath(), "NetworkTool.exe");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1302,16 +1303,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterDatabaseInterface(Int32 InstanceID, String file)
 		{
+		    Global.g_NoahServer.RegisterDatabaseInterface(Global.g_NoahServerCookie, file);
 		}
+
+		private const string NoahServerServiceName = "NoahServer";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StopNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Stopped)
+		            sc.Stop();
+		        sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StartNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Running)
+		            sc.Start();
+		        sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1505,11 +1521,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterNoahClientExtensionDLL(Int32 InstanceID, String path)
 		{
+		    RegistryBrowser.NoahExtensionDLLPath = path;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutValidationFiles(Int32 InstanceID, byte[] ba)
 		{
+		    Global.g_NoahServer.PutValidationFiles(Global.g_NoahServerCookie, ba);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1522,6 +1540,7 @@ namespace Privevex.Noah.ClientCore
 		public void GetServerFile(Int32 InstanceID, String ServerPath, String ClientPath, FileMode WriteMode,
 		                          IFileTransferProgress Progress)
 		{
+		    m_Root.GetServerFile(InstanceID, ServerPath, ClientPath, WriteMode, Progress);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

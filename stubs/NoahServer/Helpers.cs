@@ -37,7 +37,10 @@ namespace NoahSystemCS_SharedLib
 {
     public enum Noah4EngineCommandEnum
     {
-        None = 0
+        None = 0,
+        FileDelete,
+        FileCopy,
+        FileMove
     }
 }
 

@@ -151,6 +151,7 @@ namespace NoahServer
         public NoahServerImpl(string dataFile)
         {
             m_Data = LoadData(dataFile);
+            m_FilesDir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "NoahServerFiles");
         }
 
         public override object InitializeLifetimeService()
@@ -247,12 +248,13 @@ namespace NoahServer
 
         public string GetDbAssemblyName()
         {
-            return ServerSetting("DbAssemblyName");
+            return m_DbAssemblyName ?? ServerSetting("DbAssemblyName");
         }
 
         public string[] GetDatabaseBlobs()
         {
-            return (ServerSetting("DatabaseBlobs") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            lock (Sync)
+                return (ServerSetting("DatabaseBlobs") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Concat(m_Storages).ToArray();
         }
 
         // The stand-in is no licence server: it grants no licence.
