@@ -143,24 +143,25 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RestartMobileServices(int InstanceID, bool INet, bool local)
         {
+            Global.g_NoahServer.RestartMobileServices(INet, local);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetMobileServicesRunningState(int InstanceID, bool? INetStart, bool? localStart)
         {
+            Global.g_NoahServer.SetMobileServicesRunningState(INetStart, localStart);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetMobileServicesRunningState(int InstanceID, out bool INETRunning, out bool localRunning)
         {
-            INETRunning = false;
-            localRunning = false;
+            Global.g_NoahServer.GetMobileServicesRunningState(out INETRunning, out localRunning);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NoahDataObjects.AcceptState ToBasicObjectsAcceptState(int InstanceID, Privevex.Noah.ClientIF.AcceptState accepState)
         {
-            return default(NoahDataObjects.AcceptState);
+            return (NoahDataObjects.AcceptState)(int)accepState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,11 +173,141 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutAppAcceptStates(int InstanceID, IAppAcceptState[] appAcceptStates)
         {
+            Global.g_NoahServer.PutAppAcceptStates(Array.ConvertAll(appAcceptStates, a => new NoahDataObjects.AppAcceptState
+            {
+                ModuleID = a.ModuleID(InstanceID), AcceptState = ToBasicObjectsAcceptState(InstanceID, a.AccepState(InstanceID))
+            }));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutServiceAppDataRequirements(int InstanceID, int ModuleID, IAppDataRequirements appDataRequirements)
         {
+            IAppDataRequirements r = appDataRequirements;
+            Global.g_NoahServer.PutServiceAppDataRequirements(ModuleID, new NoahDataObjects.AppDataRequirements
+            {
+                Version = r.Version, ReadDataTypeCodes = r.ReadDataTypeCodes, WriteDataTypeCodes = r.WriteDataTypeCodes, MessageDataTypeCodes = r.MessageDataTypeCodes,
+                MessageManufacturers = r.MessageManufacturers, MessageTypes = r.MessageTypes, ReadPatientData = (AppAccessLevel)r.ReadPatientData,
+                WritePatientData = r.WritePatientData, MessagePatientData = r.MessagePatientData
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutMobileCnf(int InstanceID, IMobileCnf c)
+        {
+            Global.g_NoahServer.PutMobileCnf(Global.g_NoahServerCookie, new NoahDataObjects.MobileCnf
+            {
+                IsProvisioned = c.IsProvisioned(InstanceID), InternetEnabled = c.InternetEnabled(InstanceID), LANEnabled = c.LANEnabled(InstanceID),
+                HostName = c.HostName(InstanceID), DefaultAccessLevel = (AppAccessLevel)c.DefaultAccessLevel(InstanceID), GeoLocation = (int)c.GeoLocation(InstanceID),
+                EMail = c.EMail(InstanceID), ProxyHost = c.ProxyHost(InstanceID), ProxyPort = c.ProxyPort(InstanceID), UseProxy = c.UseProxy(InstanceID),
+                UpdateCnf = c.UpdateCnf(InstanceID), NoahMobileLocalHostAddr = c.NoahMobileLocalHostAddr(InstanceID),
+                LocalWEBAPIAuthorizationAddr = c.LocalWEBAPIAuthorizationAddr(InstanceID), LocalWEBAPIResourceAddr = c.LocalWEBAPIResourceAddr(InstanceID),
+                ServiceAppsEnabled = c.ServiceAppsEnabled(InstanceID)
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IMobileCnf GetMobileCnf(int InstanceID)
+        {
+            NoahDataObjects.MobileCnf c = Global.g_NoahServer.GetMobileCnf();
+            return c == null ? null : new MobileCnf(c.IsProvisioned, c.InternetEnabled, c.LANEnabled, c.HostName, (NCAppAccessLevel)c.DefaultAccessLevel,
+                (NCGeoLocation)c.GeoLocation, c.EMail, c.ProxyHost, c.ProxyPort, c.UseProxy, c.UpdateCnf, c.NoahMobileLocalHostAddr,
+                c.LocalWEBAPIAuthorizationAddr, c.LocalWEBAPIResourceAddr, c.ServiceAppsEnabled);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ChangeEmail(int InstanceID, string email)
+        {
+            Global.g_NoahServer.ChangeEmail(Global.g_NoahServerCookie, email);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IMobileApp[] GetMobileApps(int InstanceID)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetMobileApps(),
+                a => (IMobileApp)new MobileApp(a.ModuleID, a.Version, a.Name, a.AppType, a.AcceptState, a.ActiveRequirements, a.PendingRequirements));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutAppPermissions(int InstanceID, IAppPermission[] appPermissions)
+        {
+            Global.g_NoahServer.PutAppPermissions(Array.ConvertAll(appPermissions, p => new NoahDataObjects.AppPermission
+            {
+                PermissionID = p.PermissionID(InstanceID), Name = p.Name(InstanceID), Type = (AppDataType)p.Type(InstanceID), Required = p.Required(InstanceID),
+                Default = p.Default(InstanceID), ReadOnly = p.ReadOnly(InstanceID), MinLength = p.MinLength(InstanceID), MaxLength = p.MaxLength(InstanceID)
+            }));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IAppPermission[] GetAppPermissions(int InstanceID)
+        {
+            return Array.ConvertAll(Global.g_NoahServer.GetAppPermissions(),
+                p => (IAppPermission)new AppPermission(p.PermissionID, p.Name, (NCDataType)p.Type, p.Required, p.Default, p.ReadOnly, p.MinLength, p.MaxLength));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DelAppPermissions(int InstanceID, IAppPermission[] appPermissions)
+        {
+            Global.g_NoahServer.DelAppPermissions(Array.ConvertAll(appPermissions, p => p.PermissionID(InstanceID)));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
+        {
+            Global.g_NoahServer.PutMobileAppPermissions(ModuleID, PermissionIDs);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
+        {
+            return Global.g_NoahServer.GetMobileAppPermissions(ModuleID);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
+        {
+            Global.g_NoahServer.DelMobileAppPermissions(ModuleID, PermissionIDs);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MobileAppEditPatientsEnable(int InstanceID, bool Enable)
+        {
+            Global.g_NoahServer.MobileAppEditPatientsEnable(Enable);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool MobileAppEditPatientsEnabled(int InstanceID)
+        {
+            return Global.g_NoahServer.MobileAppEditPatientsEnabled();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsHostNameAvailable(int InstanceID, string hostName)
+        {
+            return Global.g_NoahServer.IsHostNameAvailable(hostName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddNameToRemoteHost(int InstanceID, string hostName)
+        {
+            Global.g_NoahServer.AddNameToRemoteHost(hostName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DeleteNameForRemoteHost(int InstanceID, string hostName)
+        {
+            Global.g_NoahServer.DeleteNameForRemoteHost(hostName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<string> GetNamesForRemoteHost(int InstanceID)
+        {
+            return Global.g_NoahServer.GetNamesForRemoteHost();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<string> ClaimRemoteHostNames(int InstanceID, string ownershipKey)
+        {
+            return Global.g_NoahServer.ClaimRemoteHostNames(ownershipKey);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -349,13 +480,14 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IAppPermission IAppPermissionCreate(int InstanceID, int permissionID, string name, NCDataType type, bool required, bool def, bool readOnly, int minLength, int maxLength)
         {
-            return null;
+            return new AppPermission(permissionID, name, type, required, def, readOnly, minLength, maxLength);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IMobileCnf IMobileCnfCreate(int InstanceID, bool IsProvisioned, bool InternetEnabled, bool LANEnabled, string HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, string EMail, string proxyHost, int proxyPort, bool useProxy, bool updateCnf, string noahMobileLocalHostAddr, string localWEBAPIAuthorizationAddr, string localWEBAPIResourceAddr, bool ServiceAppsEnabled)
         {
-            return null;
+            return new MobileCnf(IsProvisioned, InternetEnabled, LANEnabled, HostName, AccessLevel, GeoLocation, EMail, proxyHost, proxyPort, useProxy, updateCnf,
+                noahMobileLocalHostAddr, localWEBAPIAuthorizationAddr, localWEBAPIResourceAddr, ServiceAppsEnabled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -379,13 +511,14 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IAppAcceptState IAppAcceptStateCreate(int InstanceID, int ModuleID, Privevex.Noah.ClientIF.AcceptState AcceptState)
         {
-            return null;
+            return new AppAcceptState(ModuleID, AcceptState);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IAppDataRequirements IAppDataRequirementsCreate(int InstanceID, int ModuleID, string version, int[] readDataTypeCodes, int[] writeDataTypeCodes, int[] messageDataTypeCodes, int[] messageManufacturers, int[] messageTypes, NCAppAccessLevel readPatientData, bool writePatientData, bool messagePatientData)
         {
-            return null;
+            return new AppDataRequirements(version, readDataTypeCodes, writeDataTypeCodes, messageDataTypeCodes, messageManufacturers, messageTypes,
+                readPatientData, writePatientData, messagePatientData);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -936,12 +936,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MobileAppEditPatientsEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.MobileAppEditPatientsEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean MobileAppEditPatientsEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.MobileAppEditPatientsEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1341,77 +1342,85 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.PutMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
         {
-            return null;
+            return m_Root.GetMobileAppPermissions(InstanceID, ModuleID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.DelMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.PutAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IAppPermission[] GetAppPermissions(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetAppPermissions(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DelAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.DelAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileApp[] GetMobileApps(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileApps(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool IsHostNameAvailable(Int32 InstanceID, string hostName)
 		{
-		    return true;
+		    return m_Root.IsHostNameAvailable(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void AddNameToRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.AddNameToRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeleteNameForRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.DeleteNameForRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> GetNamesForRemoteHost(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetNamesForRemoteHost(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> ClaimRemoteHostNames(Int32 InstanceID, String ownershipKey)
 		{
-		    return null;
+		    return m_Root.ClaimRemoteHostNames(InstanceID, ownershipKey);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeEmail(Int32 InstanceID, String email)
 		{
+		    m_Root.ChangeEmail(InstanceID, email);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutMobileCnf(Int32 InstanceID, IMobileCnf mobileCnf)
 		{
+		    m_Root.PutMobileCnf(InstanceID, mobileCnf);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1435,7 +1444,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileCnf GetMobileCnf(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileCnf(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1468,27 +1477,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RestartMobileServices(Int32 InstanceID, Boolean INet, Boolean local)
 		{
+		    m_Root.RestartMobileServices(InstanceID, INet, local);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetMobileServicesRunningState(Int32 InstanceID, Boolean? INetStart, Boolean? localStart)
         {
+            m_Root.SetMobileServicesRunningState(InstanceID, INetStart, localStart);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetMobileServicesRunningState(Int32 InstanceID, out Boolean INETRunning, out Boolean localRunning)
         {
-            INETRunning = false;
-            localRunning = false;
+            m_Root.GetMobileServicesRunningState(InstanceID, out INETRunning, out localRunning);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutAppAcceptStates(Int32 InstanceID, IAppAcceptState[] appAccepts)
-        { 
+        {
+            m_Root.PutAppAcceptStates(InstanceID, appAccepts);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutServiceAppDataRequirements(Int32 InstanceID, Int32 ModuleID, IAppDataRequirements appDataRequirements)
-        { 
+        {
+            m_Root.PutServiceAppDataRequirements(InstanceID, ModuleID, appDataRequirements);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1520,7 +1532,7 @@ namespace Privevex.Noah.ClientCore
 		public IAppPermission IAppPermissionCreate(Int32 InstanceID, Int32 permissionID, String name, NCDataType type, Boolean @required, Boolean
 		                     def, Boolean readOnly, Int32 minLength, Int32 maxLength)
 		{
-		    return null;
+		    return m_Root.IAppPermissionCreate(InstanceID, permissionID, name, type, @required, def, readOnly, minLength, maxLength);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1528,7 +1540,8 @@ namespace Privevex.Noah.ClientCore
             LANEnabled, String HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, String EMail, String proxyHost, Int32 proxyPort, Boolean useProxy, Boolean updateCnf
             , String noahMobileLocalHostAddr, String localWEBAPIAuthorizationAddr, String localWEBAPIResourceAddr, Boolean ServiceAppsEnabled)
 		{
-            return null;
+            return m_Root.IMobileCnfCreate(InstanceID, IsProvisioned, InternetEnabled, LANEnabled, HostName, AccessLevel, GeoLocation, EMail, proxyHost, proxyPort,
+                useProxy, updateCnf, noahMobileLocalHostAddr, localWEBAPIAuthorizationAddr, localWEBAPIResourceAddr, ServiceAppsEnabled);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1552,13 +1565,14 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppAcceptState IAppAcceptStateCreate(Int32 InstanceID, Int32 ModuleID, AcceptState AcceptState)
         {
-            return null;
+            return m_Root.IAppAcceptStateCreate(InstanceID, ModuleID, AcceptState);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppDataRequirements IAppDataRequirementsCreate(Int32 InstanceID, Int32 ModuleID, String version, Int32[] readDataTypeCodes, Int32[] writeDataTypeCodes, Int32[] messageDataTypeCodes, Int32[] messageManufacturers, Int32[] messageTypes, NCAppAccessLevel readPatientData, Boolean writePatientData, Boolean messagePatientData)
         {
-            return null;
+            return m_Root.IAppDataRequirementsCreate(InstanceID, ModuleID, version, readDataTypeCodes, writeDataTypeCodes, messageDataTypeCodes,
+                messageManufacturers, messageTypes, readPatientData, writePatientData, messagePatientData);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
