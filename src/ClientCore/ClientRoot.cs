@@ -342,31 +342,43 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(int InstanceID, int PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return LockPatient(InstanceID, PatientID, false, out LockedByUserID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool LockPatient(int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
+        }
+
+        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
             LockedByUserID = 0;
+            if (PatientID != 0 && !LockPatient(InstanceID, PatientID, out LockedByUserID))
+                return false;
+            if (CurrentPatientID != 0 && CurrentPatientID != PatientID)
+                UnlockPatient(InstanceID, CurrentPatientID);
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockPatient(int InstanceID, int PatientID)
         {
-            return true;
+            return Global.g_LockPatient.UnlockPatient(Global.g_NoahServerCookie, InstanceID, PatientID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] UnlockPatients(int InstanceID, int[] PatientIDs)
         {
-            return null;
+            return Array.FindAll(PatientIDs, p => !UnlockPatient(InstanceID, p));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DumpPatientLocks(int InstanceID)
         {
+            foreach (string l in Global.g_LockPatient.GetPatientLocks())
+                Lock.LogLock.Info(l);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
@@ -478,6 +490,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            int LockedByUserID;
+            UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
             CurrentPatientID = 0;
         }
@@ -493,10 +507,16 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.IllegalPatientID;
             if (PatientID == CurrentPatientID)
                 return SwitchPatientRes.OK;
+            if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
+                return SwitchPatientRes.PatientLocked;
             if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            {
+                UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
+            }
             DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
             WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));

@@ -210,44 +210,52 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(Int32 InstanceID, Int32 PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return m_Root.LockPatient(InstanceID, PatientID, out LockedByUserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool LockPatientForDelete(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
 			LockedByUserID = 0;
-			return true;
+			return AppAllowPatientDeleteLock(m_Root.FindConnection(InstanceID).ConnectType(InstanceID))
+			       && m_Root.LockPatient(InstanceID, PatientID, true, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<Tuple<Int32, Int32>> LockPatientsForDelete(Int32 InstanceID, Int32[] PatientIDs)
         {
-		    return null;
+		    var NotLocked = new List<Tuple<Int32, Int32>>();
+		    foreach (Int32 PatientID in PatientIDs)
+		    {
+		        Int32 LockedByUserID;
+		        if (!LockPatientForDelete(InstanceID, PatientID, out LockedByUserID))
+		            NotLocked.Add(Tuple.Create(PatientID, LockedByUserID));
+		    }
+		    return NotLocked;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool AppAllowPatientDeleteLock(NoahAppType appType)
 		{
-			return true;
+			return appType == NoahAppType.PatientManager || appType == NoahAppType.NoahConsole;
 	    }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnlockPatient(Int32 InstanceID, Int32 PatientID)
 		{
-		    return true;
+		    return m_Root.UnlockPatient(InstanceID, PatientID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32[] UnlockPatients(Int32 InstanceID, Int32[] PatientIDs)
 		{
-		    return null;
+		    return m_Root.UnlockPatients(InstanceID, PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DumpPatientLocks(Int32 InstanceID)
 		{
+		    m_Root.DumpPatientLocks(InstanceID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

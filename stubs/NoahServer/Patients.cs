@@ -52,6 +52,13 @@ namespace NoahServerProxy
         NoahDataObjects.Patient GetPatientByGUID(Guid PatientGUID);
         void SetCurrentPatient(int Cookie, int PatientID);
     }
+
+    public partial interface ILockPatient
+    {
+        bool LockPatient(int Cookie, int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID);
+        bool UnlockPatient(int Cookie, int InstanceID, int PatientID);
+        string[] GetPatientLocks();
+    }
 }
 
 namespace NoahServer
@@ -60,6 +67,14 @@ namespace NoahServer
     {
         private readonly Dictionary<int, NoahDataObjects.Patient> m_Patients = new Dictionary<int, NoahDataObjects.Patient>();
         private int m_NextPatientID = 0;
+
+        private class PatientLock
+        {
+            public int PatientID, Cookie, InstanceID, UserID;
+            public bool ForDelete;
+        }
+
+        private readonly List<PatientLock> m_PatientLocks = new List<PatientLock>();
 
         public int PutPatient(int Cookie, NoahDataObjects.Patient Patient)
         {
@@ -103,6 +118,40 @@ namespace NoahServer
         {
             lock (Sync)
                 m_Clients[Cookie].PatientID = PatientID;
+        }
+
+        // A lock is refused while another client holds the patient or another holder (client and instance) has it
+        // for delete; a lock for delete is refused while any other holder has the patient.
+        public bool LockPatient(int Cookie, int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            lock (Sync)
+            {
+                PatientLock other = m_PatientLocks.FirstOrDefault(l => l.PatientID == PatientID
+                    && (l.Cookie != Cookie || (ForDelete || l.ForDelete) && l.InstanceID != InstanceID));
+                LockedByUserID = other == null ? 0 : other.UserID;
+                if (other != null)
+                    return false;
+                m_PatientLocks.RemoveAll(l => l.PatientID == PatientID && l.Cookie == Cookie && l.InstanceID == InstanceID);
+                m_PatientLocks.Add(new PatientLock { PatientID = PatientID, Cookie = Cookie, InstanceID = InstanceID, UserID = m_Clients[Cookie].UserID, ForDelete = ForDelete });
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientLocked, SenderCookie = Cookie, ID = PatientID });
+            return true;
+        }
+
+        public bool UnlockPatient(int Cookie, int InstanceID, int PatientID)
+        {
+            lock (Sync)
+                if (m_PatientLocks.RemoveAll(l => l.PatientID == PatientID && l.Cookie == Cookie && l.InstanceID == InstanceID) == 0)
+                    return false;
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientUnlocked, SenderCookie = Cookie, ID = PatientID });
+            return true;
+        }
+
+        public string[] GetPatientLocks()
+        {
+            lock (Sync)
+                return m_PatientLocks.Select(l => "Patient " + l.PatientID + (l.ForDelete ? " locked for delete" : " locked") + " by user " + l.UserID
+                    + ", client " + l.Cookie + ", instance " + l.InstanceID).ToArray();
         }
     }
 }

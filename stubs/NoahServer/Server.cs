@@ -195,7 +195,10 @@ namespace NoahServer
         public void Disconnect(int Cookie)
         {
             lock (Sync)
+            {
                 m_Clients.Remove(Cookie);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie);
+            }
         }
 
         public bool Ping(int Cookie)
@@ -217,6 +220,7 @@ namespace NoahServer
                 Client c;
                 if (m_Clients.TryGetValue(Cookie, out c))
                     c.Instances.Remove(InstanceID);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie && l.InstanceID == InstanceID);
             }
         }
 
