@@ -1041,5 +1041,76 @@ namespace Privevex.Noah.ClientCore
         {
             return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
         }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogEnable(int InstanceID, bool Enable)
+        {
+            Global.g_NoahServer.HIPAALogEnable(Global.g_NoahServerCookie, Enable);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogEnabled(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogEnabled(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
+            string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
+        {
+            Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
+            {
+                UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
+                PatientID = PatientID != 0 ? PatientID : CurrentPatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
+                ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
+            });
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IHIPAALogRec> HIPAALogRetrieveRecs(int InstanceID, ref object ObjNextRec, DateTime StartDT, DateTime StopDT, string ArchiveFile)
+        {
+            int next = ObjNextRec == null ? 0 : (int)ObjNextRec;
+            List<IHIPAALogRec> recs = new List<NoahDataObjects.HIPAALogRec>(Global.g_NoahServer.HIPAALogRetrieveRecs(Global.g_NoahServerCookie, ArchiveFile,
+                StartDT, StopDT, ref next)).ConvertAll(HIPAALogFmt.FromNDORec);
+            ObjNextRec = next == 0 ? null : (object)next;
+            return recs;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HIPAALogGetArchivedPath(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedPath(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogSaveArchivedPath(int InstanceID, string path)
+        {
+            return Global.g_NoahServer.HIPAALogSaveArchivedPath(Global.g_NoahServerCookie, path);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string[] HIPAALogGetArchivedFiles(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedFiles(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogArchiveRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogArchiveRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogDeleteRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogDeleteRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public HIPAALogCapabilities HIPAALogGetCapabilities(int InstanceID)
+        {
+            return (HIPAALogCapabilities)Enum.Parse(typeof(HIPAALogCapabilities), Global.g_NoahServer.HIPAALogGetCapabilities(Global.g_NoahServerCookie) ?? "None");
+        }
     }
 }

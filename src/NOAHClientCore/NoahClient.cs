@@ -947,12 +947,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.HIPAALogEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.HIPAALogEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -961,13 +962,15 @@ namespace Privevex.Noah.ClientCore
 		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
 		                           PatientMiddleName, String PatientNo)
 		{
+		    m_Root.HIPAALogAddRec(InstanceID, ActivityType, ActivityInf, ActionDataTypeCode, PatientFirstName, PatientLastName, PatientID, Notes,
+		                          ProprietaryData, PatientMiddleName, PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
 		                                               DateTime StartDT, DateTime StopDT)
 		{
-		    return null;
+		    return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -998,13 +1001,15 @@ namespace Privevex.Noah.ClientCore
 			PatientLastName = null;
 			PatientMiddleName = null;
 			PatientNo = null;
+			HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
                                                    DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
 		{
-            return null;
+            return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDt, StopDt, archiveFile);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1035,42 +1040,44 @@ namespace Privevex.Noah.ClientCore
 		    PatientLastName = null;
 		    PatientMiddleName = null;
 		    PatientNo = null;
+		    HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, archiveFile), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String HIPAALogGetArchivedPath(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.HIPAALogGetArchivedPath(InstanceID);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
 		{
-		    return true;
+		    return m_Root.HIPAALogSaveArchivedPath(InstanceID, path);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.HIPAALogGetArchivedFiles(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogArchiveRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogDeleteRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
 		{
-		    return default(HIPAALogCapabilities);
+		    return m_Root.HIPAALogGetCapabilities(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
