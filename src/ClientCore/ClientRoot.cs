@@ -225,27 +225,30 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                NoahDataObjects.Patient p = GetCurrentPatient();
+                return p == null ? null : new Patient(p);
             }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetLanguageID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeLanguageID(int InstanceID, int LanguageID)
         {
+            RegistryBrowser.LanguageID = LanguageID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetRegionID(int InstanceID)
         {
-            return 0;
+            return RegistryBrowser.RegionID;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ChangeRegionID(int InstanceID, int RegionID)
         {
+            RegistryBrowser.RegionID = RegionID;
         }
 
         private User m_CurrentUser;
@@ -284,7 +287,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(int InstanceID, bool Enable)
         {
-
+            m_ModulesCanSetPatient = Enable;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetCurrentUser(int InstanceID, int NewUserID, bool LogOffOnThisDevice)
@@ -311,7 +314,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetLanguageFilesDir()
         {
-            return null;
+            return System.IO.Path.Combine(PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath(), "Language");
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -475,13 +478,29 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
+            CurrentPatientID = 0;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SwitchPatientRes SetCurrentPatient(int InstanceID, int PatientID, ref int WriteLockHanle, out int LockedByUserID)
         {
             LockedByUserID = 0;
-            return default(SwitchPatientRes);
+            IConnection c = FindConnection(InstanceID);
+            if (!m_ModulesCanSetPatient && c != null && c.ConnectType(InstanceID) == NoahAppType.Module)
+                return SwitchPatientRes.NotAllowed;
+            if (PatientID != 0 && Global.g_NoahServer.GetPatient(PatientID) == null)
+                return SwitchPatientRes.IllegalPatientID;
+            if (PatientID == CurrentPatientID)
+                return SwitchPatientRes.OK;
+            if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+                return SwitchPatientRes.ModulesDidNotDisconnect;
+            DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
+            WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
+            CurrentPatientID = PatientID;
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
+            return SwitchPatientRes.OK;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -653,7 +672,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetArchivedUnBoundActions(int InstanceID, int actionId)
         {
-            return null;
+            return new List<NoahDataObjects.UnBoundAction>(new UnBoundAction(GetUnBoundActionFromServer(InstanceID, actionId))
+                .GetArchivedUnBoundActions(InstanceID)).ConvertAll(a => (IUnBoundAction)new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -704,50 +724,76 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahDataObjects.UnBoundAction GetUnBoundActionFromServer(int InstanceID, int actionID)
         {
-            return null;
+            return Global.g_NoahServer.GetUnBoundAction(Global.g_NoahServerCookie, actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UpdateUnBoundAction(NCEventType EventType, int ActionID)
         {
+            RemoveExistingUnBoundActionFromList(0, ActionID);
+            AddExistingUnBoundActionToList(0, ActionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddExistingUnBoundActionToList(int InstanceID, int actionID)
         {
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            if (a != null)
+                lock (m_UnBoundActions)
+                    m_UnBoundActions.Add(new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RemoveExistingUnBoundActionFromList(int InstanceID, int actionID)
         {
+            lock (m_UnBoundActions)
+                m_UnBoundActions.RemoveAll(a => a.m_ActionID == actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddUnBoundAction(int InstanceID, string description, short deviceType, short dataFmtStd, short dataFmtExt, int moduleID, short dataTypeCode, byte[] publicData, byte[] privateData, int[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out int actionID)
         {
-            actionID = 0;
+            actionID = UpdateServerUnBoundAction(InstanceID, new NoahDataObjects.UnBoundAction
+            {
+                Description = description, DeviceType = deviceType, DataFmtStd = dataFmtStd, DataFmtExt = dataFmtExt, ModuleID = moduleID,
+                DataTypeCode = dataTypeCode, PublicData = publicData, PrivateData = privateData, Hidden = hidden, ActionGroup = actionGroup,
+                ActionGroupGUID = actionGroupGUID
+            }, refActionIDs, opType.create);
         }
+
+        private List<UnBoundAction> m_UnBoundActions = new List<UnBoundAction>();
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GetUnBoundActionsFromServer(int InstanceID)
         {
+            NoahDataObjects.UnBoundAction[] l = Global.g_NoahServer.GetUnBoundActions(Global.g_NoahServerCookie);
+            lock (m_UnBoundActions)
+            {
+                m_UnBoundActions.Clear();
+                m_UnBoundActions.AddRange(Array.ConvertAll(l, a => new UnBoundAction(a)));
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(int InstanceID, int actionID)
         {
-            return null;
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            return a == null ? null : new UnBoundAction(a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(int InstanceID)
         {
-            return null;
+            GetUnBoundActionsFromServer(InstanceID);
+            lock (m_UnBoundActions)
+                return m_UnBoundActions.ConvertAll(a => (IUnBoundAction)a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(int InstanceID, int actionID, short DataTypeCode)
         {
+            UpdateServerUnBoundAction(InstanceID, GetUnBoundActionFromServer(InstanceID, actionID), null, opType.delete);
+            RemoveExistingUnBoundActionFromList(InstanceID, actionID);
         }
 
         public string NOAHServerLocation
@@ -783,12 +829,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPreference(int InstanceID, int preferenceID, out byte[] preference)
         {
-            preference = new byte[] { };
+            preference = Global.g_NoahServer.GetPreference(Global.g_NoahServerCookie, preferenceID) ?? new byte[] { };
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetPreference(int InstanceID, int preferenceID, byte[] preference, bool allowUpdate)
         {
+            Global.g_NoahServer.SetPreference(Global.g_NoahServerCookie, preferenceID, preference, allowUpdate);
         }
 
 
@@ -809,13 +856,26 @@ namespace Privevex.Noah.ClientCore
             string homeTelephone, string workTelephone, string physician, string referral, string insurance1, string insurance2,
             short gender, DateTime birthDate)
         {
-            return 0;
+            return Global.g_NoahServer.PutPatient(Global.g_NoahServerCookie, new NoahDataObjects.Patient
+            {
+                PatientID = PatientID, PatientNo = PatientNo, CreatedBy = createdBy, FirstName = firstName, LastName = lastName,
+                MiddleName = middleName, Address1 = address1, Address2 = address2, City = city, Province = province, PostalCode = postalCode,
+                HomeTelephone = homeTelephone, WorkTelephone = workTelephone, Physician = physician, Referral = referral,
+                Insurance1 = insurance1, Insurance2 = insurance2, Gender = gender, BirthDate = birthDate
+            });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IPatient> QueryPatient(int InstanceID, string firstName, string middleName, string lastName, DateTime birthDate)
         {
-            return null;
+            return new List<IPatient>(Array.ConvertAll(Global.g_NoahServer.QueryPatient(firstName, middleName, lastName, birthDate), p => (IPatient)new Patient(p)));
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IPatient GetPatient(int InstanceID, Guid PatientGUID)
+        {
+            NoahDataObjects.Patient p = Global.g_NoahServer.GetPatientByGUID(PatientGUID);
+            return p == null ? null : new Patient(p);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -898,12 +958,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModule> GetModules()
         {
-            return null;
+            return new List<ClientIF.IModule>(RegistryBrowser.GetInstalledModules(0));
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.IModule GetModule(int InstanceID, int ModuleID)
         {
-            return null;
+            return GetModules().Find(m => m.ModuleID(InstanceID) == ModuleID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IManufacture> GetManufactures()
@@ -948,7 +1008,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IModuleAlias> GetModuleAliases()
         {
-            return null;
+            return GetModules().FindAll(m => m.ModuleAlias(0) != null && m.ModuleAlias(0).Count > 0).ConvertAll(m => (ClientIF.IModuleAlias)new ModuleAlias
+            {
+                m_ManModIds = new ManufacModulIds((short)m.ManufacturerID(0), (short)m.ManufactureModuleID(0)),
+                m_CanReplaceManModIds = m.ModuleAlias(0)
+            });
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal List<IConnectedClientInfo> GetConnectedClientInfo(int InstanceID)

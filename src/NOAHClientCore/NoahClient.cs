@@ -51,6 +51,8 @@ namespace Privevex.Noah.ClientCore
         private log4net.Repository.Hierarchy.Logger RootLogger = (log4net.Repository.Hierarchy.Logger)
                                                                 LogManager.GetLogger("NOAHENGINE").Logger;
         private static object ConnectEventLock = new object();
+        private static Dictionary<NoahAppType, AutoResetEvent> m_ConnectEvents = new Dictionary<NoahAppType, AutoResetEvent>();
+        private static Dictionary<Int32, Queue<NoahConsoleReq>> m_ConsoleReqs = new Dictionary<Int32, Queue<NoahConsoleReq>>();
         private static int UserManagerInstanceID = -1;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -62,12 +64,13 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void NoahClientConfigurationChanged(object sender, EventArgs e)
         {
+            RegistryBrowser.ReadConfiguration();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModule> GetModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -109,7 +112,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleAlias> GetModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleAliases();
 		}
 
 
@@ -118,51 +121,57 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient CurrentPatient(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.CurrentPatient;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetCurrentPatient2(Int32 InstanceID, Int32 PatientID, ref Int32 WriteLockHandle, out Int32
 		                                            LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    Lock.dl.EnterWriteLock(InstanceID, "SetCurrentPatient", out WriteLockHandle, WriteLockHandle);
+		    try
+		    {
+		        return m_Root.SetCurrentPatient(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
+		    }
+		    finally
+		    {
+		        Lock.dl.ExitWriteLock(InstanceID, "SetCurrentPatient", WriteLockHandle);
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetCurrentPatient(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    int WriteLockHandle = -1;
+		    return SetCurrentPatient2(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool StartNoahGUI(Int32 InstanceID)
         {
-            return true;
+            return StartManager(InstanceID, NoahAppType.NoahConsole, null, null, NoahConsoleAction.BringToFront);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(Int32 InstanceID, bool Enable)
         {
+            m_Root.ModulesCanSetPatient(InstanceID, Enable);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetPatientIDByInfo(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID,
 		                                           out Int32 LockedByUserID)
 		{
-		    PatientID = 0;
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return SetPatientIDByInfo2(InstanceID, PatientIDs, out PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetPatientIDByInfo2(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID, out Int32
 		                                             LockedByUserID)
 		{
-		    PatientID = 0;
+		    PatientID = PatientIDs != null && PatientIDs.Length == 1 ? PatientIDs[0] : 0;
 		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return PatientID == 0 ? SwitchPatientRes.IllegalPatientID : SetCurrentPatient(InstanceID, PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -187,15 +196,17 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool GetPatientIDsByInfo(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            return GetPatientIDsByInfo2(InstanceID, PatientInfo, out PatientIDs);
         }
 
+        // PatientInfo is an IPatient whose names and birth date are looked for.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            IPatient p = (IPatient)PatientInfo;
+            PatientIDs = m_Root.QueryPatient(InstanceID, p.FirstName(InstanceID), p.MiddleName(InstanceID), p.LastName(InstanceID),
+                                             p.BirthDate(InstanceID)).ConvertAll(q => q.PatientID(InstanceID)).ToArray();
+            return PatientIDs.Length > 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -385,12 +396,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPreference(Int32 InstanceID, Int32 preferenceID, out Byte[] preference)
 		{
-		    preference = null;
+		    m_Root.GetPreference(InstanceID, preferenceID, out preference);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetPreference(Int32 InstanceID, Int32 preferenceID, Byte[] preference, Boolean allowUpdate)
 		{
+		    m_Root.SetPreference(InstanceID, preferenceID, preference, allowUpdate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -402,12 +414,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool ReqManagerToConnect(Int32 InstanceID, NoahAppType AppType)
 		{
-			return true;
+		    AutoResetEvent resetEvent = null;
+		    return GetConnection(InstanceID, AppType, false, ref resetEvent, "/AppToConnect:" + ToAppToConnectType(InstanceID, AppType)) != null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private CmdLineBusinessAPI.AppToConnectType ToAppToConnectType(Int32 InstanceID, NoahAppType nat)
 		{
+		    if (nat == NoahAppType.NoahConsole)
+		        return CmdLineBusinessAPI.AppToConnectType.NoahConsole;
+		    if (nat == NoahAppType.UserManager)
+		        return CmdLineBusinessAPI.AppToConnectType.UserManager;
+		    if (nat == NoahAppType.PatientManager)
+		        return CmdLineBusinessAPI.AppToConnectType.PatientManager;
 		    return default(CmdLineBusinessAPI.AppToConnectType);
 		}
 
@@ -416,13 +435,29 @@ namespace Privevex.Noah.ClientCore
 		                          CmdLineLineArgsEx, out Int32 ProcessID)
 		{
 		    ProcessID = -1;
-		    return true;
+		    INoahApp app = RegistryBrowser.GetInstalledNoahApps().Find(a => a.PreferredAppType(InstanceID) == AppType);
+		    if (app == null)
+		        return false;
+		    if (WinAPICall.IsProcessRunning(app.ExePath(InstanceID)))
+		        return true;
+		    String args = app.CmdLineArgs(InstanceID);
+		    if (ModuleID.HasValue)
+		        args += " /ModuleID:" + ModuleID;
+		    if (StartMinimized == true)
+		        args += " /Minimized";
+		    if (CmdLineLineArgsEx != null)
+		        args += " " + CmdLineLineArgsEx;
+		    return WinAPICall.LaunchApplication(InstanceID, app.ExePath(InstanceID), args.Trim(), app.ExeStartIn(InstanceID), m_WinSesID, out ProcessID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized,
 		                          NoahConsoleAction action)
 		{
+		    Int32 ProcessID;
+		    if (m_Root.FindConnection(InstanceID, AppType) == null)
+		        return StartManager(InstanceID, AppType, ModuleID, StartMinimized, null, out ProcessID);
+		    RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized, action);
 		    return true;
 		}
 
@@ -431,8 +466,17 @@ namespace Privevex.Noah.ClientCore
 		                            ProcessID)
 		{
 		    while (!resetEvent.WaitOne(1000))
-		        if (m_Root.FindConnection(InstanceID, AppType) == null)
+		    {
+		        try
+		        {
+		            if (ProcessID > 0 ? System.Diagnostics.Process.GetProcessById(ProcessID).HasExited : m_Root.FindConnection(InstanceID, AppType) == null)
+		                return false;
+		        }
+		        catch (ArgumentException)
+		        {
 		            return false;
+		        }
+		    }
 		    return true;
 		}
 
@@ -445,18 +489,56 @@ namespace Privevex.Noah.ClientCore
 		private IConnection GetConnection(Int32 InstanceID, NoahAppType AppType, bool ExpectManagerToRun, ref
 		                                  AutoResetEvent resetEvent, String CmdLineArgsEx)
 		{
-		    return null;
+		    lock (GetConnectionLock)
+		    {
+		        IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		        if (c != null || ExpectManagerToRun)
+		            return c;
+		        lock (ConnectEventLock)
+		            m_ConnectEvents[AppType] = resetEvent = new AutoResetEvent(false);
+		        Int32 ProcessID;
+		        if (StartManager(InstanceID, AppType, null, null, CmdLineArgsEx, out ProcessID) && WaitResetEvent(InstanceID, ref resetEvent, AppType, ProcessID))
+		            c = m_Root.FindConnection(InstanceID, AppType);
+		        lock (ConnectEventLock)
+		            m_ConnectEvents.Remove(AppType);
+		        return c;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null)
+		        StartManager(InstanceID, AppType, null, StartMinimized, NoahConsoleAction.None);
+		    else
+		        m_Root.FireEventToSpecificInstance(c.InstanceID(InstanceID), new NCEventArgs(NCEventType.NoahConsoleActionRequest, 0, 0, 0, 0, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized,
 		                                 NoahConsoleAction action)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null || action == NoahConsoleAction.None)
+		        RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized);
+		    else
+		        QueueConsoleReq(InstanceID, c, new NoahConsoleReq(InstanceID, action, NoahConsoleActionIcon.None, null, -1));
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void QueueConsoleReq(Int32 InstanceID, IConnection Console, NoahConsoleReq Req)
+		{
+		    if (Console == null)
+		        return;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(Console.InstanceID(InstanceID), out q))
+		            m_ConsoleReqs[Console.InstanceID(InstanceID)] = q = new Queue<NoahConsoleReq>();
+		        q.Enqueue(Req);
+		    }
+		    RequestApplicationToReadMsg(InstanceID, NoahAppType.NoahConsole, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -484,6 +566,10 @@ namespace Privevex.Noah.ClientCore
 		                      WinUserName, FullAppPath, BPIToken, IdPServerName, IdPPortNo);
 		    if (EventFct != null)
 		        m_Root.AddEventHandler(InstanceID, EventFct);
+		    AutoResetEvent resetEvent;
+		    lock (ConnectEventLock)
+		        if (m_ConnectEvents.TryGetValue(ConnectType, out resetEvent))
+		            resetEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -518,29 +604,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public System.String GetLanguageFilesDir(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetLanguageFilesDir();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetLanguageID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetLanguageID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeLanguageID(Int32 InstanceID, Int32 languageID)
 		{
+		    m_Root.ChangeLanguageID(InstanceID, languageID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetRegionID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetRegionID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeRegionID(Int32 InstanceID, Int32 regionID)
 		{
+		    m_Root.ChangeRegionID(InstanceID, regionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -562,14 +650,16 @@ namespace Privevex.Noah.ClientCore
 		                        workTelephone, String physician, String referral, String insurance1, String insurance2,
 		                        Int16 gender, DateTime birthDate)
 		{
-		    return 0;
+		    return m_Root.PutPatient(InstanceID, PatientID, PatientNo, createdBy, firstName, lastName, middleName, address1, address2,
+		                             city, province, postalCode, homeTelephone, workTelephone, physician, referral, insurance1,
+		                             insurance2, gender, birthDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IPatient> QueryPatient(Int32 InstanceID, String firstName, String middleName, String lastName,
 		                                   DateTime birthDate)
 		{
-		    return null;
+		    return m_Root.QueryPatient(InstanceID, firstName, middleName, lastName, birthDate);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -685,7 +775,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
        public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
 		{
-            return null;
+            return m_Root.GetArchivedUnBoundActions(InstanceID, actionId);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -693,24 +783,26 @@ namespace Privevex.Noah.ClientCore
                             dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
                             Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
         {
-            actionID = -1;
+            m_Root.AddUnBoundAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+                                    refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
         {
-            return null;
+            return m_Root.GetUnBoundAction(InstanceID, actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
         {
+            m_Root.PurgeUnBoundAction(InstanceID, actionID, DataTypeCode);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
         {
-            return null;
+            return m_Root.GetUnBoundActions(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -742,6 +834,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void GetModulesAndFireEvent(Int32 InstanceID, bool Installed, Int32 ModuleID, Boolean Reinstalled)
 		{
+		    NCEventType et = !Installed ? NCEventType.ModuleUninstalled : Reinstalled ? NCEventType.ModuleReinstalled : NCEventType.ModuleInstalled;
+		    m_Root.FireEvent(InstanceID, new NCEventArgs(et, ModuleID, 0, 0, ModuleID, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -751,7 +845,11 @@ namespace Privevex.Noah.ClientCore
 		                            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
 		                            ModuleAlias, String IMCServer, String UninstallCmd)
 		{
-		    return true;
+		    bool Reinstalled;
+		    bool ok = RegistryBrowser.RegisterModule2(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+		        HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+		    GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+		    return ok;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -761,7 +859,11 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule3(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+                HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -771,13 +873,23 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Replaced, Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule4(InstanceID, ManufactureID, ManufactorModuleID, ReplaceManufactorModuleID, ModuleName, Version,
+                ModuleCategory, ExePath, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, ModuleAlias, IMCServer,
+                UninstallCmd, out Replaced, out Reinstalled);
+            if (Replaced)
+                GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ReplaceManufactorModuleID.Value), false);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterModule(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactureModuleID)
 		{
-		    return true;
+		    bool ok = RegistryBrowser.UnregisterModule(InstanceID, ManufactureID, ManufactureModuleID);
+		    if (ok)
+		        GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ManufactureModuleID), false);
+		    return ok;
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -804,65 +916,93 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterNoahApp(Int32 InstanceID, String CompanyName, String AppName, NoahAppType AppType, String
 		                            ExePath, String ExeStartIn, String CmdLineArgs)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterNoahApp(CompanyName, AppName, AppType, ExePath, ExeStartIn, CmdLineArgs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetPreferredNoahApp(int InstanceID, String CompanyName, String AppName, NoahAppType PreferredAppType,
             string ExePath, bool OnlyIfNotSet)
 		{
-		    return true;
+		    return RegistryBrowser.SetPreferredNoahApp(CompanyName, AppName, PreferredAppType, ExePath, OnlyIfNotSet);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterNoahApp(Int32 InstanceID, String CompanyName, String AppName)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterNoahApp(CompanyName, AppName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ClientRegistryEntriesToRepository(Int32 InstanceID, String SettingsPath, String ServerName,
 		                                              Int32[] ExcludeModulesIDs, out List<String> ModulesExported)
 		{
-		    ModulesExported = null;
+		    RegistryBrowser.ClientRegistryEntriesToRepository(InstanceID, SettingsPath, ServerName, ExcludeModulesIDs, out ModulesExported);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    lock (sc)
+		        SCDumpKey(sc, "", sb);
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void SCDumpKey(SettingsCollection sc, string key, System.Text.StringBuilder sb)
+		{
+		    foreach (KeyValuePair<string, object> kv in sc.GetValues(key))
+		        sb.AppendLine(key + "/" + kv.Key + " = " + (kv.Value is byte[] ? BitConverter.ToString((byte[])kv.Value)
+		                                                    : Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+		    foreach (string sub in sc.GetSubKeys(key))
+		        SCDumpKey(sc, key + "/" + sub, sb);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool GetSubStringAndKey(string InKey, out string subKey, out string outKey)
 		{
-		    subKey = null;
-		    outKey = null;
-		    return true;
+		    int i = InKey.IndexOf(" = ", StringComparison.Ordinal);
+		    i = InKey.LastIndexOf('/', i < 0 ? InKey.Length - 1 : i);
+		    subKey = i < 0 ? "" : InKey.Substring(0, i);
+		    outKey = InKey.Substring(i + 1);
+		    return i >= 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDumpFormatted(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    string last = null, subKey, outKey;
+		    foreach (string line in SCDump(InstanceID, sc, false).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+		    {
+		        GetSubStringAndKey(line, out subKey, out outKey);
+		        if (subKey != last)
+		            sb.AppendLine("[" + (last = subKey) + "]");
+		        sb.AppendLine("    " + outKey);
+		    }
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    return SCDumpFormatted(InstanceID, sc, DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string ClientSettingsCollectionDump(Int32 InstanceID, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, RegistryBrowser.ClientSettingsCollection(), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, String Path, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, new SettingsCollection(Path), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -908,7 +1048,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<INoahApp> GetNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -920,17 +1060,33 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetGlobalClientSettings(Int32 InstanceID, String Key, Object o)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.SetValue(GlobalClientSettingsKey + Key, o);
+		        sc.Save();
+		    }
 		}
+
+		private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
 		{
-		    return null;
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		        return sc.GetValue(GlobalClientSettingsKey + Key, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RemoveGlobalClientSettings(Int32 InstanceID, String Key)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.RemoveValue(GlobalClientSettingsKey + Key);
+		        sc.Save();
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1099,12 +1255,15 @@ namespace Privevex.Noah.ClientCore
 		public void NoahConsoleActionRequest(Int32 InstanceID, NoahConsoleAction Action, NoahConsoleActionIcon Icon, String
 		                                     Text, Int32 Timeout)
 		{
+		    if (ReqManagerToConnect(InstanceID, NoahAppType.NoahConsole))
+		        QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, Timeout));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NoahConsoleActionRequestIfRunning(Int32 InstanceID, NoahConsoleAction Action,
 		                                              NoahConsoleActionIcon Icon, String Text)
 		{
+		    QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, -1));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1117,6 +1276,18 @@ namespace Privevex.Noah.ClientCore
 		    Text = null;
 		    Timeout = -1;
 		    More = false;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(InstanceID, out q) || q.Count == 0)
+		            return;
+		        NoahConsoleReq r = q.Dequeue();
+		        Action = r.Action;
+		        Icon = r.Icon;
+		        Text = r.Text;
+		        Timeout = r.Timeout;
+		        More = q.Count > 0;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1215,7 +1386,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient GetPatient(Int32 InstanceID, System.Guid patientguid)
 		{
-		    return null;
+		    return m_Root.GetPatient(InstanceID, patientguid);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1266,6 +1437,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetServerSettingNoConnectCall(Int32 InstanceID, String Key, Object Value)
 		{
+		    typeof(RegistryBrowser).GetProperty(Key).SetValue(null, Value, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1305,7 +1477,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules().ConvertAll(m => m.ModuleID(InstanceID) + ", " + m.ModuleName(InstanceID) + ", " + m.Version(InstanceID) + ", "
+		        + m.ModuleCategory(InstanceID) + ", " + m.ExeType(InstanceID) + ", " + m.ClassPath(InstanceID) + ", " + m.PrintHandler(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1317,31 +1490,37 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
+		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
+		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
+		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    Converter<IManufacModulIds, string> f = i => i.ManufactureID(InstanceID) + ":" + i.ManufactureModuleID(InstanceID);
+		    return m_Root.GetModuleAliases().ConvertAll(a => f(a.ManModIds(InstanceID)) + ", "
+		        + string.Join(", ", a.CanReplaceManModIds(InstanceID).ConvertAll(f))).ToArray();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetManufacturerSetupKeys(Int32 InstanceID, Int32 manufacturerid)
         {
-            return null;
+            return m_Root.GetManufacturerSetupKeys(InstanceID, manufacturerid);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup[] GetManufacturerSetup(Int32 InstanceID, Int32 manufacturerid, string[] keys)
         {
-            return null;
+            return m_Root.GetManufacturerSetup(InstanceID, manufacturerid, keys);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutManufacturerSetup(Int32 InstanceID, IManufacturerSetup[] setupdata)
         {
+            m_Root.PutManufacturerSetup(InstanceID, setupdata);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1500,26 +1679,26 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(Int32 InstanceID, Int16 DataType, Int16 DataFmtStd)
         {
-		    return null;
+		    return m_Root.IDataDescrCreate(InstanceID, DataType, DataFmtStd);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(Int32 InstanceID, Int16 ManufactiorId, Int16 ModuleId)
         {
-		    return null;
+		    return m_Root.IManufacModulIdsCreate(InstanceID, ManufactiorId, ModuleId);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(Int32 InstanceID, Int16 Code, List<IDataDescr> DataTypes)
         {
-		    return null;
+		    return m_Root.IProtocolCreate(InstanceID, Code, DataTypes);
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(Int32 InstanceID, Int32 ManufacturerID, String Key, Byte[] data)
         {
-		    return null;
+		    return m_Root.IManufacturerSetupCreate(InstanceID, ManufacturerID, Key, data);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
