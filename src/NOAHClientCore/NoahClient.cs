@@ -51,6 +51,8 @@ namespace Privevex.Noah.ClientCore
         private log4net.Repository.Hierarchy.Logger RootLogger = (log4net.Repository.Hierarchy.Logger)
                                                                 LogManager.GetLogger("NOAHENGINE").Logger;
         private static object ConnectEventLock = new object();
+        private static Dictionary<NoahAppType, AutoResetEvent> m_ConnectEvents = new Dictionary<NoahAppType, AutoResetEvent>();
+        private static Dictionary<Int32, Queue<NoahConsoleReq>> m_ConsoleReqs = new Dictionary<Int32, Queue<NoahConsoleReq>>();
         private static int UserManagerInstanceID = -1;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -68,7 +70,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModule> GetModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -110,7 +112,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleAlias> GetModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleAliases();
 		}
 
 
@@ -147,7 +149,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool StartNoahGUI(Int32 InstanceID)
         {
-            return true;
+            return StartManager(InstanceID, NoahAppType.NoahConsole, null, null, NoahConsoleAction.BringToFront);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -420,12 +422,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool ReqManagerToConnect(Int32 InstanceID, NoahAppType AppType)
 		{
-			return true;
+		    AutoResetEvent resetEvent = null;
+		    return GetConnection(InstanceID, AppType, false, ref resetEvent, "/AppToConnect:" + ToAppToConnectType(InstanceID, AppType)) != null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private CmdLineBusinessAPI.AppToConnectType ToAppToConnectType(Int32 InstanceID, NoahAppType nat)
 		{
+		    if (nat == NoahAppType.NoahConsole)
+		        return CmdLineBusinessAPI.AppToConnectType.NoahConsole;
+		    if (nat == NoahAppType.UserManager)
+		        return CmdLineBusinessAPI.AppToConnectType.UserManager;
+		    if (nat == NoahAppType.PatientManager)
+		        return CmdLineBusinessAPI.AppToConnectType.PatientManager;
 		    return default(CmdLineBusinessAPI.AppToConnectType);
 		}
 
@@ -434,13 +443,29 @@ namespace Privevex.Noah.ClientCore
 		                          CmdLineLineArgsEx, out Int32 ProcessID)
 		{
 		    ProcessID = -1;
-		    return true;
+		    INoahApp app = RegistryBrowser.GetInstalledNoahApps().Find(a => a.PreferredAppType(InstanceID) == AppType);
+		    if (app == null)
+		        return false;
+		    if (WinAPICall.IsProcessRunning(app.ExePath(InstanceID)))
+		        return true;
+		    String args = app.CmdLineArgs(InstanceID);
+		    if (ModuleID.HasValue)
+		        args += " /ModuleID:" + ModuleID;
+		    if (StartMinimized == true)
+		        args += " /Minimized";
+		    if (CmdLineLineArgsEx != null)
+		        args += " " + CmdLineLineArgsEx;
+		    return WinAPICall.LaunchApplication(InstanceID, app.ExePath(InstanceID), args.Trim(), app.ExeStartIn(InstanceID), m_WinSesID, out ProcessID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized,
 		                          NoahConsoleAction action)
 		{
+		    Int32 ProcessID;
+		    if (m_Root.FindConnection(InstanceID, AppType) == null)
+		        return StartManager(InstanceID, AppType, ModuleID, StartMinimized, null, out ProcessID);
+		    RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized, action);
 		    return true;
 		}
 
@@ -449,8 +474,17 @@ namespace Privevex.Noah.ClientCore
 		                            ProcessID)
 		{
 		    while (!resetEvent.WaitOne(1000))
-		        if (m_Root.FindConnection(InstanceID, AppType) == null)
+		    {
+		        try
+		        {
+		            if (ProcessID > 0 ? System.Diagnostics.Process.GetProcessById(ProcessID).HasExited : m_Root.FindConnection(InstanceID, AppType) == null)
+		                return false;
+		        }
+		        catch (ArgumentException)
+		        {
 		            return false;
+		        }
+		    }
 		    return true;
 		}
 
@@ -463,18 +497,56 @@ namespace Privevex.Noah.ClientCore
 		private IConnection GetConnection(Int32 InstanceID, NoahAppType AppType, bool ExpectManagerToRun, ref
 		                                  AutoResetEvent resetEvent, String CmdLineArgsEx)
 		{
-		    return null;
+		    lock (GetConnectionLock)
+		    {
+		        IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		        if (c != null || ExpectManagerToRun)
+		            return c;
+		        lock (ConnectEventLock)
+		            m_ConnectEvents[AppType] = resetEvent = new AutoResetEvent(false);
+		        Int32 ProcessID;
+		        if (StartManager(InstanceID, AppType, null, null, CmdLineArgsEx, out ProcessID) && WaitResetEvent(InstanceID, ref resetEvent, AppType, ProcessID))
+		            c = m_Root.FindConnection(InstanceID, AppType);
+		        lock (ConnectEventLock)
+		            m_ConnectEvents.Remove(AppType);
+		        return c;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null)
+		        StartManager(InstanceID, AppType, null, StartMinimized, NoahConsoleAction.None);
+		    else
+		        m_Root.FireEventToSpecificInstance(c.InstanceID(InstanceID), new NCEventArgs(NCEventType.NoahConsoleActionRequest, 0, 0, 0, 0, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RequestApplicationToReadMsg(Int32 InstanceID, NoahAppType AppType, Boolean? StartMinimized,
 		                                 NoahConsoleAction action)
 		{
+		    IConnection c = m_Root.FindConnection(InstanceID, AppType);
+		    if (c == null || action == NoahConsoleAction.None)
+		        RequestApplicationToReadMsg(InstanceID, AppType, StartMinimized);
+		    else
+		        QueueConsoleReq(InstanceID, c, new NoahConsoleReq(InstanceID, action, NoahConsoleActionIcon.None, null, -1));
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void QueueConsoleReq(Int32 InstanceID, IConnection Console, NoahConsoleReq Req)
+		{
+		    if (Console == null)
+		        return;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(Console.InstanceID(InstanceID), out q))
+		            m_ConsoleReqs[Console.InstanceID(InstanceID)] = q = new Queue<NoahConsoleReq>();
+		        q.Enqueue(Req);
+		    }
+		    RequestApplicationToReadMsg(InstanceID, NoahAppType.NoahConsole, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -502,6 +574,10 @@ namespace Privevex.Noah.ClientCore
 		                      WinUserName, FullAppPath, BPIToken, IdPServerName, IdPPortNo);
 		    if (EventFct != null)
 		        m_Root.AddEventHandler(InstanceID, EventFct);
+		    AutoResetEvent resetEvent;
+		    lock (ConnectEventLock)
+		        if (m_ConnectEvents.TryGetValue(ConnectType, out resetEvent))
+		            resetEvent.Set();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -707,7 +783,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
        public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
 		{
-            return null;
+            return m_Root.GetArchivedUnBoundActions(InstanceID, actionId);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -715,24 +791,26 @@ namespace Privevex.Noah.ClientCore
                             dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
                             Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
         {
-            actionID = -1;
+            m_Root.AddUnBoundAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+                                    refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
         {
-            return null;
+            return m_Root.GetUnBoundAction(InstanceID, actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
         {
+            m_Root.PurgeUnBoundAction(InstanceID, actionID, DataTypeCode);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
         {
-            return null;
+            return m_Root.GetUnBoundActions(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -764,6 +842,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void GetModulesAndFireEvent(Int32 InstanceID, bool Installed, Int32 ModuleID, Boolean Reinstalled)
 		{
+		    NCEventType et = !Installed ? NCEventType.ModuleUninstalled : Reinstalled ? NCEventType.ModuleReinstalled : NCEventType.ModuleInstalled;
+		    m_Root.FireEvent(InstanceID, new NCEventArgs(et, ModuleID, 0, 0, ModuleID, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -773,7 +853,11 @@ namespace Privevex.Noah.ClientCore
 		                            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
 		                            ModuleAlias, String IMCServer, String UninstallCmd)
 		{
-		    return true;
+		    bool Reinstalled;
+		    bool ok = RegistryBrowser.RegisterModule2(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+		        HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+		    GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+		    return ok;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -783,7 +867,11 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule3(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+                HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -793,13 +881,23 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Replaced, Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule4(InstanceID, ManufactureID, ManufactorModuleID, ReplaceManufactorModuleID, ModuleName, Version,
+                ModuleCategory, ExePath, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, ModuleAlias, IMCServer,
+                UninstallCmd, out Replaced, out Reinstalled);
+            if (Replaced)
+                GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ReplaceManufactorModuleID.Value), false);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterModule(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactureModuleID)
 		{
-		    return true;
+		    bool ok = RegistryBrowser.UnregisterModule(InstanceID, ManufactureID, ManufactureModuleID);
+		    if (ok)
+		        GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ManufactureModuleID), false);
+		    return ok;
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -826,20 +924,20 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterNoahApp(Int32 InstanceID, String CompanyName, String AppName, NoahAppType AppType, String
 		                            ExePath, String ExeStartIn, String CmdLineArgs)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterNoahApp(CompanyName, AppName, AppType, ExePath, ExeStartIn, CmdLineArgs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetPreferredNoahApp(int InstanceID, String CompanyName, String AppName, NoahAppType PreferredAppType,
             string ExePath, bool OnlyIfNotSet)
 		{
-		    return true;
+		    return RegistryBrowser.SetPreferredNoahApp(CompanyName, AppName, PreferredAppType, ExePath, OnlyIfNotSet);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterNoahApp(Int32 InstanceID, String CompanyName, String AppName)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterNoahApp(CompanyName, AppName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -958,7 +1056,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<INoahApp> GetNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1013,12 +1111,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.HIPAALogEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.HIPAALogEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1027,13 +1126,15 @@ namespace Privevex.Noah.ClientCore
 		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
 		                           PatientMiddleName, String PatientNo)
 		{
+		    m_Root.HIPAALogAddRec(InstanceID, ActivityType, ActivityInf, ActionDataTypeCode, PatientFirstName, PatientLastName, PatientID, Notes,
+		                          ProprietaryData, PatientMiddleName, PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
 		                                               DateTime StartDT, DateTime StopDT)
 		{
-		    return null;
+		    return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1064,13 +1165,15 @@ namespace Privevex.Noah.ClientCore
 			PatientLastName = null;
 			PatientMiddleName = null;
 			PatientNo = null;
+			HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
                                                    DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
 		{
-            return null;
+            return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDt, StopDt, archiveFile);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1101,42 +1204,44 @@ namespace Privevex.Noah.ClientCore
 		    PatientLastName = null;
 		    PatientMiddleName = null;
 		    PatientNo = null;
+		    HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, archiveFile), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String HIPAALogGetArchivedPath(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.HIPAALogGetArchivedPath(InstanceID);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
 		{
-		    return true;
+		    return m_Root.HIPAALogSaveArchivedPath(InstanceID, path);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.HIPAALogGetArchivedFiles(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogArchiveRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogDeleteRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
 		{
-		    return default(HIPAALogCapabilities);
+		    return m_Root.HIPAALogGetCapabilities(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1158,12 +1263,15 @@ namespace Privevex.Noah.ClientCore
 		public void NoahConsoleActionRequest(Int32 InstanceID, NoahConsoleAction Action, NoahConsoleActionIcon Icon, String
 		                                     Text, Int32 Timeout)
 		{
+		    if (ReqManagerToConnect(InstanceID, NoahAppType.NoahConsole))
+		        QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, Timeout));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NoahConsoleActionRequestIfRunning(Int32 InstanceID, NoahConsoleAction Action,
 		                                              NoahConsoleActionIcon Icon, String Text)
 		{
+		    QueueConsoleReq(InstanceID, m_Root.FindConnection(InstanceID, NoahAppType.NoahConsole), new NoahConsoleReq(InstanceID, Action, Icon, Text, -1));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1176,6 +1284,18 @@ namespace Privevex.Noah.ClientCore
 		    Text = null;
 		    Timeout = -1;
 		    More = false;
+		    lock (m_ConsoleReqs)
+		    {
+		        Queue<NoahConsoleReq> q;
+		        if (!m_ConsoleReqs.TryGetValue(InstanceID, out q) || q.Count == 0)
+		            return;
+		        NoahConsoleReq r = q.Dequeue();
+		        Action = r.Action;
+		        Icon = r.Icon;
+		        Text = r.Text;
+		        Timeout = r.Timeout;
+		        More = q.Count > 0;
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1365,7 +1485,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules().ConvertAll(m => m.ModuleID(InstanceID) + ", " + m.ModuleName(InstanceID) + ", " + m.Version(InstanceID) + ", "
+		        + m.ModuleCategory(InstanceID) + ", " + m.ExeType(InstanceID) + ", " + m.ClassPath(InstanceID) + ", " + m.PrintHandler(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1377,14 +1498,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return null;
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
+		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
+		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
+		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
 		}
 
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    Converter<IManufacModulIds, string> f = i => i.ManufactureID(InstanceID) + ":" + i.ManufactureModuleID(InstanceID);
+		    return m_Root.GetModuleAliases().ConvertAll(a => f(a.ManModIds(InstanceID)) + ", "
+		        + string.Join(", ", a.CanReplaceManModIds(InstanceID).ConvertAll(f))).ToArray();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1561,19 +1687,19 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(Int32 InstanceID, Int16 DataType, Int16 DataFmtStd)
         {
-		    return null;
+		    return m_Root.IDataDescrCreate(InstanceID, DataType, DataFmtStd);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(Int32 InstanceID, Int16 ManufactiorId, Int16 ModuleId)
         {
-		    return null;
+		    return m_Root.IManufacModulIdsCreate(InstanceID, ManufactiorId, ModuleId);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(Int32 InstanceID, Int16 Code, List<IDataDescr> DataTypes)
         {
-		    return null;
+		    return m_Root.IProtocolCreate(InstanceID, Code, DataTypes);
 		}
 
 
