@@ -435,19 +435,19 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(int InstanceID, short DataType, short DataFmtStd)
         {
-            return null;
+            return new DataDescr(DataType, DataFmtStd);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(int InstanceID, short ManufactiorId, short ModuleId)
         {
-            return null;
+            return new ManufacModulIds(ManufactiorId, ModuleId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(int InstanceID, short Code, List<IDataDescr> DataTypes)
         {
-            return null;
+            return new Protocol(Code, DataTypes);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -604,7 +604,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NoahDataObjects.Patient GetCurrentPatient()
         {
-            return null;
+            return CurrentPatientID == 0 || Global.g_NoahServer == null ? null : Global.g_NoahServer.GetPatient(CurrentPatientID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
