@@ -80,10 +80,13 @@ namespace NoahClientCore.Tests
                 wake.Set();
             }
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "NOAH", "Server", "Backup");
-            string zip = new DirectoryInfo(dir).GetFiles("ClientSettings*.zip").OrderBy(x => x.LastWriteTime).Last().FullName;
-            Assert.True(File.GetLastWriteTime(zip) > before);
-            using (ZipArchive z = ZipFile.OpenRead(zip))
-                Assert.Equal("ClientSettings.xml", z.Entries.Single().Name);
+            lock (typeof(ClientApp).GetField("SettingsFileBackupLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            {
+                string zip = new DirectoryInfo(dir).GetFiles("ClientSettings*.zip").OrderBy(x => x.LastWriteTime).Last().FullName;
+                Assert.True(File.GetLastWriteTime(zip) > before);
+                using (ZipArchive z = ZipFile.OpenRead(zip))
+                    Assert.Equal("ClientSettings.xml", z.Entries.Single().Name);
+            }
         }
     }
 }
