@@ -119,7 +119,7 @@ namespace NoahServer
                     && (Options.Assignee != AlertAssignee.Me || a.AssigneeUserID == me)
                     && (Options.Assignee != AlertAssignee.Unassigned || a.AssigneeUserID == null)
                     && (Options.Assignee == AlertAssignee.Unassigned || !Options.UserID.HasValue || a.AssigneeUserID == Options.UserID)
-                    && (patient == null || a.PatientGUID == patient)
+                    && (!Options.PatientID.HasValue || a.PatientGUID == patient)
                     && (!Options.IsRead.HasValue || a.IsRead == Options.IsRead.Value))
                     .OrderBy(a => a.ReceivedUtc).ToArray();
             }
@@ -127,7 +127,8 @@ namespace NoahServer
 
         private Guid? PatientGUIDOf(int PatientID)
         {
-            return null;
+            NoahDataObjects.Patient p;
+            return m_Patients.TryGetValue(PatientID, out p) ? p.PatientGUID : (Guid?)null;
         }
 
         public int[] GetActionIDsFromDashboardGroup(int Cookie, Guid Group)
