@@ -591,35 +591,37 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutPatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.PutPatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPatientFromIdentification(int InstanceID, string identification, int manufactureID, out int[] PatientIDs)
         {
-            PatientIDs = null;
+            PatientIDs = Global.g_NoahServer.GetPatientFromIdentification(identification, manufactureID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DeletePatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.DeletePatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private ClientIF.PatientSetup[] ToNCClientSetup(NoahDataObjects.PatientSetup[] ps)
         {
-            return null;
+            return Array.ConvertAll(ps, s => new ClientIF.PatientSetup { PatientID = s.PatientID, ModuleID = s.ModuleID, Data = s.Data });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientsSetup(int InstanceID, int PatientID, int moduleID, bool NoahDataObjects)
         {
-            return null;
+            return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(PatientID, moduleID, false));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientSetupForCompanyModules(int InstanceID, int moduleID, bool NoahDataObjects)
         {
-              return null;
+              return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(CurrentPatientID, moduleID, true));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

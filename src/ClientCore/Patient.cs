@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Privevex.Noah.ClientIF;
 
@@ -7,6 +8,7 @@ namespace Privevex.Noah.ClientCore
     public class Patient : BaseObject, IPatient
     {
         internal NoahDataObjects.Patient m_Patient;
+        private List<PatientSetupSHA1Inf> PatientSetupSHA1 = new List<PatientSetupSHA1Inf>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Patient(NoahDataObjects.Patient patient)
@@ -138,6 +140,39 @@ namespace Privevex.Noah.ClientCore
         public Guid PatientGUID(int InstanceID)
         {
             return m_Patient.PatientGUID;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePatientSetupSHA1List(int ModuleID, byte[] PatientSetup)
+        {
+            lock (PatientSetupSHA1)
+            {
+                PatientSetupSHA1.RemoveAll(psi => psi.ModuleID == ModuleID);
+                if (PatientSetup != null)
+                    PatientSetupSHA1.Add(new PatientSetupSHA1Inf(ModuleID, Util.CalculateSHA1(PatientSetup)));
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public byte[] GetPatientSetup(int InstanceID, int ModuleID)
+        {
+            NoahDataObjects.PatientSetup[] ps = Global.g_NoahServer.GetPatientSetup(m_Patient.PatientID, ModuleID, false);
+            byte[] d = ps.Length == 0 ? null : ps[0].Data;
+            UpdatePatientSetupSHA1List(ModuleID, d);
+            return d;
+        }
+
+        // A setup the same as the one last read or written is not sent again; null deletes it.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PutPatientSetup(int InstanceID, int ModuleID, byte[] newVal)
+        {
+            PatientSetupSHA1Inf psi;
+            lock (PatientSetupSHA1)
+                psi = PatientSetupSHA1.Find(p => p.ModuleID == ModuleID);
+            if (psi != null && Util.CompareSHA1(psi.SHA1, Util.CalculateSHA1(newVal)))
+                return;
+            Global.g_NoahServer.PutPatientSetup(Global.g_NoahServerCookie, m_Patient.PatientID, ModuleID, newVal);
+            UpdatePatientSetupSHA1List(ModuleID, newVal);
         }
     }
 }

@@ -26,6 +26,8 @@ namespace Privevex.Noah.ClientIF
         DateTime BirthDate(int InstanceID);
         DateTime CreateDate(int InstanceID);
         Guid PatientGUID(int InstanceID);
+        byte[] GetPatientSetup(int InstanceID, int ModuleID);
+        void PutPatientSetup(int InstanceID, int ModuleID, byte[] newVal);
     }
 
     public interface IUser

@@ -356,31 +356,33 @@ namespace Privevex.Noah.ClientCore
 		public void PutPatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                     identification)
 		{
+		    m_Root.PutPatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPatientFromIdentification(Int32 InstanceID, String identification, Int32 manufactureID, out Int32[]
 		                                         PatientIDs)
 		{
-		    PatientIDs = null;
+		    m_Root.GetPatientFromIdentification(InstanceID, identification, manufactureID, out PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientSetupForCompanyModules(Int32 InstanceID, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientSetupForCompanyModules(InstanceID, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientsSetup(Int32 InstanceID, Int32 patientId, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientsSetup(InstanceID, patientId, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeletePatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                        identification)
 		{
+		    m_Root.DeletePatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

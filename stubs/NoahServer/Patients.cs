@@ -51,6 +51,11 @@ namespace NoahServerProxy
         NoahDataObjects.Patient GetPatient(int PatientID);
         NoahDataObjects.Patient GetPatientByGUID(Guid PatientGUID);
         void SetCurrentPatient(int Cookie, int PatientID);
+        void PutPatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification);
+        int[] GetPatientFromIdentification(string Identification, int ManufacturerID);
+        void DeletePatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification);
+        void PutPatientSetup(int Cookie, int PatientID, int ModuleID, byte[] Data);
+        NoahDataObjects.PatientSetup[] GetPatientSetup(int PatientID, int ModuleID, bool CompanyModules);
     }
 
     public partial interface ILockPatient
@@ -75,6 +80,8 @@ namespace NoahServer
         }
 
         private readonly List<PatientLock> m_PatientLocks = new List<PatientLock>();
+        private readonly List<Tuple<int, int, string>> m_PatientIdentifications = new List<Tuple<int, int, string>>();
+        private readonly List<NoahDataObjects.PatientSetup> m_PatientSetups = new List<NoahDataObjects.PatientSetup>();
 
         public int PutPatient(int Cookie, NoahDataObjects.Patient Patient)
         {
@@ -152,6 +159,45 @@ namespace NoahServer
             lock (Sync)
                 return m_PatientLocks.Select(l => "Patient " + l.PatientID + (l.ForDelete ? " locked for delete" : " locked") + " by user " + l.UserID
                     + ", client " + l.Cookie + ", instance " + l.InstanceID).ToArray();
+        }
+
+        public void PutPatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification)
+        {
+            var id = Tuple.Create(PatientID, ManufacturerID, Identification);
+            lock (Sync)
+                if (!m_PatientIdentifications.Contains(id))
+                    m_PatientIdentifications.Add(id);
+        }
+
+        public int[] GetPatientFromIdentification(string Identification, int ManufacturerID)
+        {
+            lock (Sync)
+                return m_PatientIdentifications.Where(i => i.Item2 == ManufacturerID && i.Item3 == Identification).Select(i => i.Item1).ToArray();
+        }
+
+        public void DeletePatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification)
+        {
+            lock (Sync)
+                m_PatientIdentifications.Remove(Tuple.Create(PatientID, ManufacturerID, Identification));
+        }
+
+        // Data of null deletes the module's setup for the patient.
+        public void PutPatientSetup(int Cookie, int PatientID, int ModuleID, byte[] Data)
+        {
+            lock (Sync)
+            {
+                m_PatientSetups.RemoveAll(s => s.PatientID == PatientID && s.ModuleID == ModuleID);
+                if (Data != null)
+                    m_PatientSetups.Add(new NoahDataObjects.PatientSetup { PatientID = PatientID, ModuleID = ModuleID, Data = Data });
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientSetupUpdated, SenderCookie = Cookie, ID = PatientID, Text = ModuleID.ToString() });
+        }
+
+        // With CompanyModules, the setups of every module of the module's manufacturer (the high 16 bits of a module id).
+        public NoahDataObjects.PatientSetup[] GetPatientSetup(int PatientID, int ModuleID, bool CompanyModules)
+        {
+            lock (Sync)
+                return m_PatientSetups.Where(s => s.PatientID == PatientID && (CompanyModules ? s.ModuleID >> 16 == ModuleID >> 16 : s.ModuleID == ModuleID)).ToArray();
         }
     }
 }
