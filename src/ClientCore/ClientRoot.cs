@@ -1122,10 +1122,19 @@ namespace Privevex.Noah.ClientCore
         public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
             string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
         {
+            NoahDataObjects.Patient p = PatientID == 0 ? GetCurrentPatient() : null;
+            if (p != null)
+            {
+                PatientID = p.PatientID;
+                PatientFirstName = p.FirstName;
+                PatientLastName = p.LastName;
+                PatientMiddleName = p.MiddleName;
+                PatientNo = p.PatientNo;
+            }
             Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
             {
                 UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
-                PatientID = PatientID != 0 ? PatientID : CurrentPatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientID = PatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
                 PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
                 ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
             });

@@ -50,7 +50,8 @@ namespace Privevex.Noah.ClientIF
         ServerFileUpdated,
         BackupFailed,
         GPDPEvent,
-        NoahConsoleActionRequest
+        NoahConsoleActionRequest,
+        CurrentPatientSet
     }
 
     [Serializable]

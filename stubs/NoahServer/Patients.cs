@@ -103,6 +103,7 @@ namespace NoahServer
         {
             lock (Sync)
                 m_Clients[Cookie].PatientID = PatientID;
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.CurrentPatientSet, SenderCookie = Cookie, ID = PatientID }, Cookie);
         }
     }
 }

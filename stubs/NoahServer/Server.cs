@@ -69,6 +69,7 @@ namespace NoahServerLib
         PatientLocked,
         PatientUnlocked,
         PatientSetupUpdated,
+        CurrentPatientSet,
         SessionAdded,
         ActionAdded,
         ActionUpdated,

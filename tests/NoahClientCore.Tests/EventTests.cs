@@ -29,12 +29,12 @@ namespace NoahClientCore.Tests
                 On = Thread.CurrentThread;
             }
 
-            public NCEventArgs Wait(NCEventType t, string text, int tries = 100)
+            public NCEventArgs Wait(NCEventType t, string text, int tries = 100, int id = 0)
             {
                 for (int i = 0; i < tries; i++, Thread.Sleep(50))
                     lock (Got)
-                        if (Got.Any(e => e.EventType == t && e.Description == text))
-                            return Got.First(e => e.EventType == t && e.Description == text);
+                        if (Got.Any(e => e.EventType == t && (e.Description == text || e.UpdatedID == id && id != 0)))
+                            return Got.First(e => e.EventType == t && (e.Description == text || e.UpdatedID == id && id != 0));
                 return null;
             }
         }
@@ -64,6 +64,18 @@ namespace NoahClientCore.Tests
             Assert.NotNull(m.Wait(NCEventType.MessageToClients, "everyone"));
             Assert.NotNull(m.Wait(NCEventType.MessageToClients, "not you"));
             Assert.Null(s.Wait(NCEventType.MessageToClients, "not you", 1));
+            second.KillNoahApps(sid, false);
+            second.MsgToAllNoahClients(sid, false, "killed");
+            Assert.NotNull(s.Wait(NCEventType.MessageToClients, "killed"));
+            Assert.Null(s.Wait(NCEventType.KillNoahApps, null, 1));
+            Assert.NotNull(m.Wait(NCEventType.KillNoahApps, null));
+
+            int pid = second.PutPatient(sid, 0, null, "tester", "Eve", "Events", null, null, null, null, null, null, null, null, null, null, null, null, 2, DateTime.Today);
+            Assert.NotNull(m.Wait(NCEventType.PatientAdded, "none", 100, pid));
+            int locked;
+            Assert.Equal(SwitchPatientRes.OK, second.SetCurrentPatient(sid, pid, out locked));
+            Assert.NotNull(m.Wait(NCEventType.CurrentPatientSet, "none", 100, pid));
+            second.SetCurrentPatient(sid, 0, out locked);
 
             Thread t;
             f.Client.NCEventRemoveInstance(hid, out t);

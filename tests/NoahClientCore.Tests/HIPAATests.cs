@@ -81,6 +81,14 @@ namespace NoahClientCore.Tests
             Assert.Equal(0, m.HIPAALogDeleteRecords(id, t1));
             Assert.Equal(1, m.HIPAALogDeleteRecords(id, DateTime.Now.AddSeconds(1)));
             Assert.Empty(All(t0));
+            int pid = m.PutPatient(id, 0, "P-7", "tester", "Al", "Ho", "Bo", null, null, null, null, null, null, null, null, null, null, null, 1, DateTime.Today), locked;
+            f.Client.SetCurrentPatient(f.InstanceID, pid, out locked);
+            m.HIPAALogAddRec(id, HIPAAActivityType.PatientOpened, HIPAAActivityInf.Succeeded, 0, null, null, 0, "current", null, null, null);
+            IHIPAALogRec cur = All(t1).Single();
+            Assert.Equal(new object[] { pid, "Al", "Ho", "Bo", "P-7" }, new object[] { cur.PatientNo(id), cur.PatientFirstName(id), cur.PatientLastName(id),
+                cur.PatientMiddleName(id), cur.PatientNoNotId(id) });
+            f.Client.SetCurrentPatient(f.InstanceID, 0, out locked);
+            m.HIPAALogDeleteRecords(id, DateTime.Now.AddSeconds(1));
             f.Client.LogoffCurrentUser(f.InstanceID, false);
             m.Uninitialize(id);
             Directory.Delete(dir, true);
@@ -89,6 +97,8 @@ namespace NoahClientCore.Tests
         [Fact]
         public void FormattedStringsLeaveOutWhatIsMissing()
         {
+            int locked;
+            f.Client.SetCurrentPatient(f.InstanceID, 0, out locked);
             m.HIPAALogEnable(id, true);
             DateTime t0 = DateTime.Now;
             m.HIPAALogAddRec(id, HIPAAActivityType.None, HIPAAActivityInf.None, 0, null, null, 0, null, null, null, null);
