@@ -126,6 +126,11 @@ namespace Privevex.Noah.ClientCore
                 if (removed == 0)
                     return;
                 m_InitializeCount--;
+                int ModuleID, TableHandle;
+                do
+                    m_RunningModules.DisconnectForce(InstanceID, out ModuleID, out TableHandle);
+                while (ModuleID != 0);
+                ExpectApplicationTerminated(InstanceID);
                 try
                 {
                     if (Global.g_NoahServerProxy != null)
@@ -320,22 +325,54 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool CanModulesSwitchPatient(int WantToSwitchInstanceID, ref int WriteLockHandle)
         {
-            return true;
+            DisconnectModulesRequest(WantToSwitchInstanceID, ref WriteLockHandle);
+            WaitForModulesTodisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
+            return !m_CloseRefused && !ModulesStillConnected();
+        }
+
+        private volatile bool m_CloseRefused;
+        private List<int> m_ModulesToDisconnect = new List<int>();
+
+        private bool ModulesStillConnected()
+        {
+            return m_ModulesToDisconnect.Exists(i => m_RunningModules.GetModuleID(i) != 0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WaitForModulesTodisconnect(int InstanceID, ref int WriteLockHandle)
         {
+            DateTime end = DateTime.Now.AddMilliseconds(AppCheckAliveTime);
+            while (!m_CloseRefused && ModulesStillConnected() && DateTime.Now < end)
+                DisconnectModuleEvent.WaitOne(100);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DisconnectModulesRequest(int InstanceID, ref int WriteLockHandle)
         {
+            m_CloseRefused = false;
+            var l = new List<int>();
+            foreach (int i in m_RunningModules.GetInstanceIDs())
+                if (DisconnectModuleRequest(InstanceID, i, ref WriteLockHandle))
+                    l.Add(i);
+            m_ModulesToDisconnect = l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool DisconnectModuleRequest(int RequestDisconnectInstanceID, int InstanceID, ref int WriteLockHandle)
         {
+            return InstanceID != RequestDisconnectInstanceID && m_RunningModules.DisconnectPatientSwitch(InstanceID);
+        }
+
+        internal bool CloseModuleAccept(int InstanceID, bool Accept, int RunningModuleHandle)
+        {
+            int ModuleInstanceID;
+            if (!(Accept ? m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID)
+                    : m_RunningModules.GetInstanceID(RunningModuleHandle) != 0))
+                return false;
+            if (!Accept)
+                m_CloseRefused = true;
+            ExpectApplicationTerminated(InstanceID);
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.CloseModuleAccepted, Accept ? 1 : 0, 0, 0, 0, CurrentUserID, RunningModuleHandle, null));
             return true;
         }
 

@@ -108,6 +108,17 @@ namespace Privevex.Noah.ClientCore
                 NoahVersionType ExeType, int ModuleId, string ModuleName, int ModuleCategory,
                 bool IsPrintHandler, bool IsIMCServer, bool SwitchPatientWithoutDisconnect)
             {
+                m_TableHandle = TableHandle;
+                m_InstanceID = InstanceID;
+                m_State = State;
+                m_NoahVersionType = ExeType;
+                m_ManufacturerID = ModuleId >> 16;
+                m_ModuleId = ModuleId;
+                m_ModuleName = ModuleName;
+                m_ModuleCategory = ModuleCategory;
+                m_IsPrintHandler = IsPrintHandler;
+                m_IsIMCServer = IsIMCServer;
+                m_SwitchPatientWithoutDisconnect = SwitchPatientWithoutDisconnect;
             }
         }
 
@@ -123,6 +134,9 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(MethodImplOptions.NoInlining)]
             public IMCServerRequest(int IMCServerID, int IMCClientID, object IMCClient)
             {
+                m_IMCServerID = IMCServerID;
+                m_IMCClientID = IMCClientID;
+                m_IMCClient = IMCClient;
             }
         }
 
@@ -145,6 +159,22 @@ namespace Privevex.Noah.ClientCore
         /// Table handle meaning no module
         /// </summary>
         private static readonly int m_TableHandleNull = -1;
+
+        private RunningModule Find(Predicate<RunningModule> p)
+        {
+            lock (m_RunningModules)
+                return m_RunningModules.Find(p);
+        }
+
+        private List<int> InstanceIDs(Predicate<RunningModule> p)
+        {
+            var l = new List<int>();
+            lock (m_RunningModules)
+                foreach (RunningModule rm in m_RunningModules.FindAll(p))
+                    if (!l.Contains(rm.m_InstanceID))
+                        l.Add(rm.m_InstanceID);
+            return l;
+        }
 
         /// <summary>
         /// Search for instances of a category
@@ -179,8 +209,16 @@ namespace Privevex.Noah.ClientCore
         private NCRCode AddToTable(State St, int InstanceID, int ModuleID, bool IsPrintHandler,
             bool IsIMCServer, bool SwitchPatientWithoutDisconnect, out int TableHandle)
         {
-            TableHandle = 0;
-            return default(NCRCode);
+            Module m;
+            TableHandle = m_TableHandleNull;
+            lock (m_RunningModules)
+            {
+                NCRCode rc = LegalToStartModule(InstanceID, ModuleID, IsPrintHandler, IsIMCServer, out m);
+                if (rc == NCRCode.OK)
+                    m_RunningModules.Add(new RunningModule(TableHandle = ++m_TableHandles, InstanceID, St, m.m_ExeType, ModuleID, m.m_ModuleName,
+                        m.m_ModuleCategory, IsPrintHandler, IsIMCServer, SwitchPatientWithoutDisconnect));
+                return rc;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -195,6 +233,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Initialize(int InstanceID)
         {
+            m_RunningModules = new List<RunningModule>();
+            m_IMCServerRequests = new List<IMCServerRequest>();
+            m_TableHandles = 0;
             return true;
         }
 
@@ -204,6 +245,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Uninitialize()
         {
+            lock (m_RunningModules)
+            {
+                m_RunningModules.Clear();
+                m_IMCServerRequests.Clear();
+            }
         }
 
         /// <summary>
@@ -221,7 +267,14 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NCRCode IMCRequest(int InstanceID, int IMCServerID, int IMCClientID, object IMCClient)
         {
-            return default(NCRCode);
+            IModule m = Global.g_Root.GetModule(InstanceID, IMCServerID);
+            if (m == null)
+                return NCRCode.IllegalModuleID;
+            if (string.IsNullOrEmpty(m.IMCServer(InstanceID)))
+                return NCRCode.NotAllowed;
+            lock (m_RunningModules)
+                m_IMCServerRequests.Add(new IMCServerRequest(IMCServerID, IMCClientID, IMCClient));
+            return NCRCode.OK;
         }
 
         /// <summary>
@@ -232,6 +285,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RevokeIMCRequest(int InstanceID, int ModuleID)
         {
+            lock (m_RunningModules)
+                m_IMCServerRequests.RemoveAll(r => r.m_IMCServerID == ModuleID);
         }
 
         /// <summary>
@@ -248,9 +303,15 @@ namespace Privevex.Noah.ClientCore
         public NCRCode Connect(int ModuleID, int InstanceID, bool PrintHandler, bool SwitchPatientWithoutDisconnect,
             out object IMCModuleRef, out int TableHandle)
         {
-            IMCModuleRef = null;
-            TableHandle = 0;
-            return default(NCRCode);
+            lock (m_RunningModules)
+            {
+                IMCServerRequest r = m_IMCServerRequests.Find(q => q.m_IMCServerID == ModuleID);
+                NCRCode rc = AddToTable(State.Connected, InstanceID, ModuleID, PrintHandler, r != null, SwitchPatientWithoutDisconnect, out TableHandle);
+                IMCModuleRef = rc == NCRCode.OK && r != null ? r.m_IMCClient : null;
+                if (IMCModuleRef != null)
+                    m_IMCServerRequests.Remove(r);
+                return rc;
+            }
         }
 
         /// <summary>
@@ -261,7 +322,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Disconnect(int InstanceID, int TableHandle, out int ModuleID)
         {
-            ModuleID = 0;
+            RunningModule rm = Find(r => r.m_TableHandle == TableHandle);
+            ModuleID = rm == null ? 0 : rm.m_ModuleId;
+            lock (m_RunningModules)
+                m_RunningModules.Remove(rm);
         }
 
         /// <summary>
@@ -273,8 +337,11 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ExpectToDisconnect(int InstanceID, int TableHandle, out int InstanceIDOfModule)
         {
-            InstanceIDOfModule = 0;
-            return true;
+            RunningModule rm = Find(r => r.m_TableHandle == TableHandle);
+            InstanceIDOfModule = rm == null ? 0 : rm.m_InstanceID;
+            if (rm != null)
+                rm.m_State = State.ExpectedToDisconnec;
+            return rm != null;
         }
 
         /// <summary>
@@ -285,8 +352,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisconnectForce(int InstanceID, out int ModuleID, out int TableHandle)
         {
-            ModuleID = 0;
-            TableHandle = 0;
+            RunningModule rm = Find(r => r.m_InstanceID == InstanceID);
+            TableHandle = rm == null ? m_TableHandleNull : rm.m_TableHandle;
+            Disconnect(InstanceID, TableHandle, out ModuleID);
         }
 
         /// <summary>
@@ -296,7 +364,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<IRunningModuleDescr> GetRunningModules()
         {
-            return null;
+            lock (m_RunningModules)
+                return m_RunningModules.Count == 0 ? null
+                    : m_RunningModules.ConvertAll(r => (IRunningModuleDescr)new RunningModuleDescr(r.m_ModuleId, r.m_TableHandle));
         }
 
         /// <summary>
@@ -306,7 +376,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int[] GetInstanceIDArray(int InstanceID)
         {
-            return null;
+            List<int> l = GetInstanceIDs();
+            return l.Count == 0 ? null : l.ToArray();
         }
 
         /// <summary>
@@ -325,7 +396,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DisconnectPatientSwitch(int InstanceID)
         {
-            return true;
+            List<RunningModule> l;
+            lock (m_RunningModules)
+                l = m_RunningModules.FindAll(r => r.m_InstanceID == InstanceID && !r.m_SwitchPatientWithoutDisconnect);
+            foreach (RunningModule rm in l)
+                Global.g_Root.FireEventToSpecificInstance(InstanceID, new NCEventArgs(NCEventType.CloseModuleRequest, 0, 0, 0, rm.m_ModuleId,
+                    ClientRoot.CurrentUserID, rm.m_TableHandle, null));
+            return l.Count > 0;
         }
 
         /// <summary>
@@ -337,8 +414,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool GetModuleID(int InstanceID, out int ModuleID)
         {
-            ModuleID = 0;
-            return true;
+            ModuleID = GetModuleID(InstanceID);
+            return ModuleID != 0;
         }
 
         /// <summary>
@@ -350,7 +427,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetInstanceID(int TableHandle)
         {
-            return 0;
+            RunningModule rm = Find(r => r.m_TableHandle == TableHandle);
+            return rm == null ? 0 : rm.m_InstanceID;
         }
 
         /// <summary>
@@ -361,7 +439,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetModuleName(int InstanceID)
         {
-            return null;
+            RunningModule rm = Find(r => r.m_InstanceID == InstanceID);
+            return rm == null ? null : rm.m_ModuleName;
         }
 
 
@@ -373,7 +452,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetModuleID(int InstanceID)
         {
-            return 0;
+            RunningModule rm = Find(r => r.m_InstanceID == InstanceID);
+            return rm == null ? 0 : rm.m_ModuleId;
         }
 
         /// <summary>
@@ -391,7 +471,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetModuleCategory(int TableHandle)
         {
-            return 0;
+            RunningModule rm = Find(r => r.m_TableHandle == TableHandle);
+            return rm == null ? 0 : rm.m_ModuleCategory;
         }
 
         /// <summary>
@@ -411,8 +492,13 @@ namespace Privevex.Noah.ClientCore
         private NCRCode LegalToStartModule(int InstanceID, int ModuleID, bool IsPrintHandler,
             bool IsIMCServer, out Module m)
         {
-            m = null;
-            return default(NCRCode);
+            m = (Module)Global.g_Root.GetModule(InstanceID, ModuleID);
+            if (m == null)
+                return NCRCode.IllegalModuleID;
+            if (IsPrintHandler && string.IsNullOrEmpty(m.m_PrintHandler))
+                return NCRCode.NotAllowed;
+            return Find(r => r.m_ModuleId == ModuleID && r.m_State == State.Connected && r.m_IsPrintHandler == IsPrintHandler
+                && r.m_IsIMCServer == IsIMCServer) == null ? NCRCode.OK : NCRCode.ModuleAlreadyRunning;
         }
 
         /// <summary>
@@ -421,7 +507,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int NoOfRunningModules()
         {
-            return 0;
+            lock (m_RunningModules)
+                return m_RunningModules.Count;
         }
 
         /// <summary>
@@ -430,8 +517,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NCRCode LegalToStartModule(int InstanceID, int ModuleID, bool IsPrinthandler, out Module m)
         {
-            m = null;
-            return default(NCRCode);
+            return LegalToStartModule(InstanceID, ModuleID, IsPrinthandler, false, out m);
         }
 
         /// <summary>
@@ -442,7 +528,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<int> GetInstanceIDsOfCategory(int ModuleCategory)
         {
-            return null;
+            return InstanceIDs(r => r.m_ModuleCategory == ModuleCategory);
         }
 
         /// <summary>
@@ -451,7 +537,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<int> GetInstanceIDs()
         {
-            return null;
+            return InstanceIDs(r => true);
         }
 
 
@@ -463,7 +549,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<int> ManufacturerIDToInstanceIDs(int ManufacturerID)
         {
-            return null;
+            return InstanceIDs(r => r.m_ManufacturerID == ManufacturerID);
         }
 
 
@@ -475,7 +561,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int ModuleIDToInstanceID(int moduleID)
         {
-            return 0;
+            RunningModule rm = Find(r => r.m_ModuleId == moduleID);
+            return rm == null ? 0 : rm.m_InstanceID;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

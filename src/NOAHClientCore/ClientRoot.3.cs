@@ -63,6 +63,7 @@ namespace Privevex.Noah.ClientCore
         private System.Timers.Timer m_PingTimer;
         private static readonly object InitializeLock = new object();
         private static TcpChannel m_Channel;
+        internal RunningModules m_RunningModules = new RunningModules();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ClientRoot(NoahClient nc)
@@ -70,6 +71,8 @@ namespace Privevex.Noah.ClientCore
             m_NC = nc;
             Global.g_Root = this;
             m_Session = new Session();
+            m_RunningModules.Initialize(0);
+            DisconnectModuleEvent = new AutoResetEvent(false);
         }
     }
 }

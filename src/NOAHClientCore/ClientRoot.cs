@@ -192,6 +192,17 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void ExpectApplicationTerminated(int InstanceID)
         {
+            lock (DisconnectModuleLock)
+                DisconnectModuleEvent.Set();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal NCRCode DisconnectModule(int InstanceID, int TableHandle)
+        {
+            int ModuleID;
+            m_RunningModules.Disconnect(InstanceID, TableHandle, out ModuleID);
+            ExpectApplicationTerminated(InstanceID);
+            return ModuleID == 0 ? NCRCode.IllegalTableHandle : NCRCode.OK;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -806,12 +806,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NCRCode IMCRequest(Int32 InstanceID, int IMCServerID, int IMCPatientID, object IMCPatient)
         {
-            return default(NCRCode);
+            return m_Root.m_RunningModules.IMCRequest(InstanceID, IMCServerID, IMCPatientID, IMCPatient);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RevokeIMCRequest(Int32 InstanceID, Int32 moduleID)
         {
+            m_Root.m_RunningModules.RevokeIMCRequest(InstanceID, moduleID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -820,13 +821,13 @@ namespace Privevex.Noah.ClientCore
 		{
 		    IMCClient = null;
 		    TableHandle = -1;
-		    return default(NCRCode);
+		    return m_Root.m_RunningModules.Connect(ModuleID, InstanceID, PrintHandler, SwitchPatientWithoutDisconnect, out IMCClient, out TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode DisconnectModule(Int32 InstanceID, Int32 TableHandle)
 		{
-		    return default(NCRCode);
+		    return m_Root.DisconnectModule(InstanceID, TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -893,7 +894,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IRunningModuleDescr> GetRunningModules(Int32 InstanceID)
         {
-            return null;
+            return m_Root.m_RunningModules.GetRunningModules();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1006,23 +1007,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModule(Int32 InstanceID, Int32 RunningModuleID, Int32 RunningModuleHandle)
 		{
+		    int ModuleInstanceID;
+		    if (m_Root.m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID))
+		        m_Root.FireEventToSpecificInstance(ModuleInstanceID, new NCEventArgs(NCEventType.DisconnectRequest, 0, 0, 0, RunningModuleID, 0,
+		            RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModuleRequest(Int32 InstanceID, Int32 ModuleID, Int32 RunningModuleHandle)
 		{
+		    m_Root.FireEventToSpecificInstance(m_Root.m_RunningModules.GetInstanceID(RunningModuleHandle),
+		        new NCEventArgs(NCEventType.CloseModuleRequest, 0, 0, 0, ModuleID, 0, RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool CloseModuleAccept(Int32 InstanceID, bool Accept, Int32 RunningModuleHandle)
 		{
-		    return true;
+		    return m_Root.CloseModuleAccept(InstanceID, Accept, RunningModuleHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode LegalToStartModule(Int32 InstanceID, Int32 ModuleID)
 		{
-		    return default(NCRCode);
+		    Module m;
+		    return m_Root.m_RunningModules.LegalToStartModule(InstanceID, ModuleID, false, out m);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
