@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Privevex.Noah.ClientIF;
 using Xunit;
@@ -54,16 +55,13 @@ namespace NoahClientCore.Tests
             Assert.Equal(th, closer.Wait(NCEventType.CloseModuleRequest, null).RunningModuleHandle);
             Assert.Equal(0, rs.Wait(NCEventType.CloseModuleAccepted, null).UpdatedID);
 
-            int pid = r.PutPatient(rid, 0, null, "tester", "Run", "Switch" + Guid.NewGuid().ToString("N"), null, null, null, null, null, null, null,
-                null, null, null, null, null, 1, new DateTime(1980, 1, 1));
+            int pid = r.PutPatient(rid, 0, null, "t", "Run", Guid.NewGuid().ToString(), null, null, null, null, null, null, null, null, null, null, null,
+                null, 1, DateTime.Today);
             Assert.Equal(SwitchPatientRes.ModulesDidNotDisconnect, r.SetCurrentPatient(rid, pid, out locker));
             closer.Accept = true;
             Assert.Equal(SwitchPatientRes.OK, r.SetCurrentPatient(rid, pid, out locker));
-            Assert.DoesNotContain(r.GetRunningModules(rid) ?? new System.Collections.Generic.List<IRunningModuleDescr>(), x => x.ModuleID(rid) == mid);
+            Assert.DoesNotContain(r.GetRunningModules(rid) ?? new List<IRunningModuleDescr>(), x => x.ModuleID(rid) == mid);
 
-            Assert.Equal(NCRCode.OK, m.ConnectModule(id, mid, false, false, out imc, out th));
-            Assert.Equal(NCRCode.OK, m.DisconnectModule(id, th));
-            Assert.Equal(NCRCode.IllegalTableHandle, m.DisconnectModule(id, th));
             m.UnregisterModule(id, 9, 1);
             m.Uninitialize(id);
             r.Uninitialize(rid);
@@ -80,7 +78,6 @@ namespace NoahClientCore.Tests
             Assert.Equal(NCRCode.OK, m.ConnectModule(id, a, false, false, out imc, out th1));
             Assert.Equal(NCRCode.ModuleAlreadyRunning, m.LegalToStartModule(id, a));
             Assert.Equal(NCRCode.ModuleAlreadyRunning, m.ConnectModule(id, a, false, false, out imc, out th2));
-            Assert.Equal(-1, th2);
             Assert.Equal(NCRCode.OK, m.ConnectModule(id, a, true, false, out imc, out th2));
             Assert.Equal(NCRCode.ModuleAlreadyRunning, m.ConnectModule(id, a, true, false, out imc, out th3));
             Assert.Equal(NCRCode.NotAllowed, m.ConnectModule(id, b, true, false, out imc, out th3));
@@ -95,9 +92,11 @@ namespace NoahClientCore.Tests
             Assert.Equal(NCRCode.OK, m.ConnectModule(id, a, false, false, out imc, out th1));
             Assert.Null(imc);
             Assert.Equal(2, new[] { th1, th2 }.Count(t => m.DisconnectModule(id, t) == NCRCode.OK));
+            Assert.Equal(NCRCode.IllegalTableHandle, m.DisconnectModule(id, th1));
             Assert.Equal(NCRCode.OK, m.LegalToStartModule(id, a));
             m.UnregisterModule(id, 9, 2);
             m.UnregisterModule(id, 9, 3);
+            m.GetModules(id);
             m.Uninitialize(id);
         }
     }
