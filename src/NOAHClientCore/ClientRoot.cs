@@ -262,13 +262,38 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(int InstanceID, int m_DocumentVersionAccepted, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, string m_Title, string m_Name, string m_Company, string m_Email)
         {
-            return null;
+            return new AcceptDataProcessingAgreement(m_DocumentVersionAccepted, m_CountryLCIDAccepted, m_LanguageLCIDAccepted, m_Title, m_Name, m_Company, m_Email);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement IDataProcessingAgreementCreate(int InstanceID, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, byte[] document, int documentVersion)
         {
-            return null;
+            return new DataProcessingAgreement(documentVersion, m_CountryLCIDAccepted, m_LanguageLCIDAccepted, document);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDataProcessingAgreement GetAgreement(int InstanceID, IDataProcessingAgreement agreement)
+        {
+            NoahDataObjects.DataProcessingAgreement a = agreement == null ? Global.g_NoahServer.GetAcceptedAgreement()
+                : Global.g_NoahServer.GetAgreement(agreement.CountryLCID(InstanceID), agreement.LanguageLCID(InstanceID));
+            return a == null ? null : new DataProcessingAgreement(a.DocumentVersion, a.CountryLCID, a.LanguageLCID, a.Document);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool AcceptAgreement(int InstanceID, IAcceptDataProcessingAgreement a)
+        {
+            return Global.g_NoahServer.AcceptAgreement(Global.g_NoahServerCookie, new NoahDataObjects.AcceptDataProcessingAgreement
+            {
+                DocumentVersionAccepted = a.DocumentVersionAccepted(InstanceID), CountryLCIDAccepted = a.CountryLCIDAccepted(InstanceID),
+                LanguageLCIDAccepted = a.LanguageLCIDAccepted(InstanceID), Title = a.Title(InstanceID), Name = a.Name(InstanceID),
+                Company = a.Company(InstanceID), Email = a.Email(InstanceID)
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool RevokeAgreement(int InstanceID)
+        {
+            return Global.g_NoahServer.RevokeAgreement(Global.g_NoahServerCookie);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -618,6 +618,7 @@ Removed = true;
         public User(NoahDataObjects.User user)
         {
             UserSetupSHA1 = new List<UserSetupSHA1Inf>();
+        
             m_UserInitials = user.UserInitials;
             m_UserName = user.UserName;
             m_LoginName = user.LoginName;
