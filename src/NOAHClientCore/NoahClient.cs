@@ -62,6 +62,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void NoahClientConfigurationChanged(object sender, EventArgs e)
         {
+            RegistryBrowser.ReadConfiguration();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -118,22 +119,29 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient CurrentPatient(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.CurrentPatient;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetCurrentPatient2(Int32 InstanceID, Int32 PatientID, ref Int32 WriteLockHandle, out Int32
 		                                            LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    Lock.dl.EnterWriteLock(InstanceID, "SetCurrentPatient", out WriteLockHandle, WriteLockHandle);
+		    try
+		    {
+		        return m_Root.SetCurrentPatient(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
+		    }
+		    finally
+		    {
+		        Lock.dl.ExitWriteLock(InstanceID, "SetCurrentPatient", WriteLockHandle);
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetCurrentPatient(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    int WriteLockHandle = -1;
+		    return SetCurrentPatient2(InstanceID, PatientID, ref WriteLockHandle, out LockedByUserID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -145,24 +153,23 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ModulesCanSetPatient(Int32 InstanceID, bool Enable)
         {
+            m_Root.ModulesCanSetPatient(InstanceID, Enable);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SwitchPatientRes SetPatientIDByInfo(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID,
 		                                           out Int32 LockedByUserID)
 		{
-		    PatientID = 0;
-		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return SetPatientIDByInfo2(InstanceID, PatientIDs, out PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private SwitchPatientRes SetPatientIDByInfo2(Int32 InstanceID, Int32[] PatientIDs, out Int32 PatientID, out Int32
 		                                             LockedByUserID)
 		{
-		    PatientID = 0;
+		    PatientID = PatientIDs != null && PatientIDs.Length == 1 ? PatientIDs[0] : 0;
 		    LockedByUserID = 0;
-		    return default(SwitchPatientRes);
+		    return PatientID == 0 ? SwitchPatientRes.IllegalPatientID : SetCurrentPatient(InstanceID, PatientID, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -187,15 +194,17 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool GetPatientIDsByInfo(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            return GetPatientIDsByInfo2(InstanceID, PatientInfo, out PatientIDs);
         }
 
+        // PatientInfo is an IPatient whose names and birth date are looked for.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
-            PatientIDs = null;
-            return true;
+            IPatient p = (IPatient)PatientInfo;
+            PatientIDs = m_Root.QueryPatient(InstanceID, p.FirstName(InstanceID), p.MiddleName(InstanceID), p.LastName(InstanceID),
+                                             p.BirthDate(InstanceID)).ConvertAll(q => q.PatientID(InstanceID)).ToArray();
+            return PatientIDs.Length > 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -385,12 +394,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPreference(Int32 InstanceID, Int32 preferenceID, out Byte[] preference)
 		{
-		    preference = null;
+		    m_Root.GetPreference(InstanceID, preferenceID, out preference);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetPreference(Int32 InstanceID, Int32 preferenceID, Byte[] preference, Boolean allowUpdate)
 		{
+		    m_Root.SetPreference(InstanceID, preferenceID, preference, allowUpdate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -518,29 +528,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public System.String GetLanguageFilesDir(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetLanguageFilesDir();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetLanguageID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetLanguageID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeLanguageID(Int32 InstanceID, Int32 languageID)
 		{
+		    m_Root.ChangeLanguageID(InstanceID, languageID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 GetRegionID(Int32 InstanceID)
 		{
-		    return 0;
+		    return m_Root.GetRegionID(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeRegionID(Int32 InstanceID, Int32 regionID)
 		{
+		    m_Root.ChangeRegionID(InstanceID, regionID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -562,14 +574,16 @@ namespace Privevex.Noah.ClientCore
 		                        workTelephone, String physician, String referral, String insurance1, String insurance2,
 		                        Int16 gender, DateTime birthDate)
 		{
-		    return 0;
+		    return m_Root.PutPatient(InstanceID, PatientID, PatientNo, createdBy, firstName, lastName, middleName, address1, address2,
+		                             city, province, postalCode, homeTelephone, workTelephone, physician, referral, insurance1,
+		                             insurance2, gender, birthDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IPatient> QueryPatient(Int32 InstanceID, String firstName, String middleName, String lastName,
 		                                   DateTime birthDate)
 		{
-		    return null;
+		    return m_Root.QueryPatient(InstanceID, firstName, middleName, lastName, birthDate);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -824,45 +838,73 @@ namespace Privevex.Noah.ClientCore
 		public void ClientRegistryEntriesToRepository(Int32 InstanceID, String SettingsPath, String ServerName,
 		                                              Int32[] ExcludeModulesIDs, out List<String> ModulesExported)
 		{
-		    ModulesExported = null;
+		    RegistryBrowser.ClientRegistryEntriesToRepository(InstanceID, SettingsPath, ServerName, ExcludeModulesIDs, out ModulesExported);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    lock (sc)
+		        SCDumpKey(sc, "", sb);
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void SCDumpKey(SettingsCollection sc, string key, System.Text.StringBuilder sb)
+		{
+		    foreach (KeyValuePair<string, object> kv in sc.GetValues(key))
+		        sb.AppendLine(key + "/" + kv.Key + " = " + (kv.Value is byte[] ? BitConverter.ToString((byte[])kv.Value)
+		                                                    : Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+		    foreach (string sub in sc.GetSubKeys(key))
+		        SCDumpKey(sc, key + "/" + sub, sb);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool GetSubStringAndKey(string InKey, out string subKey, out string outKey)
 		{
-		    subKey = null;
-		    outKey = null;
-		    return true;
+		    int i = InKey.IndexOf(" = ", StringComparison.Ordinal);
+		    i = InKey.LastIndexOf('/', i < 0 ? InKey.Length - 1 : i);
+		    subKey = i < 0 ? "" : InKey.Substring(0, i);
+		    outKey = InKey.Substring(i + 1);
+		    return i >= 0;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string SCDumpFormatted(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    var sb = new System.Text.StringBuilder();
+		    string last = null, subKey, outKey;
+		    foreach (string line in SCDump(InstanceID, sc, false).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+		    {
+		        GetSubStringAndKey(line, out subKey, out outKey);
+		        if (subKey != last)
+		            sb.AppendLine("[" + (last = subKey) + "]");
+		        sb.AppendLine("    " + outKey);
+		    }
+		    if (DumpToLogFile)
+		        LogManager.GetLogger("NOAHENGINE").Info(sb.ToString());
+		    return sb.ToString();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, SettingsCollection sc, bool DumpToLogFile)
 		{
-		    return null;
+		    return SCDumpFormatted(InstanceID, sc, DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string ClientSettingsCollectionDump(Int32 InstanceID, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, RegistryBrowser.ClientSettingsCollection(), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string SettingsCollectingDump(Int32 InstanceID, String Path, bool DumpToLogFile)
 		{
-		    return null;
+		    return SettingsCollectingDump(InstanceID, new SettingsCollection(Path), DumpToLogFile);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -920,17 +962,33 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetGlobalClientSettings(Int32 InstanceID, String Key, Object o)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.SetValue(GlobalClientSettingsKey + Key, o);
+		        sc.Save();
+		    }
 		}
+
+		private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
 		{
-		    return null;
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		        return sc.GetValue(GlobalClientSettingsKey + Key, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RemoveGlobalClientSettings(Int32 InstanceID, String Key)
 		{
+		    SettingsCollection sc = RegistryBrowser.ClientSettingsCollection();
+		    lock (sc)
+		    {
+		        sc.RemoveValue(GlobalClientSettingsKey + Key);
+		        sc.Save();
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1162,16 +1220,19 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RequestNoahClientsToDisconnect(Int32 InstanceID)
 		{
+		    m_Root.RequestNoahClientsToDisconnect(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void KillNoahApps(Int32 InstanceID, Boolean KillCaller)
 		{
+		    m_Root.KillNoahApps(InstanceID, KillCaller);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MsgToAllNoahClients(Int32 InstanceID, Boolean ExcludeRequester, String Msg)
 		{
+		    m_Root.MsgToAllNoahClients(InstanceID, ExcludeRequester, Msg);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1183,12 +1244,17 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventAdd(Int32 InstanceID, NCEventDelegate EventFct)
 		{
+		    m_Root.AddEventHandler(InstanceID, EventFct);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void NCEventRemoveInstance(Int32 InstanceID, out Thread EventThread)
 		{
         EventThread = null;
+		    Thread t;
+		    m_Root.RemoveEventHandler(InstanceID, null, out t);
+		    if (t != null && t != Thread.CurrentThread)
+		        t.Join(5000);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1200,7 +1266,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IPatient GetPatient(Int32 InstanceID, System.Guid patientguid)
 		{
-		    return null;
+		    return m_Root.GetPatient(InstanceID, patientguid);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1251,6 +1317,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetServerSettingNoConnectCall(Int32 InstanceID, String Key, Object Value)
 		{
+		    typeof(RegistryBrowser).GetProperty(Key).SetValue(null, Value, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1315,18 +1382,19 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetManufacturerSetupKeys(Int32 InstanceID, Int32 manufacturerid)
         {
-            return null;
+            return m_Root.GetManufacturerSetupKeys(InstanceID, manufacturerid);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup[] GetManufacturerSetup(Int32 InstanceID, Int32 manufacturerid, string[] keys)
         {
-            return null;
+            return m_Root.GetManufacturerSetup(InstanceID, manufacturerid, keys);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutManufacturerSetup(Int32 InstanceID, IManufacturerSetup[] setupdata)
         {
+            m_Root.PutManufacturerSetup(InstanceID, setupdata);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1504,7 +1572,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacturerSetup IManufacturerSetupCreate(Int32 InstanceID, Int32 ManufacturerID, String Key, Byte[] data)
         {
-		    return null;
+		    return m_Root.IManufacturerSetupCreate(InstanceID, ManufacturerID, Key, data);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1579,6 +1647,10 @@ namespace Privevex.Noah.ClientCore
 		                      Int32 SessionId, Int32 ModuleId, Int32 UserId, Int32 RunningModuleHandle,
 		                      string Description)
 		{
+		    if (EventToAll)
+		        m_Root.FireEvent(InstanceID, new NCEventArgs(EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description));
+		    else
+		        m_Root.EventTest(InstanceID, EventType, UpdatedID, ActionId, SessionId, ModuleId, UserId, RunningModuleHandle, Description);
 		}
 	}
 }
