@@ -49,7 +49,8 @@ namespace Privevex.Noah.ClientIF
         KillNoahApps,
         ServerFileUpdated,
         BackupFailed,
-        GPDPEvent
+        GPDPEvent,
+        NoahConsoleActionRequest
     }
 
     [Serializable]
