@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -540,13 +544,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -925,7 +957,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -964,7 +996,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -94,7 +94,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionConverter> GetActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -178,13 +178,13 @@ namespace Privevex.Noah.ClientCore
 		public bool ValidateXMLFormatAction(Int32 InstanceID, Byte[] data, Int16 dataType, Int16 dataFmt, ref String
 		                                    resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLFormatAction(InstanceID, data, dataType, dataFmt, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean ValidateXMLAudiogramFormat(Int32 InstanceID, Byte[] data, ref String resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLAudiogramFormat(InstanceID, data, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -880,14 +880,14 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterActionConverter(Int32 InstanceID, NoahVersionType VersionType, String CLSIDorPath, Int16
 		                                    DataType, Int16 FromDataFmt, Int16 ToDataFmt, Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterActionConverter(InstanceID, VersionType, CLSIDorPath, DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterActionConverter(Int32 InstanceID, Int16 DataType, Int16 FromDataFmt, Int16 ToDataFmt,
 		                                      Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterActionConverter(DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1014,7 +1014,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] ConvertPublicData(Int32 InstanceID, Int16 dataTypeCode, Int16 fromFormat, Int16 toFormat, Byte[] publicData)
 		{
-		    return null;
+		    return m_Root.ConvertPublicData(InstanceID, dataTypeCode, fromFormat, toFormat, publicData);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1454,16 +1454,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters().ConvertAll(c => c.DataType(InstanceID) + ", " + c.FromDataFmt(InstanceID) + ", " + c.ToDataFmt(InstanceID)
+		        + ", " + c.ValidateFlag(InstanceID) + ", " + c.VersionType(InstanceID) + ", " + c.ClassPath(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
-		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
-		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
-		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => a.CompanyName(InstanceID) + ", " + a.AppName(InstanceID) + ", " + a.AppType(InstanceID)
+		        + ", " + a.PreferredAppType(InstanceID) + ", " + a.RegistrationDate(InstanceID) + ", " + a.ExePath(InstanceID) + ", " + a.ExeStartIn(InstanceID)
+		        + ", " + a.CmdLineArgs(InstanceID)).ToArray();
 		}
 
 

@@ -35,7 +35,7 @@ namespace NoahClientCore.Tests
             INoahApp app = m.GetNoahApps(id).Single(a => a.PreferredAppType(id) == NoahAppType.NoahConsole);
             Assert.Equal(new[] { co, "A", exe, dir, "-x 1" }, new[] { app.CompanyName(id), app.AppName(id), app.ExePath(id), app.ExeStartIn(id), app.CmdLineArgs(id) });
             Assert.Equal(NoahAppType.NoahConsole, app.AppType(id));
-            Assert.Contains(m.GetFormattedNoahApps(id), s => s.Contains(co) && s.Contains("AppName: B"));
+            Assert.Contains(m.GetFormattedNoahApps(id), s => s.StartsWith(co + ", B, "));
 
             Assert.True(m.StartNoahGUI(id));
             string outFile = Path.Combine(dir, "out.txt");

@@ -885,36 +885,62 @@ namespace Privevex.Noah.ClientCore
         #endregion
 
         #region ActionConverter
+        private static readonly string ActionConvertersKey = @"/NOAH/Sections/2.0/ActionConverters";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string MakeActionConverterName(int DataType, short FromDataFmt, short ToDataFmt,
             bool ValidateFlag)
         {
-            return null;
+            return DataType + "_" + FromDataFmt + "_" + ToDataFmt + (ValidateFlag ? "_Validate" : "");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string MakeActionConverterKey(int DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
         {
-            return null;
+            return ActionConvertersKey + "/" + MakeActionConverterName(DataType, FromDataFmt, ToDataFmt, ValidateFlag);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<IActionConverter> GetInstalledActionConverters(int InstanceID)
         {
-            return null;
+            SettingsCollection sc = ClientSettingsCollection();
+            List<IActionConverter> l = new List<IActionConverter>();
+            lock (sc)
+                foreach (string n in sc.GetSubKeys(ActionConvertersKey))
+                {
+                    string k = ActionConvertersKey + "/" + n + "/";
+                    l.Add(new ActionConverter((NoahVersionType)sc.GetValue(k + "VersionType", 0), (string)sc.GetValue(k + "ClassPath", ""),
+                        (short)sc.GetValue(k + "DataType", (short)0), (short)sc.GetValue(k + "FromDataFmt", (short)0),
+                        (short)sc.GetValue(k + "ToDataFmt", (short)0), (bool)sc.GetValue(k + "ValidateFlag", false)));
+                }
+            return l;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool DataFmtStdExists(short d, short[] ia)
         {
-            return true;
+            return Array.IndexOf(ia, d) >= 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool RegisterActionConverter(int InstanceID, bool CheckInput, NoahVersionType VersionType, string CLSIDorPath,
                         short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
         {
+            IDataType dt = CheckInput ? Global.g_Root.GetDataTypes().Find(d => d.Code(InstanceID) == DataType) : null;
+            if (CheckInput && (dt == null || !DataFmtStdExists(FromDataFmt, dt.DataFmts(InstanceID)) || !DataFmtStdExists(ToDataFmt, dt.DataFmts(InstanceID))))
+                return false;
+            SettingsCollection sc = ClientSettingsCollection();
+            string k = MakeActionConverterKey(DataType, FromDataFmt, ToDataFmt, ValidateFlag) + "/";
+            lock (sc)
+            {
+                sc.SetValue(k + "VersionType", (int)VersionType);
+                sc.SetValue(k + "ClassPath", CLSIDorPath);
+                sc.SetValue(k + "DataType", DataType);
+                sc.SetValue(k + "FromDataFmt", FromDataFmt);
+                sc.SetValue(k + "ToDataFmt", ToDataFmt);
+                sc.SetValue(k + "ValidateFlag", ValidateFlag);
+                sc.Save();
+            }
             return true;
         }
 
@@ -922,7 +948,7 @@ namespace Privevex.Noah.ClientCore
         public static bool RegisterActionConverter(int InstanceID, NoahVersionType VersionType, string CLSIDorPath,
             short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
         {
-            return true;
+            return RegisterActionConverter(InstanceID, true, VersionType, CLSIDorPath, DataType, FromDataFmt, ToDataFmt, ValidateFlag);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -935,6 +961,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool UnregisterActionConverter(short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
         {
+            SettingsCollection sc = ClientSettingsCollection();
+            lock (sc)
+            {
+                if (!sc.RemoveKey(MakeActionConverterKey(DataType, FromDataFmt, ToDataFmt, ValidateFlag)))
+                    return false;
+                sc.Save();
+            }
             return true;
         }
 

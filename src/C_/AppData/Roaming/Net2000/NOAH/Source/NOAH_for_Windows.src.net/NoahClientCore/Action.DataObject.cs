@@ -392,7 +392,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] ConvertData(int InstanceID, short toFormat)
         {
-            return null;
+            return Global.g_Root.ConvertPublicData(InstanceID, DataTypeCode(InstanceID), DataFmtStd(InstanceID), toFormat, PublicData(InstanceID));
         }
         #region IFastViewCreate
         [MethodImpl(MethodImplOptions.NoInlining)]

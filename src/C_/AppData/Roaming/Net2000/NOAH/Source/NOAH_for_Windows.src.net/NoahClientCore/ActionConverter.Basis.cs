@@ -14,6 +14,12 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionConverter(Privevex.Noah.ClientIF.NoahVersionType VersionType, string ClassPath, short DataType, short FromDataFmt, short ToDataFmt, bool ValidateFlag)
         {
+            m_VersionType = VersionType;
+            m_ClassPath = ClassPath;
+            m_DataType = DataType;
+            m_FromDataFmt = FromDataFmt;
+            m_ToDataFmt = ToDataFmt;
+            m_ValidateFlag = ValidateFlag;
         }
 
 
@@ -27,37 +33,37 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Privevex.Noah.ClientIF.NoahVersionType VersionType(int InstanceID)
         {
-            return 0;
+            return m_VersionType;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string ClassPath(int InstanceID)
         {
-            return null;
+            return m_ClassPath;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public short DataType(int InstanceID)
         {
-            return 0;
+            return m_DataType;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public short FromDataFmt(int InstanceID)
         {
-            return 0;
+            return m_FromDataFmt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public short ToDataFmt(int InstanceID)
         {
-            return 0;
+            return m_ToDataFmt;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ValidateFlag(int InstanceID)
         {
-            return true;
+            return m_ValidateFlag;
         }
     }
 }
