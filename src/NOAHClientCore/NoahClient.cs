@@ -70,7 +70,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModule> GetModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -112,7 +112,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IModuleAlias> GetModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModuleAliases();
 		}
 
 
@@ -212,44 +212,52 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(Int32 InstanceID, Int32 PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return m_Root.LockPatient(InstanceID, PatientID, out LockedByUserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool LockPatientForDelete(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
 			LockedByUserID = 0;
-			return true;
+			return AppAllowPatientDeleteLock(m_Root.FindConnection(InstanceID).ConnectType(InstanceID))
+			       && m_Root.LockPatient(InstanceID, PatientID, true, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<Tuple<Int32, Int32>> LockPatientsForDelete(Int32 InstanceID, Int32[] PatientIDs)
         {
-		    return null;
+		    var NotLocked = new List<Tuple<Int32, Int32>>();
+		    foreach (Int32 PatientID in PatientIDs)
+		    {
+		        Int32 LockedByUserID;
+		        if (!LockPatientForDelete(InstanceID, PatientID, out LockedByUserID))
+		            NotLocked.Add(Tuple.Create(PatientID, LockedByUserID));
+		    }
+		    return NotLocked;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool AppAllowPatientDeleteLock(NoahAppType appType)
 		{
-			return true;
+			return appType == NoahAppType.PatientManager || appType == NoahAppType.NoahConsole;
 	    }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnlockPatient(Int32 InstanceID, Int32 PatientID)
 		{
-		    return true;
+		    return m_Root.UnlockPatient(InstanceID, PatientID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32[] UnlockPatients(Int32 InstanceID, Int32[] PatientIDs)
 		{
-		    return null;
+		    return m_Root.UnlockPatients(InstanceID, PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DumpPatientLocks(Int32 InstanceID)
 		{
+		    m_Root.DumpPatientLocks(InstanceID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -775,7 +783,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
        public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
 		{
-            return null;
+            return m_Root.GetArchivedUnBoundActions(InstanceID, actionId);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -783,24 +791,26 @@ namespace Privevex.Noah.ClientCore
                             dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
                             Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
         {
-            actionID = -1;
+            m_Root.AddUnBoundAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+                                    refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
         {
-            return null;
+            return m_Root.GetUnBoundAction(InstanceID, actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
         {
+            m_Root.PurgeUnBoundAction(InstanceID, actionID, DataTypeCode);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
         {
-            return null;
+            return m_Root.GetUnBoundActions(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -832,6 +842,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void GetModulesAndFireEvent(Int32 InstanceID, bool Installed, Int32 ModuleID, Boolean Reinstalled)
 		{
+		    NCEventType et = !Installed ? NCEventType.ModuleUninstalled : Reinstalled ? NCEventType.ModuleReinstalled : NCEventType.ModuleInstalled;
+		    m_Root.FireEvent(InstanceID, new NCEventArgs(et, ModuleID, 0, 0, ModuleID, 0, 0, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -841,7 +853,11 @@ namespace Privevex.Noah.ClientCore
 		                            List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
 		                            ModuleAlias, String IMCServer, String UninstallCmd)
 		{
-		    return true;
+		    bool Reinstalled;
+		    bool ok = RegistryBrowser.RegisterModule2(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+		        HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+		    GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+		    return ok;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -851,7 +867,11 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds> SubSelect, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule3(InstanceID, ManufactureID, ManufactorModuleID, ModuleName, ModuleCategory, CLSID, ButtonDLLPath,
+                HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, SubSelect, ModuleAlias, IMCServer, UninstallCmd, out Reinstalled);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -861,13 +881,23 @@ namespace Privevex.Noah.ClientCore
                                     List<IProtocol> Protocols, List<IManufacModulIds>
                                     ModuleAlias, String IMCServer, String UninstallCmd)
         {
-            return true;
+            bool Replaced, Reinstalled;
+            bool ok = RegistryBrowser.RegisterModule4(InstanceID, ManufactureID, ManufactorModuleID, ReplaceManufactorModuleID, ModuleName, Version,
+                ModuleCategory, ExePath, ButtonDLLPath, HelpPath, PrintHandler, Show, ActionMake, ActionShow, Protocols, ModuleAlias, IMCServer,
+                UninstallCmd, out Replaced, out Reinstalled);
+            if (Replaced)
+                GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ReplaceManufactorModuleID.Value), false);
+            GetModulesAndFireEvent(InstanceID, true, Util.MakeModuleID(ManufactureID, ManufactorModuleID), Reinstalled);
+            return ok;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterModule(Int32 InstanceID, Int32 ManufactureID, Int32 ManufactureModuleID)
 		{
-		    return true;
+		    bool ok = RegistryBrowser.UnregisterModule(InstanceID, ManufactureID, ManufactureModuleID);
+		    if (ok)
+		        GetModulesAndFireEvent(InstanceID, false, Util.MakeModuleID(ManufactureID, ManufactureModuleID), false);
+		    return ok;
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1070,23 +1100,25 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MobileAppEditPatientsEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.MobileAppEditPatientsEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean MobileAppEditPatientsEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.MobileAppEditPatientsEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.HIPAALogEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.HIPAALogEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1095,13 +1127,15 @@ namespace Privevex.Noah.ClientCore
 		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
 		                           PatientMiddleName, String PatientNo)
 		{
+		    m_Root.HIPAALogAddRec(InstanceID, ActivityType, ActivityInf, ActionDataTypeCode, PatientFirstName, PatientLastName, PatientID, Notes,
+		                          ProprietaryData, PatientMiddleName, PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
 		                                               DateTime StartDT, DateTime StopDT)
 		{
-		    return null;
+		    return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1132,13 +1166,15 @@ namespace Privevex.Noah.ClientCore
 			PatientLastName = null;
 			PatientMiddleName = null;
 			PatientNo = null;
+			HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
                                                    DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
 		{
-            return null;
+            return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDt, StopDt, archiveFile);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1169,42 +1205,44 @@ namespace Privevex.Noah.ClientCore
 		    PatientLastName = null;
 		    PatientMiddleName = null;
 		    PatientNo = null;
+		    HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, archiveFile), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String HIPAALogGetArchivedPath(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.HIPAALogGetArchivedPath(InstanceID);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
 		{
-		    return true;
+		    return m_Root.HIPAALogSaveArchivedPath(InstanceID, path);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.HIPAALogGetArchivedFiles(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogArchiveRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogDeleteRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
 		{
-		    return default(HIPAALogCapabilities);
+		    return m_Root.HIPAALogGetCapabilities(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1448,7 +1486,8 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModules(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetModules().ConvertAll(m => m.ModuleID(InstanceID) + ", " + m.ModuleName(InstanceID) + ", " + m.Version(InstanceID) + ", "
+		        + m.ModuleCategory(InstanceID) + ", " + m.ExeType(InstanceID) + ", " + m.ClassPath(InstanceID) + ", " + m.PrintHandler(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1470,7 +1509,9 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedModuleAliases(Int32 InstanceID)
 		{
-		    return null;
+		    Converter<IManufacModulIds, string> f = i => i.ManufactureID(InstanceID) + ":" + i.ManufactureModuleID(InstanceID);
+		    return m_Root.GetModuleAliases().ConvertAll(a => f(a.ManModIds(InstanceID)) + ", "
+		        + string.Join(", ", a.CanReplaceManModIds(InstanceID).ConvertAll(f))).ToArray();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1494,77 +1535,85 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.PutMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
         {
-            return null;
+            return m_Root.GetMobileAppPermissions(InstanceID, ModuleID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.DelMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.PutAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IAppPermission[] GetAppPermissions(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetAppPermissions(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DelAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.DelAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileApp[] GetMobileApps(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileApps(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool IsHostNameAvailable(Int32 InstanceID, string hostName)
 		{
-		    return true;
+		    return m_Root.IsHostNameAvailable(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void AddNameToRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.AddNameToRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeleteNameForRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.DeleteNameForRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> GetNamesForRemoteHost(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetNamesForRemoteHost(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> ClaimRemoteHostNames(Int32 InstanceID, String ownershipKey)
 		{
-		    return null;
+		    return m_Root.ClaimRemoteHostNames(InstanceID, ownershipKey);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeEmail(Int32 InstanceID, String email)
 		{
+		    m_Root.ChangeEmail(InstanceID, email);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutMobileCnf(Int32 InstanceID, IMobileCnf mobileCnf)
 		{
+		    m_Root.PutMobileCnf(InstanceID, mobileCnf);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1588,7 +1637,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileCnf GetMobileCnf(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileCnf(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1621,45 +1670,48 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RestartMobileServices(Int32 InstanceID, Boolean INet, Boolean local)
 		{
+		    m_Root.RestartMobileServices(InstanceID, INet, local);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetMobileServicesRunningState(Int32 InstanceID, Boolean? INetStart, Boolean? localStart)
         {
+            m_Root.SetMobileServicesRunningState(InstanceID, INetStart, localStart);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetMobileServicesRunningState(Int32 InstanceID, out Boolean INETRunning, out Boolean localRunning)
         {
-            INETRunning = false;
-            localRunning = false;
+            m_Root.GetMobileServicesRunningState(InstanceID, out INETRunning, out localRunning);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutAppAcceptStates(Int32 InstanceID, IAppAcceptState[] appAccepts)
-        { 
+        {
+            m_Root.PutAppAcceptStates(InstanceID, appAccepts);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutServiceAppDataRequirements(Int32 InstanceID, Int32 ModuleID, IAppDataRequirements appDataRequirements)
-        { 
+        {
+            m_Root.PutServiceAppDataRequirements(InstanceID, ModuleID, appDataRequirements);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataDescr IDataDescrCreate(Int32 InstanceID, Int16 DataType, Int16 DataFmtStd)
         {
-		    return null;
+		    return m_Root.IDataDescrCreate(InstanceID, DataType, DataFmtStd);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IManufacModulIds IManufacModulIdsCreate(Int32 InstanceID, Int16 ManufactiorId, Int16 ModuleId)
         {
-		    return null;
+		    return m_Root.IManufacModulIdsCreate(InstanceID, ManufactiorId, ModuleId);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IProtocol IProtocolCreate(Int32 InstanceID, Int16 Code, List<IDataDescr> DataTypes)
         {
-		    return null;
+		    return m_Root.IProtocolCreate(InstanceID, Code, DataTypes);
 		}
 
 
@@ -1673,7 +1725,7 @@ namespace Privevex.Noah.ClientCore
 		public IAppPermission IAppPermissionCreate(Int32 InstanceID, Int32 permissionID, String name, NCDataType type, Boolean @required, Boolean
 		                     def, Boolean readOnly, Int32 minLength, Int32 maxLength)
 		{
-		    return null;
+		    return m_Root.IAppPermissionCreate(InstanceID, permissionID, name, type, @required, def, readOnly, minLength, maxLength);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1681,7 +1733,8 @@ namespace Privevex.Noah.ClientCore
             LANEnabled, String HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, String EMail, String proxyHost, Int32 proxyPort, Boolean useProxy, Boolean updateCnf
             , String noahMobileLocalHostAddr, String localWEBAPIAuthorizationAddr, String localWEBAPIResourceAddr, Boolean ServiceAppsEnabled)
 		{
-            return null;
+            return m_Root.IMobileCnfCreate(InstanceID, IsProvisioned, InternetEnabled, LANEnabled, HostName, AccessLevel, GeoLocation, EMail, proxyHost, proxyPort,
+                useProxy, updateCnf, noahMobileLocalHostAddr, localWEBAPIAuthorizationAddr, localWEBAPIResourceAddr, ServiceAppsEnabled);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1705,13 +1758,14 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppAcceptState IAppAcceptStateCreate(Int32 InstanceID, Int32 ModuleID, AcceptState AcceptState)
         {
-            return null;
+            return m_Root.IAppAcceptStateCreate(InstanceID, ModuleID, AcceptState);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppDataRequirements IAppDataRequirementsCreate(Int32 InstanceID, Int32 ModuleID, String version, Int32[] readDataTypeCodes, Int32[] writeDataTypeCodes, Int32[] messageDataTypeCodes, Int32[] messageManufacturers, Int32[] messageTypes, NCAppAccessLevel readPatientData, Boolean writePatientData, Boolean messagePatientData)
         {
-            return null;
+            return m_Root.IAppDataRequirementsCreate(InstanceID, ModuleID, version, readDataTypeCodes, writeDataTypeCodes, messageDataTypeCodes,
+                messageManufacturers, messageTypes, readPatientData, writePatientData, messagePatientData);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
