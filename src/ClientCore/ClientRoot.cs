@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -342,31 +346,43 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(int InstanceID, int PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return LockPatient(InstanceID, PatientID, false, out LockedByUserID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool LockPatient(int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
+        }
+
+        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
             LockedByUserID = 0;
+            if (PatientID != 0 && !LockPatient(InstanceID, PatientID, out LockedByUserID))
+                return false;
+            if (CurrentPatientID != 0 && CurrentPatientID != PatientID)
+                UnlockPatient(InstanceID, CurrentPatientID);
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockPatient(int InstanceID, int PatientID)
         {
-            return true;
+            return Global.g_LockPatient.UnlockPatient(Global.g_NoahServerCookie, InstanceID, PatientID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] UnlockPatients(int InstanceID, int[] PatientIDs)
         {
-            return null;
+            return Array.FindAll(PatientIDs, p => !UnlockPatient(InstanceID, p));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DumpPatientLocks(int InstanceID)
         {
+            foreach (string l in Global.g_LockPatient.GetPatientLocks())
+                Lock.LogLock.Info(l);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
@@ -478,6 +494,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            int LockedByUserID;
+            UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
             CurrentPatientID = 0;
         }
@@ -493,10 +511,16 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.IllegalPatientID;
             if (PatientID == CurrentPatientID)
                 return SwitchPatientRes.OK;
+            if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
+                return SwitchPatientRes.PatientLocked;
             if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            {
+                UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
+            }
             DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
             WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
@@ -540,13 +564,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -672,7 +724,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetArchivedUnBoundActions(int InstanceID, int actionId)
         {
-            return null;
+            return new List<NoahDataObjects.UnBoundAction>(new UnBoundAction(GetUnBoundActionFromServer(InstanceID, actionId))
+                .GetArchivedUnBoundActions(InstanceID)).ConvertAll(a => (IUnBoundAction)new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -723,50 +776,76 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahDataObjects.UnBoundAction GetUnBoundActionFromServer(int InstanceID, int actionID)
         {
-            return null;
+            return Global.g_NoahServer.GetUnBoundAction(Global.g_NoahServerCookie, actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UpdateUnBoundAction(NCEventType EventType, int ActionID)
         {
+            RemoveExistingUnBoundActionFromList(0, ActionID);
+            AddExistingUnBoundActionToList(0, ActionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddExistingUnBoundActionToList(int InstanceID, int actionID)
         {
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            if (a != null)
+                lock (m_UnBoundActions)
+                    m_UnBoundActions.Add(new UnBoundAction(a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RemoveExistingUnBoundActionFromList(int InstanceID, int actionID)
         {
+            lock (m_UnBoundActions)
+                m_UnBoundActions.RemoveAll(a => a.m_ActionID == actionID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void AddUnBoundAction(int InstanceID, string description, short deviceType, short dataFmtStd, short dataFmtExt, int moduleID, short dataTypeCode, byte[] publicData, byte[] privateData, int[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out int actionID)
         {
-            actionID = 0;
+            actionID = UpdateServerUnBoundAction(InstanceID, new NoahDataObjects.UnBoundAction
+            {
+                Description = description, DeviceType = deviceType, DataFmtStd = dataFmtStd, DataFmtExt = dataFmtExt, ModuleID = moduleID,
+                DataTypeCode = dataTypeCode, PublicData = publicData, PrivateData = privateData, Hidden = hidden, ActionGroup = actionGroup,
+                ActionGroupGUID = actionGroupGUID
+            }, refActionIDs, opType.create);
         }
+
+        private List<UnBoundAction> m_UnBoundActions = new List<UnBoundAction>();
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GetUnBoundActionsFromServer(int InstanceID)
         {
+            NoahDataObjects.UnBoundAction[] l = Global.g_NoahServer.GetUnBoundActions(Global.g_NoahServerCookie);
+            lock (m_UnBoundActions)
+            {
+                m_UnBoundActions.Clear();
+                m_UnBoundActions.AddRange(Array.ConvertAll(l, a => new UnBoundAction(a)));
+            }
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(int InstanceID, int actionID)
         {
-            return null;
+            NoahDataObjects.UnBoundAction a = GetUnBoundActionFromServer(InstanceID, actionID);
+            return a == null ? null : new UnBoundAction(a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(int InstanceID)
         {
-            return null;
+            GetUnBoundActionsFromServer(InstanceID);
+            lock (m_UnBoundActions)
+                return m_UnBoundActions.ConvertAll(a => (IUnBoundAction)a);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(int InstanceID, int actionID, short DataTypeCode)
         {
+            UpdateServerUnBoundAction(InstanceID, GetUnBoundActionFromServer(InstanceID, actionID), null, opType.delete);
+            RemoveExistingUnBoundActionFromList(InstanceID, actionID);
         }
 
         public string NOAHServerLocation
@@ -925,7 +1004,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -964,7 +1043,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1077,6 +1156,77 @@ namespace Privevex.Noah.ClientCore
         public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
         {
             return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogEnable(int InstanceID, bool Enable)
+        {
+            Global.g_NoahServer.HIPAALogEnable(Global.g_NoahServerCookie, Enable);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogEnabled(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogEnabled(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
+            string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
+        {
+            Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
+            {
+                UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
+                PatientID = PatientID != 0 ? PatientID : CurrentPatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
+                ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
+            });
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IHIPAALogRec> HIPAALogRetrieveRecs(int InstanceID, ref object ObjNextRec, DateTime StartDT, DateTime StopDT, string ArchiveFile)
+        {
+            int next = ObjNextRec == null ? 0 : (int)ObjNextRec;
+            List<IHIPAALogRec> recs = new List<NoahDataObjects.HIPAALogRec>(Global.g_NoahServer.HIPAALogRetrieveRecs(Global.g_NoahServerCookie, ArchiveFile,
+                StartDT, StopDT, ref next)).ConvertAll(HIPAALogFmt.FromNDORec);
+            ObjNextRec = next == 0 ? null : (object)next;
+            return recs;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HIPAALogGetArchivedPath(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedPath(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogSaveArchivedPath(int InstanceID, string path)
+        {
+            return Global.g_NoahServer.HIPAALogSaveArchivedPath(Global.g_NoahServerCookie, path);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string[] HIPAALogGetArchivedFiles(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedFiles(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogArchiveRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogArchiveRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogDeleteRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogDeleteRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public HIPAALogCapabilities HIPAALogGetCapabilities(int InstanceID)
+        {
+            return (HIPAALogCapabilities)Enum.Parse(typeof(HIPAALogCapabilities), Global.g_NoahServer.HIPAALogGetCapabilities(Global.g_NoahServerCookie) ?? "None");
         }
     }
 }

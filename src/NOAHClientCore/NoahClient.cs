@@ -94,7 +94,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionConverter> GetActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -178,13 +178,13 @@ namespace Privevex.Noah.ClientCore
 		public bool ValidateXMLFormatAction(Int32 InstanceID, Byte[] data, Int16 dataType, Int16 dataFmt, ref String
 		                                    resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLFormatAction(InstanceID, data, dataType, dataFmt, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean ValidateXMLAudiogramFormat(Int32 InstanceID, Byte[] data, ref String resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLAudiogramFormat(InstanceID, data, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -212,44 +212,52 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(Int32 InstanceID, Int32 PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return m_Root.LockPatient(InstanceID, PatientID, out LockedByUserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool LockPatientForDelete(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
 			LockedByUserID = 0;
-			return true;
+			return AppAllowPatientDeleteLock(m_Root.FindConnection(InstanceID).ConnectType(InstanceID))
+			       && m_Root.LockPatient(InstanceID, PatientID, true, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<Tuple<Int32, Int32>> LockPatientsForDelete(Int32 InstanceID, Int32[] PatientIDs)
         {
-		    return null;
+		    var NotLocked = new List<Tuple<Int32, Int32>>();
+		    foreach (Int32 PatientID in PatientIDs)
+		    {
+		        Int32 LockedByUserID;
+		        if (!LockPatientForDelete(InstanceID, PatientID, out LockedByUserID))
+		            NotLocked.Add(Tuple.Create(PatientID, LockedByUserID));
+		    }
+		    return NotLocked;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool AppAllowPatientDeleteLock(NoahAppType appType)
 		{
-			return true;
+			return appType == NoahAppType.PatientManager || appType == NoahAppType.NoahConsole;
 	    }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnlockPatient(Int32 InstanceID, Int32 PatientID)
 		{
-		    return true;
+		    return m_Root.UnlockPatient(InstanceID, PatientID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32[] UnlockPatients(Int32 InstanceID, Int32[] PatientIDs)
 		{
-		    return null;
+		    return m_Root.UnlockPatients(InstanceID, PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DumpPatientLocks(Int32 InstanceID)
 		{
+		    m_Root.DumpPatientLocks(InstanceID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -775,7 +783,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
        public List<IUnBoundAction> GetArchivedUnBoundActions(Int32 InstanceID, Int32 actionId)
 		{
-            return null;
+            return m_Root.GetArchivedUnBoundActions(InstanceID, actionId);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -783,24 +791,26 @@ namespace Privevex.Noah.ClientCore
                             dataFmtExt, Int32 moduleID, Int16 dataTypeCode, Byte[] publicData, Byte[] privateData,
                             Int32[] refActionIDs, bool hidden, DateTime actionGroup, Guid? actionGroupGUID, out Int32 actionID)
         {
-            actionID = -1;
+            m_Root.AddUnBoundAction(InstanceID, description, deviceType, dataFmtStd, dataFmtExt, moduleID, dataTypeCode, publicData, privateData,
+                                    refActionIDs, hidden, actionGroup, actionGroupGUID, out actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IUnBoundAction GetUnBoundAction(Int32 InstanceID, Int32 actionID)
         {
-            return null;
+            return m_Root.GetUnBoundAction(InstanceID, actionID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(Int32 InstanceID, Int32 actionID, Int16 DataTypeCode)
         {
+            m_Root.PurgeUnBoundAction(InstanceID, actionID, DataTypeCode);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetUnBoundActions(Int32 InstanceID)
         {
-            return null;
+            return m_Root.GetUnBoundActions(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -900,14 +910,14 @@ namespace Privevex.Noah.ClientCore
 		public bool RegisterActionConverter(Int32 InstanceID, NoahVersionType VersionType, String CLSIDorPath, Int16
 		                                    DataType, Int16 FromDataFmt, Int16 ToDataFmt, Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterActionConverter(InstanceID, VersionType, CLSIDorPath, DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterActionConverter(Int32 InstanceID, Int16 DataType, Int16 FromDataFmt, Int16 ToDataFmt,
 		                                      Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterActionConverter(DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1034,7 +1044,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] ConvertPublicData(Int32 InstanceID, Int16 dataTypeCode, Int16 fromFormat, Int16 toFormat, Byte[] publicData)
 		{
-		    return null;
+		    return m_Root.ConvertPublicData(InstanceID, dataTypeCode, fromFormat, toFormat, publicData);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1090,23 +1100,25 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MobileAppEditPatientsEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.MobileAppEditPatientsEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean MobileAppEditPatientsEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.MobileAppEditPatientsEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.HIPAALogEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.HIPAALogEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1115,13 +1127,15 @@ namespace Privevex.Noah.ClientCore
 		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
 		                           PatientMiddleName, String PatientNo)
 		{
+		    m_Root.HIPAALogAddRec(InstanceID, ActivityType, ActivityInf, ActionDataTypeCode, PatientFirstName, PatientLastName, PatientID, Notes,
+		                          ProprietaryData, PatientMiddleName, PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
 		                                               DateTime StartDT, DateTime StopDT)
 		{
-		    return null;
+		    return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1152,13 +1166,15 @@ namespace Privevex.Noah.ClientCore
 			PatientLastName = null;
 			PatientMiddleName = null;
 			PatientNo = null;
+			HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
                                                    DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
 		{
-            return null;
+            return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDt, StopDt, archiveFile);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1189,42 +1205,44 @@ namespace Privevex.Noah.ClientCore
 		    PatientLastName = null;
 		    PatientMiddleName = null;
 		    PatientNo = null;
+		    HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, archiveFile), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String HIPAALogGetArchivedPath(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.HIPAALogGetArchivedPath(InstanceID);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
 		{
-		    return true;
+		    return m_Root.HIPAALogSaveArchivedPath(InstanceID, path);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.HIPAALogGetArchivedFiles(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogArchiveRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogDeleteRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
 		{
-		    return default(HIPAALogCapabilities);
+		    return m_Root.HIPAALogGetCapabilities(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1475,16 +1493,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters().ConvertAll(c => c.DataType(InstanceID) + ", " + c.FromDataFmt(InstanceID) + ", " + c.ToDataFmt(InstanceID)
+		        + ", " + c.ValidateFlag(InstanceID) + ", " + c.VersionType(InstanceID) + ", " + c.ClassPath(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
-		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
-		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
-		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => a.CompanyName(InstanceID) + ", " + a.AppName(InstanceID) + ", " + a.AppType(InstanceID)
+		        + ", " + a.PreferredAppType(InstanceID) + ", " + a.RegistrationDate(InstanceID) + ", " + a.ExePath(InstanceID) + ", " + a.ExeStartIn(InstanceID)
+		        + ", " + a.CmdLineArgs(InstanceID)).ToArray();
 		}
 
 
@@ -1517,77 +1535,85 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.PutMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
         {
-            return null;
+            return m_Root.GetMobileAppPermissions(InstanceID, ModuleID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.DelMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.PutAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IAppPermission[] GetAppPermissions(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetAppPermissions(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DelAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.DelAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileApp[] GetMobileApps(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileApps(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool IsHostNameAvailable(Int32 InstanceID, string hostName)
 		{
-		    return true;
+		    return m_Root.IsHostNameAvailable(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void AddNameToRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.AddNameToRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeleteNameForRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.DeleteNameForRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> GetNamesForRemoteHost(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetNamesForRemoteHost(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> ClaimRemoteHostNames(Int32 InstanceID, String ownershipKey)
 		{
-		    return null;
+		    return m_Root.ClaimRemoteHostNames(InstanceID, ownershipKey);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeEmail(Int32 InstanceID, String email)
 		{
+		    m_Root.ChangeEmail(InstanceID, email);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutMobileCnf(Int32 InstanceID, IMobileCnf mobileCnf)
 		{
+		    m_Root.PutMobileCnf(InstanceID, mobileCnf);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1611,7 +1637,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileCnf GetMobileCnf(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileCnf(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1644,27 +1670,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RestartMobileServices(Int32 InstanceID, Boolean INet, Boolean local)
 		{
+		    m_Root.RestartMobileServices(InstanceID, INet, local);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetMobileServicesRunningState(Int32 InstanceID, Boolean? INetStart, Boolean? localStart)
         {
+            m_Root.SetMobileServicesRunningState(InstanceID, INetStart, localStart);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetMobileServicesRunningState(Int32 InstanceID, out Boolean INETRunning, out Boolean localRunning)
         {
-            INETRunning = false;
-            localRunning = false;
+            m_Root.GetMobileServicesRunningState(InstanceID, out INETRunning, out localRunning);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutAppAcceptStates(Int32 InstanceID, IAppAcceptState[] appAccepts)
-        { 
+        {
+            m_Root.PutAppAcceptStates(InstanceID, appAccepts);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutServiceAppDataRequirements(Int32 InstanceID, Int32 ModuleID, IAppDataRequirements appDataRequirements)
-        { 
+        {
+            m_Root.PutServiceAppDataRequirements(InstanceID, ModuleID, appDataRequirements);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1696,7 +1725,7 @@ namespace Privevex.Noah.ClientCore
 		public IAppPermission IAppPermissionCreate(Int32 InstanceID, Int32 permissionID, String name, NCDataType type, Boolean @required, Boolean
 		                     def, Boolean readOnly, Int32 minLength, Int32 maxLength)
 		{
-		    return null;
+		    return m_Root.IAppPermissionCreate(InstanceID, permissionID, name, type, @required, def, readOnly, minLength, maxLength);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1704,7 +1733,8 @@ namespace Privevex.Noah.ClientCore
             LANEnabled, String HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, String EMail, String proxyHost, Int32 proxyPort, Boolean useProxy, Boolean updateCnf
             , String noahMobileLocalHostAddr, String localWEBAPIAuthorizationAddr, String localWEBAPIResourceAddr, Boolean ServiceAppsEnabled)
 		{
-            return null;
+            return m_Root.IMobileCnfCreate(InstanceID, IsProvisioned, InternetEnabled, LANEnabled, HostName, AccessLevel, GeoLocation, EMail, proxyHost, proxyPort,
+                useProxy, updateCnf, noahMobileLocalHostAddr, localWEBAPIAuthorizationAddr, localWEBAPIResourceAddr, ServiceAppsEnabled);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1728,13 +1758,14 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppAcceptState IAppAcceptStateCreate(Int32 InstanceID, Int32 ModuleID, AcceptState AcceptState)
         {
-            return null;
+            return m_Root.IAppAcceptStateCreate(InstanceID, ModuleID, AcceptState);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppDataRequirements IAppDataRequirementsCreate(Int32 InstanceID, Int32 ModuleID, String version, Int32[] readDataTypeCodes, Int32[] writeDataTypeCodes, Int32[] messageDataTypeCodes, Int32[] messageManufacturers, Int32[] messageTypes, NCAppAccessLevel readPatientData, Boolean writePatientData, Boolean messagePatientData)
         {
-            return null;
+            return m_Root.IAppDataRequirementsCreate(InstanceID, ModuleID, version, readDataTypeCodes, writeDataTypeCodes, messageDataTypeCodes,
+                messageManufacturers, messageTypes, readPatientData, writePatientData, messagePatientData);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
