@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -379,31 +383,43 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(int InstanceID, int PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return LockPatient(InstanceID, PatientID, false, out LockedByUserID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool LockPatient(int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
+        }
+
+        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
             LockedByUserID = 0;
+            if (PatientID != 0 && !LockPatient(InstanceID, PatientID, out LockedByUserID))
+                return false;
+            if (CurrentPatientID != 0 && CurrentPatientID != PatientID)
+                UnlockPatient(InstanceID, CurrentPatientID);
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockPatient(int InstanceID, int PatientID)
         {
-            return true;
+            return Global.g_LockPatient.UnlockPatient(Global.g_NoahServerCookie, InstanceID, PatientID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] UnlockPatients(int InstanceID, int[] PatientIDs)
         {
-            return null;
+            return Array.FindAll(PatientIDs, p => !UnlockPatient(InstanceID, p));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DumpPatientLocks(int InstanceID)
         {
+            foreach (string l in Global.g_LockPatient.GetPatientLocks())
+                Lock.LogLock.Info(l);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
@@ -515,6 +531,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            int LockedByUserID;
+            UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
             CurrentPatientID = 0;
         }
@@ -530,10 +548,16 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.IllegalPatientID;
             if (PatientID == CurrentPatientID)
                 return SwitchPatientRes.OK;
+            if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
+                return SwitchPatientRes.PatientLocked;
             if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            {
+                UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
+            }
             DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
             WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
@@ -577,13 +601,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -989,7 +1041,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1028,7 +1080,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1141,6 +1193,77 @@ namespace Privevex.Noah.ClientCore
         public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
         {
             return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogEnable(int InstanceID, bool Enable)
+        {
+            Global.g_NoahServer.HIPAALogEnable(Global.g_NoahServerCookie, Enable);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogEnabled(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogEnabled(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
+            string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
+        {
+            Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
+            {
+                UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
+                PatientID = PatientID != 0 ? PatientID : CurrentPatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
+                ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
+            });
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IHIPAALogRec> HIPAALogRetrieveRecs(int InstanceID, ref object ObjNextRec, DateTime StartDT, DateTime StopDT, string ArchiveFile)
+        {
+            int next = ObjNextRec == null ? 0 : (int)ObjNextRec;
+            List<IHIPAALogRec> recs = new List<NoahDataObjects.HIPAALogRec>(Global.g_NoahServer.HIPAALogRetrieveRecs(Global.g_NoahServerCookie, ArchiveFile,
+                StartDT, StopDT, ref next)).ConvertAll(HIPAALogFmt.FromNDORec);
+            ObjNextRec = next == 0 ? null : (object)next;
+            return recs;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HIPAALogGetArchivedPath(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedPath(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogSaveArchivedPath(int InstanceID, string path)
+        {
+            return Global.g_NoahServer.HIPAALogSaveArchivedPath(Global.g_NoahServerCookie, path);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string[] HIPAALogGetArchivedFiles(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedFiles(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogArchiveRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogArchiveRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogDeleteRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogDeleteRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public HIPAALogCapabilities HIPAALogGetCapabilities(int InstanceID)
+        {
+            return (HIPAALogCapabilities)Enum.Parse(typeof(HIPAALogCapabilities), Global.g_NoahServer.HIPAALogGetCapabilities(Global.g_NoahServerCookie) ?? "None");
         }
     }
 }
