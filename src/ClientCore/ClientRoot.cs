@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -126,6 +130,11 @@ namespace Privevex.Noah.ClientCore
                 if (removed == 0)
                     return;
                 m_InitializeCount--;
+                int ModuleID, TableHandle;
+                do
+                    m_RunningModules.DisconnectForce(InstanceID, out ModuleID, out TableHandle);
+                while (ModuleID != 0);
+                ExpectApplicationTerminated(InstanceID);
                 try
                 {
                     if (Global.g_NoahServerProxy != null)
@@ -320,53 +329,97 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool CanModulesSwitchPatient(int WantToSwitchInstanceID, ref int WriteLockHandle)
         {
-            return true;
+            DisconnectModulesRequest(WantToSwitchInstanceID, ref WriteLockHandle);
+            WaitForModulesTodisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
+            return !m_CloseRefused && !ModulesStillConnected();
+        }
+
+        private volatile bool m_CloseRefused;
+        private List<int> m_ModulesToDisconnect = new List<int>();
+
+        private bool ModulesStillConnected()
+        {
+            return m_ModulesToDisconnect.Exists(i => m_RunningModules.GetModuleID(i) != 0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WaitForModulesTodisconnect(int InstanceID, ref int WriteLockHandle)
         {
+            DateTime end = DateTime.Now.AddMilliseconds(AppCheckAliveTime);
+            while (!m_CloseRefused && ModulesStillConnected() && DateTime.Now < end)
+                DisconnectModuleEvent.WaitOne(100);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DisconnectModulesRequest(int InstanceID, ref int WriteLockHandle)
         {
+            m_CloseRefused = false;
+            var l = new List<int>();
+            foreach (int i in m_RunningModules.GetInstanceIDs())
+                if (DisconnectModuleRequest(InstanceID, i, ref WriteLockHandle))
+                    l.Add(i);
+            m_ModulesToDisconnect = l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool DisconnectModuleRequest(int RequestDisconnectInstanceID, int InstanceID, ref int WriteLockHandle)
         {
+            return InstanceID != RequestDisconnectInstanceID && m_RunningModules.DisconnectPatientSwitch(InstanceID);
+        }
+
+        internal bool CloseModuleAccept(int InstanceID, bool Accept, int RunningModuleHandle)
+        {
+            int ModuleInstanceID;
+            if (!(Accept ? m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID)
+                    : m_RunningModules.GetInstanceID(RunningModuleHandle) != 0))
+                return false;
+            if (!Accept)
+                m_CloseRefused = true;
+            ExpectApplicationTerminated(InstanceID);
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.CloseModuleAccepted, Accept ? 1 : 0, 0, 0, 0, CurrentUserID, RunningModuleHandle, null));
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(int InstanceID, int PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return LockPatient(InstanceID, PatientID, false, out LockedByUserID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool LockPatient(int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
+        }
+
+        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
             LockedByUserID = 0;
+            if (PatientID != 0 && !LockPatient(InstanceID, PatientID, out LockedByUserID))
+                return false;
+            if (CurrentPatientID != 0 && CurrentPatientID != PatientID)
+                UnlockPatient(InstanceID, CurrentPatientID);
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockPatient(int InstanceID, int PatientID)
         {
-            return true;
+            return Global.g_LockPatient.UnlockPatient(Global.g_NoahServerCookie, InstanceID, PatientID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] UnlockPatients(int InstanceID, int[] PatientIDs)
         {
-            return null;
+            return Array.FindAll(PatientIDs, p => !UnlockPatient(InstanceID, p));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DumpPatientLocks(int InstanceID)
         {
+            foreach (string l in Global.g_LockPatient.GetPatientLocks())
+                Lock.LogLock.Info(l);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
@@ -478,6 +531,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            int LockedByUserID;
+            UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
             CurrentPatientID = 0;
         }
@@ -493,10 +548,16 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.IllegalPatientID;
             if (PatientID == CurrentPatientID)
                 return SwitchPatientRes.OK;
+            if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
+                return SwitchPatientRes.PatientLocked;
             if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            {
+                UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
+            }
             DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
             WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
@@ -540,13 +601,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -952,7 +1041,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -991,7 +1080,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -196,7 +196,10 @@ namespace NoahServer
         public void Disconnect(int Cookie)
         {
             lock (Sync)
+            {
                 m_Clients.Remove(Cookie);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie);
+            }
         }
 
         public bool Ping(int Cookie)
@@ -218,6 +221,7 @@ namespace NoahServer
                 Client c;
                 if (m_Clients.TryGetValue(Cookie, out c))
                     c.Instances.Remove(InstanceID);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie && l.InstanceID == InstanceID);
             }
         }
 
