@@ -125,6 +125,7 @@ namespace NoahServer
         {
             lock (Sync)
                 m_Clients[Cookie].PatientID = PatientID;
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.CurrentPatientSet, SenderCookie = Cookie, ID = PatientID }, Cookie);
         }
 
         // A lock is refused while another client holds the patient or another holder (client and instance) has it
