@@ -94,7 +94,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionConverter> GetActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -178,13 +178,13 @@ namespace Privevex.Noah.ClientCore
 		public bool ValidateXMLFormatAction(Int32 InstanceID, Byte[] data, Int16 dataType, Int16 dataFmt, ref String
 		                                    resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLFormatAction(InstanceID, data, dataType, dataFmt, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean ValidateXMLAudiogramFormat(Int32 InstanceID, Byte[] data, ref String resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLAudiogramFormat(InstanceID, data, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -356,31 +356,33 @@ namespace Privevex.Noah.ClientCore
 		public void PutPatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                     identification)
 		{
+		    m_Root.PutPatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPatientFromIdentification(Int32 InstanceID, String identification, Int32 manufactureID, out Int32[]
 		                                         PatientIDs)
 		{
-		    PatientIDs = null;
+		    m_Root.GetPatientFromIdentification(InstanceID, identification, manufactureID, out PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientSetupForCompanyModules(Int32 InstanceID, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientSetupForCompanyModules(InstanceID, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientsSetup(Int32 InstanceID, Int32 patientId, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientsSetup(InstanceID, patientId, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeletePatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                        identification)
 		{
+		    m_Root.DeletePatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -816,12 +818,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NCRCode IMCRequest(Int32 InstanceID, int IMCServerID, int IMCPatientID, object IMCPatient)
         {
-            return default(NCRCode);
+            return m_Root.m_RunningModules.IMCRequest(InstanceID, IMCServerID, IMCPatientID, IMCPatient);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RevokeIMCRequest(Int32 InstanceID, Int32 moduleID)
         {
+            m_Root.m_RunningModules.RevokeIMCRequest(InstanceID, moduleID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -830,13 +833,13 @@ namespace Privevex.Noah.ClientCore
 		{
 		    IMCClient = null;
 		    TableHandle = -1;
-		    return default(NCRCode);
+		    return m_Root.m_RunningModules.Connect(ModuleID, InstanceID, PrintHandler, SwitchPatientWithoutDisconnect, out IMCClient, out TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode DisconnectModule(Int32 InstanceID, Int32 TableHandle)
 		{
-		    return default(NCRCode);
+		    return m_Root.DisconnectModule(InstanceID, TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -903,21 +906,21 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IRunningModuleDescr> GetRunningModules(Int32 InstanceID)
         {
-            return null;
+            return m_Root.m_RunningModules.GetRunningModules();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool RegisterActionConverter(Int32 InstanceID, NoahVersionType VersionType, String CLSIDorPath, Int16
 		                                    DataType, Int16 FromDataFmt, Int16 ToDataFmt, Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterActionConverter(InstanceID, VersionType, CLSIDorPath, DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterActionConverter(Int32 InstanceID, Int16 DataType, Int16 FromDataFmt, Int16 ToDataFmt,
 		                                      Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterActionConverter(DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1016,23 +1019,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModule(Int32 InstanceID, Int32 RunningModuleID, Int32 RunningModuleHandle)
 		{
+		    int ModuleInstanceID;
+		    if (m_Root.m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID))
+		        m_Root.FireEventToSpecificInstance(ModuleInstanceID, new NCEventArgs(NCEventType.DisconnectRequest, 0, 0, 0, RunningModuleID, 0,
+		            RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModuleRequest(Int32 InstanceID, Int32 ModuleID, Int32 RunningModuleHandle)
 		{
+		    m_Root.FireEventToSpecificInstance(m_Root.m_RunningModules.GetInstanceID(RunningModuleHandle),
+		        new NCEventArgs(NCEventType.CloseModuleRequest, 0, 0, 0, ModuleID, 0, RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool CloseModuleAccept(Int32 InstanceID, bool Accept, Int32 RunningModuleHandle)
 		{
-		    return true;
+		    return m_Root.CloseModuleAccept(InstanceID, Accept, RunningModuleHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode LegalToStartModule(Int32 InstanceID, Int32 ModuleID)
 		{
-		    return default(NCRCode);
+		    Module m;
+		    return m_Root.m_RunningModules.LegalToStartModule(InstanceID, ModuleID, false, out m);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1044,7 +1054,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] ConvertPublicData(Int32 InstanceID, Int16 dataTypeCode, Int16 fromFormat, Int16 toFormat, Byte[] publicData)
 		{
-		    return null;
+		    return m_Root.ConvertPublicData(InstanceID, dataTypeCode, fromFormat, toFormat, publicData);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1493,16 +1503,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters().ConvertAll(c => c.DataType(InstanceID) + ", " + c.FromDataFmt(InstanceID) + ", " + c.ToDataFmt(InstanceID)
+		        + ", " + c.ValidateFlag(InstanceID) + ", " + c.VersionType(InstanceID) + ", " + c.ClassPath(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
-		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
-		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
-		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => a.CompanyName(InstanceID) + ", " + a.AppName(InstanceID) + ", " + a.AppType(InstanceID)
+		        + ", " + a.PreferredAppType(InstanceID) + ", " + a.RegistrationDate(InstanceID) + ", " + a.ExePath(InstanceID) + ", " + a.ExeStartIn(InstanceID)
+		        + ", " + a.CmdLineArgs(InstanceID)).ToArray();
 		}
 
 
@@ -1619,19 +1629,19 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement GetAgreement(Int32 InstanceID, IDataProcessingAgreement agreement)
         {
-		    return null;
+		    return m_Root.GetAgreement(InstanceID, agreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean AcceptAgreement(Int32 InstanceID, IAcceptDataProcessingAgreement acceptedAgreement)
 		{
-		    return true;
+		    return m_Root.AcceptAgreement(InstanceID, acceptedAgreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean RevokeAgreement(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.RevokeAgreement(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1746,13 +1756,13 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(Int32 InstanceID, Int32 DocumentVersionAccepted, Int32 CountryLCIDAccepted, Int32 LanguageIDAccepted, String Title, String Name, String Company, String Email)
 		{
-		    return null;
+		    return m_Root.IAcceptDataProcessingAgreementCreate(InstanceID, DocumentVersionAccepted, CountryLCIDAccepted, LanguageIDAccepted, Title, Name, Company, Email);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement IDataProcessingAgreementCreate(Int32 InstanceID, Int32 CountryLCID, Int32 LanguageLCID, Byte[] document, Int32 documentVersionNumber)
         {
-		    return null;
+		    return m_Root.IDataProcessingAgreementCreate(InstanceID, CountryLCID, LanguageLCID, document, documentVersionNumber);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
