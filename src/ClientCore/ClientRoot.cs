@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -126,6 +130,11 @@ namespace Privevex.Noah.ClientCore
                 if (removed == 0)
                     return;
                 m_InitializeCount--;
+                int ModuleID, TableHandle;
+                do
+                    m_RunningModules.DisconnectForce(InstanceID, out ModuleID, out TableHandle);
+                while (ModuleID != 0);
+                ExpectApplicationTerminated(InstanceID);
                 try
                 {
                     if (Global.g_NoahServerProxy != null)
@@ -320,22 +329,54 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool CanModulesSwitchPatient(int WantToSwitchInstanceID, ref int WriteLockHandle)
         {
-            return true;
+            DisconnectModulesRequest(WantToSwitchInstanceID, ref WriteLockHandle);
+            WaitForModulesTodisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
+            return !m_CloseRefused && !ModulesStillConnected();
+        }
+
+        private volatile bool m_CloseRefused;
+        private List<int> m_ModulesToDisconnect = new List<int>();
+
+        private bool ModulesStillConnected()
+        {
+            return m_ModulesToDisconnect.Exists(i => m_RunningModules.GetModuleID(i) != 0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WaitForModulesTodisconnect(int InstanceID, ref int WriteLockHandle)
         {
+            DateTime end = DateTime.Now.AddMilliseconds(AppCheckAliveTime);
+            while (!m_CloseRefused && ModulesStillConnected() && DateTime.Now < end)
+                DisconnectModuleEvent.WaitOne(100);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DisconnectModulesRequest(int InstanceID, ref int WriteLockHandle)
         {
+            m_CloseRefused = false;
+            var l = new List<int>();
+            foreach (int i in m_RunningModules.GetInstanceIDs())
+                if (DisconnectModuleRequest(InstanceID, i, ref WriteLockHandle))
+                    l.Add(i);
+            m_ModulesToDisconnect = l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool DisconnectModuleRequest(int RequestDisconnectInstanceID, int InstanceID, ref int WriteLockHandle)
         {
+            return InstanceID != RequestDisconnectInstanceID && m_RunningModules.DisconnectPatientSwitch(InstanceID);
+        }
+
+        internal bool CloseModuleAccept(int InstanceID, bool Accept, int RunningModuleHandle)
+        {
+            int ModuleInstanceID;
+            if (!(Accept ? m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID)
+                    : m_RunningModules.GetInstanceID(RunningModuleHandle) != 0))
+                return false;
+            if (!Accept)
+                m_CloseRefused = true;
+            ExpectApplicationTerminated(InstanceID);
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.CloseModuleAccepted, Accept ? 1 : 0, 0, 0, 0, CurrentUserID, RunningModuleHandle, null));
             return true;
         }
 
@@ -560,13 +601,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -591,35 +660,37 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutPatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.PutPatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPatientFromIdentification(int InstanceID, string identification, int manufactureID, out int[] PatientIDs)
         {
-            PatientIDs = null;
+            PatientIDs = Global.g_NoahServer.GetPatientFromIdentification(identification, manufactureID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DeletePatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.DeletePatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private ClientIF.PatientSetup[] ToNCClientSetup(NoahDataObjects.PatientSetup[] ps)
         {
-            return null;
+            return Array.ConvertAll(ps, s => new ClientIF.PatientSetup { PatientID = s.PatientID, ModuleID = s.ModuleID, Data = s.Data });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientsSetup(int InstanceID, int PatientID, int moduleID, bool NoahDataObjects)
         {
-            return null;
+            return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(PatientID, moduleID, false));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientSetupForCompanyModules(int InstanceID, int moduleID, bool NoahDataObjects)
         {
-              return null;
+              return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(CurrentPatientID, moduleID, true));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -972,7 +1043,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1011,7 +1082,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1142,10 +1213,19 @@ namespace Privevex.Noah.ClientCore
         public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
             string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
         {
+            NoahDataObjects.Patient p = PatientID == 0 ? GetCurrentPatient() : null;
+            if (p != null)
+            {
+                PatientID = p.PatientID;
+                PatientFirstName = p.FirstName;
+                PatientLastName = p.LastName;
+                PatientMiddleName = p.MiddleName;
+                PatientNo = p.PatientNo;
+            }
             Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
             {
                 UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
-                PatientID = PatientID != 0 ? PatientID : CurrentPatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientID = PatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
                 PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
                 ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
             });
