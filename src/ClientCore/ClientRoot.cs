@@ -424,17 +424,28 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
         {
-            ElapsedTicks = 0;
-            FrequencyTicks = 0;
+            System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
+            Global.g_NoahServer.Echo(Global.g_NoahServerCookie, new byte[PacketSize]);
+            sw.Stop();
+            ElapsedTicks = sw.ElapsedTicks;
+            FrequencyTicks = System.Diagnostics.Stopwatch.Frequency;
+            if (Threshold >= 0 && sw.Elapsed.TotalMilliseconds > Threshold)
+                LogSRQ.Warn("NetPerf: " + PacketSize + " bytes took " + sw.Elapsed.TotalMilliseconds + " ms, threshold " + Threshold + " ms");
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNetPerfThreshold(int InstanceID, int ThresholdMilliSecs)
         {
+            lock (NetPerfThresholdLock)
+            {
+                NetPerfThreshold = ThresholdMilliSecs;
+                RegistryBrowser.NetPerfThreshold = ThresholdMilliSecs;
+            }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetNetPerfThreshold(int InstanceID)
         {
-            return 0;
+            lock (NetPerfThresholdLock)
+                return NetPerfThreshold;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PingTimerEnable(bool Enable)
@@ -578,14 +589,16 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return System.Runtime.Remoting.Messaging.CallContext.LogicalGetData(NoahCallContextName);
             }
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                System.Runtime.Remoting.Messaging.CallContext.LogicalSetData(NoahCallContextName, value);
             }
         }
+
+        private const string NoahCallContextName = "NoahCallContext";
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutStaticCallContext(int InstanceID, string CallContext)

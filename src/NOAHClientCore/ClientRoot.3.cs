@@ -71,6 +71,7 @@ namespace Privevex.Noah.ClientCore
             m_NC = nc;
             Global.g_Root = this;
             m_Session = new Session();
+            NetPerfThreshold = RegistryBrowser.NetPerfThreshold;
             m_RunningModules.Initialize(0);
             DisconnectModuleEvent = new AutoResetEvent(false);
         }

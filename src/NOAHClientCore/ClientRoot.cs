@@ -609,6 +609,15 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public long TestFct(int Instance, TestType tt, int Aux)
         {
+            switch (tt)
+            {
+                case TestType.Ping:
+                    return Aux;
+                case TestType.ServerPing:
+                    return Global.g_NoahServerProxy.Ping(Global.g_NoahServerCookie) ? Aux : -1;
+                case TestType.ThrowException:
+                    throw new InvalidOperationException("TestFct " + Aux);
+            }
             return 0L;
         }
 

@@ -264,19 +264,19 @@ namespace Privevex.Noah.ClientCore
         public void NetPerf(Int32 InstanceID, int PacketSize, Double Threshold, out Int64 ElapsedTicks, out
                             Int64 FrequencyTicks)
         {
-            ElapsedTicks = 0;
-            FrequencyTicks = 0;
+            m_Root.NetPerf(InstanceID, PacketSize, Threshold, out ElapsedTicks, out FrequencyTicks);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNetPerfThreshold(Int32 InstanceID, int ThresholdMilliSecs)
         {
+            m_Root.SetNetPerfThreshold(InstanceID, ThresholdMilliSecs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetNetPerfThreshold(Int32 InstanceID)
         {
-            return 0;
+            return m_Root.GetNetPerfThreshold(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -328,12 +328,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Object NoahCallContext(Int32 InstanceID)
         {
-            return null;
+            return m_Root.NoahCallContext;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNoahCallContext(Int32 InstanceID, Object o)
         {
+            m_Root.NoahCallContext = o;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1669,6 +1670,10 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void LogCollectedLockData(Int32 InstanceID, bool LockEventLocks)
 		{
+		    Lock.dl.LogLockLists(InstanceID);
+		    Lock.ul.LogLockLists(InstanceID);
+		    if (LockEventLocks)
+		        Lock.el.LogLockLists(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1686,7 +1691,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] NetTest(Int32 InstanceID, Byte[] ba)
 		{
-		    return null;
+		    return Global.g_NoahServer.Echo(Global.g_NoahServerCookie, ba);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1816,7 +1821,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int64 TestFct(Int32 InstanceID, TestType tt, Int32 Aux)
 		{
-		    return 0;
+		    return m_Root.TestFct(InstanceID, tt, Aux);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
