@@ -266,7 +266,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UserMsg(int InstanceID, object Sender, NCEventType EventType, object Data)
         {
-            FireEvent(InstanceID, new NCEventArgs(EventType, CurrentUserID, 0, 0, Data is int ? (int)Data : 0, CurrentUserID, 0, null));
+            int ModuleID = Data is int ? (int)Data : 0;
+            FireEvent(InstanceID, new NCEventArgs(EventType, ModuleID == 0 ? CurrentUserID : ModuleID, 0, 0, ModuleID, CurrentUserID, 0, null));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -84,7 +84,15 @@ namespace Privevex.Noah.ClientCore
             NCEventType t = (NCEventType)Enum.Parse(typeof(NCEventType), Args.EventType.ToString());
             string n = t.ToString();
             int id = Args.ID;
-            NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, 0, n.StartsWith("User") ? id : 0, 0, Args.Text);
+            NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, n.StartsWith("UserSetup") ? id : 0, n == "UserUpdated" ? id : 0, 0, Args.Text);
+            User u = m_Root.CurrentUser;
+            if (n.StartsWith("UserSetup") && u != null && Args.GUID == u.UserGUID(0))
+            {
+                if (t == NCEventType.UserSetupUpdated)
+                    u.UserSetupUpdated(0, id);
+                else
+                    u.UserSetupDeleted(0, id);
+            }
             if (n.StartsWith("UnBoundAction"))
                 m_Root.UpdateUnBoundAction(t, id);
             if (t == NCEventType.DisconnectRequest || t == NCEventType.KillNoahApps)

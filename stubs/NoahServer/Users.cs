@@ -82,7 +82,8 @@ namespace NoahServer
             return new ServerRequestObj { UserINF = GetUsers().FirstOrDefault(u => u.UserGUID == UserGUID) };
         }
 
-        // Sets (or, with no data, deletes) the setup of a module for the user logged on at the connection.
+        // Sets (or, with no data, deletes) the setup of a module for the user logged on at the connection;
+        // the other clients are told, the caller tells its own instances.
         public void UpdateUserSetup(int Cookie, int ModuleID, int Flags, byte[] Data)
         {
             Guid g;
@@ -101,7 +102,7 @@ namespace NoahServer
             NotifyClients(new NotifyEventArgs
             {
                 EventType = Data == null ? ServerEventType.UserSetupDeleted : ServerEventType.UserSetupUpdated, SenderCookie = Cookie, ID = ModuleID, GUID = g
-            });
+            }, Cookie);
         }
     }
 }

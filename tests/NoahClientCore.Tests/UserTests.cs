@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Privevex.Noah.ClientIF;
 using Xunit;
@@ -44,9 +46,10 @@ namespace NoahClientCore.Tests
             INoahClient other = f.SecondClient(out id2);
             other.SetCurrentUser(id2, uid);
             Assert.Equal(setup, other.CurrentUser(id2).GetUserSetup(id2, 70001));
-            other.Uninitialize(id2);
             u.DeleteUserSetup(id, 70001);
             Assert.Null(m.CurrentUser(id).GetUserSetup(id, 70001));
+            Assert.True(SpinWait.SpinUntil(() => other.CurrentUser(id2).GetUserSetup(id2, 70001) == null, 5000));
+            other.Uninitialize(id2);
 
             Assert.True(m.LogoffCurrentUser(id, false));
             Assert.Null(f.Client.CurrentUser(f.InstanceID));
@@ -55,13 +58,31 @@ namespace NoahClientCore.Tests
         }
 
         [Fact]
-        public void WrongPasswordOrUnknownLoginIsRefused()
+        public void WrongPasswordIsRefusedAndSetupChangesAreFoundBySHA1()
         {
-            int uid;
+            int uid, id;
             Assert.False(f.Client.ValidateLogin(f.InstanceID, "jdoe", "Secret", out uid));
             Assert.False(f.Client.ValidateLogin(f.InstanceID, "nobody", "secret", out uid));
             Assert.Equal(0, uid);
             Assert.False(f.Client.SetCurrentUser(f.InstanceID, 99));
+
+            INoahClient m = f.Module(out id);
+            var sink = new EventTests.Sink();
+            m.NCEventAdd(id, sink.Handle);
+            m.SetCurrentUser(id, 3);
+            IUser u = m.CurrentUser(id);
+            u.PutUserSetup(id, 70002, new byte[] { 1 });
+            u.CheckUseretupChanged(true);
+            m.GetUser(id, "asmith").PutUserSetup(id, 70002, new byte[] { 2 });
+            u.CheckUseretupChanged(true);
+            u.CheckUseretupChanged(true);
+            Func<int> updates = () => { lock (sink.Got) return sink.Got.Count(e => e.EventType == NCEventType.UserSetupUpdated && e.ModuleId == 70002); };
+            Assert.True(SpinWait.SpinUntil(() => updates() == 2, 5000));
+            Thread.Sleep(300);
+            Assert.Equal(2, updates());
+            Assert.Equal(new byte[] { 2 }, u.GetUserSetup(id, 70002));
+            m.LogoffCurrentUser(id, false);
+            m.Uninitialize(id);
         }
     }
 }
