@@ -8,6 +8,7 @@ namespace NoahServerProxy
     public partial interface INoahServer
     {
         byte[] ConvertPublicData(int Cookie, short DataTypeCode, short FromFormat, short ToFormat, byte[] PublicData);
+        byte[] ConvertUnBoundActionData(int Cookie, Guid ActionGUID, short ToFormat);
     }
 }
 
@@ -20,6 +21,12 @@ namespace NoahServer
             if (FromFormat == ToFormat && GetDataTypes().Any(d => d.Code == DataTypeCode && d.DataFmts.Contains(FromFormat)))
                 return PublicData;
             throw new NotSupportedException("No converter for data type " + DataTypeCode + " from format " + FromFormat + " to format " + ToFormat);
+        }
+
+        public byte[] ConvertUnBoundActionData(int Cookie, Guid ActionGUID, short ToFormat)
+        {
+            NoahDataObjects.UnBoundAction a = FindUnBoundAction(Cookie, ActionGUID);
+            return ConvertPublicData(Cookie, a.DataTypeCode, a.DataFmtStd, ToFormat, a.PublicData);
         }
     }
 }

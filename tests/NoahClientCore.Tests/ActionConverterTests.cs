@@ -35,6 +35,12 @@ namespace NoahClientCore.Tests
             byte[] data = { 1, 2, 3 };
             Assert.Equal(data, m.ConvertPublicData(id, 1, 500, 500, data));
             Assert.Contains("No converter", Assert.ThrowsAny<Exception>(() => m.ConvertPublicData(id, 1, 500, 100, data)).Message);
+            int aid;
+            m.AddUnBoundAction(id, "Converted", 0, 500, 0, 0, 1, data, null, null, false, DateTime.Now, null, out aid);
+            IUnBoundAction u = m.GetUnBoundAction(id, aid);
+            Assert.Equal(data, u.ConvertData(id, 500));
+            Assert.ThrowsAny<Exception>(() => u.ConvertData(id, 300));
+            m.PurgeUnBoundAction(id, aid, 1);
             m.Uninitialize(id);
         }
 

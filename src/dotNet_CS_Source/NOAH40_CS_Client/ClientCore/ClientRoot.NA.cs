@@ -106,7 +106,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] ConvertUnBoundActionData(int InstanceID, Guid ActionGUID, DateTime CreateDate, ushort ToFormat)
         {
-            return null;
+            return Global.g_NoahServer.ConvertUnBoundActionData(Global.g_NoahServerCookie, ActionGUID, (short)ToFormat);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
