@@ -356,31 +356,33 @@ namespace Privevex.Noah.ClientCore
 		public void PutPatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                     identification)
 		{
+		    m_Root.PutPatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPatientFromIdentification(Int32 InstanceID, String identification, Int32 manufactureID, out Int32[]
 		                                         PatientIDs)
 		{
-		    PatientIDs = null;
+		    m_Root.GetPatientFromIdentification(InstanceID, identification, manufactureID, out PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientSetupForCompanyModules(Int32 InstanceID, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientSetupForCompanyModules(InstanceID, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientsSetup(Int32 InstanceID, Int32 patientId, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientsSetup(InstanceID, patientId, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeletePatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                        identification)
 		{
+		    m_Root.DeletePatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -704,6 +706,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutNewStorage(Int32 InstanceID, String stgName)
 		{
+		    m_Root.PutNewStorage(InstanceID, stgName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -816,12 +819,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NCRCode IMCRequest(Int32 InstanceID, int IMCServerID, int IMCPatientID, object IMCPatient)
         {
-            return default(NCRCode);
+            return m_Root.m_RunningModules.IMCRequest(InstanceID, IMCServerID, IMCPatientID, IMCPatient);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RevokeIMCRequest(Int32 InstanceID, Int32 moduleID)
         {
+            m_Root.m_RunningModules.RevokeIMCRequest(InstanceID, moduleID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -830,13 +834,13 @@ namespace Privevex.Noah.ClientCore
 		{
 		    IMCClient = null;
 		    TableHandle = -1;
-		    return default(NCRCode);
+		    return m_Root.m_RunningModules.Connect(ModuleID, InstanceID, PrintHandler, SwitchPatientWithoutDisconnect, out IMCClient, out TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode DisconnectModule(Int32 InstanceID, Int32 TableHandle)
 		{
-		    return default(NCRCode);
+		    return m_Root.DisconnectModule(InstanceID, TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -903,7 +907,7 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IRunningModuleDescr> GetRunningModules(Int32 InstanceID)
         {
-            return null;
+            return m_Root.m_RunningModules.GetRunningModules();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1016,23 +1020,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModule(Int32 InstanceID, Int32 RunningModuleID, Int32 RunningModuleHandle)
 		{
+		    int ModuleInstanceID;
+		    if (m_Root.m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID))
+		        m_Root.FireEventToSpecificInstance(ModuleInstanceID, new NCEventArgs(NCEventType.DisconnectRequest, 0, 0, 0, RunningModuleID, 0,
+		            RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModuleRequest(Int32 InstanceID, Int32 ModuleID, Int32 RunningModuleHandle)
 		{
+		    m_Root.FireEventToSpecificInstance(m_Root.m_RunningModules.GetInstanceID(RunningModuleHandle),
+		        new NCEventArgs(NCEventType.CloseModuleRequest, 0, 0, 0, ModuleID, 0, RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool CloseModuleAccept(Int32 InstanceID, bool Accept, Int32 RunningModuleHandle)
 		{
-		    return true;
+		    return m_Root.CloseModuleAccept(InstanceID, Accept, RunningModuleHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode LegalToStartModule(Int32 InstanceID, Int32 ModuleID)
 		{
-		    return default(NCRCode);
+		    Module m;
+		    return m_Root.m_RunningModules.LegalToStartModule(InstanceID, ModuleID, false, out m);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1367,7 +1378,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetPathToNetworkTool(Int32 InstanceID)
         {
-			return null;
+			return Path.Combine(Util.GetNoah4InstallationPath(), "NetworkTool.exe");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1431,16 +1442,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterDatabaseInterface(Int32 InstanceID, String file)
 		{
+		    Global.g_NoahServer.RegisterDatabaseInterface(Global.g_NoahServerCookie, file);
 		}
+
+		private const string NoahServerServiceName = "NoahServer";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StopNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Stopped)
+		            sc.Stop();
+		        sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StartNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Running)
+		            sc.Start();
+		        sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1619,19 +1645,19 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement GetAgreement(Int32 InstanceID, IDataProcessingAgreement agreement)
         {
-		    return null;
+		    return m_Root.GetAgreement(InstanceID, agreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean AcceptAgreement(Int32 InstanceID, IAcceptDataProcessingAgreement acceptedAgreement)
 		{
-		    return true;
+		    return m_Root.AcceptAgreement(InstanceID, acceptedAgreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean RevokeAgreement(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.RevokeAgreement(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1648,11 +1674,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterNoahClientExtensionDLL(Int32 InstanceID, String path)
 		{
+		    RegistryBrowser.NoahExtensionDLLPath = path;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutValidationFiles(Int32 InstanceID, byte[] ba)
 		{
+		    Global.g_NoahServer.PutValidationFiles(Global.g_NoahServerCookie, ba);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1665,6 +1693,7 @@ namespace Privevex.Noah.ClientCore
 		public void GetServerFile(Int32 InstanceID, String ServerPath, String ClientPath, FileMode WriteMode,
 		                          IFileTransferProgress Progress)
 		{
+		    m_Root.GetServerFile(InstanceID, ServerPath, ClientPath, WriteMode, Progress);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1746,13 +1775,13 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(Int32 InstanceID, Int32 DocumentVersionAccepted, Int32 CountryLCIDAccepted, Int32 LanguageIDAccepted, String Title, String Name, String Company, String Email)
 		{
-		    return null;
+		    return m_Root.IAcceptDataProcessingAgreementCreate(InstanceID, DocumentVersionAccepted, CountryLCIDAccepted, LanguageIDAccepted, Title, Name, Company, Email);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement IDataProcessingAgreementCreate(Int32 InstanceID, Int32 CountryLCID, Int32 LanguageLCID, Byte[] document, Int32 documentVersionNumber)
         {
-		    return null;
+		    return m_Root.IDataProcessingAgreementCreate(InstanceID, CountryLCID, LanguageLCID, document, documentVersionNumber);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
