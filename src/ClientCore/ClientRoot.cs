@@ -13,6 +13,10 @@ using NoahServerLib;
 using SettingsCollection;
 using System.Net.Sockets;
 using System.ServiceProcess;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using System.Xml.Schema;
 
 
 namespace Privevex.Noah.ClientCore
@@ -126,6 +130,11 @@ namespace Privevex.Noah.ClientCore
                 if (removed == 0)
                     return;
                 m_InitializeCount--;
+                int ModuleID, TableHandle;
+                do
+                    m_RunningModules.DisconnectForce(InstanceID, out ModuleID, out TableHandle);
+                while (ModuleID != 0);
+                ExpectApplicationTerminated(InstanceID);
                 try
                 {
                     if (Global.g_NoahServerProxy != null)
@@ -262,7 +271,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UserMsg(int InstanceID, object Sender, NCEventType EventType, object Data)
         {
-            FireEvent(InstanceID, new NCEventArgs(EventType, CurrentUserID, 0, 0, Data is int ? (int)Data : 0, CurrentUserID, 0, null));
+            int ModuleID = Data is int ? (int)Data : 0;
+            FireEvent(InstanceID, new NCEventArgs(EventType, ModuleID == 0 ? CurrentUserID : ModuleID, 0, 0, ModuleID, CurrentUserID, 0, null));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -320,68 +330,123 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool CanModulesSwitchPatient(int WantToSwitchInstanceID, ref int WriteLockHandle)
         {
-            return true;
+            DisconnectModulesRequest(WantToSwitchInstanceID, ref WriteLockHandle);
+            WaitForModulesTodisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
+            return !m_CloseRefused && !ModulesStillConnected();
+        }
+
+        private volatile bool m_CloseRefused;
+        private List<int> m_ModulesToDisconnect = new List<int>();
+
+        private bool ModulesStillConnected()
+        {
+            return m_ModulesToDisconnect.Exists(i => m_RunningModules.GetModuleID(i) != 0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WaitForModulesTodisconnect(int InstanceID, ref int WriteLockHandle)
         {
+            DateTime end = DateTime.Now.AddMilliseconds(AppCheckAliveTime);
+            while (!m_CloseRefused && ModulesStillConnected() && DateTime.Now < end)
+                DisconnectModuleEvent.WaitOne(100);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DisconnectModulesRequest(int InstanceID, ref int WriteLockHandle)
         {
+            m_CloseRefused = false;
+            var l = new List<int>();
+            foreach (int i in m_RunningModules.GetInstanceIDs())
+                if (DisconnectModuleRequest(InstanceID, i, ref WriteLockHandle))
+                    l.Add(i);
+            m_ModulesToDisconnect = l;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool DisconnectModuleRequest(int RequestDisconnectInstanceID, int InstanceID, ref int WriteLockHandle)
         {
+            return InstanceID != RequestDisconnectInstanceID && m_RunningModules.DisconnectPatientSwitch(InstanceID);
+        }
+
+        internal bool CloseModuleAccept(int InstanceID, bool Accept, int RunningModuleHandle)
+        {
+            int ModuleInstanceID;
+            if (!(Accept ? m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID)
+                    : m_RunningModules.GetInstanceID(RunningModuleHandle) != 0))
+                return false;
+            if (!Accept)
+                m_CloseRefused = true;
+            ExpectApplicationTerminated(InstanceID);
+            FireEvent(InstanceID, new NCEventArgs(NCEventType.CloseModuleAccepted, Accept ? 1 : 0, 0, 0, 0, CurrentUserID, RunningModuleHandle, null));
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(int InstanceID, int PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return LockPatient(InstanceID, PatientID, false, out LockedByUserID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal bool LockPatient(int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
+        }
+
+        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
             LockedByUserID = 0;
+            if (PatientID != 0 && !LockPatient(InstanceID, PatientID, out LockedByUserID))
+                return false;
+            if (CurrentPatientID != 0 && CurrentPatientID != PatientID)
+                UnlockPatient(InstanceID, CurrentPatientID);
             return true;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockPatient(int InstanceID, int PatientID)
         {
-            return true;
+            return Global.g_LockPatient.UnlockPatient(Global.g_NoahServerCookie, InstanceID, PatientID);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] UnlockPatients(int InstanceID, int[] PatientIDs)
         {
-            return null;
+            return Array.FindAll(PatientIDs, p => !UnlockPatient(InstanceID, p));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DumpPatientLocks(int InstanceID)
         {
+            foreach (string l in Global.g_LockPatient.GetPatientLocks())
+                Lock.LogLock.Info(l);
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(int InstanceID, int PacketSize, double Threshold, out long ElapsedTicks, out long FrequencyTicks)
         {
-            ElapsedTicks = 0;
-            FrequencyTicks = 0;
+            System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
+            Global.g_NoahServer.Echo(Global.g_NoahServerCookie, new byte[PacketSize]);
+            sw.Stop();
+            ElapsedTicks = sw.ElapsedTicks;
+            FrequencyTicks = System.Diagnostics.Stopwatch.Frequency;
+            if (Threshold >= 0 && sw.Elapsed.TotalMilliseconds > Threshold)
+                LogSRQ.Warn("NetPerf: " + PacketSize + " bytes took " + sw.Elapsed.TotalMilliseconds + " ms, threshold " + Threshold + " ms");
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNetPerfThreshold(int InstanceID, int ThresholdMilliSecs)
         {
+            lock (NetPerfThresholdLock)
+            {
+                NetPerfThreshold = ThresholdMilliSecs;
+                RegistryBrowser.NetPerfThreshold = ThresholdMilliSecs;
+            }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetNetPerfThreshold(int InstanceID)
         {
-            return 0;
+            lock (NetPerfThresholdLock)
+                return NetPerfThreshold;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PingTimerEnable(bool Enable)
@@ -478,6 +543,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void SetNoCurrenttPatient(int InstanceID)
         {
+            int LockedByUserID;
+            UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, 0);
             CurrentPatientID = 0;
         }
@@ -493,10 +560,16 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.IllegalPatientID;
             if (PatientID == CurrentPatientID)
                 return SwitchPatientRes.OK;
+            if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
+                return SwitchPatientRes.PatientLocked;
             if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            {
+                UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
+            }
             DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
             WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
+            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
@@ -517,14 +590,16 @@ namespace Privevex.Noah.ClientCore
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return System.Runtime.Remoting.Messaging.CallContext.LogicalGetData(NoahCallContextName);
             }
             [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                System.Runtime.Remoting.Messaging.CallContext.LogicalSetData(NoahCallContextName, value);
             }
         }
+
+        private const string NoahCallContextName = "NoahCallContext";
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutStaticCallContext(int InstanceID, string CallContext)
@@ -540,13 +615,41 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLFormatAction(int InstanceID, byte[] data, short dataType, short dataFmt, ref string resultString)
         {
-            return true;
+            string error = null;
+            using (ZipArchive zip = new ZipArchive(typeof(ClientRoot).Assembly.GetManifestResourceStream(SchemasNew)))
+            {
+                ZipArchiveEntry e = zip.GetEntry(dataType + "." + dataFmt + ".xsd");
+                if (e == null)
+                    error = "No schema for data type " + dataType + " format " + dataFmt;
+                else
+                {
+                    XmlReaderSettings rs = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                    rs.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                    rs.ValidationEventHandler += (o, a) => error = error ?? a.Message;
+                    using (Stream s = e.Open())
+                        rs.Schemas.Add(null, XmlReader.Create(s));
+                    try
+                    {
+                        using (XmlReader r = XmlReader.Create(new MemoryStream(data), rs))
+                            while (r.Read())
+                            {
+                            }
+                    }
+                    catch (XmlException ex)
+                    {
+                        error = ex.Message;
+                    }
+                }
+            }
+            if (error != null)
+                resultString = error;
+            return error == null;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ValidateXMLAudiogramFormat(int InstanceID, byte[] data, ref string resultString)
         {
-            return true;
+            return ValidateXMLFormatAction(InstanceID, data, 1, 500, ref resultString);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -571,35 +674,37 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutPatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.PutPatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void GetPatientFromIdentification(int InstanceID, string identification, int manufactureID, out int[] PatientIDs)
         {
-            PatientIDs = null;
+            PatientIDs = Global.g_NoahServer.GetPatientFromIdentification(identification, manufactureID);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DeletePatientIdentification(int InstanceID, int PatientID, int manufactureID, string identification)
         {
+            Global.g_NoahServer.DeletePatientIdentification(Global.g_NoahServerCookie, PatientID, manufactureID, identification);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private ClientIF.PatientSetup[] ToNCClientSetup(NoahDataObjects.PatientSetup[] ps)
         {
-            return null;
+            return Array.ConvertAll(ps, s => new ClientIF.PatientSetup { PatientID = s.PatientID, ModuleID = s.ModuleID, Data = s.Data });
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientsSetup(int InstanceID, int PatientID, int moduleID, bool NoahDataObjects)
         {
-            return null;
+            return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(PatientID, moduleID, false));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ClientIF.PatientSetup[] GetPatientSetupForCompanyModules(int InstanceID, int moduleID, bool NoahDataObjects)
         {
-              return null;
+              return ToNCClientSetup(Global.g_NoahServer.GetPatientSetup(CurrentPatientID, moduleID, true));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -970,7 +1075,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutNewStorage(int InstanceID, string stgName)
         {
-
+            Global.g_NoahServer.PutNewStorage(Global.g_NoahServerCookie, stgName);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1003,7 +1108,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public byte[] ConvertPublicData(int InstanceID, short dataTypeCode, short fromFormat, short toFormat, byte[] publicData)
         {
-            return null;
+            return Global.g_NoahServer.ConvertPublicData(Global.g_NoahServerCookie, dataTypeCode, fromFormat, toFormat, publicData);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1042,7 +1147,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<ClientIF.IActionConverter> GetActionConverters()
         {
-            return null;
+            return RegistryBrowser.GetInstalledActionConverters(0);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1155,6 +1260,86 @@ namespace Privevex.Noah.ClientCore
         public int[] GetActionIDsFromDashboardGroup(int InstanceID, Guid Group)
         {
             return Global.g_NoahServer.GetActionIDsFromDashboardGroup(Global.g_NoahServerCookie, Group);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogEnable(int InstanceID, bool Enable)
+        {
+            Global.g_NoahServer.HIPAALogEnable(Global.g_NoahServerCookie, Enable);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogEnabled(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogEnabled(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void HIPAALogAddRec(int InstanceID, ClientIF.HIPAAActivityType ActivityType, ClientIF.HIPAAActivityInf ActivityInf, short ActionDataTypeCode,
+            string PatientFirstName, string PatientLastName, int PatientID, string Notes, object ProprietaryData, string PatientMiddleName, string PatientNo)
+        {
+            NoahDataObjects.Patient p = PatientID == 0 ? GetCurrentPatient() : null;
+            if (p != null)
+            {
+                PatientID = p.PatientID;
+                PatientFirstName = p.FirstName;
+                PatientLastName = p.LastName;
+                PatientMiddleName = p.MiddleName;
+                PatientNo = p.PatientNo;
+            }
+            Global.g_NoahServer.HIPAALogAddRec(Global.g_NoahServerCookie, new NoahDataObjects.HIPAALogRec
+            {
+                UserInitials = m_CurrentUser == null ? "" : m_CurrentUser.m_UserInitials, ComputerName = Environment.MachineName,
+                PatientID = PatientID, PatientFirstName = PatientFirstName, PatientLastName = PatientLastName,
+                PatientMiddleName = PatientMiddleName, PatientNo = PatientNo, ActivityType = HIPAALogFmt.ToNDOActivityType(ActivityType),
+                ActivityInf = HIPAALogFmt.ToNDOActivityInf(ActivityInf), ActionDataTypeCode = ActionDataTypeCode, Notes = Notes, ProprietaryData = ProprietaryData
+            });
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<IHIPAALogRec> HIPAALogRetrieveRecs(int InstanceID, ref object ObjNextRec, DateTime StartDT, DateTime StopDT, string ArchiveFile)
+        {
+            int next = ObjNextRec == null ? 0 : (int)ObjNextRec;
+            List<IHIPAALogRec> recs = new List<NoahDataObjects.HIPAALogRec>(Global.g_NoahServer.HIPAALogRetrieveRecs(Global.g_NoahServerCookie, ArchiveFile,
+                StartDT, StopDT, ref next)).ConvertAll(HIPAALogFmt.FromNDORec);
+            ObjNextRec = next == 0 ? null : (object)next;
+            return recs;
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HIPAALogGetArchivedPath(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedPath(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool HIPAALogSaveArchivedPath(int InstanceID, string path)
+        {
+            return Global.g_NoahServer.HIPAALogSaveArchivedPath(Global.g_NoahServerCookie, path);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string[] HIPAALogGetArchivedFiles(int InstanceID)
+        {
+            return Global.g_NoahServer.HIPAALogGetArchivedFiles(Global.g_NoahServerCookie);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogArchiveRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogArchiveRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int HIPAALogDeleteRecords(int InstanceID, DateTime priorToDate)
+        {
+            return Global.g_NoahServer.HIPAALogDeleteRecords(Global.g_NoahServerCookie, priorToDate);
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public HIPAALogCapabilities HIPAALogGetCapabilities(int InstanceID)
+        {
+            return (HIPAALogCapabilities)Enum.Parse(typeof(HIPAALogCapabilities), Global.g_NoahServer.HIPAALogGetCapabilities(Global.g_NoahServerCookie) ?? "None");
         }
     }
 }

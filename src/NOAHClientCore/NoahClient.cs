@@ -94,7 +94,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IActionConverter> GetActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -178,13 +178,13 @@ namespace Privevex.Noah.ClientCore
 		public bool ValidateXMLFormatAction(Int32 InstanceID, Byte[] data, Int16 dataType, Int16 dataFmt, ref String
 		                                    resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLFormatAction(InstanceID, data, dataType, dataFmt, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean ValidateXMLAudiogramFormat(Int32 InstanceID, Byte[] data, ref String resultString)
 		{
-		    return true;
+		    return m_Root.ValidateXMLAudiogramFormat(InstanceID, data, ref resultString);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -212,63 +212,71 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool LockPatient(Int32 InstanceID, Int32 PatientID, out int LockedByUserID)
         {
-            LockedByUserID = 0;
-            return true;
+            return m_Root.LockPatient(InstanceID, PatientID, out LockedByUserID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool LockPatientForDelete(Int32 InstanceID, Int32 PatientID, out Int32 LockedByUserID)
 		{
 			LockedByUserID = 0;
-			return true;
+			return AppAllowPatientDeleteLock(m_Root.FindConnection(InstanceID).ConnectType(InstanceID))
+			       && m_Root.LockPatient(InstanceID, PatientID, true, out LockedByUserID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<Tuple<Int32, Int32>> LockPatientsForDelete(Int32 InstanceID, Int32[] PatientIDs)
         {
-		    return null;
+		    var NotLocked = new List<Tuple<Int32, Int32>>();
+		    foreach (Int32 PatientID in PatientIDs)
+		    {
+		        Int32 LockedByUserID;
+		        if (!LockPatientForDelete(InstanceID, PatientID, out LockedByUserID))
+		            NotLocked.Add(Tuple.Create(PatientID, LockedByUserID));
+		    }
+		    return NotLocked;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool AppAllowPatientDeleteLock(NoahAppType appType)
 		{
-			return true;
+			return appType == NoahAppType.PatientManager || appType == NoahAppType.NoahConsole;
 	    }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnlockPatient(Int32 InstanceID, Int32 PatientID)
 		{
-		    return true;
+		    return m_Root.UnlockPatient(InstanceID, PatientID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32[] UnlockPatients(Int32 InstanceID, Int32[] PatientIDs)
 		{
-		    return null;
+		    return m_Root.UnlockPatients(InstanceID, PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DumpPatientLocks(Int32 InstanceID)
 		{
+		    m_Root.DumpPatientLocks(InstanceID);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NetPerf(Int32 InstanceID, int PacketSize, Double Threshold, out Int64 ElapsedTicks, out
                             Int64 FrequencyTicks)
         {
-            ElapsedTicks = 0;
-            FrequencyTicks = 0;
+            m_Root.NetPerf(InstanceID, PacketSize, Threshold, out ElapsedTicks, out FrequencyTicks);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNetPerfThreshold(Int32 InstanceID, int ThresholdMilliSecs)
         {
+            m_Root.SetNetPerfThreshold(InstanceID, ThresholdMilliSecs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int GetNetPerfThreshold(Int32 InstanceID)
         {
-            return 0;
+            return m_Root.GetNetPerfThreshold(InstanceID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -320,12 +328,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Object NoahCallContext(Int32 InstanceID)
         {
-            return null;
+            return m_Root.NoahCallContext;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetNoahCallContext(Int32 InstanceID, Object o)
         {
+            m_Root.NoahCallContext = o;
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -348,31 +357,33 @@ namespace Privevex.Noah.ClientCore
 		public void PutPatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                     identification)
 		{
+		    m_Root.PutPatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetPatientFromIdentification(Int32 InstanceID, String identification, Int32 manufactureID, out Int32[]
 		                                         PatientIDs)
 		{
-		    PatientIDs = null;
+		    m_Root.GetPatientFromIdentification(InstanceID, identification, manufactureID, out PatientIDs);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientSetupForCompanyModules(Int32 InstanceID, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientSetupForCompanyModules(InstanceID, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PatientSetup[] GetPatientsSetup(Int32 InstanceID, Int32 patientId, Int32 moduleId, Boolean NoahDataObjects)
 		{
-		    return null;
+		    return m_Root.GetPatientsSetup(InstanceID, patientId, moduleId, NoahDataObjects);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeletePatientIdentification(Int32 InstanceID, Int32 PatientID, Int32 manufactureID, String
 		                                        identification)
 		{
+		    m_Root.DeletePatientIdentification(InstanceID, PatientID, manufactureID, identification);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -696,6 +707,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutNewStorage(Int32 InstanceID, String stgName)
 		{
+		    m_Root.PutNewStorage(InstanceID, stgName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -806,12 +818,13 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NCRCode IMCRequest(Int32 InstanceID, int IMCServerID, int IMCPatientID, object IMCPatient)
         {
-            return default(NCRCode);
+            return m_Root.m_RunningModules.IMCRequest(InstanceID, IMCServerID, IMCPatientID, IMCPatient);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RevokeIMCRequest(Int32 InstanceID, Int32 moduleID)
         {
+            m_Root.m_RunningModules.RevokeIMCRequest(InstanceID, moduleID);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -820,13 +833,13 @@ namespace Privevex.Noah.ClientCore
 		{
 		    IMCClient = null;
 		    TableHandle = -1;
-		    return default(NCRCode);
+		    return m_Root.m_RunningModules.Connect(ModuleID, InstanceID, PrintHandler, SwitchPatientWithoutDisconnect, out IMCClient, out TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode DisconnectModule(Int32 InstanceID, Int32 TableHandle)
 		{
-		    return default(NCRCode);
+		    return m_Root.DisconnectModule(InstanceID, TableHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -893,21 +906,21 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IRunningModuleDescr> GetRunningModules(Int32 InstanceID)
         {
-            return null;
+            return m_Root.m_RunningModules.GetRunningModules();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool RegisterActionConverter(Int32 InstanceID, NoahVersionType VersionType, String CLSIDorPath, Int16
 		                                    DataType, Int16 FromDataFmt, Int16 ToDataFmt, Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.RegisterActionConverter(InstanceID, VersionType, CLSIDorPath, DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool UnregisterActionConverter(Int32 InstanceID, Int16 DataType, Int16 FromDataFmt, Int16 ToDataFmt,
 		                                      Boolean ValidateFlag)
 		{
-		    return true;
+		    return RegistryBrowser.UnregisterActionConverter(DataType, FromDataFmt, ToDataFmt, ValidateFlag);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1006,23 +1019,30 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModule(Int32 InstanceID, Int32 RunningModuleID, Int32 RunningModuleHandle)
 		{
+		    int ModuleInstanceID;
+		    if (m_Root.m_RunningModules.ExpectToDisconnect(InstanceID, RunningModuleHandle, out ModuleInstanceID))
+		        m_Root.FireEventToSpecificInstance(ModuleInstanceID, new NCEventArgs(NCEventType.DisconnectRequest, 0, 0, 0, RunningModuleID, 0,
+		            RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CloseModuleRequest(Int32 InstanceID, Int32 ModuleID, Int32 RunningModuleHandle)
 		{
+		    m_Root.FireEventToSpecificInstance(m_Root.m_RunningModules.GetInstanceID(RunningModuleHandle),
+		        new NCEventArgs(NCEventType.CloseModuleRequest, 0, 0, 0, ModuleID, 0, RunningModuleHandle, null));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool CloseModuleAccept(Int32 InstanceID, bool Accept, Int32 RunningModuleHandle)
 		{
-		    return true;
+		    return m_Root.CloseModuleAccept(InstanceID, Accept, RunningModuleHandle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public NCRCode LegalToStartModule(Int32 InstanceID, Int32 ModuleID)
 		{
-		    return default(NCRCode);
+		    Module m;
+		    return m_Root.m_RunningModules.LegalToStartModule(InstanceID, ModuleID, false, out m);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1034,7 +1054,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] ConvertPublicData(Int32 InstanceID, Int16 dataTypeCode, Int16 fromFormat, Int16 toFormat, Byte[] publicData)
 		{
-		    return null;
+		    return m_Root.ConvertPublicData(InstanceID, dataTypeCode, fromFormat, toFormat, publicData);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1090,23 +1110,25 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MobileAppEditPatientsEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.MobileAppEditPatientsEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean MobileAppEditPatientsEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.MobileAppEditPatientsEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void HIPAALogEnable(Int32 InstanceID, Boolean Enable)
 		{
+		    m_Root.HIPAALogEnable(InstanceID, Enable);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogEnabled(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.HIPAALogEnabled(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1115,13 +1137,15 @@ namespace Privevex.Noah.ClientCore
 		                           PatientLastName, Int32 PatientID, String Notes, Object ProprietaryData, String
 		                           PatientMiddleName, String PatientNo)
 		{
+		    m_Root.HIPAALogAddRec(InstanceID, ActivityType, ActivityInf, ActionDataTypeCode, PatientFirstName, PatientLastName, PatientID, Notes,
+		                          ProprietaryData, PatientMiddleName, PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveRecs(Int32 InstanceID, ref object ObjNextRec,
 		                                               DateTime StartDT, DateTime StopDT)
 		{
-		    return null;
+		    return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1152,13 +1176,15 @@ namespace Privevex.Noah.ClientCore
 			PatientLastName = null;
 			PatientMiddleName = null;
 			PatientNo = null;
+			HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, null), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<IHIPAALogRec> HIPAALogRetrieveArchivedRecords(Int32 InstanceID, ref object ObjNextRec,
                                                    DateTime StartDt, DateTime StopDt, string archiveFile, object callContext)
 		{
-            return null;
+            return m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDt, StopDt, archiveFile);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1189,42 +1215,44 @@ namespace Privevex.Noah.ClientCore
 		    PatientLastName = null;
 		    PatientMiddleName = null;
 		    PatientNo = null;
+		    HIPAALogFmt.ToStrings(InstanceID, m_Root.HIPAALogRetrieveRecs(InstanceID, ref ObjNextRec, StartDT, StopDT, archiveFile), out DateTimeC, out DateTime, out NoahUser, out ComputerName, out Patient, out ActivityType, out ActivityInf,
+			                       out NoahVersion, out Notes, out ProprietaryData, out PatientFirstName, out PatientLastName, out PatientMiddleName, out PatientNo);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String HIPAALogGetArchivedPath(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.HIPAALogGetArchivedPath(InstanceID);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean HIPAALogSaveArchivedPath(Int32 InstanceID, String path)
 		{
-		    return true;
+		    return m_Root.HIPAALogSaveArchivedPath(InstanceID, path);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String[] HIPAALogGetArchivedFiles(Int32 InstanceID)
         {
-		    return null;
+		    return m_Root.HIPAALogGetArchivedFiles(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogArchiveRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogArchiveRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int32 HIPAALogDeleteRecords(Int32 InstanceID, DateTime priorToDate)
 		{
-		    return 0;
+		    return m_Root.HIPAALogDeleteRecords(InstanceID, priorToDate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public HIPAALogCapabilities HIPAALogGetCapabilties(Int32 InstanceID)
 		{
-		    return default(HIPAALogCapabilities);
+		    return m_Root.HIPAALogGetCapabilities(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1349,7 +1377,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public String GetPathToNetworkTool(Int32 InstanceID)
         {
-			return null;
+			return Path.Combine(Util.GetNoah4InstallationPath(), "NetworkTool.exe");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1413,16 +1441,31 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterDatabaseInterface(Int32 InstanceID, String file)
 		{
+		    Global.g_NoahServer.RegisterDatabaseInterface(Global.g_NoahServerCookie, file);
 		}
+
+		private const string NoahServerServiceName = "NoahServer";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StopNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Stopped)
+		            sc.Stop();
+		        sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StartNoahServerService(Int32 InstanceID)
 		{
+		    using (var sc = new ServiceController(NoahServerServiceName))
+		    {
+		        if (sc.Status != ServiceControllerStatus.Running)
+		            sc.Start();
+		        sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
+		    }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1475,16 +1518,16 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedActionConverters(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetActionConverters().ConvertAll(c => c.DataType(InstanceID) + ", " + c.FromDataFmt(InstanceID) + ", " + c.ToDataFmt(InstanceID)
+		        + ", " + c.ValidateFlag(InstanceID) + ", " + c.VersionType(InstanceID) + ", " + c.ClassPath(InstanceID)).ToArray();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public string[] GetFormattedNoahApps(Int32 InstanceID)
 		{
-		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => String.Format(
-		        "CompanyName: {0}, AppName: {1}, AppType: {2}, PreferredAppType: {3}, RegistrationDate: {4}, ExePath: {5}, ExeStartIn: {6}, CmdLineArgs: {7}",
-		        a.CompanyName(InstanceID), a.AppName(InstanceID), a.AppType(InstanceID), a.PreferredAppType(InstanceID), a.RegistrationDate(InstanceID),
-		        a.ExePath(InstanceID), a.ExeStartIn(InstanceID), a.CmdLineArgs(InstanceID))).ToArray();
+		    return RegistryBrowser.GetInstalledNoahApps().ConvertAll(a => a.CompanyName(InstanceID) + ", " + a.AppName(InstanceID) + ", " + a.AppType(InstanceID)
+		        + ", " + a.PreferredAppType(InstanceID) + ", " + a.RegistrationDate(InstanceID) + ", " + a.ExePath(InstanceID) + ", " + a.ExeStartIn(InstanceID)
+		        + ", " + a.CmdLineArgs(InstanceID)).ToArray();
 		}
 
 
@@ -1517,154 +1560,172 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.PutMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int[] GetMobileAppPermissions(int InstanceID, int ModuleID)
         {
-            return null;
+            return m_Root.GetMobileAppPermissions(InstanceID, ModuleID);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DelMobileAppPermissions(int InstanceID, int ModuleID, int[] PermissionIDs)
         {
+            m_Root.DelMobileAppPermissions(InstanceID, ModuleID, PermissionIDs);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.PutAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IAppPermission[] GetAppPermissions(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetAppPermissions(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DelAppPermissions(Int32 InstanceID, IAppPermission[] appPermissions)
 		{
+		    m_Root.DelAppPermissions(InstanceID, appPermissions);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileApp[] GetMobileApps(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileApps(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool IsHostNameAvailable(Int32 InstanceID, string hostName)
 		{
-		    return true;
+		    return m_Root.IsHostNameAvailable(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void AddNameToRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.AddNameToRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DeleteNameForRemoteHost(Int32 InstanceID, string hostName)
 		{
+		    m_Root.DeleteNameForRemoteHost(InstanceID, hostName);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> GetNamesForRemoteHost(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetNamesForRemoteHost(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IEnumerable<String> ClaimRemoteHostNames(Int32 InstanceID, String ownershipKey)
 		{
-		    return null;
+		    return m_Root.ClaimRemoteHostNames(InstanceID, ownershipKey);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ChangeEmail(Int32 InstanceID, String email)
 		{
+		    m_Root.ChangeEmail(InstanceID, email);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutMobileCnf(Int32 InstanceID, IMobileCnf mobileCnf)
 		{
+		    m_Root.PutMobileCnf(InstanceID, mobileCnf);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement GetAgreement(Int32 InstanceID, IDataProcessingAgreement agreement)
         {
-		    return null;
+		    return m_Root.GetAgreement(InstanceID, agreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean AcceptAgreement(Int32 InstanceID, IAcceptDataProcessingAgreement acceptedAgreement)
 		{
-		    return true;
+		    return m_Root.AcceptAgreement(InstanceID, acceptedAgreement);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Boolean RevokeAgreement(Int32 InstanceID)
 		{
-		    return true;
+		    return m_Root.RevokeAgreement(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public IMobileCnf GetMobileCnf(Int32 InstanceID)
 		{
-		    return null;
+		    return m_Root.GetMobileCnf(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void LogCollectedLockData(Int32 InstanceID, bool LockEventLocks)
 		{
+		    Lock.dl.LogLockLists(InstanceID);
+		    Lock.ul.LogLockLists(InstanceID);
+		    if (LockEventLocks)
+		        Lock.el.LogLockLists(InstanceID);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RegisterNoahClientExtensionDLL(Int32 InstanceID, String path)
 		{
+		    RegistryBrowser.NoahExtensionDLLPath = path;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PutValidationFiles(Int32 InstanceID, byte[] ba)
 		{
+		    Global.g_NoahServer.PutValidationFiles(Global.g_NoahServerCookie, ba);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Byte[] NetTest(Int32 InstanceID, Byte[] ba)
 		{
-		    return null;
+		    return Global.g_NoahServer.Echo(Global.g_NoahServerCookie, ba);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetServerFile(Int32 InstanceID, String ServerPath, String ClientPath, FileMode WriteMode,
 		                          IFileTransferProgress Progress)
 		{
+		    m_Root.GetServerFile(InstanceID, ServerPath, ClientPath, WriteMode, Progress);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void RestartMobileServices(Int32 InstanceID, Boolean INet, Boolean local)
 		{
+		    m_Root.RestartMobileServices(InstanceID, INet, local);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetMobileServicesRunningState(Int32 InstanceID, Boolean? INetStart, Boolean? localStart)
         {
+            m_Root.SetMobileServicesRunningState(InstanceID, INetStart, localStart);
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GetMobileServicesRunningState(Int32 InstanceID, out Boolean INETRunning, out Boolean localRunning)
         {
-            INETRunning = false;
-            localRunning = false;
+            m_Root.GetMobileServicesRunningState(InstanceID, out INETRunning, out localRunning);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutAppAcceptStates(Int32 InstanceID, IAppAcceptState[] appAccepts)
-        { 
+        {
+            m_Root.PutAppAcceptStates(InstanceID, appAccepts);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutServiceAppDataRequirements(Int32 InstanceID, Int32 ModuleID, IAppDataRequirements appDataRequirements)
-        { 
+        {
+            m_Root.PutServiceAppDataRequirements(InstanceID, ModuleID, appDataRequirements);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1696,7 +1757,7 @@ namespace Privevex.Noah.ClientCore
 		public IAppPermission IAppPermissionCreate(Int32 InstanceID, Int32 permissionID, String name, NCDataType type, Boolean @required, Boolean
 		                     def, Boolean readOnly, Int32 minLength, Int32 maxLength)
 		{
-		    return null;
+		    return m_Root.IAppPermissionCreate(InstanceID, permissionID, name, type, @required, def, readOnly, minLength, maxLength);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1704,7 +1765,8 @@ namespace Privevex.Noah.ClientCore
             LANEnabled, String HostName, NCAppAccessLevel AccessLevel, NCGeoLocation GeoLocation, String EMail, String proxyHost, Int32 proxyPort, Boolean useProxy, Boolean updateCnf
             , String noahMobileLocalHostAddr, String localWEBAPIAuthorizationAddr, String localWEBAPIResourceAddr, Boolean ServiceAppsEnabled)
 		{
-            return null;
+            return m_Root.IMobileCnfCreate(InstanceID, IsProvisioned, InternetEnabled, LANEnabled, HostName, AccessLevel, GeoLocation, EMail, proxyHost, proxyPort,
+                useProxy, updateCnf, noahMobileLocalHostAddr, localWEBAPIAuthorizationAddr, localWEBAPIResourceAddr, ServiceAppsEnabled);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1716,25 +1778,26 @@ namespace Privevex.Noah.ClientCore
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(Int32 InstanceID, Int32 DocumentVersionAccepted, Int32 CountryLCIDAccepted, Int32 LanguageIDAccepted, String Title, String Name, String Company, String Email)
 		{
-		    return null;
+		    return m_Root.IAcceptDataProcessingAgreementCreate(InstanceID, DocumentVersionAccepted, CountryLCIDAccepted, LanguageIDAccepted, Title, Name, Company, Email);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IDataProcessingAgreement IDataProcessingAgreementCreate(Int32 InstanceID, Int32 CountryLCID, Int32 LanguageLCID, Byte[] document, Int32 documentVersionNumber)
         {
-		    return null;
+		    return m_Root.IDataProcessingAgreementCreate(InstanceID, CountryLCID, LanguageLCID, document, documentVersionNumber);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppAcceptState IAppAcceptStateCreate(Int32 InstanceID, Int32 ModuleID, AcceptState AcceptState)
         {
-            return null;
+            return m_Root.IAppAcceptStateCreate(InstanceID, ModuleID, AcceptState);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IAppDataRequirements IAppDataRequirementsCreate(Int32 InstanceID, Int32 ModuleID, String version, Int32[] readDataTypeCodes, Int32[] writeDataTypeCodes, Int32[] messageDataTypeCodes, Int32[] messageManufacturers, Int32[] messageTypes, NCAppAccessLevel readPatientData, Boolean writePatientData, Boolean messagePatientData)
         {
-            return null;
+            return m_Root.IAppDataRequirementsCreate(InstanceID, ModuleID, version, readDataTypeCodes, writeDataTypeCodes, messageDataTypeCodes,
+                messageManufacturers, messageTypes, readPatientData, writePatientData, messagePatientData);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1756,7 +1819,7 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Int64 TestFct(Int32 InstanceID, TestType tt, Int32 Aux)
 		{
-		    return 0;
+		    return m_Root.TestFct(InstanceID, tt, Aux);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -51,6 +51,18 @@ namespace NoahServerProxy
         NoahDataObjects.Patient GetPatient(int PatientID);
         NoahDataObjects.Patient GetPatientByGUID(Guid PatientGUID);
         void SetCurrentPatient(int Cookie, int PatientID);
+        void PutPatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification);
+        int[] GetPatientFromIdentification(string Identification, int ManufacturerID);
+        void DeletePatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification);
+        void PutPatientSetup(int Cookie, int PatientID, int ModuleID, byte[] Data);
+        NoahDataObjects.PatientSetup[] GetPatientSetup(int PatientID, int ModuleID, bool CompanyModules);
+    }
+
+    public partial interface ILockPatient
+    {
+        bool LockPatient(int Cookie, int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID);
+        bool UnlockPatient(int Cookie, int InstanceID, int PatientID);
+        string[] GetPatientLocks();
     }
 }
 
@@ -60,6 +72,16 @@ namespace NoahServer
     {
         private readonly Dictionary<int, NoahDataObjects.Patient> m_Patients = new Dictionary<int, NoahDataObjects.Patient>();
         private int m_NextPatientID = 0;
+
+        private class PatientLock
+        {
+            public int PatientID, Cookie, InstanceID, UserID;
+            public bool ForDelete;
+        }
+
+        private readonly List<PatientLock> m_PatientLocks = new List<PatientLock>();
+        private readonly List<Tuple<int, int, string>> m_PatientIdentifications = new List<Tuple<int, int, string>>();
+        private readonly List<NoahDataObjects.PatientSetup> m_PatientSetups = new List<NoahDataObjects.PatientSetup>();
 
         public int PutPatient(int Cookie, NoahDataObjects.Patient Patient)
         {
@@ -103,6 +125,80 @@ namespace NoahServer
         {
             lock (Sync)
                 m_Clients[Cookie].PatientID = PatientID;
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.CurrentPatientSet, SenderCookie = Cookie, ID = PatientID }, Cookie);
+        }
+
+        // A lock is refused while another client holds the patient or another holder (client and instance) has it
+        // for delete; a lock for delete is refused while any other holder has the patient.
+        public bool LockPatient(int Cookie, int InstanceID, int PatientID, bool ForDelete, out int LockedByUserID)
+        {
+            lock (Sync)
+            {
+                PatientLock other = m_PatientLocks.FirstOrDefault(l => l.PatientID == PatientID
+                    && (l.Cookie != Cookie || (ForDelete || l.ForDelete) && l.InstanceID != InstanceID));
+                LockedByUserID = other == null ? 0 : other.UserID;
+                if (other != null)
+                    return false;
+                m_PatientLocks.RemoveAll(l => l.PatientID == PatientID && l.Cookie == Cookie && l.InstanceID == InstanceID);
+                m_PatientLocks.Add(new PatientLock { PatientID = PatientID, Cookie = Cookie, InstanceID = InstanceID, UserID = m_Clients[Cookie].UserID, ForDelete = ForDelete });
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientLocked, SenderCookie = Cookie, ID = PatientID });
+            return true;
+        }
+
+        public bool UnlockPatient(int Cookie, int InstanceID, int PatientID)
+        {
+            lock (Sync)
+                if (m_PatientLocks.RemoveAll(l => l.PatientID == PatientID && l.Cookie == Cookie && l.InstanceID == InstanceID) == 0)
+                    return false;
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientUnlocked, SenderCookie = Cookie, ID = PatientID });
+            return true;
+        }
+
+        public string[] GetPatientLocks()
+        {
+            lock (Sync)
+                return m_PatientLocks.Select(l => "Patient " + l.PatientID + (l.ForDelete ? " locked for delete" : " locked") + " by user " + l.UserID
+                    + ", client " + l.Cookie + ", instance " + l.InstanceID).ToArray();
+        }
+
+        public void PutPatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification)
+        {
+            var id = Tuple.Create(PatientID, ManufacturerID, Identification);
+            lock (Sync)
+                if (!m_PatientIdentifications.Contains(id))
+                    m_PatientIdentifications.Add(id);
+        }
+
+        public int[] GetPatientFromIdentification(string Identification, int ManufacturerID)
+        {
+            lock (Sync)
+                return m_PatientIdentifications.Where(i => i.Item2 == ManufacturerID && i.Item3 == Identification).Select(i => i.Item1).ToArray();
+        }
+
+        public void DeletePatientIdentification(int Cookie, int PatientID, int ManufacturerID, string Identification)
+        {
+            lock (Sync)
+                m_PatientIdentifications.Remove(Tuple.Create(PatientID, ManufacturerID, Identification));
+        }
+
+        // Data of null deletes the module's setup for the patient.
+        public void PutPatientSetup(int Cookie, int PatientID, int ModuleID, byte[] Data)
+        {
+            lock (Sync)
+            {
+                m_PatientSetups.RemoveAll(s => s.PatientID == PatientID && s.ModuleID == ModuleID);
+                if (Data != null)
+                    m_PatientSetups.Add(new NoahDataObjects.PatientSetup { PatientID = PatientID, ModuleID = ModuleID, Data = Data });
+            }
+            NotifyClients(new NotifyEventArgs { EventType = ServerEventType.PatientSetupUpdated, SenderCookie = Cookie, ID = PatientID, Text = ModuleID.ToString() });
+        }
+
+        // With CompanyModules, the setups of every module of the module's manufacturer (the high 16 bits of a module id).
+        public NoahDataObjects.PatientSetup[] GetPatientSetup(int PatientID, int ModuleID, bool CompanyModules)
+        {
+            lock (Sync)
+                return m_PatientSetups.Where(s => s.PatientID == PatientID && (CompanyModules ? s.ModuleID >> 16 == ModuleID >> 16 : s.ModuleID == ModuleID)).ToArray();
         }
     }
 }

@@ -69,6 +69,7 @@ namespace NoahServerLib
         PatientLocked,
         PatientUnlocked,
         PatientSetupUpdated,
+        CurrentPatientSet,
         SessionAdded,
         ActionAdded,
         ActionUpdated,
@@ -151,6 +152,7 @@ namespace NoahServer
         public NoahServerImpl(string dataFile)
         {
             m_Data = LoadData(dataFile);
+            m_FilesDir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "NoahServerFiles");
         }
 
         public override object InitializeLifetimeService()
@@ -195,7 +197,10 @@ namespace NoahServer
         public void Disconnect(int Cookie)
         {
             lock (Sync)
+            {
                 m_Clients.Remove(Cookie);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie);
+            }
         }
 
         public bool Ping(int Cookie)
@@ -217,6 +222,7 @@ namespace NoahServer
                 Client c;
                 if (m_Clients.TryGetValue(Cookie, out c))
                     c.Instances.Remove(InstanceID);
+                m_PatientLocks.RemoveAll(l => l.Cookie == Cookie && l.InstanceID == InstanceID);
             }
         }
 
@@ -247,12 +253,13 @@ namespace NoahServer
 
         public string GetDbAssemblyName()
         {
-            return ServerSetting("DbAssemblyName");
+            return m_DbAssemblyName ?? ServerSetting("DbAssemblyName");
         }
 
         public string[] GetDatabaseBlobs()
         {
-            return (ServerSetting("DatabaseBlobs") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            lock (Sync)
+                return (ServerSetting("DatabaseBlobs") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Concat(m_Storages).ToArray();
         }
 
         // The stand-in is no licence server: it grants no licence.
