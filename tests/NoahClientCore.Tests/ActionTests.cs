@@ -48,9 +48,11 @@ namespace NoahClientCore.Tests
                 new short[] { 3, 3 }, new[] { new byte[] { 4 }, new byte[] { 5 } }, new byte[2][], new IFastView[2], new int[2][], new bool[2],
                 new DateTime[2], new Guid?[2], out ids, out sid2));
             Assert.Equal(sid, sid2);
+            IAction mine = c.GetCurrentSession(i).GetAction(i, aid);
+            c.SetCurrentPatient(i, 0, out locker);
 
-            other.SetCurrentUser(j, 2);
-            other.SetCurrentPatient(j, pid, out locker);
+            Assert.True(other.SetCurrentUser(j, 2));
+            Assert.Equal(SwitchPatientRes.OK, other.SetCurrentPatient(j, pid, out locker));
             ISession s = other.GetCurrentSession(j);
             Assert.Equal(3, s.ActionCount(j));
             Assert.Equal(s.CreateDate(j), other.GetLatestSession(j).CreateDate(j));
@@ -71,7 +73,6 @@ namespace NoahClientCore.Tests
             Assert.Equal(new object[] { 3, FastViewDataFormat.Png, when }, new object[] { a.FastView(j).Version(j), a.FastView(j).Format(j), a.FastView(j).CreateDate(j) });
             Assert.Equal(new byte[] { 9, 9 }, a.FastView(j).Data(j));
 
-            IAction mine = c.GetCurrentSession(i).GetAction(i, aid);
             mine.Update(i, "Audiogram 2", null, null, new byte[] { 8 }, null, null, new[] { 6, 7 }, null, null, null, false, null, null, mine.LastModifiedDate(i));
             mine.PutPrivateData(i, new byte[] { 4 }, mine.LastModifiedDate(i));
             mine.FastViewDelete(i);
@@ -86,6 +87,7 @@ namespace NoahClientCore.Tests
             a = other.GetCurrentSession(j).GetAction(j, aid);
             Assert.False(a.IsRemoved(j));
             Assert.Equal(new[] { 8 }, a.ReferencedActionIDs(j));
+            other.SetCurrentPatient(j, 0, out locker);
             other.Uninitialize(j);
             c.Uninitialize(i);
         }
@@ -112,6 +114,7 @@ namespace NoahClientCore.Tests
             Assert.True(c.LogoffCurrentUser(i, false));
             Assert.Null(c.GetCurrentSession(i));
             Assert.ThrowsAny<Exception>(() => Add(c, i, 6, out id));
+            c.SetCurrentPatient(i, 0, out id);
             c.Uninitialize(i);
         }
 
@@ -135,6 +138,7 @@ namespace NoahClientCore.Tests
             c.DeleteArchivedActions(i, id1);
             Assert.Equal(0, c.GetArchivedActionsCount(i, id1, false));
             Assert.Equal(1, c.GetArchivedActionsCount(i, id2, false));
+            c.SetCurrentPatient(i, 0, out id1);
             c.Uninitialize(i);
         }
     }
