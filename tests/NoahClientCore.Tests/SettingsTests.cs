@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -59,6 +60,37 @@ namespace NoahClientCore.Tests
                 m.ChangeRegionID(id, region);
                 m.Uninitialize(id);
             }
+        }
+
+        [Fact]
+        public void ClientEntriesAreMergedIntoARepositoryWithTheServerNameAndWithoutExcludedModules()
+        {
+            int id;
+            INoahClient m = f.Module(out id);
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), file = Path.Combine(dir, "ClientSettings.xml");
+            var existing = new Privevex.Noah.SettingsCollection(file);
+            existing.SetValue("/Existing/Keep", 1);
+            existing.Save();
+            List<string> exported;
+            try
+            {
+                Assert.True(m.RegisterModule3(id, 9, 1, "Export A", 2, "a.exe", null, null, null, false, null, null, null, null, null, null, null));
+                Assert.True(m.RegisterModule3(id, 9, 2, "Export B", 2, "b.exe", null, null, null, false, null, null, null, null, null, null, null));
+                m.ClientRegistryEntriesToRepository(id, dir, "otherhost", new[] { (9 << 16) + 2 }, out exported);
+            }
+            finally
+            {
+                m.UnregisterModule(id, 9, 1);
+                m.UnregisterModule(id, 9, 2);
+                m.Uninitialize(id);
+            }
+            Assert.Contains("Export A", exported);
+            Assert.DoesNotContain("Export B", exported);
+            var repository = new Privevex.Noah.SettingsCollection(file);
+            Directory.Delete(dir, true);
+            Assert.Equal("otherhost", repository.GetValue("/NOAH/Sections/2.0/ServerCommunication/ServerName", null));
+            Assert.Equal(1, repository.GetValue("/Existing/Keep", null));
+            Assert.Equal(exported.Count, repository.GetSubKeys("/NOAH/Sections/2.0/ModulesRepository").Count);
         }
 
         [Fact]

@@ -1220,7 +1220,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool Remove(SettingsCollection sc, string Key)
         {
-            return true;
+            return sc.RemoveKey(Key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1242,14 +1242,23 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool ModuleIDInExcludeArray(int ModuleID, int[] ExcludeModuleIDs)
         {
-            return true;
+            return ExcludeModuleIDs != null && Array.IndexOf(ExcludeModuleIDs, ModuleID) >= 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool FixModuleEntries(SettingsCollection sc, int[] ExcludeModuleIDs, out List<string> ExportedModules)
         {
-            ExportedModules = null;
-            return true;
+            ExportedModules = new List<string>();
+            foreach (string rk in ModulesRepositoryKeys)
+                foreach (string sk in sc.GetSubKeys(rk))
+                {
+                    string key = rk + "/" + sk;
+                    if (ModuleIDInExcludeArray(Util.MakeModuleID((int)sc.GetValue(key + "/ManufactureID", 0), (int)sc.GetValue(key + "/ManufactureModuleID", 0)), ExcludeModuleIDs))
+                        Remove(sc, key);
+                    else
+                        ExportedModules.Add((string)sc.GetValue(key + "/ModuleName", sk));
+                }
+            return ExportedModules.Count > 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1277,6 +1286,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AddServerCommunicationKey2(SettingsCollection sc, string Key, Object Value)
         {
+            sc.SetValue(ServerCommunicationKey + "/" + Key, Value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1287,6 +1297,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void FixServerComunicationEntries(SettingsCollection sc, string ServerName)
         {
+            if (ServerName != null)
+                AddServerCommunicationKey2(sc, "ServerName", ServerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1298,12 +1310,35 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void MergeWithExixtingSettings(SettingsCollection scTmp, string SettingsPath)
         {
+            string file = Path.GetFullPath(Path.Combine(SettingsPath, Path.GetFileName(ClientSettingsFilePath)));
+            SettingsCollection sc = file == Path.GetFullPath(ClientSettingsFilePath) ? ClientSettingsCollection() : new SettingsCollection(file);
+            Action<string> merge = null;
+            merge = key =>
+            {
+                foreach (KeyValuePair<string, object> kvp in scTmp.GetValues(key))
+                    sc.SetValue(key + "/" + kvp.Key, kvp.Value);
+                foreach (string sk in scTmp.GetSubKeys(key))
+                    merge(key + "/" + sk);
+            };
+            lock (sc)
+            {
+                merge("");
+                sc.Save();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ClientRegistryEntriesToRepository(int InstanceID, string SettingsPath, string ServerName, int[] ExcludeModulesIDs, out List<string> ExportedModules)
         {
-            ExportedModules = null;
+            SettingsCollection scTmp, sc = ClientSettingsCollection();
+            lock (sc)
+            {
+                sc.Save();
+                scTmp = new SettingsCollection(ClientSettingsFilePath);
+            }
+            FixModuleEntries(scTmp, ExcludeModulesIDs, out ExportedModules);
+            FixServerComunicationEntries(scTmp, ServerName);
+            MergeWithExixtingSettings(scTmp, SettingsPath);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
