@@ -83,12 +83,14 @@ namespace NoahClientCore.Tests
         {
             int id;
             INoahClient m = f.Module(out id);
+            MethodInfo stop = typeof(ClientApp).GetMethod("StopNoahExtension", BindingFlags.NonPublic | BindingFlags.Static);
+            stop.Invoke(null, new object[] { false });
             File.Delete(TestExtension.LogFile);
             m.RegisterNoahClientExtensionDLL(id, new Uri(typeof(TestExtension).Assembly.CodeBase).LocalPath);
             try
             {
                 Assert.True((bool)typeof(ClientApp).GetMethod("StartNoahExtension", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                typeof(ClientApp).GetMethod("StopNoahExtension", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { false });
+                stop.Invoke(null, new object[] { false });
             }
             finally
             {
