@@ -48,6 +48,8 @@ namespace NoahClientCore.Tests
                 new short[] { 3, 3 }, new[] { new byte[] { 4 }, new byte[] { 5 } }, new byte[2][], new IFastView[2], new int[2][], new bool[2],
                 new DateTime[2], new Guid?[2], out ids, out sid2));
             Assert.Equal(sid, sid2);
+            Assert.True(c.AddNonCurrentAction(i, DateTime.Today.AddDays(-3), "Old", 0, 100, 0, 4712, 4, null, null, null, null, out rid, out rsid, false, when, null));
+            Assert.NotEqual(sid, rsid);
             IAction mine = c.GetCurrentSession(i).GetAction(i, aid);
             c.SetCurrentPatient(i, 0, out locker);
 
@@ -56,7 +58,7 @@ namespace NoahClientCore.Tests
             ISession s = other.GetCurrentSession(j);
             Assert.Equal(3, s.ActionCount(j));
             Assert.Equal(s.CreateDate(j), other.GetLatestSession(j).CreateDate(j));
-            Assert.Equal(new[] { "Left", "Right" }, other.GetActionCollection(j, 4712).Select(x => x.Description(j)));
+            Assert.Equal(new[] { "Left", "Right", "Old" }, other.GetActionCollection(j, 4712).Select(x => x.Description(j)));
             IAction a = s.GetAction(j, aid);
             DateTime cd, lmd, ag;
             string ini, desc;
