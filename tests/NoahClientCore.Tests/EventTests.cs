@@ -52,8 +52,8 @@ namespace NoahClientCore.Tests
             f.Client.NCEventAdd(hid, h.Handle);
 
             module.EventTest(mid, false, NCEventType.UserUpdated, 1, 2, 3, 4, 5, 6, "one");
-            module.EventTest(mid, true, NCEventType.ActionAdded, 8, 9, 0, 0, 0, 0, "all");
-            Assert.Equal(9, m.Wait(NCEventType.ActionAdded, "all").ActionId);
+            module.EventTest(mid, true, NCEventType.ActionAdded, -8, -9, 0, 0, 0, 0, "all");
+            Assert.Equal(-9, m.Wait(NCEventType.ActionAdded, "all").ActionId);
             Assert.NotNull(h.Wait(NCEventType.ActionAdded, "all"));
             Assert.Equal(5, m.Wait(NCEventType.UserUpdated, "one").UserId);
             Assert.Null(h.Wait(NCEventType.UserUpdated, "one", 1));
@@ -72,10 +72,14 @@ namespace NoahClientCore.Tests
 
             int pid = second.PutPatient(sid, 0, null, "tester", "Eve", "Events", null, null, null, null, null, null, null, null, null, null, null, null, 2, DateTime.Today);
             Assert.NotNull(m.Wait(NCEventType.PatientAdded, "none", 100, pid));
-            int locked;
+            int locked, aid, asid;
+            Assert.True(second.SetCurrentUser(sid, 2));
             Assert.Equal(SwitchPatientRes.OK, second.SetCurrentPatient(sid, pid, out locked));
             Assert.NotNull(m.Wait(NCEventType.CurrentPatientSet, "none", 100, pid));
+            Assert.True(second.AddAction(sid, "Journal", 0, 100, 0, 4711, 4, new byte[] { 1 }, null, null, null, false, DateTime.Today, null, out aid, out asid));
+            Assert.Equal(aid, m.Wait(NCEventType.ActionAdded, "none", 100, aid).ActionId);
             second.SetCurrentPatient(sid, 0, out locked);
+            second.LogoffCurrentUser(sid, false);
 
             Thread t;
             f.Client.NCEventRemoveInstance(hid, out t);
