@@ -567,8 +567,6 @@ namespace Privevex.Noah.ClientCore
                 UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
             }
-            DisconnectModulesRequest(InstanceID, ref WriteLockHanle);
-            WaitForModulesTodisconnect(InstanceID, ref WriteLockHanle);
             UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
