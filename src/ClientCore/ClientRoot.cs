@@ -567,7 +567,8 @@ namespace Privevex.Noah.ClientCore
                 UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
             }
-            UnlockLockPatient(0, PatientID, Guid.Empty, out LockedByUserID);
+            if (CurrentPatientID != 0)
+                UnlockPatient(0, CurrentPatientID);
             Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, PatientID);
             CurrentPatientID = PatientID;
             FireEvent(InstanceID, new NCEventArgs(NCEventType.PatientChanged, PatientID, 0, 0, 0, CurrentUserID, 0, null));
