@@ -393,7 +393,6 @@ namespace Privevex.Noah.ClientCore
             return Global.g_LockPatient.LockPatient(Global.g_NoahServerCookie, InstanceID, PatientID, ForDelete, out LockedByUserID);
         }
 
-        // Locks the patient that becomes current and unlocks the one that was current.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool UnlockLockPatient(int InstanceID, int PatientID, Guid OldConnectionGUID, out int LockedByUserID)
         {
@@ -462,7 +461,6 @@ namespace Privevex.Noah.ClientCore
             m_PingTimer.Start();
         }
 
-        // Pings the server; where the server is gone or no longer knows this client, connects anew.
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal bool PingServer()
         {
@@ -823,7 +821,6 @@ namespace Privevex.Noah.ClientCore
             };
         }
 
-        // The actions go to the current session on the server (or, with a create date, to the session of that day).
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool StoreActions(int InstanceID, DateTime? createDate, NoahDataObjects.Action[] actions, out int[] actionIDs, out int sessionID)
         {

@@ -162,7 +162,6 @@ namespace Privevex.Noah.ClientCore
             return d;
         }
 
-        // A setup the same as the one last read or written is not sent again; null deletes it.
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutPatientSetup(int InstanceID, int ModuleID, byte[] newVal)
         {

@@ -199,7 +199,6 @@ namespace Privevex.Noah.ClientCore
             return GetPatientIDsByInfo2(InstanceID, PatientInfo, out PatientIDs);
         }
 
-        // PatientInfo is an IPatient whose names and birth date are looked for.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool GetPatientIDsByInfo2(Int32 InstanceID, Object PatientInfo, out Int32[] PatientIDs)
         {
