@@ -58,8 +58,7 @@ namespace Privevex.Noah.ClientCore
                     }
                     object o = Activator.GetObject(typeof(INoahServerProxy), "tcp://" + serverName + ":" + port + "/NoahServer");
                     m_ServerEvents = new ServerEventHandler(this);
-                    Global.g_NoahServerCookie = ((INoahServerProxy)o).Connect(m_ServerEvents, Environment.MachineName,
-                        IsValidIP(serverName) != null ? serverName : System.Net.IPAddress.Loopback.ToString(), System.Diagnostics.Process.GetCurrentProcess().Id);
+                    Global.g_NoahServerCookie = ConnectToServer((INoahServerProxy)o, serverName);
                     Global.g_NoahServerProxy = (INoahServerProxy)o;
                     Global.g_NoahServer = (INoahServer)o;
                     Global.g_LockPatient = (ILockPatient)o;
@@ -74,6 +73,13 @@ namespace Privevex.Noah.ClientCore
                     m_Connections.Add(new Connection(InstanceID, ConnectType, Callback, WinSesID, WinUserName, FullAppPath));
                 m_InitializeCount++;
             }
+        }
+
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private int ConnectToServer(INoahServerProxy proxy, string serverName)
+        {
+            return proxy.Connect(m_ServerEvents, Environment.MachineName, IsValidIP(serverName) != null ? serverName : System.Net.IPAddress.Loopback.ToString(),
+                System.Diagnostics.Process.GetCurrentProcess().Id);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -496,7 +502,7 @@ namespace Privevex.Noah.ClientCore
             {
                 lock (InitializeLock)
                 {
-                    Global.g_NoahServerCookie = proxy.Connect(m_ServerEvents, Environment.MachineName, m_ServerName, System.Diagnostics.Process.GetCurrentProcess().Id);
+                    Global.g_NoahServerCookie = ConnectToServer(proxy, m_ServerName);
                     lock (m_Connections)
                     {
                         foreach (Connection c in m_Connections)
