@@ -13,8 +13,6 @@ namespace Privevex.Noah.ClientCore
 		internal String m_Name;
 		internal String m_Company;
 		internal String m_Email;
-		internal String m_NoahServerBaseUrl;
-		internal System.Collections.Generic.List<AcceptType> m_Accepted = new System.Collections.Generic.List<AcceptType>();
 
 		public AcceptDataProcessingAgreement(
 			Int32 DocumentVersionAccepted,
@@ -71,12 +69,12 @@ namespace Privevex.Noah.ClientCore
 
 		public String NoahServerBaseUrl(int InstanceID)
 		{
-			return m_NoahServerBaseUrl;
+			return null;
 		}
 
 		public bool Accept(int InstanceID, AcceptType Type)
 		{
-			return m_Accepted.Contains(Type);
+			return false;
 		}
 	}
 }

@@ -23,21 +23,6 @@ namespace Privevex.Noah.ClientCore
         // WEBAPI subsystem Resource WEBAPI server (the one with addr:port=0.0.0.0:11580)(used because external port is separated)
         public string m_LocalWEBAPIResourceAddr;
         internal bool m_serviceAppsEnabled;
-        internal string m_ClientID;
-        internal string m_ClhostID;
-        internal string m_Logpath;
-        internal bool m_TCPTraceLog;
-        internal string m_TCPTraceLogPath;
-        internal NCNetDef[] m_NetDef = new NCNetDef[3];
-        internal int m_BackupMode;
-        internal string m_Hostprocfile;
-        internal string m_Hostprocpath;
-        internal int m_SecMode;
-        internal int m_ResendAfterTimeout;
-        internal string m_CacheDir;
-        internal bool m_PreLoadHistory;
-        internal bool m_AdvancePayloadData;
-        internal bool m_WriteFullMsgLog;
 
         public MobileCnf(bool IsProvisioned, bool InternetEnabled, bool LANEnabled, string HostName, NCAppAccessLevel DefaultAccessLevel,
             NCGeoLocation GeoLocation, string EMail, string proxyHost, int proxyPort, bool useProxy, bool updateCnf, 
@@ -134,35 +119,35 @@ namespace Privevex.Noah.ClientCore
             return m_serviceAppsEnabled;
         }
 
-        public string ClientID(int InstanceID) { return m_ClientID; }
+        public string ClientID(int InstanceID) { return null; }
 
-        public string ClhostID(int InstanceID) { return m_ClhostID; }
+        public string ClhostID(int InstanceID) { return null; }
 
-        public string Logpath(int InstanceID) { return m_Logpath; }
+        public string Logpath(int InstanceID) { return null; }
 
-        public bool TCPTraceLog(int InstanceID) { return m_TCPTraceLog; }
+        public bool TCPTraceLog(int InstanceID) { return false; }
 
-        public string TCPTraceLogPath(int InstanceID) { return m_TCPTraceLogPath; }
+        public string TCPTraceLogPath(int InstanceID) { return null; }
 
-        public NCNetDef[] NetDef(int InstanceID) { return m_NetDef; }
+        public NCNetDef[] NetDef(int InstanceID) { return new NCNetDef[3]; }
 
-        public int BackupMode(int InstanceID) { return m_BackupMode; }
+        public int BackupMode(int InstanceID) { return 0; }
 
-        public string Hostprocfile(int InstanceID) { return m_Hostprocfile; }
+        public string Hostprocfile(int InstanceID) { return null; }
 
-        public string Hostprocpath(int InstanceID) { return m_Hostprocpath; }
+        public string Hostprocpath(int InstanceID) { return null; }
 
-        public int SecMode(int InstanceID) { return m_SecMode; }
+        public int SecMode(int InstanceID) { return 0; }
 
-        public int ResendAfterTimeout(int InstanceID) { return m_ResendAfterTimeout; }
+        public int ResendAfterTimeout(int InstanceID) { return 0; }
 
-        public string CacheDir(int InstanceID) { return m_CacheDir; }
+        public string CacheDir(int InstanceID) { return null; }
 
-        public bool PreLoadHistory(int InstanceID) { return m_PreLoadHistory; }
+        public bool PreLoadHistory(int InstanceID) { return false; }
 
-        public bool AdvancePayloadData(int InstanceID) { return m_AdvancePayloadData; }
+        public bool AdvancePayloadData(int InstanceID) { return false; }
 
-        public bool WriteFullMsgLog(int InstanceID) { return m_WriteFullMsgLog; }
+        public bool WriteFullMsgLog(int InstanceID) { return false; }
 
     }
 }
