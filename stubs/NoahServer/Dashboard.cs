@@ -114,7 +114,7 @@ namespace NoahServer
             lock (Sync)
             {
                 int me = Options.UserID ?? m_Clients[Cookie].UserID;
-                Guid? patient = Options.PatientID.HasValue ? PatientGUIDOf(Options.PatientID.Value) : (Guid?)null;
+                Guid? patient = Options.PatientID.HasValue ? GetPatient(Options.PatientID.Value)?.PatientGUID : null;
                 return m_Alerts.Values.Where(a => !a.Archived
                     && (Options.Assignee != AlertAssignee.Me || a.AssigneeUserID == me)
                     && (Options.Assignee != AlertAssignee.Unassigned || a.AssigneeUserID == null)
@@ -123,12 +123,6 @@ namespace NoahServer
                     && (!Options.IsRead.HasValue || a.IsRead == Options.IsRead.Value))
                     .OrderBy(a => a.ReceivedUtc).ToArray();
             }
-        }
-
-        private Guid? PatientGUIDOf(int PatientID)
-        {
-            NoahDataObjects.Patient p;
-            return m_Patients.TryGetValue(PatientID, out p) ? p.PatientGUID : (Guid?)null;
         }
 
         public int[] GetActionIDsFromDashboardGroup(int Cookie, Guid Group)
