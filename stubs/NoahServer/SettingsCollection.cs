@@ -57,20 +57,17 @@ namespace Privevex.Noah
             return Find(key, false) != null;
         }
 
-        public bool ValueExists(string key)
+        private XElement FindValue(string key)
         {
             string path, name;
             SplitKey(key, out path, out name);
             XElement e = Find(path, false);
-            return e != null && e.Elements("Value").Any(v => (string)v.Attribute("Name") == name);
+            return e == null ? null : e.Elements("Value").FirstOrDefault(x => (string)x.Attribute("Name") == name);
         }
 
         public object GetValue(string key, object defaultValue)
         {
-            string path, name;
-            SplitKey(key, out path, out name);
-            XElement e = Find(path, false);
-            XElement v = e == null ? null : e.Elements("Value").FirstOrDefault(x => (string)x.Attribute("Name") == name);
+            XElement v = FindValue(key);
             return v == null ? defaultValue : Decode(v);
         }
 
@@ -78,19 +75,13 @@ namespace Privevex.Noah
         {
             string path, name;
             SplitKey(key, out path, out name);
-            XElement e = Find(path, true);
-            XElement v = e.Elements("Value").FirstOrDefault(x => (string)x.Attribute("Name") == name);
-            if (v != null)
-                v.Remove();
-            e.Add(new XElement("Value", new XAttribute("Name", name), new XAttribute("Type", TypeName(value)), Encode(value)));
+            RemoveValue(key);
+            Find(path, true).Add(new XElement("Value", new XAttribute("Name", name), new XAttribute("Type", TypeName(value)), Encode(value)));
         }
 
         public bool RemoveValue(string key)
         {
-            string path, name;
-            SplitKey(key, out path, out name);
-            XElement e = Find(path, false);
-            XElement v = e == null ? null : e.Elements("Value").FirstOrDefault(x => (string)x.Attribute("Name") == name);
+            XElement v = FindValue(key);
             if (v == null)
                 return false;
             v.Remove();
