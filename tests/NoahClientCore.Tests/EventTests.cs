@@ -33,8 +33,11 @@ namespace NoahClientCore.Tests
             {
                 for (int i = 0; i < tries; i++, Thread.Sleep(50))
                     lock (Got)
-                        if (Got.Any(e => e.EventType == t && (e.Description == text || e.UpdatedID == id && id != 0)))
-                            return Got.First(e => e.EventType == t && (e.Description == text || e.UpdatedID == id && id != 0));
+                    {
+                        NCEventArgs got = Got.FirstOrDefault(e => e.EventType == t && (e.Description == text || e.UpdatedID == id && id != 0));
+                        if (got != null)
+                            return got;
+                    }
                 return null;
             }
         }
