@@ -346,7 +346,7 @@ namespace Privevex.Noah.ClientCore
 
         private bool ModulesStillConnected()
         {
-            return m_ModulesToDisconnect.Exists(i => m_RunningModules.GetModuleID(i) != 0);
+            return m_ModulesToDisconnect.Exists(i => m_RunningModules.DisconnectsOnPatientSwitch(i));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -798,7 +798,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<IUnBoundAction> GetArchivedUnBoundActions(int InstanceID, int actionId)
         {
-            return new List<NoahDataObjects.UnBoundAction>(new UnBoundAction(GetUnBoundActionFromServer(InstanceID, actionId))
+            NoahDataObjects.UnBoundAction u = GetUnBoundActionFromServer(InstanceID, actionId);
+            return u == null ? new List<IUnBoundAction>() : new List<NoahDataObjects.UnBoundAction>(new UnBoundAction(u)
                 .GetArchivedUnBoundActions(InstanceID)).ConvertAll(a => (IUnBoundAction)new UnBoundAction(a));
         }
 
@@ -949,7 +950,10 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PurgeUnBoundAction(int InstanceID, int actionID, short DataTypeCode)
         {
-            UpdateServerUnBoundAction(InstanceID, GetUnBoundActionFromServer(InstanceID, actionID), null, opType.delete);
+            NoahDataObjects.UnBoundAction u = GetUnBoundActionFromServer(InstanceID, actionID);
+            if (u == null)
+                return;
+            UpdateServerUnBoundAction(InstanceID, u, null, opType.delete);
             RemoveExistingUnBoundActionFromList(InstanceID, actionID);
         }
 

@@ -405,6 +405,12 @@ namespace Privevex.Noah.ClientCore
             return l.Count > 0;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DisconnectsOnPatientSwitch(int InstanceID)
+        {
+            return Find(r => r.m_InstanceID == InstanceID && !r.m_SwitchPatientWithoutDisconnect) != null;
+        }
+
         /// <summary>
         /// Get ModuleID for an instance
         /// </summary>

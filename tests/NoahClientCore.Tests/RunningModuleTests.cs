@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Privevex.Noah.ClientIF;
 using Xunit;
@@ -40,15 +39,16 @@ namespace NoahClientCore.Tests
         [Fact]
         public void ConnectedModuleIsAskedToCloseAndOnPatientSwitchThenDisconnects()
         {
-            int id, rid, th, locker;
+            int id, rid, th, sth, locker;
             object imc;
             INoahClient m = f.Module(out id), r = f.Module(out rid);
-            int mid = Register(m, id, 1, null, null);
+            int mid = Register(m, id, 1, null, null), stays = Register(m, id, 4, null, null);
             var closer = new Closer { NC = m, ID = id };
             var rs = new EventTests.Sink();
             m.NCEventAdd(id, closer.Answer);
             r.NCEventAdd(rid, rs.Handle);
             Assert.Equal(NCRCode.OK, m.ConnectModule(id, mid, false, false, out imc, out th));
+            Assert.Equal(NCRCode.OK, m.ConnectModule(id, stays, false, true, out imc, out sth));
             Assert.Contains(r.GetRunningModules(rid), x => x.ModuleID(rid) == mid && x.TableHandle(rid) == th);
 
             r.CloseModuleRequest(rid, mid, th);
@@ -60,9 +60,12 @@ namespace NoahClientCore.Tests
             Assert.Equal(SwitchPatientRes.ModulesDidNotDisconnect, r.SetCurrentPatient(rid, pid, out locker));
             closer.Accept = true;
             Assert.Equal(SwitchPatientRes.OK, r.SetCurrentPatient(rid, pid, out locker));
-            Assert.DoesNotContain(r.GetRunningModules(rid) ?? new List<IRunningModuleDescr>(), x => x.ModuleID(rid) == mid);
+            Assert.DoesNotContain(r.GetRunningModules(rid), x => x.ModuleID(rid) == mid);
+            Assert.Contains(r.GetRunningModules(rid), x => x.ModuleID(rid) == stays);
+            m.DisconnectModule(id, sth);
 
             m.UnregisterModule(id, 9, 1);
+            m.UnregisterModule(id, 9, 4);
             m.Uninitialize(id);
             r.Uninitialize(rid);
         }

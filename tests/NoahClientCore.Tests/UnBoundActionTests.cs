@@ -52,6 +52,11 @@ namespace NoahClientCore.Tests
             Assert.False(other.GetUnBoundAction(j, id).IsRemoved(j));
             Assert.Equal(new byte[] { 1, 2 }, other.GetArchivedUnBoundActions(j, id).Single().PublicData(j));
 
+            Assert.Equal(0, c.GetArchivedActionsCount(i, 99999, true));
+            Assert.Empty(c.GetArchivedUnBoundActions(i, 99999));
+            c.PurgeUnBoundAction(i, 99999, 1);
+            Assert.Single(other.GetArchivedUnBoundActions(j, id));
+
             c.PurgeUnBoundAction(i, id, 1);
             Assert.Null(other.GetUnBoundAction(j, id));
             Assert.DoesNotContain(other.GetUnBoundActions(j), x => x.ActionGUID(j) == a.ActionGUID(j));
