@@ -165,11 +165,6 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutPatientSetup(int InstanceID, int ModuleID, byte[] newVal)
         {
-            PatientSetupSHA1Inf psi;
-            lock (PatientSetupSHA1)
-                psi = PatientSetupSHA1.Find(p => p.ModuleID == ModuleID);
-            if (psi != null && Util.CompareSHA1(psi.SHA1, Util.CalculateSHA1(newVal)))
-                return;
             Global.g_NoahServer.PutPatientSetup(Global.g_NoahServerCookie, m_Patient.PatientID, ModuleID, newVal);
             UpdatePatientSetupSHA1List(ModuleID, newVal);
         }

@@ -17,7 +17,7 @@ namespace Privevex.Noah.ClientCore
         private static int ServerReconnectTime;
         private static bool m_ServerReconnect;
         private static int m_ServerConnectRetry;
-        private static bool m_ModulesCanSetPatient;
+        internal static bool m_ModulesCanSetPatient;
         internal static int CurrentPatientID;
         internal static int CurrentUserID;
         private static int m_InitializeCount;

@@ -1321,7 +1321,7 @@ namespace Privevex.Noah.ClientCore
 		    CurrentPatientID = ClientRoot.CurrentPatientID;
 		    CurrentPatientName = patient == null ? null : patient.FirstName(0) + " " + patient.LastName(0);
 		    ServerName = root == null ? RegistryBrowser.ServerName : root.NOAHServerLocation;
-		    ModulesCanSetPatient = RegistryBrowser.ModulesCanSetPatient;
+		    ModulesCanSetPatient = ClientRoot.m_ModulesCanSetPatient;
 		    ActionConverterPackageVersion = 0;
 		}
 

@@ -38,6 +38,8 @@ namespace NoahClientCore.Tests
             cur.PutPatientSetup(id, a, new byte[] { 1 });
             cur.PutPatientSetup(id, b, new byte[] { 2 });
             cur.PutPatientSetup(id, other, new byte[] { 3 });
+            m.CurrentPatient(id).PutPatientSetup(id, a, new byte[] { 0xEE });
+            cur.PutPatientSetup(id, a, new byte[] { 1 });
             Assert.Equal(new byte[] { 1 }, m.GetPatientsSetup(id, p, a, false).Single().Data);
             Assert.Empty(m.GetPatientsSetup(id, q, a, false));
             Assert.Equal(new[] { a, b }, m.GetPatientSetupForCompanyModules(id, a, false).Select(s => s.ModuleID).OrderBy(x => x));

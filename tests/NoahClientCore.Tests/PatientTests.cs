@@ -39,6 +39,11 @@ namespace NoahClientCore.Tests
             try
             {
                 Assert.Equal(SwitchPatientRes.NotAllowed, m.SetCurrentPatient(id, other, out locker));
+                bool canSet;
+                string user, patient, server;
+                int userID, patientID, version;
+                m.GetNoahClientDataNoConnectCall(out userID, out user, out patientID, out patient, out server, false, out canSet, out version);
+                Assert.False(canSet);
                 Assert.Equal(pid, m.CurrentPatient(id).PatientID(id));
                 Assert.Equal(SwitchPatientRes.OK, f.Client.SetCurrentPatient(f.InstanceID, other, out locker));
                 Assert.Equal(other, m.CurrentPatient(id).PatientID(id));
