@@ -379,12 +379,16 @@ namespace Privevex.Noah.ClientCore
                 int i;
                 while ((i = ed.InstanceID) != 0 && ed.EventQue.Count > 0)
                 {
-                    try
+                    NCEventArgs ea = (NCEventArgs)ed.EventQue.Dequeue();
+                    foreach (NCEventDelegate EventFct in ed.EventFct.GetInvocationList())
                     {
-                        ed.EventFct(i, (NCEventArgs)ed.EventQue.Dequeue());
-                    }
-                    catch (Exception)
-                    {
+                        try
+                        {
+                            EventFct(i, ea);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }

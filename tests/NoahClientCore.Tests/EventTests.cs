@@ -29,6 +29,11 @@ namespace NoahClientCore.Tests
                 On = Thread.CurrentThread;
             }
 
+            public void Throw(int InstanceID, NCEventArgs ea)
+            {
+                throw new InvalidOperationException();
+            }
+
             public NCEventArgs Wait(NCEventType t, string text, int tries = 100, int id = 0)
             {
                 for (int i = 0; i < tries; i++, Thread.Sleep(50))
@@ -50,6 +55,7 @@ namespace NoahClientCore.Tests
             INoahClient second = f.SecondClient(out sid);
             f.Client.Initialize(null, "localhost", f.Port, NoahAppType.Module, null, 0, "tester", "here.exe", null, null, 0, out hid);
             Sink m = new Sink(), s = new Sink(), h = new Sink();
+            module.NCEventAdd(mid, m.Throw);
             module.NCEventAdd(mid, m.Handle);
             second.NCEventAdd(sid, s.Handle);
             f.Client.NCEventAdd(hid, h.Handle);
