@@ -834,6 +834,8 @@ namespace Privevex.Noah.ClientCore
             NoahDataObjects.Action[] stored = Global.g_NoahServer.AddActions(Global.g_NoahServerCookie, createDate, actions);
             actionIDs = Array.ConvertAll(stored, a => a.ActionID);
             sessionID = stored[0].SessionID;
+            foreach (NoahDataObjects.Action a in stored)
+                UpdateActionWithServerValues(a.ActionID, a);
             return true;
         }
 

@@ -46,6 +46,8 @@ namespace Privevex.Noah.ClientCore
 
         internal int m_SessionID;
 
+        private bool m_ActionsRead;
+
         private static readonly ILog Logger = LogManager.GetLogger(typeof(Session));
 
         /// <summary>
@@ -68,10 +70,13 @@ namespace Privevex.Noah.ClientCore
                 return;
             lock (Actions)
             {
+                if (m_ActionsRead)
+                    return;
                 NoahDataObjects.Action[] l = Global.g_NoahServer.GetActions(Global.g_NoahServerCookie, m_SessionID);
                 Actions.RemoveAll(a => Array.FindIndex(l, n => n.ActionID == a.m_NDOAction.ActionID) < 0);
                 foreach (NoahDataObjects.Action a in l)
                     HandleRequest(new Notification(0, Privevex.Noah.ClientIF.NCEventType.ActionUpdated, a.ActionID, a));
+                m_ActionsRead = true;
             }
         }
 

@@ -32,6 +32,14 @@ namespace NoahClientCore.Tests
             return c.GetCurrentSession(i).GetAction(i, id);
         }
 
+        // Waits until the other client has had from the server every change made before this call.
+        private static void Synced(INoahClient c, int i, EventTests.Sink other)
+        {
+            string tag = Guid.NewGuid().ToString();
+            c.MsgToAllNoahClients(i, false, tag);
+            Assert.NotNull(other.Wait(NCEventType.MessageToClients, tag));
+        }
+
         [Fact]
         public void ActionsAddedLandInTheCurrentSessionAndChangesShowElsewhere()
         {
@@ -54,6 +62,8 @@ namespace NoahClientCore.Tests
             c.SetCurrentPatient(i, 0, out locker);
 
             Assert.True(other.SetCurrentUser(j, 2));
+            var seen = new EventTests.Sink();
+            other.NCEventAdd(j, seen.Handle);
             Assert.Equal(SwitchPatientRes.OK, other.SetCurrentPatient(j, pid, out locker));
             ISession s = other.GetCurrentSession(j);
             Assert.Equal(3, s.ActionCount(j));
@@ -79,6 +89,7 @@ namespace NoahClientCore.Tests
             mine.PutPrivateData(i, new byte[] { 4 }, mine.LastModifiedDate(i));
             mine.FastViewDelete(i);
             mine.Remove(i, mine.LastModifiedDate(i));
+            Synced(c, i, seen);
             a = other.GetCurrentSession(j).GetAction(j, aid);
             Assert.Equal(new object[] { "Audiogram 2", false, true, null }, new object[] { a.Description(j), a.Hidden(j), a.IsRemoved(j), a.FastView(j) });
             Assert.Equal(new byte[] { 8 }, a.PublicData(j));
@@ -86,9 +97,19 @@ namespace NoahClientCore.Tests
             Assert.Equal(new[] { 6, 7 }, a.ReferencedActionIDs(j));
             mine.Restore(i, mine.LastModifiedDate(i));
             mine.ReferencedActionIDs(i, new[] { 8 }, mine.LastModifiedDate(i));
+            Synced(c, i, seen);
             a = other.GetCurrentSession(j).GetAction(j, aid);
             Assert.False(a.IsRemoved(j));
             Assert.Equal(new[] { 8 }, a.ReferencedActionIDs(j));
+
+            mine.SetReferencedActionIDsNoEvent(i, new[] { 9 }, true);
+            Synced(c, i, seen);
+            s = other.GetCurrentSession(j);
+            Assert.Equal(new[] { 9 }, s.GetAction(j, aid).ReferencedActionIDs(j));
+            Assert.True(s.RemoveAction(j, aid));
+            Assert.Equal(2, s.ActionCount(j));
+            Assert.Null(s.GetAction(j, aid));
+            Assert.Contains(other.GetActionCollection(j, 4711), x => x.Description(j) == "Audiogram 2");
             other.SetCurrentPatient(j, 0, out locker);
             other.Uninitialize(j);
             c.Uninitialize(i);

@@ -399,8 +399,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetReferencedActionIDsNoEvent(int InstanceID, int[] RefIds, bool SaveOnServer)
         {
-
-
+            m_ReferencedActionIDs = RefIds;
+            if (SaveOnServer)
+                SaveReferencedActionIDs();
         }
 
         #endregion
@@ -503,7 +504,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveReferencedActionIDs()
         {
-
+            ReEstablishDataObjectMember();
+            SaveAction();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
