@@ -84,7 +84,8 @@ namespace Privevex.Noah.ClientCore
             NCEventType t = (NCEventType)Enum.Parse(typeof(NCEventType), Args.EventType.ToString());
             string n = t.ToString();
             int id = Args.ID;
-            NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, n.StartsWith("UserSetup") ? id : 0, n == "UserUpdated" ? id : 0, 0, Args.Text);
+            NCEventArgs ea = new NCEventArgs(t, id, n.Contains("Action") ? id : 0, n.StartsWith("Session") ? id : 0, n.StartsWith("UserSetup") ? id : 0, n == "UserUpdated" ? id : 0, 0,
+                n.StartsWith("DashboardAlert") ? Args.GUID.ToString() : Args.Text);
             User u = m_Root.CurrentUser;
             if (n.StartsWith("UserSetup") && u != null && Args.GUID == u.UserGUID(0))
             {

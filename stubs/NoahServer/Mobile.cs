@@ -156,7 +156,7 @@ namespace NoahServer
 {
     public partial class NoahServerImpl
     {
-        private MobileCnf m_MobileCnf;
+        private MobileCnf m_MobileCnf = new MobileCnf();
         private List<MobileApp> m_MobileApps;
         private readonly Dictionary<int, AppDataRequirements> m_ServiceAppDataRequirements = new Dictionary<int, AppDataRequirements>();
         private readonly Dictionary<int, AppPermission> m_AppPermissions = new Dictionary<int, AppPermission>();
@@ -183,7 +183,7 @@ namespace NoahServer
         public void ChangeEmail(int Cookie, string EMail)
         {
             lock (Sync)
-                (m_MobileCnf ?? (m_MobileCnf = new MobileCnf())).EMail = EMail;
+                m_MobileCnf.EMail = EMail;
             NotifyClients(new NotifyEventArgs { EventType = ServerEventType.MobileCnfUpdated, SenderCookie = Cookie, Text = EMail });
         }
 

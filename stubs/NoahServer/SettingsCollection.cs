@@ -1,36 +1,52 @@
 // Stand-in for the maker's SettingsCollection assembly: a tree of keys ("/A/B/C") holding named values,
-// kept in an XML file.
+// kept in an XML file; it crosses remoting as a copy.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Xml.Linq;
 
 namespace Privevex.Noah
 {
-    public class SettingsCollection
+    [Serializable]
+    public class SettingsCollection : ISerializable
     {
         private readonly XElement m_Root;
 
-        public string FilePath { get; private set; }
+        private readonly string m_FilePath;
 
         public SettingsCollection(string filePath)
         {
-            FilePath = filePath;
+            m_FilePath = filePath;
             m_Root = File.Exists(filePath) ? XElement.Load(filePath) : new XElement("Settings");
+        }
+
+        protected SettingsCollection(SerializationInfo info, StreamingContext context)
+        {
+            m_FilePath = info.GetString("FilePath");
+            m_Root = XElement.Parse(info.GetString("Settings"));
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("FilePath", m_FilePath);
+            info.AddValue("Settings", m_Root.ToString(SaveOptions.DisableFormatting));
         }
 
         public void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-            m_Root.Save(FilePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_FilePath)));
+            m_Root.Save(m_FilePath);
         }
 
+        // A key is its parts between the slashes; an empty part names a key of its own.
         private XElement Find(string key, bool create)
         {
             XElement e = m_Root;
-            foreach (string part in key.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            string path = key.TrimStart('/');
+            foreach (string part in path.Length == 0 ? new string[0] : path.Split('/'))
             {
                 XElement c = e.Elements("Key").FirstOrDefault(k => (string)k.Attribute("Name") == part);
                 if (c == null)

@@ -27,6 +27,8 @@ namespace NoahClientCore.Tests
             int i;
             INoahClient c = f.Module(out i);
             Guid a1 = Guid.NewGuid(), a2 = Guid.NewGuid(), group = Guid.NewGuid();
+            var seen = new EventTests.Sink();
+            c.NCEventAdd(i, seen.Handle);
             c.CreateDashboardAlert(i, Alert(c, i, a1, group, 42, Priority.High, 9001, false));
             c.CreateDashboardAlert(i, Alert(c, i, a2, group, 43, Priority.Normal, null, false));
 
@@ -45,6 +47,7 @@ namespace NoahClientCore.Tests
             Assert.Equal(Priority.Low, c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, AlertAssignee.Me, 9001, null, true)).Single().Priority(i));
 
             c.ArchiveDashboardAlert(i, a1);
+            Assert.NotNull(seen.Wait(NCEventType.DashboardAlertArchived, a1.ToString()));
             Assert.Empty(c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, AlertAssignee.All, 9001, null, null)));
             Assert.Equal(new[] { 43 }, c.GetActionIDsFromDashboardGroup(i, group));
             c.ArchiveDashboardAlert(i, a2);

@@ -88,8 +88,11 @@ namespace NoahClientCore.Tests
             Assert.DoesNotContain("Export B", exported);
             var repository = new Privevex.Noah.SettingsCollection(file);
             Directory.Delete(dir, true);
-            Assert.Equal("otherhost", repository.GetValue("/NOAH/Sections/2.0/ServerCommunication/ServerName", null));
-            Assert.Equal(1, repository.GetValue("/Existing/Keep", null));
+            INoahClient d = f.Module(out id);
+            string dump = d.SettingsCollectingDump(id, repository, false);
+            d.Uninitialize(id);
+            Assert.Contains("ServerName = otherhost", dump);
+            Assert.Contains("Keep = 1", dump);
             Assert.Equal(exported.Count, repository.GetSubKeys("/NOAH/Sections/2.0/ModulesRepository").Count);
         }
 
