@@ -78,7 +78,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private int ConnectToServer(INoahServerProxy proxy, string serverName)
         {
-            return proxy.Connect(m_ServerEvents, Environment.MachineName, IsValidIP(serverName) != null ? serverName : System.Net.IPAddress.Loopback.ToString(),
+            System.Net.IPAddress ip = Array.Find(System.Net.Dns.GetHostAddresses(Environment.MachineName),
+                a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
+            return proxy.Connect(m_ServerEvents, Environment.MachineName, (ip ?? System.Net.IPAddress.Loopback).ToString(),
                 System.Diagnostics.Process.GetCurrentProcess().Id);
         }
 
@@ -508,6 +510,11 @@ namespace Privevex.Noah.ClientCore
                         foreach (Connection c in m_Connections)
                             proxy.RegisterInstance(Global.g_NoahServerCookie, c.m_InstanceID);
                     }
+                    int LockedByUserID;
+                    if (CurrentUserID != 0)
+                        Global.g_NoahServer.SetCurrentUser(Global.g_NoahServerCookie, CurrentUserID);
+                    if (CurrentPatientID != 0 && LockPatient(0, CurrentPatientID, out LockedByUserID))
+                        Global.g_NoahServer.SetCurrentPatient(Global.g_NoahServerCookie, CurrentPatientID);
                     LoadGlobalObjects(0, true);
                 }
                 return true;

@@ -48,6 +48,49 @@ namespace NoahClientCore.Tests
                 var nc = (INoahClient)domain.CreateInstanceAndUnwrap(typeof(NoahClient).Assembly.FullName, typeof(NoahClient).FullName);
                 int id;
                 Assert.ThrowsAny<System.Exception>(() => nc.Initialize(null, "localhost", 1, NoahAppType.Module, null, 0, "t", "t", null, null, 0, out id));
+                domain.DoCallBack(StartHostAgainstClosedPort);
+                Assert.False((bool)domain.GetData("started"));
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+            }
+        }
+
+        private static void StartHostAgainstClosedPort()
+        {
+            INoahClient c;
+            int id;
+            System.AppDomain.CurrentDomain.SetData("started", new ClientApp().Start(new[] { "localhost", "1" }, out c, out id));
+        }
+
+        private static void DropConnection()
+        {
+            Global.g_NoahServerProxy.Disconnect(Global.g_NoahServerCookie);
+        }
+
+        [Fact]
+        public void ReconnectedClientKeepsItsUserAndItsPatientLocked()
+        {
+            var domain = System.AppDomain.CreateDomain("Reconnect", null, System.AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var nc = (INoahClient)domain.CreateInstanceAndUnwrap(typeof(NoahClient).Assembly.FullName, typeof(NoahClient).FullName);
+                int id, locker, aid, sid;
+                nc.Initialize(null, "localhost", f.Port, NoahAppType.Module, null, 0, "t", "t", null, null, 0, out id);
+                Assert.True(nc.SetCurrentUser(id, 2));
+                int pid = nc.PutPatient(id, 0, null, "tester", "Ray", "Reconnect", null, null, null, null, null, null, null, null, null, null, null, null,
+                    1, System.DateTime.Today);
+                Assert.Equal(SwitchPatientRes.OK, nc.SetCurrentPatient(id, pid, out locker));
+                domain.DoCallBack(DropConnection);
+                Assert.False(nc.IsNoahAlive(id));
+                for (int i = 0; i < 300 && !nc.IsNoahAlive(id); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.True(nc.AddAction(id, "Reconnected", 0, 100, 0, 4711, 4, new byte[] { 1 }, null, null, null, false, System.DateTime.Today, null,
+                    out aid, out sid));
+                Assert.False(f.Client.LockPatient(f.InstanceID, pid, out locker));
+                Assert.Equal(2, locker);
+                nc.Uninitialize(id);
             }
             finally
             {

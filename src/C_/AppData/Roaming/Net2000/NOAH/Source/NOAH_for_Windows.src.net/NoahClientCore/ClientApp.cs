@@ -20,6 +20,7 @@ namespace Privevex.Noah.ClientCore
         static double BackupWaitTimeMinutes = 10080d;
         static object SettingsFileBackupLock = new Object();
         static bool SettingsThreadMustStop = false;
+        private static readonly log4net.ILog Logger = log4net.LogManager.GetLogger(typeof(ClientApp));
         #region Constructor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ClientApp()
@@ -129,6 +130,8 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Start(string[] args, out Privevex.Noah.ClientIF.INoahClient ClientCoreIF, out int IID)
         {
+            try
+            {
                 RegistryBrowser.ReadConfiguration();
                 if (TrackRemoteObejcts)
                 {
@@ -149,8 +152,15 @@ namespace Privevex.Noah.ClientCore
                 IID = InstanceID;
             
                 return true;
-          
-
+            }
+            catch (Exception e)
+            {
+                Logger.Error("NOAH client core could not start", e);
+                Cleanup();
+                ClientCoreIF = null;
+                IID = 0;
+                return false;
+            }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop()
