@@ -493,6 +493,25 @@ namespace Privevex.Noah.ClientCore
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void UserManagerProcessExited(Object sender, EventArgs e)
 		{
+		    UserManStopEvent.Set();
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool StartUserManager(Int32 InstanceID, out Int32 ProcessID)
+		{
+		    if (!StartManager(InstanceID, NoahAppType.UserManager, null, null, "/AppToConnect:" + ToAppToConnectType(InstanceID, NoahAppType.UserManager),
+		                      out ProcessID) || ProcessID <= 0)
+		        return false;
+		    try
+		    {
+		        System.Diagnostics.Process p = System.Diagnostics.Process.GetProcessById(ProcessID);
+		        p.EnableRaisingEvents = true;
+		        p.Exited += UserManagerProcessExited;
+		    }
+		    catch (ArgumentException)
+		    {
+		    }
+		    return true;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1263,8 +1282,9 @@ namespace Privevex.Noah.ClientCore
 		        UserManStopEvent.Reset();
 		        UserID = ClientRoot.CurrentUserID;
 		    }
-		    if (UserID == 0 && m_Root.FindConnection(InstanceID, NoahAppType.UserManager) != null
-		        && WaitResetEvent(InstanceID, ref UserManStopEvent, NoahAppType.UserManager, 0))
+		    Int32 ProcessID = 0;
+		    if (UserID == 0 && (m_Root.FindConnection(InstanceID, NoahAppType.UserManager) != null || StartUserManager(InstanceID, out ProcessID))
+		        && WaitResetEvent(InstanceID, ref UserManStopEvent, NoahAppType.UserManager, ProcessID))
 		        UserID = ClientRoot.CurrentUserID;
 		    return UserID != 0;
 		}

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -55,6 +57,43 @@ namespace NoahClientCore.Tests
             Assert.Null(f.Client.CurrentUser(f.InstanceID));
             mgr.Uninitialize(um);
             m.Uninitialize(id);
+        }
+
+        [Fact]
+        public void GetSetCurrentUserStartsTheUserManagerAndWaitsForItsLoginOrItsEnd()
+        {
+            int id, um, uid;
+            f.Client.LogoffCurrentUser(f.InstanceID, false);
+            INoahClient m = f.Module(out id);
+            string co = "UM " + Guid.NewGuid().ToString("N"), dir = Path.Combine(Path.GetTempPath(), co);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "waits.sh"), "#!/bin/sh\necho \"$@\" > started.txt\nwhile [ ! -f done ]; do sleep 0.1; done\n");
+            File.WriteAllText(Path.Combine(dir, "exits.sh"), "#!/bin/sh\ntouch ended\n");
+            Process.Start("chmod", "+x \"" + dir + "/waits.sh\" \"" + dir + "/exits.sh\"").WaitForExit();
+            try
+            {
+                Assert.True(m.RegisterNoahApp(id, co, "UM", NoahAppType.UserManager, Path.Combine(dir, "waits.sh"), dir, ""));
+                Task<IUser> asked = Task.Run(() => m.GetSetCurrentUser(id));
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(dir, "started.txt")), 10000));
+                Assert.Equal("/AppToConnect:UserManager", File.ReadAllText(Path.Combine(dir, "started.txt")).Trim());
+                INoahClient mgr = f.Module(out um, NoahAppType.UserManager);
+                Assert.True(mgr.ValidateLogin(um, "JDoe", "secret", out uid));
+                Assert.True(mgr.SetCurrentUser(um, uid));
+                Assert.Equal("jdoe", asked.Result.UserLoginName(id));
+                File.WriteAllText(Path.Combine(dir, "done"), "");
+                mgr.Uninitialize(um);
+
+                Assert.True(m.LogoffCurrentUser(id, false));
+                Assert.True(m.RegisterNoahApp(id, co, "UM", NoahAppType.UserManager, Path.Combine(dir, "exits.sh"), dir, ""));
+                Assert.Null(m.GetSetCurrentUser(id));
+                Assert.True(File.Exists(Path.Combine(dir, "ended")));
+            }
+            finally
+            {
+                m.UnregisterNoahApp(id, co, "UM");
+                m.Uninitialize(id);
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
