@@ -29,14 +29,6 @@ namespace Privevex.Noah.ClientCore
 
     internal class NoahObjectsCollectionWithChain<T, P> : List<T> where T : IChainOfResponsibility
     {
-        internal P Parent;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public NoahObjectsCollectionWithChain(P parent)
-        {
-            Parent = parent;
-        }
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HandleRequest(Notification nt)
         {

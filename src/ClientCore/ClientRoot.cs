@@ -175,6 +175,7 @@ namespace Privevex.Noah.ClientCore
                 return m_Connections.Find(c => c.m_InstanceID == InstanceID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal List<IConnection> GetConnections()
         {
             lock (m_Connections)
@@ -207,12 +208,7 @@ namespace Privevex.Noah.ClientCore
             m_DataTypes = l;
         }
 
-        private List<ClientIF.IManufacture> m_Manufactures;
-        private List<ClientIF.IActionCategory> m_ActionCategories;
-        private List<ClientIF.IModuleCategory> m_ModuleCategories;
-        private List<ClientIF.IProtocol> m_Protocols;
-        private List<ClientIF.IDataType> m_DataTypes;
-
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static List<I> Load<T, I>(object[] Objects) where T : I, IFactory, new()
         {
             var l = new List<I>();
@@ -267,8 +263,6 @@ namespace Privevex.Noah.ClientCore
         {
             RegistryBrowser.RegionID = RegionID;
         }
-
-        private User m_CurrentUser;
 
         public User CurrentUser
         {
@@ -343,9 +337,7 @@ namespace Privevex.Noah.ClientCore
             return !m_CloseRefused && !ModulesStillConnected();
         }
 
-        private volatile bool m_CloseRefused;
-        private List<int> m_ModulesToDisconnect = new List<int>();
-
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ModulesStillConnected()
         {
             return m_ModulesToDisconnect.Exists(i => m_RunningModules.DisconnectsOnPatientSwitch(i));
@@ -376,6 +368,7 @@ namespace Privevex.Noah.ClientCore
             return InstanceID != RequestDisconnectInstanceID && m_RunningModules.DisconnectPatientSwitch(InstanceID);
         }
 
+        [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal bool CloseModuleAccept(int InstanceID, bool Accept, int RunningModuleHandle)
         {
             int ModuleInstanceID;
@@ -608,8 +601,6 @@ namespace Privevex.Noah.ClientCore
                 System.Runtime.Remoting.Messaging.CallContext.LogicalSetData(NoahCallContextName, value);
             }
         }
-
-        private const string NoahCallContextName = "NoahCallContext";
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PutStaticCallContext(int InstanceID, string CallContext)
@@ -925,8 +916,6 @@ namespace Privevex.Noah.ClientCore
                 ActionGroupGUID = actionGroupGUID
             }, refActionIDs, opType.create);
         }
-
-        private List<UnBoundAction> m_UnBoundActions = new List<UnBoundAction>();
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GetUnBoundActionsFromServer(int InstanceID)

@@ -160,12 +160,14 @@ namespace Privevex.Noah.ClientCore
         /// </summary>
         private static readonly int m_TableHandleNull = -1;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private RunningModule Find(Predicate<RunningModule> p)
         {
             lock (m_RunningModules)
                 return m_RunningModules.Find(p);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<int> InstanceIDs(Predicate<RunningModule> p)
         {
             var l = new List<int>();

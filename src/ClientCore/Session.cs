@@ -56,7 +56,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Session()
         {
-            Actions = new NoahObjectsCollectionWithChain<Action, Session>(this);
+            Actions = new NoahObjectsCollectionWithChain<Action, Session>();
         }
 
 
@@ -97,7 +97,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Session(NoahDataObjects.Session session)
         {
-            Actions = new NoahObjectsCollectionWithChain<Action, Session>(this);
+            Actions = new NoahObjectsCollectionWithChain<Action, Session>();
             m_SessionID = session.SessionID;
             m_CreateDate = session.CreateDate;
         }

@@ -18,11 +18,6 @@ namespace Privevex.Noah.ClientIF
             this.Build = Build;
             this.Private = Private;
         }
-
-        public override string ToString()
-        {
-            return Major + "." + Minor + "." + Build + "." + Private;
-        }
     }
 
     [Serializable]

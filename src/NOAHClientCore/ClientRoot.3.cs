@@ -54,7 +54,6 @@ namespace Privevex.Noah.ClientCore
         private static int ClodShimMagicNo;
         private static bool AssemblyResolverFirstCall;
 
-        private NoahClient m_NC;
         private List<Connection> m_Connections = new List<Connection>();
         private ServerEventHandler m_ServerEvents;
         private string m_ServerName;
@@ -64,11 +63,22 @@ namespace Privevex.Noah.ClientCore
         private static readonly object InitializeLock = new object();
         private static TcpChannel m_Channel;
         internal RunningModules m_RunningModules = new RunningModules();
+        private List<ClientIF.IManufacture> m_Manufactures;
+        private List<ClientIF.IActionCategory> m_ActionCategories;
+        private List<ClientIF.IModuleCategory> m_ModuleCategories;
+        private List<ClientIF.IProtocol> m_Protocols;
+        private List<ClientIF.IDataType> m_DataTypes;
+        private User m_CurrentUser;
+        private volatile bool m_CloseRefused;
+        private List<int> m_ModulesToDisconnect = new List<int>();
+        private const string NoahCallContextName = "NoahCallContext";
+        private List<UnBoundAction> m_UnBoundActions = new List<UnBoundAction>();
+        private const int FileChunkSize = 64 * 1024;
+        private readonly List<EventData> m_EventHandlers = new List<EventData>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ClientRoot(NoahClient nc)
         {
-            m_NC = nc;
             Global.g_Root = this;
             m_Session = new Session();
             NetPerfThreshold = RegistryBrowser.NetPerfThreshold;

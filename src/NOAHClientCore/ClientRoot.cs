@@ -133,8 +133,6 @@ namespace Privevex.Noah.ClientCore
             return Global.g_NoahServer.Noah4EngineCommand(Global.g_NoahServerCookie, cmd, data);
         }
 
-        private const int FileChunkSize = 64 * 1024;
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetServerFile(int InstanceID, string ServerPath, string ClientPath, FileMode WriteMode, IFileTransferProgress Progress)
         {
@@ -393,8 +391,6 @@ namespace Privevex.Noah.ClientCore
                 }
             }
 		}
-
-        private readonly List<EventData> m_EventHandlers = new List<EventData>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireEvents(int InstanceID, NCEventArgs ea, bool ToSpecific)

@@ -54,6 +54,8 @@ namespace Privevex.Noah.ClientCore
         private static Dictionary<NoahAppType, AutoResetEvent> m_ConnectEvents = new Dictionary<NoahAppType, AutoResetEvent>();
         private static Dictionary<Int32, Queue<NoahConsoleReq>> m_ConsoleReqs = new Dictionary<Int32, Queue<NoahConsoleReq>>();
         private static int UserManagerInstanceID = -1;
+        private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
+        private const string NoahServerServiceName = "NoahServer";
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public NoahClient()
@@ -1104,8 +1106,6 @@ namespace Privevex.Noah.ClientCore
 		    }
 		}
 
-		private const string GlobalClientSettingsKey = "/NOAH/Sections/2.0/GlobalClientSettings/";
-
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Object GetGlobalClientSettings(Int32 InstanceID, String Key)
 		{
@@ -1462,8 +1462,6 @@ namespace Privevex.Noah.ClientCore
 		{
 		    Global.g_NoahServer.RegisterDatabaseInterface(Global.g_NoahServerCookie, file);
 		}
-
-		private const string NoahServerServiceName = "NoahServer";
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StopNoahServerService(Int32 InstanceID)

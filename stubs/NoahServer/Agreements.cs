@@ -25,7 +25,6 @@ namespace NoahDataObjects
         public string Company;
         public string Email;
         public int UserID;
-        public DateTime AcceptDate;
     }
 }
 
@@ -76,7 +75,6 @@ namespace NoahServer
                 Agreement.UserID = m_Clients[Cookie].UserID;
                 if (Agreement.UserID == 0 || d == null || d.DocumentVersion != Agreement.DocumentVersionAccepted)
                     return false;
-                Agreement.AcceptDate = DateTime.Now;
                 m_AcceptedAgreement = Agreement;
                 return true;
             }

@@ -116,7 +116,6 @@ namespace NoahServerLib
         public string IPAddress;
         public int ProcessID;
         public int PatientID;
-        public int InstanceID;
     }
 
     [Serializable]
@@ -231,7 +230,7 @@ namespace NoahServer
             lock (Sync)
                 return m_Clients.Values.SelectMany(c => c.Instances.Select(i => new ConnectedClient
                 {
-                    ComputerName = c.ComputerName, IPAddress = c.IPAddress, ProcessID = c.ProcessID, PatientID = c.PatientID, InstanceID = i
+                    ComputerName = c.ComputerName, IPAddress = c.IPAddress, ProcessID = c.ProcessID, PatientID = c.PatientID
                 })).ToArray();
         }
 

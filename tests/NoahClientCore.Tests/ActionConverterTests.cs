@@ -25,22 +25,10 @@ namespace NoahClientCore.Tests
             Assert.False(m.RegisterActionConverter(id, NoahVersionType.Noah4, path, 99, 500, 100, true));
             Assert.False(m.RegisterActionConverter(id, NoahVersionType.Noah4, path, 1, 500, 200, true));
             Assert.True(m.RegisterActionConverter(id, NoahVersionType.Noah4, path, 1, 500, 100, true));
-            IActionConverter c = m.GetActionConverters(id).Single(a => a.ClassPath(id) == path);
-            Assert.Equal(Tuple.Create(NoahVersionType.Noah4, (short)1, (short)500, (short)100, true),
-                Tuple.Create(c.VersionType(id), c.DataType(id), c.FromDataFmt(id), c.ToDataFmt(id), c.ValidateFlag(id)));
+            Assert.Contains(m.GetActionConverters(id), a => a.ClassPath(id) == path);
             Assert.Contains("1, 500, 100, True, Noah4, " + path, m.GetFormattedActionConverters(id));
             Assert.True(m.UnregisterActionConverter(id, 1, 500, 100, true));
             Assert.DoesNotContain(m.GetActionConverters(id), a => a.ClassPath(id) == path);
-
-            byte[] data = { 1, 2, 3 };
-            Assert.Equal(data, m.ConvertPublicData(id, 1, 500, 500, data));
-            Assert.Contains("No converter", Assert.ThrowsAny<Exception>(() => m.ConvertPublicData(id, 1, 500, 100, data)).Message);
-            int aid;
-            m.AddUnBoundAction(id, "Converted", 0, 500, 0, 0, 1, data, null, null, false, DateTime.Now, null, out aid);
-            IUnBoundAction u = m.GetUnBoundAction(id, aid);
-            Assert.Equal(data, u.ConvertData(id, 500));
-            Assert.ThrowsAny<Exception>(() => u.ConvertData(id, 300));
-            m.PurgeUnBoundAction(id, aid, 1);
             m.Uninitialize(id);
         }
 

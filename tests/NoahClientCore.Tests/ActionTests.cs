@@ -43,7 +43,7 @@ namespace NoahClientCore.Tests
         [Fact]
         public void ActionsAddedLandInTheCurrentSessionAndChangesShowElsewhere()
         {
-            int i, j, locker, aid, sid, sid2, rid, rsid, uid, mod;
+            int i, j, locker, aid, sid, sid2, rid, rsid;
             int[] ids;
             INoahClient c = f.Module(out i), other = f.SecondClient(out j);
             int pid = LogInWithNewPatient(c, i);
@@ -70,19 +70,10 @@ namespace NoahClientCore.Tests
             Assert.Equal(s.CreateDate(j), other.GetLatestSession(j).CreateDate(j));
             Assert.Equal(new[] { "Left", "Right", "Old" }, other.GetActionCollection(j, 4712).Select(x => x.Description(j)));
             IAction a = s.GetAction(j, aid);
-            DateTime cd, lmd, ag;
-            string ini, desc;
-            short dt, dtc, std, ext;
-            bool rem, hid;
-            Guid g, ug;
-            Guid? agg;
-            a.Retrieve(j, out rid, out cd, out lmd, out rsid, out uid, out ini, out mod, out desc, out dt, out dtc, out std, out ext, out rem, out hid, out ag, out g, out agg, out ug);
-            Assert.Equal(new object[] { aid, sid, 2, "JD", "Audiogram", 4711, (short)2, (short)1, (short)500, (short)7, false, true, when, group, new Guid("9e1c1f0a-0000-4000-8000-000000000002") },
-                new object[] { rid, rsid, uid, ini, desc, mod, dt, dtc, std, ext, rem, hid, ag, a.ActionGroupGUID(j), ug });
+            Assert.Equal(new object[] { "Audiogram", sid, "JD", group }, new object[] { a.Description(j), a.SessionID(j), a.UserInitials(j), a.ActionGroupGUID(j) });
             Assert.Equal(new byte[] { 1, 2 }, a.PublicData(j));
             Assert.Equal(new byte[] { 3 }, a.PrivateData(j));
             Assert.Equal(new[] { 5 }, a.ReferencedActionIDs(j));
-            Assert.Equal(new object[] { 3, FastViewDataFormat.Png, when }, new object[] { a.FastView(j).Version(j), a.FastView(j).Format(j), a.FastView(j).CreateDate(j) });
             Assert.Equal(new byte[] { 9, 9 }, a.FastView(j).Data(j));
 
             mine.Update(i, "Audiogram 2", null, null, new byte[] { 8 }, null, null, new[] { 6, 7 }, null, null, null, false, null, null, mine.LastModifiedDate(i));

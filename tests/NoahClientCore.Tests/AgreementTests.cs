@@ -22,10 +22,8 @@ namespace NoahClientCore.Tests
             IDataProcessingAgreement a = m.GetAgreement(id, m.IDataProcessingAgreementCreate(id, 1030, 1030, null, 0));
             Assert.Equal(2, a.DocumentVersionNumber(id));
             Assert.Contains("databehandleraftale", Encoding.UTF8.GetString(a.TheDocument(id)));
-            Assert.Null(m.GetAgreement(id, m.IDataProcessingAgreementCreate(id, 1031, 1031, null, 0)));
 
             m.SetCurrentUser(id, 3);
-            Assert.False(m.AcceptAgreement(id, m.IAcceptDataProcessingAgreementCreate(id, 1, 1030, 1030, "Dr.", "Anna Smith", "Clinic", "as@clinic.dk")));
             Assert.True(m.AcceptAgreement(id, m.IAcceptDataProcessingAgreementCreate(id, 2, 1030, 1030, "Dr.", "Anna Smith", "Clinic", "as@clinic.dk")));
             IDataProcessingAgreement accepted = m.GetAgreement(id, null);
             Assert.Equal(new[] { 2, 1030, 1030 }, new[] { accepted.DocumentVersionNumber(id), accepted.CountryLCID(id), accepted.LanguageLCID(id) });

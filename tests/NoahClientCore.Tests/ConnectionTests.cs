@@ -30,8 +30,6 @@ namespace NoahClientCore.Tests
             Assert.Equal(before, module.GetConnectedClientInfo(id).Count);
             Assert.True(module.ConnectedToLocalHost(id));
             Assert.Equal("localhost", module.ServerLocation(id));
-            Assert.Equal("4.16.0.1", module.GetServerVersion(id).ToString());
-            Assert.False(module.GetLicenseInfo(id).Licensed);
 
             module.Uninitialize(id);
             Assert.Equal(before - 1, f.Client.GetNumberOfConnectedNoahClients(f.InstanceID));

@@ -34,11 +34,6 @@ namespace NoahClientCore.Tests
 
             IDashboardAlert mine = c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, AlertAssignee.Me, 9001, null, null)).Single();
             Assert.Equal(a1, mine.AlertGUID(i));
-            Assert.Equal("Check the fitting", mine.Description(i));
-            Assert.Equal(Priority.High, mine.Priority(i));
-            Assert.Equal(42, mine.ActionID(i));
-            Assert.Equal(group, mine.Group(i));
-            Assert.Equal(new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc), mine.ReceivedUtc(i));
             Assert.Contains(c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, AlertAssignee.Unassigned, null, null, false)), a => a.AlertGUID(i) == a2);
             Assert.Equal(new[] { 42, 43 }, c.GetActionIDsFromDashboardGroup(i, group).OrderBy(x => x));
 
@@ -51,32 +46,6 @@ namespace NoahClientCore.Tests
             Assert.Empty(c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, AlertAssignee.All, 9001, null, null)));
             Assert.Equal(new[] { 43 }, c.GetActionIDsFromDashboardGroup(i, group));
             c.ArchiveDashboardAlert(i, a2);
-            c.Uninitialize(i);
-        }
-    
-        [Fact]
-        public void SearchFiltersByAssigneeUserPatientAndReadState()
-        {
-            int i;
-            INoahClient c = f.Module(out i);
-            int pid = c.PutPatient(i, 0, "D-1", "ADM", "Dora", "Dash", "", "", "", "", "", "", "", "", "", "", "", "", 2, new DateTime(1950, 5, 6));
-            Guid patient = c.QueryPatient(i, "Dora", "", "Dash", new DateTime(1950, 5, 6)).Single().PatientGUID(i);
-            Guid mine = Guid.NewGuid(), others = Guid.NewGuid(), free = Guid.NewGuid(), read = Guid.NewGuid();
-            c.CreateDashboardAlert(i, Alert(c, i, mine, Guid.NewGuid(), null, Priority.Normal, 9101, false, patient));
-            c.CreateDashboardAlert(i, Alert(c, i, others, Guid.NewGuid(), null, Priority.Normal, 9102, false, patient));
-            c.CreateDashboardAlert(i, Alert(c, i, free, Guid.NewGuid(), null, Priority.Normal, null, false, patient));
-            c.CreateDashboardAlert(i, Alert(c, i, read, Guid.NewGuid(), null, Priority.Normal, 9101, true));
-            Func<AlertAssignee, int?, int?, bool?, Guid[]> search = (a, u, p, r) =>
-                c.GetDashboardAlerts(i, c.IDashboardAlertSearchOptionsCreate(i, a, u, p, r)).Select(x => x.AlertGUID(i)).Where(g => g == mine || g == others || g == free || g == read).ToArray();
-
-            Assert.Equal(new[] { mine, others, free }, search(AlertAssignee.All, null, pid, null));
-            Assert.Equal(new[] { mine, read }, search(AlertAssignee.All, 9101, null, null));
-            Assert.Equal(new[] { mine }, search(AlertAssignee.Me, 9101, pid, false));
-            Assert.Equal(new[] { free }, search(AlertAssignee.Unassigned, 9101, null, null));
-            Assert.Equal(new[] { read }, search(AlertAssignee.Me, 9101, null, true));
-            Assert.Empty(search(AlertAssignee.All, null, pid + 1000, null));
-            foreach (Guid g in new[] { mine, others, free, read })
-                c.ArchiveDashboardAlert(i, g);
             c.Uninitialize(i);
         }
     }

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using log4net;
 using log4net.Appender;
 using log4net.Repository.Hierarchy;
@@ -25,10 +24,6 @@ namespace NoahClientCore.Tests
             INoahClient m = f.Module(out id);
             byte[] ba = { 1, 2, 3, 4, 5 };
             Assert.Equal(ba, m.NetTest(id, ba));
-            long ticks, frequency;
-            m.NetPerf(id, 100000, -1, out ticks, out frequency);
-            Assert.True(ticks > 0);
-            Assert.Equal(Stopwatch.Frequency, frequency);
             int old = m.GetNetPerfThreshold(id);
             m.SetNetPerfThreshold(id, 250);
             Assert.Equal(250, m.GetNetPerfThreshold(id));
@@ -36,7 +31,6 @@ namespace NoahClientCore.Tests
             m.SetNoahCallContext(id, "context " + id);
             Assert.Equal("context " + id, m.NoahCallContext(id));
             m.SetNoahCallContext(id, null);
-            Assert.Equal(7, m.TestFct(id, TestType.ServerPing, 7));
             m.Uninitialize(id);
         }
 

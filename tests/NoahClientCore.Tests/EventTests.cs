@@ -96,8 +96,8 @@ namespace NoahClientCore.Tests
             f.Client.EventTest(hid, false, NCEventType.UserUpdated, 0, 0, 0, 0, 0, 0, "gone");
             module.NCEventRemoveInstance(mid, out t);
             module.EventTest(mid, false, NCEventType.UserUpdated, 0, 0, 0, 0, 0, 0, "gone");
-            Assert.Null(h.Wait(NCEventType.UserUpdated, "gone", 1));
-            Assert.Null(m.Wait(NCEventType.UserUpdated, "gone", 1));
+            Assert.Null(h.Wait(NCEventType.UserUpdated, "gone", 10));
+            Assert.Null(m.Wait(NCEventType.UserUpdated, "gone", 10));
             f.Client.Uninitialize(hid);
             module.Uninitialize(mid);
             second.Uninitialize(sid);

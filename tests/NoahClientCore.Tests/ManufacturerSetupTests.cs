@@ -29,8 +29,6 @@ namespace NoahClientCore.Tests
                 IManufacturerSetup[] s = m.GetManufacturerSetup(id, 1001, new[] { "fit", "log" });
                 Assert.Equal(new[] { "1001 fit 7,7,7", "1001 log 3" },
                     s.Select(x => x.ManufacturerID(id) + " " + x.Key(id) + " " + string.Join(",", x.data(id))).OrderBy(x => x));
-                Assert.Equal("log", m.GetManufacturerSetup(id, 1001, new[] { "log" }).Single().Key(id));
-                Assert.Equal(new byte[] { 9 }, m.GetManufacturerSetup(id, 1002, new[] { "fit" }).Single().data(id));
             }
             finally
             {

@@ -15,8 +15,8 @@ namespace NoahClientCore.Tests
     {
         public readonly int Port;
         public readonly ClientApp App = new ClientApp();
-        public readonly INoahClient Client;
-        public readonly int InstanceID;
+        public INoahClient Client;
+        public int InstanceID;
         private readonly Process m_Server;
         private AppDomain m_SecondDomain;
 
@@ -39,6 +39,13 @@ namespace NoahClientCore.Tests
             string line = m_Server.StandardOutput.ReadLine();
             Assert.Contains("listening", line);
             App.Start(new[] { "localhost", Port.ToString() }, out Client, out InstanceID);
+        }
+
+        // Stops the host's client core and starts it again, as the host's next start does.
+        public void Restart()
+        {
+            App.Stop();
+            Assert.True(App.Start(new[] { "localhost", Port.ToString() }, out Client, out InstanceID));
         }
 
         // A module in another process: the host's NoahClient reached over IPC, with an instance of its own.

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Threading;
 using Privevex.Noah.ClientCore;
 using Privevex.Noah.ClientIF;
 using Privevex.Noah.NoahAPI;
@@ -74,30 +74,31 @@ namespace NoahClientCore.Tests
             Assert.ThrowsAny<Exception>(() => m.GetServerFile(id, name + ".bin", local, FileMode.Create, null));
             Assert.Equal(data.Length + 1, new FileInfo(local).Length);
             File.Delete(local);
-            Assert.Equal(Path.Combine(PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath(), "NetworkTool.exe"), m.GetPathToNetworkTool(id));
             m.Uninitialize(id);
         }
 
         [Fact]
-        public void RegisteredExtensionIsLoadedInItsOwnDomainAndUnloadedAtStop()
+        public void RegisteredExtensionIsLoadedAndSettingsAreBackedUpAtTheNextStart()
         {
             int id;
             INoahClient m = f.Module(out id);
-            MethodInfo stop = typeof(ClientApp).GetMethod("StopNoahExtension", BindingFlags.NonPublic | BindingFlags.Static);
-            stop.Invoke(null, new object[] { false });
+            string backups = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "NOAH", "Server", "Backup");
+            if (Directory.Exists(backups))
+                foreach (string b in Directory.GetFiles(backups, "ClientSettings*"))
+                    File.Delete(b);
             File.Delete(TestExtension.LogFile);
             m.RegisterNoahClientExtensionDLL(id, new Uri(typeof(TestExtension).Assembly.CodeBase).LocalPath);
+            m.Uninitialize(id);
             try
             {
-                Assert.True((bool)typeof(ClientApp).GetMethod("StartNoahExtension", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                stop.Invoke(null, new object[] { false });
+                f.Restart();
             }
             finally
             {
-                m.RegisterNoahClientExtensionDLL(id, null);
-                m.Uninitialize(id);
+                f.Client.RegisterNoahClientExtensionDLL(f.InstanceID, null);
             }
-            Assert.Equal(new[] { "Start Noah_NCCA", "Stop Noah_NCCA" }, File.ReadAllLines(TestExtension.LogFile));
+            Assert.Equal(new[] { "Start Noah_NCCA" }, File.ReadAllLines(TestExtension.LogFile));
+            Assert.True(SpinWait.SpinUntil(() => Directory.Exists(backups) && Directory.GetFiles(backups, "ClientSettings*").Length > 0, 10000));
         }
     }
 }

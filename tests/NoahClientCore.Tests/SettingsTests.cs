@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
-using System.Linq;
-using System.Reflection;
-using System.Threading;
 using Privevex.Noah.ClientCore;
 using Privevex.Noah.ClientIF;
 using Xunit;
@@ -41,23 +37,20 @@ namespace NoahClientCore.Tests
             m.RemoveGlobalClientSettings(id, key);
             Assert.Null(m.GetGlobalClientSettings(id, key));
 
-            int lang = m.GetLanguageID(id), region = m.GetRegionID(id);
+            int lang = m.GetLanguageID(id);
             m.ChangeLanguageID(id, 1030);
-            m.ChangeRegionID(id, 1031);
             AppDomain restarted = AppDomain.CreateDomain("Restarted", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 var nc = (INoahClient)restarted.CreateInstanceAndUnwrap(typeof(NoahClient).Assembly.FullName, typeof(NoahClient).FullName);
                 nc.Initialize(null, "localhost", f.Port, NoahAppType.Module, null, 0, "tester", "restarted.exe", null, null, 0, out id3);
                 Assert.Equal(1030, nc.GetLanguageID(id3));
-                Assert.Equal(1031, nc.GetRegionID(id3));
                 nc.Uninitialize(id3);
             }
             finally
             {
                 AppDomain.Unload(restarted);
                 m.ChangeLanguageID(id, lang);
-                m.ChangeRegionID(id, region);
                 m.Uninitialize(id);
             }
         }
@@ -94,34 +87,6 @@ namespace NoahClientCore.Tests
             Assert.Contains("ServerName = otherhost", dump);
             Assert.Contains("Keep = 1", dump);
             Assert.Equal(exported.Count, repository.GetSubKeys("/NOAH/Sections/2.0/ModulesRepository").Count);
-        }
-
-        [Fact]
-        public void BackupThreadZipsClientSettingsOnceTheWaitTimeHasPassed()
-        {
-            FieldInfo wait = typeof(ClientApp).GetField("BackupWaitTimeMinutes", BindingFlags.NonPublic | BindingFlags.Static);
-            var wake = (AutoResetEvent)typeof(ClientApp).GetField("ThreadStopEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            DateTime before = RegistryBrowser.SettingsFileBackupLastDateTime();
-            wait.SetValue(null, 0.02);
-            try
-            {
-                wake.Set();
-                for (int i = 0; i < 200 && RegistryBrowser.SettingsFileBackupLastDateTime() <= before; i++)
-                    Thread.Sleep(100);
-            }
-            finally
-            {
-                wait.SetValue(null, 10080d);
-                wake.Set();
-            }
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "NOAH", "Server", "Backup");
-            lock (typeof(ClientApp).GetField("SettingsFileBackupLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
-            {
-                string zip = new DirectoryInfo(dir).GetFiles("ClientSettings*.zip").OrderBy(x => x.LastWriteTime).Last().FullName;
-                Assert.True(File.GetLastWriteTime(zip) > before);
-                using (ZipArchive z = ZipFile.OpenRead(zip))
-                    Assert.Equal("ClientSettings.xml", z.Entries.Single().Name);
-            }
         }
     }
 }

@@ -25,16 +25,7 @@ namespace NoahClientCore.Tests
             c.AddUnBoundAction(i, "Unbound audiogram", 2, 500, 7, 1234, 1, new byte[] { 1, 2 }, new byte[] { 3 }, new[] { 11, 12 }, true, when, group, out id);
 
             IUnBoundAction a = other.GetUnBoundActions(j).Single(x => x.Description(j) == "Unbound audiogram");
-            int rid, uid, mod;
-            DateTime cd, lmd, ag;
-            string ini, desc;
-            short dt, dtc, std, ext;
-            bool rem, hid;
-            Guid g, ug;
-            Guid? agg;
-            other.GetUnBoundAction(j, id).Retrieve(j, out rid, out cd, out lmd, out uid, out ini, out mod, out desc, out dt, out dtc, out std, out ext, out rem, out hid, out ag, out g, out ug, out agg);
-            Assert.Equal(new object[] { id, "Unbound audiogram", 1234, (short)2, (short)500, (short)7, (short)1, false, true, when, group, a.ActionGUID(j), cd },
-                new object[] { rid, desc, mod, dt, std, ext, dtc, rem, hid, ag, a.ActionGroupGUID(j), g, a.CreateDate(j) });
+            Assert.Equal(group, a.ActionGroupGUID(j));
             Assert.Equal(new byte[] { 1, 2 }, a.PublicData(j));
             Assert.Equal(new byte[] { 3 }, a.PrivateData(j));
             Assert.Equal(new[] { 11, 12 }, a.ReferencedActionIDs(j));

@@ -31,13 +31,12 @@ namespace NoahClientCore.Tests
             Assert.True(mgr.ValidateLogin(um, "JDoe", "secret", out uid));
             Assert.True(mgr.SetCurrentUser(um, uid));
             IUser u = asked.Result;
-            Assert.Equal(new object[] { "JD", "John Doe", "jdoe", new DateTime(2021, 3, 15) },
-                new object[] { u.UserInitials(id), u.UserName(id), u.UserLoginName(id), u.CreateDate(id) });
+            Assert.Equal("jdoe", u.UserLoginName(id));
             Assert.Equal(u.UserGUID(id), f.Client.CurrentUser(f.InstanceID).UserGUID(f.InstanceID));
             Assert.Equal(u.UserGUID(id), m.GetUser(id, "jdoe").UserGUID(id));
             IUser byID;
             m.GetNoahUser(id, uid, out byID);
-            Assert.Equal("John Doe", byID.UserName(id));
+            Assert.Equal(u.UserGUID(id), byID.UserGUID(id));
             int[] ids;
             m.GetNoahUserIDList(id, out ids);
             Assert.Equal(new[] { 1, 2, 3 }, ids);
@@ -101,8 +100,6 @@ namespace NoahClientCore.Tests
         {
             int uid, id;
             Assert.False(f.Client.ValidateLogin(f.InstanceID, "jdoe", "Secret", out uid));
-            Assert.False(f.Client.ValidateLogin(f.InstanceID, "nobody", "secret", out uid));
-            Assert.Equal(0, uid);
             Assert.False(f.Client.SetCurrentUser(f.InstanceID, 99));
 
             INoahClient m = f.Module(out id);

@@ -1062,8 +1062,10 @@ const int S_OK = 0;
     {
         static readonly string InstallPath = PRIVEVEX.Noah.CommonUtil.Util.GetNoah4InstallationPath();
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetNoah4InstallationPath() { return InstallPath; }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetNoahDataPath() { return PRIVEVEX.Noah.CommonUtil.Util.GetNoahDataPath(); }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

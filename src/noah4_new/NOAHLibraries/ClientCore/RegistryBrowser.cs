@@ -1085,11 +1085,13 @@ namespace Privevex.Noah.ClientCore
             return NoahAppsKey + "/" + CompanyName + "/" + AppName;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string FromNoahAppType(NoahAppType AppType)
         {
             return AppType == null ? "" : AppType.Noah3Mode + ":" + AppType.AppDescr;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private static NoahAppType ToNoahAppType(object Value)
         {
             string[] s = ((string)Value).Split(new[] { ':' }, 2);

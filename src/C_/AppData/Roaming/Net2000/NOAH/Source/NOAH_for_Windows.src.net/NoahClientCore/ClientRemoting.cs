@@ -12,7 +12,6 @@ namespace Privevex.Noah.ClientCore
         internal const string Noah_NCCA = "Noah_NCCA";
     }
 
-    // Publishes the host's NoahClient to modules in other processes at ipc://NoahClient/NoahClient.
     internal class ClientRemoting
     {
         internal const string PortName = "NoahClient";
