@@ -52,7 +52,7 @@ namespace Privevex.Noah.ClientCore
                     if (m_Channel == null)
                     {
                         var props = new System.Collections.Hashtable { { "port", 0 }, { "name", "NoahClientCallback" } };
-                        var provider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full };
+                        var provider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low };
                         m_Channel = new TcpChannel(props, new BinaryClientFormatterSinkProvider(), provider);
                         ChannelServices.RegisterChannel(m_Channel, false);
                     }

@@ -22,7 +22,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Publish(NoahClient nc)
         {
-            var props = new Hashtable { { "portName", PortName }, { "name", "NoahClientIpc" }, { "authorizedGroup", "Everyone" } };
+            var props = new Hashtable { { "portName", PortName }, { "name", "NoahClientIpc" }, { "authorizedGroup", System.Security.Principal.WindowsIdentity.GetCurrent().Name } };
             var provider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
             m_Channel = new IpcChannel(props, new BinaryClientFormatterSinkProvider(), provider);
             ChannelServices.RegisterChannel(m_Channel, false);
