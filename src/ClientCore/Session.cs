@@ -88,6 +88,9 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Session(Session OldSession)
         {
+            Actions = new NoahObjectsCollectionWithChain<Action, Session>();
+            m_SessionID = OldSession.m_SessionID;
+            m_CreateDate = OldSession.m_CreateDate;
         }
 
         /// <summary>

@@ -378,7 +378,7 @@ namespace Privevex.Noah.ClientCore
                 while ((i = ed.InstanceID) != 0 && ed.EventQue.Count > 0)
                 {
                     NCEventArgs ea = (NCEventArgs)ed.EventQue.Dequeue();
-                    foreach (NCEventDelegate EventFct in ed.EventFct.GetInvocationList())
+                    foreach (NCEventDelegate EventFct in ed.EventFct?.GetInvocationList() ?? new Delegate[0])
                     {
                         try
                         {
@@ -669,7 +669,7 @@ namespace Privevex.Noah.ClientCore
             CloudShimTempDir = Path.Combine(Util.GetNoah4InstallationPath(), "cloudshimtemp");
             CloudShimVersionFile = Path.Combine(CloudShimDir, "version.txt");
             CloudShimConfigFile = Path.Combine(CloudShimDir, "config.xml");
-            CloudShimTempZipFile = Path.Combine(Path.Combine(Util.GetNoah4InstallationPath(), "cloudshim"));
+            CloudShimTempZipFile = Path.Combine(Path.Combine(Util.GetNoah4InstallationPath(), "cloudshimtemp"), "cloudshim.zip");
             SchemasNew = @"NOAHClientCore.Files.schemas.new.zip";
             SystemUpdateDir = Path.Combine(Util.GetNoahDataPath(), "SystemUpdate");
             CloudShimVersionKW = "version";

@@ -769,6 +769,7 @@ void CheckUseretupChanged(bool FireEvent)
                 bool SHA1Changed = false;
 
                 byte[]  sha1= null;
+                byte[] oldSHA1 = psi.SHA1;
                     var newValue = GetUserSetup(0,  psi.ModuleID);
                 
 
@@ -776,7 +777,7 @@ void CheckUseretupChanged(bool FireEvent)
                     {
                         sha1 = Util.CalculateSHA1(newValue);
 
-                        if (Util.CompareSHA1(sha1, psi.SHA1) == false)
+                        if (Util.CompareSHA1(sha1, oldSHA1) == false)
                             SHA1Changed = true;
                     }
                 
@@ -1255,11 +1256,12 @@ static byte [] CalculateSHA1( byte[] Input)
         }
         
         
-        var SHA1CSP = new System.Security.Cryptography.SHA1CryptoServiceProvider();
-        
+        using (var SHA1CSP = new System.Security.Cryptography.SHA1CryptoServiceProvider())
+        {
       byte[] SHA1 = SHA1CSP.ComputeHash(Input);
         
         return SHA1;
+        }
      }
 
     }
@@ -1625,7 +1627,7 @@ bool Check(int InstanceID , bool ThrowException = true)
 
     bool UsedAfterFree = false;
                 
-        for (int i2 = Used + 1 ; i2 < Allocated ; i2++) {
+        for (int i2 = Used ; i2 < Allocated ; i2++) {
             if (InstanceIDs[i2] == InstanceID) {
 
             UsedAfterFree = true;
