@@ -19,6 +19,7 @@ namespace Privevex.Noah.ClientCore
 		private ClientRoot m_Root;
 		private ClientRoot.SyncObject SyncObj;
 		private Queue EventQue;
+		private static readonly ILog Logger = LogManager.GetLogger(typeof(ServerEventHandler));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServerEventHandler(ClientRoot root)
@@ -45,8 +46,9 @@ namespace Privevex.Noah.ClientCore
                     {
                         FireEvent((INotifyEventArgs)EventQue.Dequeue());
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        Logger.Error("Server event could not be handled", e);
                     }
                 }
             }

@@ -36,12 +36,15 @@ namespace Privevex.Noah.ClientCore
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ClientRoot GetClientRoot(NoahClient nc)
 		{
-			if (this.m_Root == null)
+			lock (locker)
 			{
-				return (this.m_Root = new ClientRoot(nc));
-			}
+				if (this.m_Root == null)
+				{
+					return (this.m_Root = new ClientRoot(nc));
+				}
 
-			return this.m_Root;
+				return this.m_Root;
+			}
 		}
 
 		#region ctor

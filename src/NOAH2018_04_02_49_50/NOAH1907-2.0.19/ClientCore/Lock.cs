@@ -54,6 +54,9 @@ namespace Privevex.Noah.ClientCore
         private static extern bool CreateEnvironmentBlock(out IntPtr lpEnvironment, IntPtr hToken,
             bool bInherit);
 
+        [DllImport("userenv.dll", SetLastError = true)]
+        private static extern bool DestroyEnvironmentBlock(IntPtr lpEnvironment);
+
         // Get the CLSID from a Program ID or version-independent Program ID without the 
         //  need to have the ProgID's library referenced
         [DllImport("Ole32.dll", CharSet = CharSet.Auto, SetLastError = true)]
@@ -146,6 +149,8 @@ namespace Privevex.Noah.ClientCore
             }
             else
                 ok = false;
+            if (env != IntPtr.Zero)
+                DestroyEnvironmentBlock(env);
             if (dup != IntPtr.Zero)
                 CloseHandle(dup);
             if (token != IntPtr.Zero)
@@ -162,7 +167,8 @@ namespace Privevex.Noah.ClientCore
             System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo(App, CmdLineParam) { UseShellExecute = false };
             if (!String.IsNullOrEmpty(CurrentDir))
                 psi.WorkingDirectory = CurrentDir;
-            ProcessID = System.Diagnostics.Process.Start(psi).Id;
+            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi))
+                ProcessID = p.Id;
             return true;
         }
 

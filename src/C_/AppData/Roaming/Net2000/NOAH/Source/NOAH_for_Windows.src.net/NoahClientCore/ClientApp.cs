@@ -106,8 +106,9 @@ namespace Privevex.Noah.ClientCore
                     NoahExtension.Start();
                     return true;
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    Logger.Error("NOAH extension " + path + " could not start", e);
                     AppDomain.Unload(NoahExtensionDomain);
                     NoahExtensionDomain = null;
                     NoahExtension = null;
