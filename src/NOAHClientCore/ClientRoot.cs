@@ -669,7 +669,7 @@ namespace Privevex.Noah.ClientCore
             CloudShimTempDir = Path.Combine(Util.GetNoah4InstallationPath(), "cloudshimtemp");
             CloudShimVersionFile = Path.Combine(CloudShimDir, "version.txt");
             CloudShimConfigFile = Path.Combine(CloudShimDir, "config.xml");
-            CloudShimTempZipFile = Path.Combine(Path.Combine(Util.GetNoah4InstallationPath(), "cloudshimtemp"), "cloudshim.zip");
+            CloudShimTempZipFile = Path.Combine(CloudShimTempDir, "cloudshim.zip");
             SchemasNew = @"NOAHClientCore.Files.schemas.new.zip";
             SystemUpdateDir = Path.Combine(Util.GetNoahDataPath(), "SystemUpdate");
             CloudShimVersionKW = "version";
