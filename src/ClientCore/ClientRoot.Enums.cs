@@ -15,7 +15,7 @@ namespace Privevex.Noah.ClientCore
 		private enum RootState
 		{
 			Normal = 0,
-			SwicthingPatient = 1,
+			SwitchingPatient = 1,
 			ApplicationsMustDisconnect = 2
 		}
 	}

@@ -51,7 +51,7 @@ namespace Privevex.Noah.ClientCore
         private static string SystemUpdateDir;
         private static string CloudShimVersionKW;
         private static string CloudShimMagicNoKW;
-        private static int ClodShimMagicNo;
+        private static int CloudShimMagicNo;
         private static bool AssemblyResolverFirstCall;
 
         private List<Connection> m_Connections = new List<Connection>();

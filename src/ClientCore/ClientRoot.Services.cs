@@ -191,9 +191,9 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private NoahDataObjects.AcceptState ToBasicObjectsAcceptState(int InstanceID, Privevex.Noah.ClientIF.AcceptState accepState)
+        private NoahDataObjects.AcceptState ToBasicObjectsAcceptState(int InstanceID, Privevex.Noah.ClientIF.AcceptState acceptState)
         {
-            return (NoahDataObjects.AcceptState)(int)accepState;
+            return (NoahDataObjects.AcceptState)(int)acceptState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -545,15 +545,15 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(int InstanceID, int m_DocumentVersionAccepted, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, string m_Title, string m_Name, string m_Company, string m_Email)
+        public IAcceptDataProcessingAgreement IAcceptDataProcessingAgreementCreate(int InstanceID, int DocumentVersionAccepted, int CountryLCIDAccepted, int LanguageLCIDAccepted, string Title, string Name, string Company, string Email)
         {
-            return new AcceptDataProcessingAgreement(m_DocumentVersionAccepted, m_CountryLCIDAccepted, m_LanguageLCIDAccepted, m_Title, m_Name, m_Company, m_Email);
+            return new AcceptDataProcessingAgreement(DocumentVersionAccepted, CountryLCIDAccepted, LanguageLCIDAccepted, Title, Name, Company, Email);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public IDataProcessingAgreement IDataProcessingAgreementCreate(int InstanceID, int m_CountryLCIDAccepted, int m_LanguageLCIDAccepted, byte[] document, int documentVersion)
+        public IDataProcessingAgreement IDataProcessingAgreementCreate(int InstanceID, int CountryLCIDAccepted, int LanguageLCIDAccepted, byte[] document, int documentVersion)
         {
-            return new DataProcessingAgreement(documentVersion, m_CountryLCIDAccepted, m_LanguageLCIDAccepted, document);
+            return new DataProcessingAgreement(documentVersion, CountryLCIDAccepted, LanguageLCIDAccepted, document);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -674,7 +674,7 @@ namespace Privevex.Noah.ClientCore
             SystemUpdateDir = Path.Combine(Util.GetNoahDataPath(), "SystemUpdate");
             CloudShimVersionKW = "version";
             CloudShimMagicNoKW = "magicno".ToLower(CultureInfo.InvariantCulture);
-            ClodShimMagicNo = 1290582426;
+            CloudShimMagicNo = 1290582426;
             AssemblyResolverFirstCall = true;
         }
 

@@ -92,7 +92,7 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResetPatientAndUser(int InstanceID)
         {
-            SetNoCurrenttPatient(InstanceID);
+            SetNoCurrentPatient(InstanceID);
             CurrentUserID = 0;
             m_CurrentUser = null;
             m_Session.UserProfile = new UserProfile();
@@ -333,7 +333,7 @@ namespace Privevex.Noah.ClientCore
         private bool CanModulesSwitchPatient(int WantToSwitchInstanceID, ref int WriteLockHandle)
         {
             DisconnectModulesRequest(WantToSwitchInstanceID, ref WriteLockHandle);
-            WaitForModulesTodisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
+            WaitForModulesToDisconnect(WantToSwitchInstanceID, ref WriteLockHandle);
             return !m_CloseRefused && !ModulesStillConnected();
         }
 
@@ -344,7 +344,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void WaitForModulesTodisconnect(int InstanceID, ref int WriteLockHandle)
+        private void WaitForModulesToDisconnect(int InstanceID, ref int WriteLockHandle)
         {
             DateTime end = DateTime.Now.AddMilliseconds(AppCheckAliveTime);
             while (!m_CloseRefused && ModulesStillConnected() && DateTime.Now < end)
@@ -545,7 +545,7 @@ namespace Privevex.Noah.ClientCore
             }
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal void SetNoCurrenttPatient(int InstanceID)
+        internal void SetNoCurrentPatient(int InstanceID)
         {
             int LockedByUserID;
             UnlockLockPatient(0, 0, Guid.Empty, out LockedByUserID);
@@ -554,7 +554,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public SwitchPatientRes SetCurrentPatient(int InstanceID, int PatientID, ref int WriteLockHanle, out int LockedByUserID)
+        public SwitchPatientRes SetCurrentPatient(int InstanceID, int PatientID, ref int WriteLockHandle, out int LockedByUserID)
         {
             LockedByUserID = 0;
             IConnection c = FindConnection(InstanceID);
@@ -566,7 +566,7 @@ namespace Privevex.Noah.ClientCore
                 return SwitchPatientRes.OK;
             if (PatientID != 0 && !LockPatient(0, PatientID, out LockedByUserID))
                 return SwitchPatientRes.PatientLocked;
-            if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHanle))
+            if (!CanModulesSwitchPatient(InstanceID, ref WriteLockHandle))
             {
                 UnlockPatient(0, PatientID);
                 return SwitchPatientRes.ModulesDidNotDisconnect;
@@ -1143,9 +1143,9 @@ namespace Privevex.Noah.ClientCore
             return m_ModuleCategories;
         }
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public ClientIF.IModuleCategory GetModuleCategories(int InstaceID, int ModuleCategory)
+        public ClientIF.IModuleCategory GetModuleCategories(int InstanceID, int ModuleCategory)
         {
-            return m_ModuleCategories.Find(c => c.Code(InstaceID) == ModuleCategory);
+            return m_ModuleCategories.Find(c => c.Code(InstanceID) == ModuleCategory);
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1190,7 +1190,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private NoahDataObjects.DashboardAlert ToDataObjectsDashboadAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert NCAlert)
+        private NoahDataObjects.DashboardAlert ToDataObjectsDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert NCAlert)
         {
             return new NoahDataObjects.DashboardAlert
             {
@@ -1227,7 +1227,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private Privevex.Noah.ClientIF.IDashboardAlert ToNCDashboadAlert(int InstanceID, NoahDataObjects.DashboardAlert Alert)
+        private Privevex.Noah.ClientIF.IDashboardAlert ToNCDashboardAlert(int InstanceID, NoahDataObjects.DashboardAlert Alert)
         {
             return new DashboardAlert(InstanceID, Alert.AlertGUID, Alert.NotificationActionID, Alert.Category, Alert.Description,
                 Alert.PatientGUID, Alert.ActionID, Alert.Url, Alert.ModuleID, Alert.ModuleParameter, Alert.IconUrl, Alert.Group,
@@ -1238,13 +1238,13 @@ namespace Privevex.Noah.ClientCore
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CreateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
         {
-            Global.g_NoahServer.CreateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+            Global.g_NoahServer.CreateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboardAlert(InstanceID, Alert));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UpdateDashboardAlert(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlert Alert)
         {
-            Global.g_NoahServer.UpdateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboadAlert(InstanceID, Alert));
+            Global.g_NoahServer.UpdateDashboardAlert(Global.g_NoahServerCookie, ToDataObjectsDashboardAlert(InstanceID, Alert));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1257,7 +1257,7 @@ namespace Privevex.Noah.ClientCore
         public Privevex.Noah.ClientIF.IDashboardAlert[] GetDashboardAlerts(int InstanceID, Privevex.Noah.ClientIF.IDashboardAlertSearchOptions searchOptions)
         {
             return Array.ConvertAll(Global.g_NoahServer.GetDashboardAlerts(Global.g_NoahServerCookie,
-                ToDataObjectsDashboardAlertSearchOptions(InstanceID, searchOptions)), a => ToNCDashboadAlert(InstanceID, a));
+                ToDataObjectsDashboardAlertSearchOptions(InstanceID, searchOptions)), a => ToNCDashboardAlert(InstanceID, a));
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

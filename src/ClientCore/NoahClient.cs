@@ -444,7 +444,7 @@ namespace Privevex.Noah.ClientCore
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private bool StartManager(Int32 InstanceID, NoahAppType AppType, Int32? ModuleID, Boolean? StartMinimized, String
-		                          CmdLineLineArgsEx, out Int32 ProcessID)
+		                          CmdLineArgsEx, out Int32 ProcessID)
 		{
 		    ProcessID = -1;
 		    INoahApp app = RegistryBrowser.GetInstalledNoahApps().Find(a => a.PreferredAppType(InstanceID) == AppType);
@@ -457,8 +457,8 @@ namespace Privevex.Noah.ClientCore
 		        args += " /ModuleID:" + ModuleID;
 		    if (StartMinimized == true)
 		        args += " /Minimized";
-		    if (CmdLineLineArgsEx != null)
-		        args += " " + CmdLineLineArgsEx;
+		    if (CmdLineArgsEx != null)
+		        args += " " + CmdLineArgsEx;
 		    return WinAPICall.LaunchApplication(InstanceID, app.ExePath(InstanceID), args.Trim(), app.ExeStartIn(InstanceID), m_WinSesID, out ProcessID);
 		}
 

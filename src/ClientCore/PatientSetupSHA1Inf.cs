@@ -7,10 +7,10 @@ namespace Privevex.Noah.ClientCore
         internal int ModuleID;
         internal byte[] SHA1;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal PatientSetupSHA1Inf(int moduleID, byte[] sHA1)
+        internal PatientSetupSHA1Inf(int moduleID, byte[] sha1)
         {
             ModuleID = moduleID;
-            SHA1 = sHA1;      
+            SHA1 = sha1;      
         }
     }
 }

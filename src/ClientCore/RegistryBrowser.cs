@@ -708,7 +708,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool ExistSubslectInInstalled(Module Mod, Module[] OldM, int Count)
+        private static bool ExistSubselectInInstalled(Module Mod, Module[] OldM, int Count)
         {
             return true;
         }
@@ -860,9 +860,9 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string MakeModuleKey(string ModuleRespositoryKey, int ManufactureID, int ManufactureModuleID)
+        private static string MakeModuleKey(string ModuleRepositoryKey, int ManufactureID, int ManufactureModuleID)
         {
-            return ModuleRespositoryKey + "/" + Util.MakeModuleID(ManufactureID, ManufactureModuleID);
+            return ModuleRepositoryKey + "/" + Util.MakeModuleID(ManufactureID, ManufactureModuleID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -878,7 +878,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool RegisterModule(int InstanceID, string ModuleRespositoryKey,
+        public static bool RegisterModule(int InstanceID, string ModuleRepositoryKey,
             int ManufactureID, int ManufactureModuleID, int? ReplaceManufactorModuleID, string ModuleName,
             string Version, int ModuleCategory, string CLSIDorPath, NoahVersionType ExeType, string ButtonDLLPath,
             string HelpPath, string PrintHandler, bool Show, List<IDataDescr> ActionMake, List<IDataDescr> ActionShow,
@@ -889,7 +889,7 @@ namespace Privevex.Noah.ClientCore
             SettingsCollection sc = ClientSettingsCollection();
             FireRemovedEvent = ReplaceManufactorModuleID.HasValue && ReplaceManufactorModuleID.Value != ManufactureModuleID
                 && UnregisterModulePermanent(InstanceID, ManufactureID, ReplaceManufactorModuleID.Value, sc);
-            string key = MakeModuleKey(ModuleRespositoryKey, ManufactureID, ManufactureModuleID);
+            string key = MakeModuleKey(ModuleRepositoryKey, ManufactureID, ManufactureModuleID);
             var values = new Dictionary<string, object>
             {
                 { "ManufactureID", ManufactureID }, { "ManufactureModuleID", ManufactureModuleID }, { "ModuleName", ModuleName },
@@ -1297,7 +1297,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void FixServerComunicationEntries(SettingsCollection sc, string ServerName)
+        private static void FixServerCommunicationEntries(SettingsCollection sc, string ServerName)
         {
             if (ServerName != null)
                 AddServerCommunicationKey2(sc, "ServerName", ServerName);
@@ -1310,7 +1310,7 @@ namespace Privevex.Noah.ClientCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void MergeWithExixtingSettings(SettingsCollection scTmp, string SettingsPath)
+        private static void MergeWithExistingSettings(SettingsCollection scTmp, string SettingsPath)
         {
             string file = Path.GetFullPath(Path.Combine(SettingsPath, Path.GetFileName(ClientSettingsFilePath)));
             SettingsCollection sc = file == Path.GetFullPath(ClientSettingsFilePath) ? ClientSettingsCollection() : new SettingsCollection(file);
@@ -1339,8 +1339,8 @@ namespace Privevex.Noah.ClientCore
                 scTmp = new SettingsCollection(ClientSettingsFilePath);
             }
             FixModuleEntries(scTmp, ExcludeModulesIDs, out ExportedModules);
-            FixServerComunicationEntries(scTmp, ServerName);
-            MergeWithExixtingSettings(scTmp, SettingsPath);
+            FixServerCommunicationEntries(scTmp, ServerName);
+            MergeWithExistingSettings(scTmp, SettingsPath);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

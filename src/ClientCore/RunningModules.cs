@@ -37,7 +37,7 @@ namespace Privevex.Noah.ClientCore
             /// <summary>
             /// Is expecting a disconnect so can startup another instance
             /// </summary>
-            ExpectedToDisconnec = 2
+            ExpectedToDisconnect = 2
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace Privevex.Noah.ClientCore
             RunningModule rm = Find(r => r.m_TableHandle == TableHandle);
             InstanceIDOfModule = rm == null ? 0 : rm.m_InstanceID;
             if (rm != null)
-                rm.m_State = State.ExpectedToDisconnec;
+                rm.m_State = State.ExpectedToDisconnect;
             return rm != null;
         }
 
