@@ -49,9 +49,8 @@ namespace Privevex.Noah.ClientCore
      List<Privevex.Noah.ClientIF.AppDataReq> appDataRequirements = new List<Privevex.Noah.ClientIF.AppDataReq>();
       foreach (NoahDataObjects.AppDataReq a in adr.DataRequirements)
       {
-        var adrq = new Privevex.Noah.ClientIF.AppDataReq(a.PermissionId, a.Name, a.Require, a.Rule, ConvertToNCActiveState(a.State),
-            ConvertToNCDataType(a.Type), ConvertToNCAcceptLevel(a.AccessLevel), a.SystemSetting);
-        appDataRequirements.Add(adrq);
+        appDataRequirements.Add(new Privevex.Noah.ClientIF.AppDataReq(a.PermissionId, a.Name, a.Require, a.Rule, ConvertToNCActiveState(a.State),
+            ConvertToNCDataType(a.Type), ConvertToNCAccessLevel(a.AccessLevel), a.SystemSetting));
 
       }
       return new Privevex.Noah.ClientIF.AppDataRequirements(moduleID, (appDataRequirements.Count > 0 ),appDataRequirements);
@@ -85,7 +84,7 @@ namespace Privevex.Noah.ClientCore
       }
     }
 
-    private NCAppAccessLevel ConvertToNCAcceptLevel(AppAccessLevel accessLevel)
+    private NCAppAccessLevel ConvertToNCAccessLevel(AppAccessLevel accessLevel)
     {
       switch (accessLevel)
       {

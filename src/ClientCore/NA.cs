@@ -612,18 +612,14 @@ Removed = true;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private int[] GetRefActionIDsFromServer()
         {
-            var d = CurrentSession(0).NC.GetRefActionIDs(0, this.ActionGUID(0), true);
-
-            return d;
+            return CurrentSession(0).NC.GetRefActionIDs(0, this.ActionGUID(0), true);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private NoahDataObjects.UnBoundAction[] GetSearchedReferencedActions()
         {
             var t = CurrentSession(0).NC.GetRefActions(0, ActionGUID(0), true);
-            var d = CurrentSession(0).NC.GetSearchedUnBoundActions(0,null, t);
-
-            return d;
+            return CurrentSession(0).NC.GetSearchedUnBoundActions(0,null, t);
         }
     }
 
@@ -632,10 +628,10 @@ Removed = true;
         internal int ModuleID;
         internal byte[] SHA1;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal UserSetupSHA1Inf(int moduleID, byte[] sHA1)
+        internal UserSetupSHA1Inf(int moduleID, byte[] sha1)
         {
             ModuleID = moduleID;
-            SHA1 = sHA1;
+            SHA1 = sha1;
         }
     }
 
@@ -713,8 +709,7 @@ Guid UserGUID(int InstanceID)
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         int GetIndexUserSetupSHA1List(int ModuleID)
         {
-            int idx = UserSetupSHA1.FindIndex(psi => {return psi.ModuleID == ModuleID ;});
-            return idx;
+            return UserSetupSHA1.FindIndex(psi => {return psi.ModuleID == ModuleID ;});
     
         }
 
@@ -797,8 +792,8 @@ void CheckUseretupChanged(bool FireEvent)
         public 
 byte[] GetUserSetup(int InstanceID, int ModuleID)
         {
-            var vb = CurrentSession(InstanceID);
-            var up = vb.UserProfile;
+            var session = CurrentSession(InstanceID);
+            var up = session.UserProfile;
 
             byte[] d = null;
             bool ExistsInList = false;
@@ -819,7 +814,7 @@ byte[] GetUserSetup(int InstanceID, int ModuleID)
                 d = null;
             }
 
-            var sb = vb.SessionBlock;
+            var sb = session.SessionBlock;
 
             if (sb != null)
             {
@@ -836,7 +831,7 @@ byte[] GetUserSetup(int InstanceID, int ModuleID)
 
 
             }
-            else if (vb.BlockGetDataObjectsFromSrvr == false)
+            else if (session.BlockGetDataObjectsFromSrvr == false)
             {
 
                 d = up.GetBytesFromHash(ModuleID);
@@ -884,10 +879,10 @@ byte[] GetUserSetup(int InstanceID, int ModuleID)
 void DeleteUserSetup(int InstanceID, int ModuleId)
         {
 
-            var vb = CurrentSession(InstanceID);
+            var session = CurrentSession(InstanceID);
 
-            vb.NC.DeleteUserSetup(InstanceID, ModuleId);
-            var up = vb.UserProfile;
+            session.NC.DeleteUserSetup(InstanceID, ModuleId);
+            var up = session.UserProfile;
 
             up.RemoveFromHash(ModuleId);
   
@@ -908,11 +903,11 @@ void PutUserSetup(int InstanceID, int ModuleID, byte[] newVal)
             
             UpdateProfile(  InstanceID, null, ModuleID , newVal);
 
-            var s = CurrentSession(InstanceID).NC;
+            var nc = CurrentSession(InstanceID).NC;
 
 
 
-            s.UpdateUserSetup(InstanceID, ModuleID, UserSetupStatusFlags.USSF_AdminSetByUser, newVal);
+            nc.UpdateUserSetup(InstanceID, ModuleID, UserSetupStatusFlags.USSF_AdminSetByUser, newVal);
 
                              
 
@@ -941,18 +936,18 @@ void UserUpdated(int InstanceID)
 
         NoahDataObjects.User newUserINF ;
 
-        var vb = CurrentSession(InstanceID);
-        var s = vb.NC;
+        var session = CurrentSession(InstanceID);
+        var nc = session.NC;
 
 
-        s.RetrieveUser(InstanceID, UserGUID(InstanceID), 0);
+        nc.RetrieveUser(InstanceID, UserGUID(InstanceID), 0);
 
 
        
 
 
                
-            ProcessUserUpdate(InstanceID, s, vb, vb.UserProfile, out _, out _, out _, out _, out _, out _, out _, out _, out _, out newUserINF, out _, out _);
+            ProcessUserUpdate(InstanceID, nc, session, session.UserProfile, out _, out _, out _, out _, out _, out _, out _, out _, out _, out newUserINF, out _, out _);
 
             this.m_CreateDate = newUserINF.CreateDate;
            this.m_UserInitials = newUserINF.UserInitials;
@@ -1018,9 +1013,9 @@ void UserSetupUpdated(int InstanceID, int ModuleID)
         {
             int i = 0;
         
-            var vb = CurrentSession(i);
+            var session = CurrentSession(i);
    
-            var r = vb.NC.RetrieveUser(i, vb.UserProfile.UserID, 0);
+            var r = session.NC.RetrieveUser(i, session.UserProfile.UserID, 0);
 
             NoahDataObjects.User userinf = null;
 
@@ -1174,7 +1169,7 @@ static string NoahAppTypeFormat(Privevex.Noah.ClientIF.NoahAppType at)
 static string FormatMobileCnf(Privevex.Noah.ClientIF.IMobileCnf ic)
         {
 
-           string result = "--------------------------------------" +
+           return "--------------------------------------" +
                         ic.ClientID(0) + ", " + ic.ClhostID(0) + ", " +
                         ic.Logpath(0) + ", " + ic.TCPTraceLog(0) + ", " + ic.TCPTraceLogPath(0) + ", " +
                         ic.NetDef(0)[0].nw + ", " + ic.NetDef(0)[0].bt + "," + ic.NetDef(0)[1].nw + "," +
@@ -1182,8 +1177,6 @@ static string FormatMobileCnf(Privevex.Noah.ClientIF.IMobileCnf ic)
                         ic.BackupMode(0) + ", " + ic.Hostprocfile(0) + ", " + ic.Hostprocpath(0) + ", " +
                         ic.SecMode(0) + ", " + ic.ResendAfterTimeout(0) + ", " + ic.CacheDir(0) + ", " +
                         ic.PreLoadHistory(0) + ", " + ic.AdvancePayloadData(0) + ", " + ic.WriteFullMsgLog(0);
-
-        return result;
 
         }
 
@@ -1258,9 +1251,7 @@ static byte [] CalculateSHA1( byte[] Input)
         
         using (var SHA1CSP = new System.Security.Cryptography.SHA1CryptoServiceProvider())
         {
-      byte[] SHA1 = SHA1CSP.ComputeHash(Input);
-        
-        return SHA1;
+      return SHA1CSP.ComputeHash(Input);
         }
      }
 

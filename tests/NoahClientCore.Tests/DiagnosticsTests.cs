@@ -22,8 +22,8 @@ namespace NoahClientCore.Tests
         {
             int id;
             INoahClient m = f.Module(out id);
-            byte[] ba = { 1, 2, 3, 4, 5 };
-            Assert.Equal(ba, m.NetTest(id, ba));
+            byte[] data = { 1, 2, 3, 4, 5 };
+            Assert.Equal(data, m.NetTest(id, data));
             int old = m.GetNetPerfThreshold(id);
             m.SetNetPerfThreshold(id, 250);
             Assert.Equal(250, m.GetNetPerfThreshold(id));

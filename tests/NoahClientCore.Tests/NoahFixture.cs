@@ -36,8 +36,7 @@ namespace NoahClientCore.Tests
                 RedirectStandardInput = true
             };
             m_Server = Process.Start(psi);
-            string line = m_Server.StandardOutput.ReadLine();
-            Assert.Contains("listening", line);
+            Assert.Contains("listening", m_Server.StandardOutput.ReadLine());
             App.Start(new[] { "localhost", Port.ToString() }, out Client, out InstanceID);
         }
 
