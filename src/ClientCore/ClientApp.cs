@@ -78,7 +78,7 @@ namespace Privevex.Noah.ClientCore
         #region dotNetSemantic
         private static AppDomain NoahExtensionDomain;
         private static Privevex.Noah.NoahAPI.INoahExtension NoahExtension;
-        private static readonly string NoahExtensionDomainName = blank.Noah_NCCA;
+        private static readonly string NoahExtensionDomainName = "Noah_NCCA";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void StopNoahExtension(bool ServiceShutDown)

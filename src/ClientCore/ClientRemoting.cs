@@ -7,11 +7,6 @@ using System.Runtime.Serialization.Formatters;
 
 namespace Privevex.Noah.ClientCore
 {
-    internal static class blank
-    {
-        internal const string Noah_NCCA = "Noah_NCCA";
-    }
-
     internal class ClientRemoting
     {
         internal const string PortName = "NoahClient";
